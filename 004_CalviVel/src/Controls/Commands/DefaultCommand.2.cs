@@ -1,0 +1,10 @@
+namespace CalviVel.Controls.Commands
+{
+    /// <summary>
+    /// 默认命令
+    /// </summary>
+    public class DefaultCommand : DefaultCommand<object>
+    {
+
+    }
+}

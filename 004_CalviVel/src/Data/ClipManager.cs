@@ -1,0 +1,337 @@
+using InkPad.Protocol.WP;
+using InkPad.Common.Utility;
+using log4net;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Linq;
+using System.Threading;
+using System.Windows;
+using CalviVel.Utility;
+
+namespace CalviVel.Data
+{
+    /// <summary>
+    /// Ordered list of clips plus the one being edited. Unlike ClipGroup, it takes no lock and does
+    /// not rename clips.
+    /// </summary>
+    public class ClipManager
+    {
+        private List<Clip> _innerList = new List<Clip>();
+        private int limit = 10;
+
+
+        /// <summary>
+        /// 当前正在编辑的Clip发生变化时触发的事件
+        /// </summary>
+        public event ActiveClipChangedEventHandler ActiveClipChanged;
+
+        /// <summary>
+        /// Clip集合发生变化时产生的事件
+        /// </summary>
+        public event NotifyCollectionChangedEventHandler CollectionChanged;
+
+        /// <summary>
+        /// Process-wide instance set by callers; it is null until assigned.
+        /// </summary>
+        private static ClipManager _current;
+        /// <summary>
+        /// 当前ClipManager
+        /// </summary>
+        public static ClipManager Current
+        {
+            get { return _current; }
+            set { _current = value; }
+        }
+
+        protected virtual void OnCollecionChanged(NotifyCollectionChangedAction action, Clip[] clips, int index)
+        {
+            // Add arrays are reversed before raising. With the single-clip arrays that Insert
+            // passes, this has no effect.
+            if (action == NotifyCollectionChangedAction.Add)
+            {
+                List<Clip> list = new List<Clip>();
+                for (int i = clips.Length - 1; i >= 0; i--)
+                {
+                    list.Add(clips[i]);
+                }
+                clips = list.ToArray();
+            }
+
+            if (CollectionChanged != null)
+            {
+                CollectionChanged(this, new NotifyCollectionChangedEventArgs(action, clips, index));
+            }
+        }
+
+        protected virtual void OnActiveClipChanged(object sender, Clip newValue, Clip oldValue)
+        {
+            if (this.ActiveClip == newValue) return;
+        }
+
+        public Guid GroupID { get; set; }
+
+        /// <summary>
+        /// 构造方法
+        /// </summary>
+        public ClipManager()
+        {
+
+        }
+
+        /// <summary>
+        /// 构造方法（指定大小）
+        /// </summary>
+        /// <param name="capacity">Clip集合的大小</param>
+        public ClipManager(int capacity)
+        {
+            limit = capacity;
+        }
+
+        public Size Size { get; set; }
+
+        /// <summary>
+        /// 根据指定的Id返回一个Clip
+        /// </summary>
+        public Clip this[Guid id]
+        {
+            get
+            {
+                return _innerList.Find(c => c.ID == id);
+            }
+        }
+
+        /// <summary>
+        /// 根据指定的index返回一个Clip
+        /// </summary>
+        public Clip this[int index]
+        {
+            get
+            {
+                // An out-of-range index returns null rather than throwing.
+                if (index >= 0 && index < this.Count)
+                    return _innerList[index];
+
+                return null;
+            }
+        }
+
+        public Clip FirstClip
+        {
+            get
+            {
+                // Returns null on an empty list.
+                if (Count == 0) return null;
+                return _innerList[0];
+            }
+        }
+
+        public Clip LastClip
+        {
+            get
+            {
+                // Returns null on an empty list.
+                if (Count == 0) return null;
+                return _innerList[this.Count - 1];
+            }
+        }
+
+
+        /// <summary>
+        /// 返回给定Clip的索引
+        /// </summary>
+        public int IndexOf(Clip clip)
+        {
+            return _innerList.IndexOf(clip);
+        }
+
+        /// <summary>
+        /// 将集合中从指定索引开始的元素插入给定Clip集合中的元素。
+        /// </summary>
+        /// <param name="index">索引，从该处开始插入某clip集合中的元素。</param>
+        /// <param name="clips">给定Clip集合</param>
+        public void InsertRange(int index, IEnumerable<Clip> clips)
+        {
+            // curindex advances even when Insert refuses a clip already present, so later clips
+            // land one position further on. Inserting A, an existing B and C at index 2 of a
+            // 2-item list puts A at 2 and then tries C at 4, past Count 3, which throws.
+            int curindex = index;
+            foreach (Clip clip in clips)
+            {
+                Insert(curindex, clip);
+                curindex += 1;
+            }
+        }
+
+        /// <summary>
+        /// 在指定的索引处放置一个Clip
+        /// </summary>
+        /// <param name="index">索引</param>
+        /// <param name="clip">给定Clip</param>
+        public bool Insert(int index, Clip clip)
+        {
+            // Null throws. A clip already present returns false and raises no event.
+            if (clip == null)
+                throw new ArgumentNullException();
+
+            if (_innerList.Contains(clip) == false)
+            {
+                clip.Manager = this;
+                _innerList.Insert(index, clip);
+                // Add events always report index 0, whatever position the clip took.
+                OnCollecionChanged(NotifyCollectionChangedAction.Add, new Clip[] { clip }, 0);
+                return true;
+            }
+
+            return false;
+        }
+
+        /// <summary>
+        /// 获取Clip集合中Clip的数量
+        /// </summary>
+        public int Count
+        {
+            get { return _innerList.Count; }
+        }
+
+        /// <summary>
+        /// 返回是否包含给定的Clip
+        /// </summary>
+        /// <param name="clip">给定Clip</param>
+        public bool Contains(Clip clip)
+        {
+            return _innerList.Contains(clip);
+        }
+
+        /// <summary>
+        /// 返回是否包含给定Id的Clip
+        /// </summary>
+        /// <param name="id">指定Id</param>
+        public bool Contains(Guid id)
+        {
+            return _innerList.Exists(c => c.ID == id);
+        }
+
+        /// <summary>
+        /// 在Clip集合的末尾添加一个Clip
+        /// </summary>
+        /// <param name="clip">某个Clip</param>
+        /// <returns>返回true</returns>
+        public bool Add(Clip clip)
+        {
+            return Insert(this.Count, clip);
+        }
+
+        /// <summary>
+        /// 从Clip集合中移除指定clip
+        /// </summary>
+        public void Remove(Clip clip)
+        {
+            // Null throws. An absent clip is ignored.
+            if (clip == null)
+                throw new ArgumentNullException();
+
+            if (_innerList.Contains(clip))
+            {
+                clip.Manager = null;
+                int index = _innerList.IndexOf(clip);
+                _innerList.Remove(clip);
+                OnCollecionChanged(NotifyCollectionChangedAction.Remove, new Clip[] { clip }, index);
+            }
+        }
+
+        /// <summary>
+        /// The base implementation does nothing.
+        /// </summary>
+        public virtual void SendProtocol(InkPad.Protocol.WP.ProtocolBase protocol)
+        {
+
+        }
+
+        /// <summary>
+        /// 切换到给定Clip
+        /// </summary>
+        /// <param name="clip">给定Clip</param>
+        public bool NavigateTo(Clip clip)
+        {
+            return NavigateTo(clip, false);
+        }
+
+        /// <summary>
+        /// 切换到给定Clip
+        /// </summary>
+        /// <param name="clip">给定Clip</param>
+        /// <param name="force">是否强制切换</param>
+        public bool NavigateTo(Clip clip, bool force)
+        {
+            return true;
+        }
+
+        private void updateLayout()
+        {
+            // Runs on a new background thread, so Size is not yet updated when the setter returns.
+            // It reads ActiveClip when the thread runs, which may be after a later change. A null
+            // active clip gives a size of 0 x 0.
+            Thread thread = new Thread(new ThreadStart(delegate { this.Size = this.ActiveClip == null ? new Size(0, 0) : new Size(this.ActiveClip.Elements.Width, this.ActiveClip.Elements.Height); }));
+            thread.IsBackground = true;
+            thread.Start();
+        }
+        
+        /// <summary>
+        /// 当前正在编辑的Clip
+        /// </summary>
+        private Clip _ActiveClip;
+        public Clip ActiveClip
+        {
+            get
+            {
+                return _ActiveClip;
+            }
+            private set
+            {
+                // Only a real change raises ActiveClipChanged, and it is raised before the size
+                // refresh starts.
+                if (_ActiveClip != value)
+                {
+                    Clip oldValue = _ActiveClip;
+                    _ActiveClip = value;
+
+                    if (ActiveClipChanged != null)
+                        ActiveClipChanged(this, new ValueChangedEventArgs<Clip>(value, oldValue));
+
+                    updateLayout();
+                }
+            }
+        }
+
+        /// <summary>
+        /// 当前Clip的索引
+        /// </summary>
+        public int ActiveClipIndex
+        {
+            // Returns -1 when no clip is active or the active clip is not in the list.
+            get { return IndexOf(ActiveClip); }
+        }
+
+        /// <summary>
+        /// 将当前Clip集合转换成数组返回。
+        /// </summary>
+        /// <returns>Clip集合</returns>
+        public Clip[] ToArray()
+        {
+            return _innerList.ToArray();
+        }
+
+        /// <summary>
+        /// 清除当前Clip集合的信息，注成重新返回一空的Clip集合。
+        /// </summary>
+        public void Clear()
+        {
+            // Removes from a copy because Remove shrinks the list. Each clip loses its Manager,
+            // and every event reports index 0.
+            _innerList.ToList().ForEach(i => this.Remove(i));
+        }
+
+    }
+}

@@ -1,0 +1,141 @@
+using System.Collections.ObjectModel;
+using System.Collections.Specialized;
+using System.Linq;
+using System.Windows;
+using System.Windows.Input;
+using log4net;
+using Microsoft.Practices.Prism.ViewModel;
+using VBoard.Config;
+using CalviVel.Controls.Commands;
+using VBoard.Helpers;
+using VBoard.Models;
+using VBoard.Properties;
+using VBoard.RestApi;
+
+namespace CalviVel.ViewModels.Document
+{
+    /// <summary>
+    /// Shared state for browse and save dialogs. Files holds the current listing, Directories holds
+    /// save targets, and subclasses fill both through GetFiles.
+    /// </summary>
+    public abstract class BaseFileViewModel : NotificationObject
+    {
+        private ObservableCollection<FileModel> _FileModels;
+        private ObservableCollection<FileModel> _DirectoryModels;
+        private bool _IsThumbMode = true;
+        private string _SearchText;
+        private FileModel _Current;
+
+        public ObservableCollection<FileModel> Files
+        {
+            get { return _FileModels; }
+        }
+
+        public ObservableCollection<FileModel> Directories
+        {
+            get { return _DirectoryModels; }
+        }
+
+        public bool IsThumbMode
+        {
+            get
+            {
+                return _IsThumbMode;
+            }
+            set
+            {
+                _IsThumbMode = value;
+                RaisePropertyChanged("IsThumbMode");
+            }
+        }
+
+        public string SearchText
+        {
+            get
+            {
+                return _SearchText;
+            }
+            set
+            {
+                _SearchText = value;
+                RaisePropertyChanged("SearchText");
+
+                // Clearing the search text only reloads when the current folder is not the root.
+                // The reload starts from the first entry in Directories, and if that is empty
+                // Files is just cleared.
+                if (string.IsNullOrEmpty(_SearchText))
+                {
+                    if (IsDirectoryExtendsTextBox())
+                    {
+                        Files.Clear();
+                        Navigate(Directories.FirstOrDefault());
+                    }
+                }
+            }
+        }
+        /// <summary>
+        /// True when nothing is selected yet, or when the selection's display text differs from the
+        /// localized root name.
+        /// </summary>
+        private bool IsDirectoryExtendsTextBox()
+        {
+            return (Current == null || Current.Display != Resources.root);
+        }
+
+        public FileModel Current
+        {
+            get
+            {
+                return _Current;
+            }
+        }
+        private DefaultCommand<FileModel> Command { get; }
+
+        public abstract DefaultCommand<FileModel> SelectCommand { get; }
+        public ICommand SearchCommand
+        {
+            get
+            {
+                return new DelegateCommand(() => GetFiles(SearchText));
+            }
+        }
+
+        public BaseFileViewModel()
+        {
+            _FileModels = new ObservableCollection<FileModel>();
+            // Every change to Files raises a change notice for the Files property itself, so
+            // bindings on derived values get refreshed.
+            Files.CollectionChanged += FileDataModels_CollectionChanged;
+            _DirectoryModels = new ObservableCollection<FileModel>();
+
+
+        }
+        public void Navigate(FileModel dir)
+        {
+            Navigate(dir, null);
+        }
+        /// <summary>
+        /// Current is set before the null check, so navigating to null leaves no selection and an
+        /// empty list, and nothing is fetched.
+        /// </summary>
+        private void Navigate(FileModel dir, string searchText)
+        {
+            _Current = dir;
+
+            Files.Clear();
+
+            if (dir == null)
+            {
+                return;
+            }
+            GetFiles(searchText);
+        }
+
+        protected abstract void GetFiles(string searchText);
+
+        private void FileDataModels_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            RaisePropertyChanged("Files");
+        }
+    }
+}

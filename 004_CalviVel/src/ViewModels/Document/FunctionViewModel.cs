@@ -1,0 +1,248 @@
+using System.Windows;
+using System.Windows.Input;
+using Microsoft.Practices.Prism.Regions;
+using Microsoft.Practices.Prism.ViewModel;
+using CalviVel.Data.AppData;
+using CalviVel.Data.AppData.Constant;
+using VBoard.Meeting.Common;
+using VBoard.Models;
+using OpenSiteLib.Commands;
+
+using CalviVel.Views.Document;
+using CalviVel.Views.MaterialManageView;
+using OpenHardware.QRCode;
+using CalviVel.Controls;
+using System.Windows.Media.Animation;
+using CalviVel.Views;
+using VBoard.Procedure.ScreenCapture;
+using CalviVel.Controls.Converter;
+using VPCommonTool.ProcessStart;
+using OSS.Provider;
+using VPCommonTool.Config;
+using CalviVel.Utility.Update;
+using VPCommonTool.Device;
+using CalviVel.ViewModels.RemoteControl;
+using CalviVel.Utility.Log;
+using VPCommonTool.MessageBox;
+using System.Windows.Interop;
+using VBoard.Trace;
+using CalviVel.Utility.ProcessUtils;
+using CalviVel.Utility.Message;
+using VBoard.Meeting.Common.Message;
+using VBoard.InkPad.Interface;
+using CalviVel.Views.Canvas.CanvasBoxView;
+using CalviVel.ViewModels.Canvas.CanvasBoxViewModel;
+using CalviVel.Views.PersonalBoard;
+using VBoard.Meeting.Common.Setting;
+using VBoard.Meeting.Common.Setting.Info;
+using VBoard.Meeting.Common.SM;
+using VBoard.Interface;
+using VBoard.InkPad.Interface.Setting;
+using CalviVel.Utility;
+using CalviVel.Views.Meeting.MeetingIdKeyboard;
+using VBoard.InkPad.Unit.FilePathHelper;
+using VBoard.Interface.MMLogin;
+using CalviVel.Data.AppData.MaterialManage.Classify;
+using CalviVel.Data.AppData.MaterialManage.Common;
+using CalviVel.Data.AppData.MaterialManage.Data;
+using CalviVel.Data.AppData.MaterialManage.Data.Files;
+using VBoard.Common.HttpRestsharp;
+using VBoard.Document;
+using VP.Client.Entity;
+using VBoard.Document.Local;
+using VBoard.Document.Baidu;
+using VBoard.Externals;
+using VBoard.Document.Encrypt;
+using VBoard.Document.Share;
+using VBoard.Document.Factory;
+using VBoard.ScreenCapture;
+using Microsoft.Practices.Prism;
+using VBoard.ModuleLoadProxy.Procedure.Document.Recent;
+using VBoard.ModuleLoadProxy.Procedure.Document.Local;
+using VBoard.R.Utility;
+using CalviVel.Utility.Directory;
+using VBoard.ModuleLoadProxy.Procedure.ProducedAndSharing;
+using VBoard.ModuleLoadProxy.Public;
+using VBoard.Model;
+
+namespace CalviVel.ViewModels.Document
+{
+    /// <summary>
+    /// 功能Model
+    /// </summary>
+    public class FunctionViewModel : NotificationObject
+    {
+        /// <summary>
+        /// Commands are plain auto-properties with public setters, so whoever builds this model
+        /// assigns them; any left unassigned stay null and a bound button does nothing.
+        /// </summary>
+        public ICommand OpenFile
+        {
+            get;
+            set;
+        }
+
+        public ICommand SaveFile
+        {
+            get;
+            set;
+        }
+
+        public ICommand QR
+        {
+            get;
+            set;
+        }
+
+        public ICommand CloudCommand
+        {
+            get;
+            set;
+        }
+
+        public ICommand CreateMeeting
+        {
+            get;
+            set;
+        }
+
+        public ICommand JoinMeeting
+        {
+            get;
+            set;
+        }
+
+        public ICommand ScreenSnap
+        {
+            get;
+            set;
+        }
+
+        public ICommand UpdateBackground
+        {
+            get;
+            set;
+        }
+
+        public ICommand MeetingInfoCommand
+        {
+            get;
+            set;
+        }
+        public ICommand LockCommand
+        {
+            get;
+            set;
+        }
+
+
+        public ICommand BackCommand
+        {
+            get;
+            set;
+        }
+
+        public ICommand LockMeetingCommand
+        {
+            get;
+            set;
+        }
+        public ICommand LockCanvasCommand
+        {
+            get;
+            set;
+        }
+
+
+        private bool _ShowAllFunction;
+        /// <summary>
+        /// The getter can differ from the value last set: setting false still reads true in debug.
+        /// </summary>
+        public bool ShowAllFunction
+        {
+            get 
+            { 
+                // Debug builds of the app always report true here, whatever was assigned, so the
+                // setter alone cannot hide the extra functions while AppSetting.IsDebugApp is set.
+                return _ShowAllFunction ||
+                    CalviVel.Data.AppData.Setting.AppSetting.IsDebugApp; }
+            set { _ShowAllFunction = value; }
+        }
+
+
+        /// <summary>
+        /// None of these flag setters raise PropertyChanged, so a bound view only sees the value
+        /// read when it binds; later changes do not refresh it.
+        /// </summary>
+        private bool _IsLockMeeting;
+        /// <summary>
+        /// 是否对会议元素有修改权限
+        /// </summary>
+        public bool IsLockMeeting
+        {
+            get { return _IsLockMeeting; }
+            set { _IsLockMeeting = value; }
+        }
+
+        private bool _IsLockCanvas;
+        /// <summary>
+        /// 是否对画布中的文字&形状&线段有修改权限
+        /// </summary>
+        public bool IsLockCanvas
+        {
+            get { return _IsLockCanvas; }
+            set { _IsLockCanvas = value; }
+        }
+
+        private bool _IsLock;
+        /// <summary>
+        /// 是否有修改权限
+        /// </summary>
+        public bool IsLock
+        {
+            get { return _IsLock; }
+            set { _IsLock = value; }
+        }
+
+
+
+        /// <summary>
+        /// Holds whatever code the caller assigns; nothing here checks or formats it.
+        /// </summary>
+        private string _CreateMeetingPermissionCode;
+        /// <summary>
+        /// 创建会议的权限码
+        /// </summary>
+        public string CreateMeetingPermissionCode
+        {
+            get { return _CreateMeetingPermissionCode; }
+            set { _CreateMeetingPermissionCode = value; }
+        }
+
+        /// <summary>
+        /// Starts at FunctionState.Main, and the lock starts as UnLock below, so a fresh model
+        /// shows the main toolbar unlocked.
+        /// </summary>
+        private FunctionState _State = FunctionState.Main;
+        /// <summary>
+        /// 功能状态
+        /// </summary>
+        public FunctionState State
+        {
+            get { return _State; }
+            set { _State = value; }
+        }
+
+        private LockState _lockState = LockState.UnLock;
+        /// <summary>
+        /// 锁屏状态
+        /// </summary>
+        public LockState LockState
+        {
+            get { return _lockState; }
+            set { _lockState = value; }
+
+        }
+
+    }
+}

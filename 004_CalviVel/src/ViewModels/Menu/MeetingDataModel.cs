@@ -1,0 +1,37 @@
+using Microsoft.Practices.Prism.Commands;
+using Microsoft.Practices.Prism.ViewModel;
+using CalviVel.Data;
+namespace CalviVel.ViewModels.Menu
+{
+    /// <summary>
+    /// 会议界面会议选择后遇到发
+    /// </summary>
+    public class MeetingDataModel:NotificationObject
+    {
+        private DelegateCommand act;
+        /// <summary>
+        /// Read through on each get with no change notice, so a later rename of the mode is not
+        /// pushed to bindings.
+        /// </summary>
+        public  string Name => MeetingMode.Name;
+        public DelegateCommand Command
+        {
+            get => act;
+            set
+            {
+                act = value;
+                RaisePropertyChanged("Command");
+            }
+        }
+        private bool _IsChecked;
+        public bool IsChecked { get => _IsChecked; set {  _IsChecked = value; RaisePropertyChanged("IsChecked"); } }
+        private  CalviVel.Data.MeetingModes MeetingMode;
+        public MeetingDataModel(MeetingModes modes) {
+
+            // Raised in the constructor, so no handler is attached yet and this notification
+            // reaches no one.
+            IsChecked = modes.IsDefault;
+            MeetingMode = modes;
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using System.Windows;
+using System.Windows.Controls;
+using VBoard.Events;
+using VBoard.Services;
+using System.Runtime.CompilerServices;
+using VBoard.Controllers;
+using CalviVel.Controls;
+using CalviVel.ViewModels.Document;
+
+namespace CalviVel.Views.Document
+{
+    /// <summary>
+    /// Interaction logic for FileAccessToolView.xaml
+    /// </summary>
+    public partial class FileAccessToolView : UserControl
+    {
+        public FileAccessToolView(CalviVel.ViewModels.Document.FileAccessToolViewModel model)
+        {
+            this.InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using System.Windows;
+using System.Windows.Input;
+using System.Windows.Media.Effects;
+
+namespace CalviVel.Views.Ink
+{
+    /// <summary>
+    /// NagativeInkView.xaml 的交互逻辑
+    /// </summary>
+    public partial class NagativeInkView : System.Windows.Controls.UserControl
+    {
+
+        public NagativeInkView(ViewModels.Ink.NagativeInkViewModel viewModel)
+        {
+            // The DataContext is set before InitializeComponent, so the bindings resolve on first
+            // load.
+            this.DataContext = viewModel;
+            
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// MaskCanvas has a Transparent background, which is hit-testable, and sits above
+        /// nagativeCanvas. Mouse presses over the area therefore land here.
+        /// </summary>
+        private void MaskCanvas_MouseDown(object sender, MouseButtonEventArgs e)
+        {
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using System.Windows;
+using System.Windows.Controls;
+using CalviVel.ViewModels.Menu;
+
+namespace CalviVel.Views.Menu
+{
+    /// <summary>
+    /// AboutView.xaml 的交互逻辑
+    /// </summary>
+    public partial class AboutView : UserControl
+    {
+        public AboutView(AboutViewModel model)
+        {
+            // The DataContext is set before InitializeComponent, so bindings find the model as
+            // elements are created.
+            this.DataContext = model;
+            InitializeComponent();
+        }
+
+        private void Button_Click(object sender, RoutedEventArgs e)
+        {
+        }
+    }
+}

@@ -1,0 +1,39 @@
+namespace CalviVel {
+    using System.Windows;
+    using Microsoft.Practices.Prism.Modularity;
+    using Microsoft.Practices.Prism.UnityExtensions;
+    using Microsoft.Practices.Unity;
+    using Microsoft.Practices.Prism.Regions;
+    using VideoLayoutMetroStyle;
+
+    /// <summary>
+    /// Prism's Run calls these overrides in a fixed order: container, module catalog, shell, then
+    /// shell initialization, so each may rely on what the earlier steps produced.
+    /// </summary>
+    class Bootstrapper : UnityBootstrapper {
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        protected override DependencyObject CreateShell() {
+            return null;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        protected override IModuleCatalog CreateModuleCatalog() {
+            return null;
+        }
+
+        /// <summary>
+        /// Runs first; the container built here resolves the shell and the modules.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        protected override IUnityContainer CreateContainer() {
+            return null;
+        }
+
+        /// <summary>
+        /// Runs only when the shell is non-null, after region adapters are attached.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        protected override void InitializeShell() {
+        }
+    }
+}

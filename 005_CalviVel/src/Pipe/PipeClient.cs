@@ -1,0 +1,76 @@
+using Newtonsoft.Json;
+using PipeCommunication;
+using System;
+using CalviVel.Utility;
+
+namespace CalviVel.Pipe
+{
+    public static partial class PipeClient
+    {
+
+        public const string UpdateMeetingSession = "VPMeeting_UpdateMeetingSession";
+        public const string CloseProcess = "VPMeeting_CloseProcess";
+        public const string LockMeeting = "VPMeeting_LockMeeting";
+        public const string ExitMeeting = "VPMeeting_ExitMeeting";
+        public const string ReloadAppData = "ReloadAppData";
+
+        /// <summary>
+        /// Runs on first use of PipeClient; handlers are attached before Start so events raised
+        /// once the client starts reach them.
+        /// </summary>
+        static PipeClient()
+        {
+            client = new NamedPipeClient<PipeMessage>(Global.GetAppUnionID());
+            client.Disconnected += Client_Disconnected;
+            client.ServerMessage += Client_ServerMessage;
+            client.Start();
+        }
+
+
+        #region Private Method
+
+        private static void Client_ServerMessage(NamedPipeConnection<PipeMessage, PipeMessage> connection, PipeMessage message)
+        {
+        }
+
+        private static void Client_Disconnected(NamedPipeConnection<PipeMessage, PipeMessage> connection)
+        {
+        }
+        #endregion
+
+        #region Utiltiy
+        /// <summary>
+        /// 发送管道消息
+        /// </summary>
+        public static void Send(PipeMessage msg)
+        {
+            // Send never throws; a failed push is only written to the console.
+            try
+            {
+                client.PushMessage(msg);
+            }
+            catch
+            {
+                Console.WriteLine("client send error");
+            }
+        }
+        /// <summary>
+        /// 发送管道消息
+        /// </summary>
+        /// <param name="pipeName">服务器的pipename</param>
+        /// <param name="id">事件Id</param>
+        /// <param name="msg">消息</param>
+        /// <param name="callback">回调</param>
+        public static bool PushMessage(string pipeName,string id, string msg="",Action<PipeMessage> callback=null)
+        {
+            // This changes the pipe name on the shared client, so later Send calls go to this pipe
+            // too.
+            client.PipeName = pipeName;
+            client.PushMessage(new PipeMessage { CommandType = id, Message = msg }, callback);
+
+            // Always true; it does not report delivery.
+            return true;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,16 @@
+namespace CalviVel {
+    public static class RegionNames {
+        public const string MenuRegion = "MenuRegion";
+        /// <summary>
+        /// Not a constant, so the value is read at run time and is not copied into other
+        /// assemblies.
+        /// </summary>
+        public static string MainRegion;
+        public const string VideoLayoutRegion = "VideoLayoutRegion";
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        static RegionNames() {
+            MainRegion = a.jlu9VlUx8l7734CVMZ.ZZjUuhaX4(1080);
+        }
+    }
+}

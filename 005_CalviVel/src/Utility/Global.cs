@@ -1,0 +1,250 @@
+using Microsoft.Practices.Prism.Events;
+using Microsoft.Practices.Prism.Regions;
+using Microsoft.Practices.Unity;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.NetworkInformation;
+using VBoard.Serialization;
+using CalviVel.ViewModels.Video;
+using CalviVel.ViewModels;
+using VBoard.Events;
+using CalviVel.ViewModels.Announcement;
+using CalviVel.ViewModels.Attendees;
+using System.Windows;
+using VBoard.Models;
+using VBoardApp;
+
+namespace CalviVel.Utility
+{
+    /// <summary>
+    /// Process-wide static state with no locking; lazy members can be created twice when first
+    /// reached from two threads.
+    /// </summary>
+    public static class Global
+    {
+        public static bool AllowMutiInstance => true;
+
+        private static ActionInvoker _ActionInvoker;
+        public static ActionInvoker ActionInvoker
+        {
+            get { return _ActionInvoker ?? (_ActionInvoker = new ActionInvoker()); }
+        }
+        private static string[] _StartupArgument;
+        public static string[] StartupArgument
+        {
+            get
+            {
+                return _StartupArgument;
+            }
+            set
+            {
+                _StartupArgument = value;
+            }
+        }
+
+        public static string Environment
+        {
+            get;
+            set;
+        }
+
+        public static string BaseUrl
+        {
+            get;
+            set;
+        }
+
+        public static IUnityContainer UnityContainer
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Resolved on every access; UnityContainer must be assigned first, or this throws
+        /// NullReferenceException.
+        /// </summary>
+        public static EventAggregator EventAggregator => UnityContainer.Resolve<EventAggregator>();
+
+        public static RegionViewRegistry RegionView => UnityContainer.Resolve<RegionViewRegistry>();
+
+        public static int ClipCountLimit => 1000;
+
+        /// <summary>
+        /// Returns the MAC of the first non-loopback, non-tunnel adapter whose address has at least
+        /// 12 hex digits, in enumeration order, for example "001A2B3C4D5E"; with no such adapter it
+        /// returns an empty string.
+        /// </summary>
+        public static string GetAppUnionID()
+        {
+            var nics = NetworkInterface.GetAllNetworkInterfaces();
+            var mac = string.Empty;
+            foreach (var item in nics)
+            {
+                if (item.NetworkInterfaceType == NetworkInterfaceType.Loopback || item.NetworkInterfaceType == NetworkInterfaceType.Tunnel)
+                {
+                    continue;
+                }
+                if (item.GetPhysicalAddress().ToString().Length >= 12)
+                {
+                    mac = item.GetPhysicalAddress().ToString();
+                    break;
+                }
+            }
+            return mac;
+        }
+
+        public static double MenuHeight => 55;
+
+        /// <summary>
+        /// The camera starts off, while the microphone below starts on.
+        /// </summary>
+        private static bool _IsOpenCamera = false;
+        public static bool EnableCamera
+        {
+            get
+            {
+                return _IsOpenCamera;
+            }
+            set
+            {
+                _IsOpenCamera = value;
+            }
+        }
+
+        private static bool _IsOpenMic = true;
+        public static bool EnableMic
+        {
+            get
+            {
+                return _IsOpenMic;
+            }
+            set
+            {
+                _IsOpenMic = value;
+            }
+        }
+
+        private static List<string> _ImageExtension;
+        /// <summary>
+        /// The list is built once and shared; entries are lower-case with a leading dot, so lookups
+        /// must use the same case and form.
+        /// </summary>
+        public static List<string> ImageExtensions => _ImageExtension ?? (_ImageExtension = new List<string>() {
+           ".bmp",".jpg",".tga",".png",".jpeg",".jpga"
+        });
+
+        private static List<string> _NormalExtension;
+        public static List<string> NormalExtensions => _NormalExtension ?? (_NormalExtension = new List<string>() {
+           ".txt",".docx",".doc",".ppt",".pptx",".xls",".xlsx"
+        });
+
+        /// <summary>
+        /// A host name is resolved through DNS and only its first address is used, which may be
+        /// IPv6; failed resolution throws SocketException.
+        /// </summary>
+        public static IPEndPoint PraseIPEndPoint(string hostNameOrIP, int port)
+        {
+            var ip = ParseIPAddress(hostNameOrIP);
+            return new IPEndPoint(ip, port);
+        }
+
+        #region Exeception
+        /// <summary>
+        /// The user only sees a generic "Error" message; the exception itself is not displayed.
+        /// </summary>
+        public static void ReportException(Exception e)
+        {
+            Message.Show("Error");
+        }
+        #endregion
+
+        private static IPAddress ParseIPAddress(string ip)
+        {
+            IPAddress ipAddr;
+            if (IPAddress.TryParse(ip, out ipAddr))
+            {
+                return ipAddr;
+            }
+            else
+            {
+                return Dns.GetHostAddresses(ip).First();
+            }
+        }
+
+        private static WindowState _CurrentWindowState = WindowState.Maximized;
+        public static WindowState CurrentWindowState
+        {
+            get { return _CurrentWindowState; }
+            set
+            {
+                _CurrentWindowState = value;
+            }
+        }
+
+        private static WindowVideoState _WindowState;
+        public static WindowVideoState WindowState
+        {
+            get { return _WindowState; }
+            set { _WindowState = value; }
+        }
+
+        private static bool isHaveCamera = true;
+        public static bool IsHaveCamera
+        {
+            get { return isHaveCamera; }
+            set { isHaveCamera = value; }
+        }
+
+        private static int nLayout = 0;
+        public static int LastLayout
+        {
+            get { return nLayout; }
+            internal set { nLayout = value; }
+        }
+
+        #region LocalFilePath
+        public static string GetLocalRootDataPath()
+        {
+            // ApplicationBase normally ends with a directory separator, which this plain
+            // concatenation relies on.
+            string rootPath = AppDomain.CurrentDomain.SetupInformation.ApplicationBase + "IBoard";
+
+            if (!Directory.Exists(rootPath))
+            {
+                Directory.CreateDirectory(rootPath);
+                DirectoryInfo info = new DirectoryInfo(rootPath);
+                // The hidden attribute is only applied when the folder is created here, not to a
+                // folder that already exists.
+                info.Attributes = FileAttributes.Hidden | FileAttributes.Normal;
+            }
+            return rootPath;
+        }
+        public static string GetLocalDataImagePath()
+        {
+            // CreateDirectory also creates a missing Data parent in one call.
+            var path = GetLocalRootDataPath() + @"\Data\Image";
+            if (!Directory.Exists(path))
+            {
+                Directory.CreateDirectory(path);
+            }
+            return path;
+        }
+        #endregion
+
+        #region 打印通知
+
+        public static void Publish(UIEventType type, object parameter = null)
+        {
+            var payload = new UIEventPayload()
+            {
+                Parameter = parameter
+            };
+            EventAggregator.GetEvent<UINotifyEvent>().Publish(payload);
+        }
+        #endregion
+    }
+}
