@@ -8,7 +8,7 @@ namespace Calvivel.OSS.Provider
     /// A thread-safe bounded message queue
     /// </summary>
     /// <typeparam name="T">The type of the message to be sent.</typeparam>
-    class MessageQueue<T> : IDisposable
+    public class MessageQueue<T> : IDisposable
     {
         /// <summary>Gets the number of messages in the queue</summary>
         public int Count
@@ -108,7 +108,7 @@ namespace Calvivel.OSS.Provider
                 {
                     // Monitor.Wait releases the lock while waiting and reacquires it before the
                     // loop re-checks IsEmpty, so a spurious or shared wakeup is handled.
-                    while (IsEmpty)
+                    while (IsEmpty && !disposed)
                         if (block)
                             Monitor.Wait(locker);
                         else
@@ -288,6 +288,7 @@ namespace Calvivel.OSS.Provider
                 // of waiting on a closed handle.
                 this.disposed = true;
                 buffer.Clear();
+                lock (locker) Monitor.PulseAll(locker);
                 enqueueAutoReset.Close();
                 enqueueAutoReset.Dispose();
                 dequeueAutoReset.Close();
