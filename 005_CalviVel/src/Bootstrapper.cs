@@ -2,9 +2,8 @@ namespace CalviVel {
     using System.Windows;
     using Microsoft.Practices.Prism.Modularity;
     using Microsoft.Practices.Prism.UnityExtensions;
-    using Microsoft.Practices.Unity;
+    using Unity;
     using Microsoft.Practices.Prism.Regions;
-    using VideoLayoutMetroStyle;
 
     /// <summary>
     /// Prism's Run calls these overrides in a fixed order: container, module catalog, shell, then
@@ -13,12 +12,12 @@ namespace CalviVel {
     class Bootstrapper : UnityBootstrapper {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         protected override DependencyObject CreateShell() {
-            return null;
+            return this.Container.Resolve<Shell>();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         protected override IModuleCatalog CreateModuleCatalog() {
-            return null;
+            return new ModuleCatalog().AddModule(typeof(DefautModule));
         }
 
         /// <summary>
@@ -26,7 +25,9 @@ namespace CalviVel {
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         protected override IUnityContainer CreateContainer() {
-            return null;
+            var container = new UnityContainer();
+            Utility.Global.UnityContainer = container;
+            return container;
         }
 
         /// <summary>
@@ -34,6 +35,8 @@ namespace CalviVel {
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         protected override void InitializeShell() {
+            Application.Current.MainWindow = (Window)this.Shell;
+            Application.Current.MainWindow.Show();
         }
     }
 }

@@ -1,9 +1,7 @@
 namespace CalviVel {
     using Microsoft.Practices.Prism.Modularity;
-    using Microsoft.Practices.Unity;
+    using Unity;
     using Microsoft.Practices.Prism.Regions;
-    using VideoMeetings.VideoLayoutDialogs;
-    using ZenveDex.MeetingJoinDialog;
 
     /// <summary>
     /// Loaded by Prism's module manager, which calls Initialize once after construction.
@@ -22,6 +20,8 @@ namespace CalviVel {
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public DefautModule(IUnityContainer container, IRegionViewRegistry registry) {
+            this.container = container;
+            this.regionViewRegistry = registry;
         }
 
         /// <summary>
@@ -29,6 +29,11 @@ namespace CalviVel {
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void Initialize() {
+            // No view of a region is in the build yet. Each is registered here by the issue that
+            // brings it in: MenuView with RegionNames.MenuRegion (issue 11, menus); VideoMainView
+            // with RegionNames.MainRegion and the layout views with RegionNames.VideoLayoutRegion
+            // (issue 13, video screens), e.g.
+            // this.regionViewRegistry.RegisterViewWithRegion(RegionNames.MenuRegion, typeof(MenuView));
         }
     }
 }

@@ -3,8 +3,6 @@ namespace CalviVel {
     using Microsoft.Practices.Prism.Regions;
     using CalviVel.ViewModels;
     using System.ComponentModel;
-    using VideoMeetings.Utils;
-    using VideoMeetings.ViewModels;
     using System.Windows.Controls;
 
     public partial class Shell : Window {
@@ -13,6 +11,13 @@ namespace CalviVel {
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public Shell(ShellModel model) {
+            InitializeComponent();
+            this.DataContext = model;
+            model.View = this;
+            // The main region's name is known only at run time (RegionNames.MainRegion), so the
+            // regions are named here rather than in the XAML.
+            RegionManager.SetRegionName(this.videoRegion, RegionNames.MainRegion);
+            RegionManager.SetRegionName(this.menuRegion, RegionNames.MenuRegion);
         }
 
         /// <summary>
@@ -20,6 +25,9 @@ namespace CalviVel {
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         void Shell_Closing(object sender, CancelEventArgs e) {
+            // Filled by issue 7 (shared core): whether a meeting runs is MeetingSessionManager's
+            // (InMeeting), and the dialog to end or leave it is HostExitVideo; neither is in the
+            // build yet. Then: e.Cancel = true while a meeting runs, and HostExitVideo is offered.
         }
     }
 }

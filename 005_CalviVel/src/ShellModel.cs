@@ -2,14 +2,7 @@ using log4net;
 using Microsoft.Practices.Prism.ViewModel;
 using System.Windows;
 using System.Windows.Input;
-using CalviVel.Controls.Commands;
 using CalviVel.Utility;
-using CalviVel.Utility.BasicSettings;
-using VPCommonTool;
-using VPCommonTool.Data.Shared;
-using VPCommonTool.Helper.Language;
-using VPCommonTool.Utility;
-using ZenveDex;
 
 namespace CalviVel
 {
@@ -24,12 +17,12 @@ namespace CalviVel
         #endregion
 
         /// <summary>
-        /// There is no setter and no initializer in this class, so the value reads as 0.
+        /// The height of the menu region above the main region (Global.MenuHeight).
         /// </summary>
         public double MenuHeight
         {
             get;
-        }
+        } = Global.MenuHeight;
 
         public bool ShowBorder
         {

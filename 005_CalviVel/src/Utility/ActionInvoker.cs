@@ -3,17 +3,13 @@
 using System;
 using System.Net;
 using System.Windows;
-using InkPad.Protocol.RR;
 using log4net;
 using RestSharp;
 using VBoard.Enums;
 using VBoard.Model;
 using VBoard.OmConnect;
-using VBoard.Properties;
 using VBoard.View;
 using VBoard.View.Meeting;
-using VBoard.View.SettingCenter;
-using CalviVel.ViewModels.MeetingMaster;
 
 #endregion
 
@@ -194,7 +190,7 @@ namespace CalviVel.Utility
 
         private void TriggerDisconnectServer()
         {
-            EventManager.TriggerUIEvent(EventManager.MeetingBoardWindow, null, "DisconnectToServer");
+            VBoard.View.Meeting.EventManager.TriggerUIEvent(VBoard.View.Meeting.EventManager.MeetingBoardWindow, null, "DisconnectToServer");
         }
 
         public void Dispose()

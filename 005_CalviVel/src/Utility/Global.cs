@@ -1,21 +1,17 @@
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.Unity;
+using Unity;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.NetworkInformation;
-using VBoard.Serialization;
 using CalviVel.ViewModels.Video;
 using CalviVel.ViewModels;
 using VBoard.Events;
-using CalviVel.ViewModels.Announcement;
-using CalviVel.ViewModels.Attendees;
 using System.Windows;
 using VBoard.Models;
-using VBoardApp;
 
 namespace CalviVel.Utility
 {
@@ -175,8 +171,8 @@ namespace CalviVel.Utility
             }
         }
 
-        private static WindowState _CurrentWindowState = WindowState.Maximized;
-        public static WindowState CurrentWindowState
+        private static System.Windows.WindowState _CurrentWindowState = System.Windows.WindowState.Maximized;
+        public static System.Windows.WindowState CurrentWindowState
         {
             get { return _CurrentWindowState; }
             set

@@ -13,16 +13,13 @@ namespace ZenveDex
     using CalviVel.Utility;
     using log4net;
     using System.Threading;
-    using CalviVel.Controls.UserColumn;
     using ZenveDex.Utility;
     using System.Windows.Threading;
     using System.Runtime;
     using ZenveDex.ViewModel.Video;
     using ZenveDex.Views.Video;
-    using VPCommonTool.Model.UserProfile;
     using log4net.Config;
     using VPCommonTool;
-    using VPCommonTool.Helper.LoginUser;
     using VPCommonTool.Utility;
 
     public partial class App : Application
@@ -41,6 +38,8 @@ namespace ZenveDex
             this.HasInstance();
 
             IpmLogHelper.Info("App:OnStartup");
+            this.Initialize(e);
+            new Bootstrapper().Run();
         }
 
         /// <summary>
@@ -79,9 +78,8 @@ namespace ZenveDex
                     VPCommonTool.PublicSettings.Context.Lang = "zh-CN";
                 }
             }
-            // The settings are seeded with the parameter default "zh-CN". The parsed language
-            // lives only in Context.Lang.
-            LoadUserDefaultSettings();
+            // The settings are seeded with the parsed language (Context.Lang, "zh-CN" by default).
+            LoadUserDefaultSettings(VPCommonTool.PublicSettings.Context.Lang);
         }
 
         /// <summary>
@@ -98,7 +96,7 @@ namespace ZenveDex
             {
                 System.IO.Directory.CreateDirectory(exeFile.Directory.FullName + @"\log");
             }
-            XmlConfigurator.ConfigureAndWatch(exeFile);
+            XmlConfigurator.ConfigureAndWatch(new System.IO.FileInfo(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile));
             // Passing the current time makes the cutoff seven days before this moment.
             this.CleanUp(DateTime.Now);
         }

@@ -7,7 +7,7 @@ namespace ZenveDex.Properties {
         public static Settings Default {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return null;
+                return defaultInstance;
             }
         }
 

@@ -1,0 +1,15 @@
+namespace VBoard.Events
+{
+    using Microsoft.Practices.Prism.Events;
+
+    /// <summary>What Global.Publish sends to the UI.</summary>
+    public class UIEventPayload
+    {
+        public object Parameter { get; set; }
+    }
+
+    /// <summary>The UI notification event of the program's aggregator.</summary>
+    public class UINotifyEvent : CompositePresentationEvent<UIEventPayload>
+    {
+    }
+}

@@ -1,0 +1,37 @@
+namespace VBoard.View.Meeting
+{
+    using System;
+    using System.Windows;
+    using VBoard.OmConnect;
+
+    /// <summary>The meeting board window, when it is the main window.</summary>
+    public class WindowMeetingboard : Window
+    {
+        public bool IsStartedMeeting { get; set; }
+
+        /// <summary>Leaves the running meeting.</summary>
+        public void QuitMeeting()
+        {
+            this.IsStartedMeeting = false;
+        }
+    }
+
+    /// <summary>The meeting main window, when it is the main window, with its board client.</summary>
+    public class WindowMeetingMain : Window
+    {
+        public BoardClient PwBoardClient { get; } = new BoardClient();
+    }
+
+    /// <summary>Named UI events sent to a window ("DisconnectToServer" to the meeting board).</summary>
+    public static class EventManager
+    {
+        public const string MeetingBoardWindow = "MeetingBoardWindow";
+
+        public static event Action<string, object, string> UIEventTriggered;
+
+        public static void TriggerUIEvent(string target, object sender, string command)
+        {
+            UIEventTriggered?.Invoke(target, sender, command);
+        }
+    }
+}
