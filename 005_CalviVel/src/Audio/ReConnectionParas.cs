@@ -1,5 +1,4 @@
 using System;
-using VPCommonTool.Common.Paras;
 
 namespace CalviVel.Audio
 {

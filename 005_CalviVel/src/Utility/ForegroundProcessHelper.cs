@@ -13,6 +13,8 @@ namespace CalviVel.Utility
         /// <summary>
         /// The callback returns false to stop EnumWindows early and true to keep going.
         /// </summary>
+        private delegate bool CallBack(IntPtr hwnd, IntPtr lParam);
+
         [DllImport("user32", EntryPoint = "EnumWindows")]
         private static extern int EnumWindows(CallBack x, int y);
 
