@@ -1,3 +1,4 @@
+// Names Utility/Global.cs calls (gaps/005.md G17), written from those calls.
 namespace VBoard.Events
 {
     using Microsoft.Practices.Prism.Events;
