@@ -1,0 +1,16 @@
+// Names Utility/Global.cs calls (gaps/005.md G17), written from those calls.
+namespace VBoard.Events
+{
+    using Microsoft.Practices.Prism.Events;
+
+    /// <summary>What Global.Publish sends to the UI.</summary>
+    public class UIEventPayload
+    {
+        public object Parameter { get; set; }
+    }
+
+    /// <summary>The UI notification event of the program's aggregator.</summary>
+    public class UINotifyEvent : CompositePresentationEvent<UIEventPayload>
+    {
+    }
+}

@@ -1,0 +1,14 @@
+// Names Utility/Global.cs calls (gaps/005.md G17), written from those calls.
+namespace VBoard.Models
+{
+    using System.Windows;
+
+    /// <summary>Shows a message to the user.</summary>
+    public static class Message
+    {
+        public static void Show(string text)
+        {
+            MessageBox.Show(text);
+        }
+    }
+}

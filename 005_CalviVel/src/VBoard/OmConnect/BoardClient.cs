@@ -1,0 +1,20 @@
+// The board's other-version names that Utility/ActionInvoker.cs calls, written from those calls
+// (gaps/005.md G17); sign-in and the meeting server behind them are not in this program.
+namespace VBoard.OmConnect
+{
+    using System.Threading;
+
+    /// <summary>The board's client to the meeting server: pending operations watch Cancellation.</summary>
+    public class BoardClient
+    {
+        public CancellationTokenSource Cancellation { get; private set; } = new CancellationTokenSource();
+
+        /// <summary>Cancels every pending operation; later operations get a fresh token.</summary>
+        public void OnCancelOperations()
+        {
+            var old = this.Cancellation;
+            this.Cancellation = new CancellationTokenSource();
+            old.Cancel();
+        }
+    }
+}
