@@ -5,7 +5,7 @@ using System.Windows.Media;
 
 namespace CalviVel.Controls
 {
-    public class TextBoxCharacterHelper
+    public partial class TextBoxCharacterHelper
     {
         /// <summary>
         /// This adorner has no visual children and takes whatever size it is arranged to, so it

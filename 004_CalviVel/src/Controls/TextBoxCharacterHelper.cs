@@ -7,7 +7,7 @@ namespace CalviVel.Controls
     /// <summary>
     /// 输入框输入输入字符长度限制
     /// </summary>
-    public class TextBoxCharacterHelper
+    public partial class TextBoxCharacterHelper
     {
         public static readonly DependencyProperty ShowCharacterProperty =
              DependencyProperty.RegisterAttached("ShowCharacter",
@@ -28,7 +28,7 @@ namespace CalviVel.Controls
             DependencyPropertyChangedEventArgs e)
         {
             TextBox txt = d as TextBox;
-            if (e.OldValue == null && e.NewValue != null && (bool)e.NewValue == true)
+            if (e.NewValue != null && (bool)e.NewValue == true)
             {
                 RoutedEventHandler loadHandler = null;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Documents;
-using DralaNia.Common.Logger;
 using System.Windows.Media;
 using System.Windows.Input;
 using CalviVel.Controls.InkPad;

@@ -48,5 +48,30 @@ namespace CalviVel.Controls.Commands
                 _parameter = value;
             }
         }
+
+        /// <summary>
+        /// The element the event was aimed at.
+        /// </summary>
+        public object Target { get; set; }
+
+        /// <summary>
+        /// The window that holds the sender.
+        /// </summary>
+        public Window Window { get; set; }
+
+        /// <summary>
+        /// The pressed key of a key event, as its name ("D1", "Back" ...).
+        /// </summary>
+        public string Key { get; set; }
+
+        /// <summary>
+        /// The value a handler derives from the key.
+        /// </summary>
+        public string Value { get; set; }
+
+        /// <summary>
+        /// Whether a handler accepted the key.
+        /// </summary>
+        public bool ReturnValue { get; set; }
     }
 }

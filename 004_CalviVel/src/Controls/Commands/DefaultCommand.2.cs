@@ -1,3 +1,5 @@
+using System;
+
 namespace CalviVel.Controls.Commands
 {
     /// <summary>
@@ -5,6 +7,14 @@ namespace CalviVel.Controls.Commands
     /// </summary>
     public class DefaultCommand : DefaultCommand<object>
     {
+        public DefaultCommand(Action<object> executeAction)
+            : base(executeAction)
+        {
+        }
 
+        public DefaultCommand(Action<object> executeAction, Func<object, bool> canExecuteAction)
+            : base(executeAction, canExecuteAction)
+        {
+        }
     }
 }

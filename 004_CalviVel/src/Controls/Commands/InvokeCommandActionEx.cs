@@ -74,9 +74,21 @@ namespace CalviVel.Controls.Commands
         {
             ICommand command = ResolveCommand();
 
-            if (command != null && command.CanExecute(CommandParameter))
+            // The command gets the trigger's event together with the CommandParameter.
+            var routed = parameter as RoutedEventArgs;
+            var args = new CommandParameterEx
             {
-                command.Execute(CommandParameter);
+                Sender = AssociatedObject,
+                EventArgs = parameter as EventArgs,
+                Parameter = CommandParameter,
+                Target = routed != null ? routed.Source : AssociatedObject,
+                Window = Window.GetWindow(AssociatedObject),
+                Key = (parameter as KeyEventArgs)?.Key.ToString(),
+            };
+
+            if (command != null && command.CanExecute(args))
+            {
+                command.Execute(args);
             }
         }
 

@@ -15,7 +15,7 @@ namespace CalviVel.Controls.Converters
 
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            return null;
+            return value is bool && (bool)value ? Visibility.Visible : Visibility.Collapsed;
         }
 
         /// <summary>
@@ -24,7 +24,7 @@ namespace CalviVel.Controls.Converters
         /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            return null;
+            return value is Visibility && (Visibility)value == Visibility.Visible;
         }
         #endregion
 
@@ -41,12 +41,12 @@ namespace CalviVel.Controls.Converters
 
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            return null;
+            return value is bool && (bool)value ? Visibility.Visible : Visibility.Hidden;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            return null;
+            return value is Visibility && (Visibility)value == Visibility.Visible;
         }
         #endregion
 
@@ -59,12 +59,12 @@ namespace CalviVel.Controls.Converters
 
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            return null;
+            return value is bool && (bool)value ? Visibility.Collapsed : Visibility.Visible;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            return null;
+            return !(value is Visibility && (Visibility)value == Visibility.Visible);
         }
         #endregion
 
@@ -76,12 +76,12 @@ namespace CalviVel.Controls.Converters
         #region IValueConverter 成员
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            return null;
+            return value is bool && (bool)value ? Visibility.Visible : Visibility.Collapsed;
         } 
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            return null;
+            return value is Visibility && (Visibility)value == Visibility.Visible;
         }
         #endregion
 
@@ -99,12 +99,12 @@ namespace CalviVel.Controls.Converters
 
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            return null;
+            return value is Visibility && (Visibility)value == Visibility.Visible;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            return null;
+            return value is bool && (bool)value ? Visibility.Visible : Visibility.Collapsed;
         }
         #endregion
 
@@ -119,7 +119,7 @@ namespace CalviVel.Controls.Converters
         #region IValueConverter 成员
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            return null;   
+            return string.IsNullOrEmpty(value as string) ? Visibility.Collapsed : Visibility.Visible;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)

@@ -13,7 +13,17 @@ namespace CalviVel.Controls.Converters
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return null;
+            var solid = value as SolidColorBrush;
+            if (solid != null)
+            {
+                return GetSolidColorBrushMouseOnBrush(solid, new System.Windows.Point(0.5, 0), new System.Windows.Point(0.5, 1));
+            }
+            var radial = value as RadialGradientBrush;
+            if (radial != null)
+            {
+                return GetRadialGradientBrushMouseOnBrush(radial.Clone());
+            }
+            return value;
         }
 
         /// <summary>

@@ -13,7 +13,17 @@ namespace CalviVel.Controls.Converters
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return null;
+            var solid = value as SolidColorBrush;
+            if (solid != null)
+            {
+                return new SolidColorBrush(GetDarkerColor(solid.Color, 2));
+            }
+            var radial = value as RadialGradientBrush;
+            if (radial != null)
+            {
+                return GetRadialGradientBrushMouseOnBrush(radial.Clone());
+            }
+            return value;
         }
 
         /// <summary>
