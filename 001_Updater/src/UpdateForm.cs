@@ -318,12 +318,12 @@ namespace Updater
                 {
                     System.Threading.Thread.Sleep(1000);
                     List<string> localFiles = (from f in this._Monitor.LocalManifest.Files
-                                               select f.FileName.ToLower()).ToList<string>();
+                                               select f.FileName).ToList<string>();
                     List<string> remoteFiles = (from f in this._Monitor.RemoteManifest.Files
                                                 select f.FileName.ToLower()).ToList<string>();
                     foreach (string fileName in localFiles)
                     {
-                        if (!remoteFiles.Contains(fileName))
+                        if (!remoteFiles.Contains(fileName.ToLower()))
                         {
                             FileInfo file = new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, fileName));
                             FileUtil.DeleteFile(file.FullName);
@@ -393,6 +393,11 @@ namespace Updater
 
         private void btnUpdate_Click(object sender, EventArgs e)
         {
+            if (!this._Monitor.HasNewVersion)
+            {
+                Application.Exit();
+                return;
+            }
             Task.Factory.StartNew(delegate
             {
                 this.Download(this._Monitor);

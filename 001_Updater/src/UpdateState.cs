@@ -1,0 +1,8 @@
+namespace Updater
+{
+    public enum UpdateState
+    {
+        Downloading,
+        Installing
+    }
+}
