@@ -8,11 +8,11 @@ using System.Security;
 internal partial class Module1
 {
 
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
+	[DllImport("MirivanSDK", EntryPoint = "mirivan_delete_sized", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void delete(void* p0, uint p1);
 
 
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
+	[DllImport("MirivanSDK", EntryPoint = "mirivan_delete", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void delete(void* p0);
 
 	/// <summary>
@@ -513,7 +513,7 @@ internal partial class Module1
 			zw((std.bs*)((byte*)r + 124));
 		}
 		*(int*)((byte*)r + 84) = 0;
-		aax((cb*)((byte*)r + 88), null);
+		SetJoinLiveResultDelegate((cb*)((byte*)r + 88), null);
 		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(aby((ci*)((byte*)r + 120))))
 		{
 			aac((std.bu*)((byte*)r + 112));
@@ -603,7 +603,7 @@ internal partial class Module1
 				MIRIVAN.COMMON.MirivanStreamInfo* ptr = pStreamInfo;
 				for (;;)
 				{
-					array[num] = ye(ptr);
+					array[num] = ConvertStreamInfo(ptr);
 					num++;
 					// 1856 is the native size of one MirivanStreamInfo, and the stride must match the
 					// native layout exactly.
@@ -630,7 +630,7 @@ internal partial class Module1
 				MIRIVAN.COMMON.MirivanStreamInfo* ptr = pStreamInfo;
 				for (;;)
 				{
-					array[num] = ye(ptr);
+					array[num] = ConvertStreamInfo(ptr);
 					num++;
 					ptr = (MIRIVAN.COMMON.MirivanStreamInfo*)((byte*)ptr + 1856);
 					if ((uint)num >= streamCount)
@@ -717,7 +717,7 @@ internal partial class Module1
 
 	internal static unsafe void LiveRoomOnLiveEvent(Mirivan.LiveRoom.MirivanLiveRoomCallback* r, int @event, MIRIVAN.AV.EventInfo* pInfo)
 	{
-		if (!object.ReferenceEquals(abf((cd*)((byte*)r + 64)), null))
+		if (!object.ReferenceEquals(PeekLiveEventCallback((cd*)((byte*)r + 64)), null))
 		{
 			// An empty dictionary is passed when pInfo is null or the count is zero.
 			Dictionary<string, string> dictionary = new Dictionary<string, string>();
@@ -745,7 +745,7 @@ internal partial class Module1
 					}
 				}
 			}
-			abe((cd*)((byte*)r + 64)).OnLiveEvent(@event, dictionary);
+			GetLiveEventCallback((cd*)((byte*)r + 64)).OnLiveEvent(@event, dictionary);
 		}
 	}
 }

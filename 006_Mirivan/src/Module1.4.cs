@@ -7,6 +7,9 @@ using MIRIVAN.AV;
 using Mirivan.MediaSide;
 using Mirivan.MixStream;
 using Mirivan.LiveRoom;
+using IMirivanLiveEventCallback = Mirivan.LiveRoom.IMirivanLiveEventCallback;
+using IMirivanDeviceStateCallback = Mirivan.LiveRoom.IMirivanDeviceStateCallback;
+using MirivanCompleteMixStreamConfig = MIRIVAN.AV.MirivanCompleteMixStreamConfig;
 
 internal partial class Module1
 {
@@ -286,7 +289,7 @@ internal partial class Module1
   /// </summary>
   internal static unsafe void acq(std.dh* r)
   {
-    Module1.vz(*(int*) r, 1U, 24U);
+    Module1.Deallocate((void*) *(int*) r, 1U, 24U);
   }
 
   /// <summary>
@@ -308,8 +311,8 @@ internal partial class Module1
       std.dg* dgPtr = (std.dg*) ((byte*) _Rootnode + 16);
       // The value stored at offset 16 holds a managed handle 4 bytes in. It is released before its
       // 24-byte node is freed, or the handle would be lost.
-      Module1.yu((bj*) ((byte*) dgPtr + 4));
-      Module1.vz((void*) _Rootnode, 1U, 24U);
+      Module1.FreeReliableMessageDelegate((bj*) ((byte*) dgPtr + 4));
+      Module1.Deallocate((void*) _Rootnode, 1U, 24U);
       _Rootnode = cpPtr2;
       cpPtr1 = cpPtr2;
     }
@@ -318,7 +321,7 @@ internal partial class Module1
 
   internal static unsafe void act(std.dk* r)
   {
-    Module1.vz(*(int*) r, 1U, 24U);
+    Module1.Deallocate((void*) *(int*) r, 1U, 24U);
   }
 
   /// <summary>
@@ -335,8 +338,8 @@ internal partial class Module1
       Module1.acv(r, *((std.cr**) crPtr1 + 2));
       std.cr* crPtr2 = *(std.cr**) crPtr1;
       std.dj* djPtr = (std.dj*) ((byte*) _Rootnode + 16);
-      Module1.ze((bm*) ((byte*) djPtr + 4));
-      Module1.vz((void*) _Rootnode, 1U, 24U);
+      Module1.FreeRelayDelegate((bm*) ((byte*) djPtr + 4));
+      Module1.Deallocate((void*) _Rootnode, 1U, 24U);
       _Rootnode = crPtr2;
       crPtr1 = crPtr2;
     }
@@ -345,7 +348,7 @@ internal partial class Module1
 
   internal static unsafe void acw(std.dn* r)
   {
-    Module1.vz(*(int*) r, 1U, 24U);
+    Module1.Deallocate((void*) *(int*) r, 1U, 24U);
   }
 
   internal static unsafe void acy(std.bn* r, std.ct* _Rootnode)
@@ -358,8 +361,8 @@ internal partial class Module1
       Module1.acy(r, *((std.ct**) ctPtr1 + 2));
       std.ct* ctPtr2 = *(std.ct**) ctPtr1;
       std.dm* dmPtr = (std.dm*) ((byte*) _Rootnode + 16);
-      Module1.zk((bo*) ((byte*) dmPtr + 4));
-      Module1.vz((void*) _Rootnode, 1U, 24U);
+      Module1.FreeBigRoomMessageDelegate((bo*) ((byte*) dmPtr + 4));
+      Module1.Deallocate((void*) _Rootnode, 1U, 24U);
       _Rootnode = ctPtr2;
       ctPtr1 = ctPtr2;
     }
@@ -368,7 +371,7 @@ internal partial class Module1
 
   internal static unsafe void acz(std.dr* r)
   {
-    Module1.vz(*(int*) r, 1U, 24U);
+    Module1.Deallocate((void*) *(int*) r, 1U, 24U);
   }
 
   internal static unsafe void adb(std.bp* r, std.cv* _Rootnode)
@@ -381,8 +384,8 @@ internal partial class Module1
       Module1.adb(r, *((std.cv**) cvPtr1 + 2));
       std.cv* cvPtr2 = *(std.cv**) cvPtr1;
       std.dq* dqPtr = (std.dq*) ((byte*) _Rootnode + 16);
-      Module1.zq((bq*) ((byte*) dqPtr + 4));
-      Module1.vz((void*) _Rootnode, 1U, 24U);
+      Module1.FreeRoomMessageDelegate((bq*) ((byte*) dqPtr + 4));
+      Module1.Deallocate((void*) _Rootnode, 1U, 24U);
       _Rootnode = cvPtr2;
       cvPtr1 = cvPtr2;
     }
@@ -391,7 +394,7 @@ internal partial class Module1
 
   internal static unsafe void adc(std.du* r)
   {
-    Module1.vz(*(int*) r, 1U, 24U);
+    Module1.Deallocate((void*) *(int*) r, 1U, 24U);
   }
 
   internal static unsafe void adf(std.bs* r, std.cz* _Rootnode)
@@ -405,7 +408,7 @@ internal partial class Module1
       std.cz* czPtr2 = *(std.cz**) czPtr1;
       std.dt* dtPtr = (std.dt*) ((byte*) _Rootnode + 16);
       Module1.ahu((bt*) ((byte*) dtPtr + 4));
-      Module1.vz((void*) _Rootnode, 1U, 24U);
+      Module1.Deallocate((void*) _Rootnode, 1U, 24U);
       _Rootnode = czPtr2;
       czPtr1 = czPtr2;
     }
@@ -414,7 +417,7 @@ internal partial class Module1
 
   internal static unsafe void adg(std.dx* r)
   {
-    Module1.vz(*(int*) r, 1U, 24U);
+    Module1.Deallocate((void*) *(int*) r, 1U, 24U);
   }
 
   internal static unsafe void adi(std.bu* r, std.cx* _Rootnode)
@@ -427,8 +430,8 @@ internal partial class Module1
       Module1.adi(r, *((std.cx**) cxPtr1 + 2));
       std.cx* cxPtr2 = *(std.cx**) cxPtr1;
       std.dw* dwPtr = (std.dw*) ((byte*) _Rootnode + 16);
-      Module1.aag((bv*) ((byte*) dwPtr + 4));
-      Module1.vz((void*) _Rootnode, 1U, 24U);
+      Module1.FreePreviewSnapshotDelegate((bv*) ((byte*) dwPtr + 4));
+      Module1.Deallocate((void*) _Rootnode, 1U, 24U);
       _Rootnode = cxPtr2;
       cxPtr1 = cxPtr2;
     }
@@ -440,12 +443,12 @@ internal partial class Module1
   /// </summary>
   internal static unsafe void adj(std.ea* r)
   {
-    Module1.vz(*(int*) r, 1U, 44U);
+    Module1.Deallocate((void*) *(int*) r, 1U, 44U);
   }
 
   internal static unsafe void adm(std.ed* r)
   {
-    Module1.vz(*(int*) r, 1U, 24U);
+    Module1.Deallocate((void*) *(int*) r, 1U, 24U);
   }
 
   /// <summary>
@@ -463,7 +466,7 @@ internal partial class Module1
       std.dd* ddPtr2 = *(std.dd**) ddPtr1;
       std.ec* ecPtr = (std.ec*) ((byte*) _Rootnode + 16);
       Module1.abw((ch*) ((byte*) ecPtr + 4));
-      Module1.vz((void*) _Rootnode, 1U, 24U);
+      Module1.Deallocate((void*) _Rootnode, 1U, 24U);
       _Rootnode = ddPtr2;
       ddPtr1 = ddPtr2;
     }
@@ -472,7 +475,7 @@ internal partial class Module1
 
   internal static unsafe void adp(std.eg* r)
   {
-    Module1.vz(*(int*) r, 1U, 44U);
+    Module1.Deallocate((void*) *(int*) r, 1U, 44U);
   }
 
   [SecuritySafeCritical]
@@ -489,47 +492,47 @@ internal partial class Module1
 
   internal static unsafe void adw(std.dh* r, std.cp* _Pnode)
   {
-    Module1.vz((void*) _Pnode, 1U, 24U);
+    Module1.Deallocate((void*) _Pnode, 1U, 24U);
   }
 
   internal static unsafe void ady(std.dk* r, std.cr* _Pnode)
   {
-    Module1.vz((void*) _Pnode, 1U, 24U);
+    Module1.Deallocate((void*) _Pnode, 1U, 24U);
   }
 
   internal static unsafe void aea(std.dn* r, std.ct* _Pnode)
   {
-    Module1.vz((void*) _Pnode, 1U, 24U);
+    Module1.Deallocate((void*) _Pnode, 1U, 24U);
   }
 
   internal static unsafe void aec(std.dr* r, std.cv* _Pnode)
   {
-    Module1.vz((void*) _Pnode, 1U, 24U);
+    Module1.Deallocate((void*) _Pnode, 1U, 24U);
   }
 
   internal static unsafe void aee(std.du* r, std.cz* _Pnode)
   {
-    Module1.vz((void*) _Pnode, 1U, 24U);
+    Module1.Deallocate((void*) _Pnode, 1U, 24U);
   }
 
   internal static unsafe void aeg(std.dx* r, std.cx* _Pnode)
   {
-    Module1.vz((void*) _Pnode, 1U, 24U);
+    Module1.Deallocate((void*) _Pnode, 1U, 24U);
   }
 
   internal static unsafe void aei(std.ea* r, std.db* _Pnode)
   {
-    Module1.vz((void*) _Pnode, 1U, 44U);
+    Module1.Deallocate((void*) _Pnode, 1U, 44U);
   }
 
   internal static unsafe void aek(std.ed* r, std.dd* _Pnode)
   {
-    Module1.vz((void*) _Pnode, 1U, 24U);
+    Module1.Deallocate((void*) _Pnode, 1U, 24U);
   }
 
   internal static unsafe void aem(std.eg* r, std.df* _Pnode)
   {
-    Module1.vz((void*) _Pnode, 1U, 44U);
+    Module1.Deallocate((void*) _Pnode, 1U, 44U);
   }
 
   /// <summary>
@@ -624,50 +627,50 @@ internal partial class Module1
   internal static unsafe void air(std.bi* r, std.cp* _Newnode)
   {
     std.dg* dgPtr = (std.dg*) ((byte*) _Newnode + 16);
-    Module1.yu((bj*) ((byte*) dgPtr + 4));
-    Module1.vz((void*) _Newnode, 1U, 24U);
+    Module1.FreeReliableMessageDelegate((bj*) ((byte*) dgPtr + 4));
+    Module1.Deallocate((void*) _Newnode, 1U, 24U);
   }
 
   internal static unsafe void ait(std.bl* r, std.cr* _Newnode)
   {
     std.dj* djPtr = (std.dj*) ((byte*) _Newnode + 16);
-    Module1.ze((bm*) ((byte*) djPtr + 4));
-    Module1.vz((void*) _Newnode, 1U, 24U);
+    Module1.FreeRelayDelegate((bm*) ((byte*) djPtr + 4));
+    Module1.Deallocate((void*) _Newnode, 1U, 24U);
   }
 
   internal static unsafe void aiv(std.bn* r, std.ct* _Newnode)
   {
     std.dm* dmPtr = (std.dm*) ((byte*) _Newnode + 16);
-    Module1.zk((bo*) ((byte*) dmPtr + 4));
-    Module1.vz((void*) _Newnode, 1U, 24U);
+    Module1.FreeBigRoomMessageDelegate((bo*) ((byte*) dmPtr + 4));
+    Module1.Deallocate((void*) _Newnode, 1U, 24U);
   }
 
   internal static unsafe void aix(std.bp* r, std.cv* _Newnode)
   {
     std.dq* dqPtr = (std.dq*) ((byte*) _Newnode + 16);
-    Module1.zq((bq*) ((byte*) dqPtr + 4));
-    Module1.vz((void*) _Newnode, 1U, 24U);
+    Module1.FreeRoomMessageDelegate((bq*) ((byte*) dqPtr + 4));
+    Module1.Deallocate((void*) _Newnode, 1U, 24U);
   }
 
   internal static unsafe void aiz(std.bs* r, std.cz* _Newnode)
   {
     std.dt* dtPtr = (std.dt*) ((byte*) _Newnode + 16);
     Module1.ahu((bt*) ((byte*) dtPtr + 4));
-    Module1.vz((void*) _Newnode, 1U, 24U);
+    Module1.Deallocate((void*) _Newnode, 1U, 24U);
   }
 
   internal static unsafe void ajb(std.bu* r, std.cx* _Newnode)
   {
     std.dw* dwPtr = (std.dw*) ((byte*) _Newnode + 16);
-    Module1.aag((bv*) ((byte*) dwPtr + 4));
-    Module1.vz((void*) _Newnode, 1U, 24U);
+    Module1.FreePreviewSnapshotDelegate((bv*) ((byte*) dwPtr + 4));
+    Module1.Deallocate((void*) _Newnode, 1U, 24U);
   }
 
   internal static unsafe void ajf(std.cg* r, std.dd* _Newnode)
   {
     std.ec* ecPtr = (std.ec*) ((byte*) _Newnode + 16);
     Module1.abw((ch*) ((byte*) ecPtr + 4));
-    Module1.vz((void*) _Newnode, 1U, 24U);
+    Module1.Deallocate((void*) _Newnode, 1U, 24U);
   }
 
   [SecuritySafeCritical]

@@ -26,12 +26,12 @@ namespace Mirivan.LiveRoom
 
         unsafe public static string Version()
         {
-            return ZenveTix.UnsafeStatic.GetPtrWrapper(ZenveTix.UnsafeStatic.GetVersion());
+            return Module1.amb(Module1.GetVersion());
         }
 
         unsafe public static string Version2()
         {
-            return ZenveTix.UnsafeStatic.GetPtrWrapper(ZenveTix.UnsafeStatic.GetVersion2());
+            return Module1.amb(Module1.GetVersion2());
         }
 
         /// <summary>
@@ -41,39 +41,39 @@ namespace Mirivan.LiveRoom
         [return: MarshalAs(UnmanagedType.I1)]
         unsafe public static bool SetLogDir(String logDir)
         {
-            return ZenveTix.UnsafeStatic.SetLogDir(ZenveTix.UnsafeStatic.cstr_from_csstr(logDir));
+            return Module1.SetLogDir(Module1.cstr_from_csstr(logDir));
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         unsafe public static bool SetLogDirAndSize(String logDir, ulong logFileSize)
         {
-            return ZenveTix.UnsafeStatic.SetLogDirAndSize(ZenveTix.UnsafeStatic.cstr_from_csstr(logDir), logFileSize);
+            return Module1.SetLogDirAndSize(Module1.cstr_from_csstr(logDir), logFileSize);
         }
 
         public static void UploadLog()
         {
-            ZenveTix.UnsafeStatic.UploadLog();
+            Module1.UploadLog();
         }
 
         public static void SetVerbose([MarshalAs(UnmanagedType.I1)] bool verbose)
         {
-            ZenveTix.UnsafeStatic.SetVerbose(verbose);
+            Module1.SetVerbose(verbose);
         }
 
         public static void SetUseTestEnv([MarshalAs(UnmanagedType.I1)]bool testEnv)
         {
-            ZenveTix.UnsafeStatic.SetUseTestEnv((bool)testEnv);
+            Module1.SetUseTestEnv((bool)testEnv);
         }
 
         unsafe public static void SetPlatformInfo(String info)
         {
-            ZenveTix.UnsafeStatic.SetPlatformInfo(ZenveTix.UnsafeStatic.cstr_from_csstr(info));
+            Module1.SetPlatformInfo(Module1.cstr_from_csstr(info));
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public static bool SetBusinessType(int type)
         {
-            return ZenveTix.UnsafeStatic.SetBusinessType(type);
+            return Module1.SetBusinessType(type);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
@@ -83,10 +83,10 @@ namespace Mirivan.LiveRoom
             {
                 // Both strings are converted before the single native call, which receives the ID
                 // first and the name second.
-                sbyte* _userid = ZenveTix.UnsafeStatic.cstr_from_csstr(userID);
-                sbyte* _username = ZenveTix.UnsafeStatic.cstr_from_csstr(userName);
+                sbyte* _userid = Module1.cstr_from_csstr(userID);
+                sbyte* _username = Module1.cstr_from_csstr(userName);
 
-                return ZenveTix.UnsafeStatic.SetUser(_userid, _username);
+                return Module1.SetUser(_userid, _username);
             }
         }
 
@@ -94,7 +94,7 @@ namespace Mirivan.LiveRoom
         [return: MarshalAs(UnmanagedType.I1)]
         public bool UnInitSDK()
         {
-            return ZenveTix.UnsafeStatic.UnInitSDK();
+            return Module1.UnInitSDK();
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
@@ -104,19 +104,19 @@ namespace Mirivan.LiveRoom
             {
                 // The interface is stored in the room slot inside the native callback block. This
                 // always reports true, because the native setter returns nothing that is checked.
-                ZenveTix.UnsafeStatic.SetRoomCallback(&m_pCallback->roomCallback, callback);
+                Module1.acl(&m_pCallback->roomCallback, callback);
             }
             return true;
         }
 
         public void SetRoomConfig([MarshalAs(UnmanagedType.I1)] bool audienceCreateRoom, [MarshalAs(UnmanagedType.I1)] bool userStateUpdate)
         {
-            ZenveTix.UnsafeStatic.SetRoomConfig(audienceCreateRoom, userStateUpdate);
+            Module1.SetRoomConfig(audienceCreateRoom, userStateUpdate);
         }
 
         unsafe public void SetCustomToken(String thirdPartyToken)
         {
-            ZenveTix.UnsafeStatic.SetCustomToken(ZenveTix.UnsafeStatic.cstr_from_csstr(thirdPartyToken));
+            Module1.SetCustomToken(Module1.cstr_from_csstr(thirdPartyToken));
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
@@ -132,10 +132,10 @@ namespace Mirivan.LiveRoom
             {
                 // The stored login callback is cleared before the native logout, so a login result
                 // that arrives afterwards is not passed to the delegate given to LoginRoom.
-                ZenveTix.UnsafeStatic.ClearLoginCallback(m_pCallback);
+                Module1.ClearLoginCallback(m_pCallback);
             }
 
-            return ZenveTix.UnsafeStatic.LogoutRoom();
+            return Module1.LogoutRoom();
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
@@ -146,7 +146,7 @@ namespace Mirivan.LiveRoom
             {
                 unsafe
                 {
-                    sbyte* _content_ptr = ZenveTix.UnsafeStatic.cstr_from_csstr(content);
+                    sbyte* _content_ptr = Module1.cstr_from_csstr(content);
                     
                     int ret = -1;
                     if (memberList.Length > 0)
@@ -154,7 +154,7 @@ namespace Mirivan.LiveRoom
                         // The buffer holds one native MirivanUser per member. The native heap
                         // allocates it, and it is released by the Free call below on every path,
                         // including after a validation failure.
-                        sbyte* _member_list_content = (sbyte*)ZenveTix.UnsafeStatic.zenvetix_FallocatorPtrWrapper((uint)(memberList.Length * sizeof(MIRIVAN.ROOM.MirivanUser)));
+                        sbyte* _member_list_content = (sbyte*)Module1.zenvetix_FallocatorPtrWrapper((uint)(memberList.Length * sizeof(MIRIVAN.ROOM.MirivanUser)));
                         MIRIVAN.ROOM.MirivanUser* _member_list_ptr = (MIRIVAN.ROOM.MirivanUser*)_member_list_content;
 
                         bool bBreak = false;
@@ -172,7 +172,7 @@ namespace Mirivan.LiveRoom
                             // The ID is copied to offset 0 of the current entry. For an ID of
                             // length 5, bytes 0 to 4 hold the characters and the rest of the 64
                             // bytes is zero-filled by the copy.
-                            ZenveTix.UnsafeStatic.strncpy((sbyte*)_member_list_ptr, ZenveTix.UnsafeStatic.cstr_from_csstr(user.userID), 64);
+                            Module1.strncpy((sbyte*)_member_list_ptr, Module1.cstr_from_csstr(user.userID), 64);
                             // The name follows the same 1 to 63 rule as the ID. It is checked only
                             // after the ID has already been copied into the buffer, which is
                             // harmless because the buffer is freed when the loop breaks.
@@ -183,7 +183,7 @@ namespace Mirivan.LiveRoom
                             }
 
                             // The name goes right after the 64-byte ID field of the same entry.
-                            ZenveTix.UnsafeStatic.strncpy((sbyte*)_member_list_ptr + 64, ZenveTix.UnsafeStatic.cstr_from_csstr(user.userName), 256);
+                            Module1.strncpy((sbyte*)_member_list_ptr + 64, Module1.cstr_from_csstr(user.userName), 256);
 
                             // The pointer advances by sizeof(MirivanUser) per member. Entry i
                             // therefore starts at i times that size from the base of the buffer,
@@ -198,20 +198,20 @@ namespace Mirivan.LiveRoom
                             // The base address and the member count are passed, not the advanced
                             // pointer. The return value is the sequence that identifies this
                             // command's result.
-                            ret = ZenveTix.UnsafeStatic.SendCustomCommand((MIRIVAN.ROOM.MirivanUser*)_member_list_content, (uint)memberList.Length, _content_ptr);
+                            ret = Module1.SendCustomCommand((MIRIVAN.ROOM.MirivanUser*)_member_list_content, (uint)memberList.Length, _content_ptr);
                         }
                         else
                         {
                             ret = -1;
                         }
 
-                        ZenveTix.UnsafeStatic.Free(_member_list_content);
+                        Module1.Free(_member_list_content);
                         // The result delegate is stored under the returned sequence only after a
                         // send that did not fail. A result is then matched to the call that
                         // produced it.
                         if (ret != -1)
                         {
-                            ZenveTix.UnsafeStatic.SetCustomCommandCallback(m_pCallback, ret, _delegate);
+                            Module1.SetCustomCommandCallback(m_pCallback, ret, _delegate);
                             
                             return true;
                         }
@@ -229,7 +229,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                ZenveTix.UnsafeStatic.SetLiveEventCallback(&m_pCallback->liveEventCallback, callback);
+                Module1.abg(&m_pCallback->liveEventCallback, callback);
             }
             return true;
         }
@@ -239,7 +239,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                ZenveTix.UnsafeStatic.SetDeviceStateCallback(&m_pCallback->avDeviceEventCallback, callback);
+                Module1.abk(&m_pCallback->avDeviceEventCallback, callback);
             }
             return true;
         }
@@ -249,7 +249,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                ZenveTix.UnsafeStatic.SetAVEngineCallback(&m_pCallback->avEngineCallback, callback);
+                Module1.abo(&m_pCallback->avEngineCallback, callback);
             }
             return true;
         }
@@ -259,7 +259,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                return ZenveTix.UnsafeStatic.SetAudioDevice((MIRIVAN.AV.AudioDeviceType)deviceType, ZenveTix.UnsafeStatic.cstr_from_csstr(deviceId));
+                return Module1.SetAudioDevice((MIRIVAN.AV.AudioDeviceType)deviceType, Module1.cstr_from_csstr(deviceId));
             }
         }
 
@@ -268,7 +268,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                return ZenveTix.UnsafeStatic.SetVideoDevice(ZenveTix.UnsafeStatic.cstr_from_csstr(deviceId), (MIRIVAN.AV.PublishChannelIndex)index);
+                return Module1.SetVideoDevice(Module1.cstr_from_csstr(deviceId), (MIRIVAN.AV.PublishChannelIndex)index);
             }
         }
 
@@ -278,20 +278,20 @@ namespace Mirivan.LiveRoom
             unsafe
             {
                 // Overloads without a channel index always target PublishChannelIndex.Main.
-                return ZenveTix.UnsafeStatic.SetVideoDevice(ZenveTix.UnsafeStatic.cstr_from_csstr(deviceId), MIRIVAN.AV.PublishChannelIndex.Main);
+                return Module1.SetVideoDevice(Module1.cstr_from_csstr(deviceId), MIRIVAN.AV.PublishChannelIndex.Main);
             }
         }
 
         public void EnableMixSystemPlayout([MarshalAs(UnmanagedType.I1)] bool enable)
         {
-            ZenveTix.UnsafeStatic.EnableMixSystemPlayout(enable);
+            Module1.EnableMixSystemPlayout(enable);
         }
 
         public int GetMicDeviceVolume(String deviceId)
         {
             unsafe
             {
-                return ZenveTix.UnsafeStatic.GetMicDeviceVolume(ZenveTix.UnsafeStatic.cstr_from_csstr(deviceId));
+                return Module1.GetMicDeviceVolume(Module1.cstr_from_csstr(deviceId));
             }
         }
 
@@ -299,7 +299,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                ZenveTix.UnsafeStatic.SetMicDeviceVolume(ZenveTix.UnsafeStatic.cstr_from_csstr(deviceId), volume);
+                Module1.SetMicDeviceVolume(Module1.cstr_from_csstr(deviceId), volume);
             }
         }
 
@@ -308,7 +308,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                return ZenveTix.UnsafeStatic.GetMicDeviceMute(ZenveTix.UnsafeStatic.cstr_from_csstr(deviceId));
+                return Module1.GetMicDeviceMute(Module1.cstr_from_csstr(deviceId));
             }
         }
 
@@ -316,7 +316,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                ZenveTix.UnsafeStatic.SetMicDeviceMute(ZenveTix.UnsafeStatic.cstr_from_csstr(deviceId), mute);
+                Module1.SetMicDeviceMute(Module1.cstr_from_csstr(deviceId), mute);
             }
         }
 
@@ -324,7 +324,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                return ZenveTix.UnsafeStatic.GetSpeakerDeviceVolume(ZenveTix.UnsafeStatic.cstr_from_csstr(deviceId));
+                return Module1.GetSpeakerDeviceVolume(Module1.cstr_from_csstr(deviceId));
             }
         }
 
@@ -332,7 +332,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                ZenveTix.UnsafeStatic.SetSpeakerDeviceVolume(ZenveTix.UnsafeStatic.cstr_from_csstr(deviceId), volume);
+                Module1.SetSpeakerDeviceVolume(Module1.cstr_from_csstr(deviceId), volume);
             }
         }
 
@@ -340,7 +340,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                return ZenveTix.UnsafeStatic.GetSpeakerSimpleVolume(ZenveTix.UnsafeStatic.cstr_from_csstr(deviceId));
+                return Module1.GetSpeakerSimpleVolume(Module1.cstr_from_csstr(deviceId));
             }
         }
 
@@ -348,7 +348,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                ZenveTix.UnsafeStatic.SetSpeakerSimpleVolume(ZenveTix.UnsafeStatic.cstr_from_csstr(deviceId), volume);
+                Module1.SetSpeakerSimpleVolume(Module1.cstr_from_csstr(deviceId), volume);
             }
         }
 
@@ -357,7 +357,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                return ZenveTix.UnsafeStatic.GetSpeakerDeviceMute(ZenveTix.UnsafeStatic.cstr_from_csstr(deviceId));
+                return Module1.GetSpeakerDeviceMute(Module1.cstr_from_csstr(deviceId));
             }
         }
 
@@ -365,7 +365,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                ZenveTix.UnsafeStatic.SetSpeakerDeviceMute(ZenveTix.UnsafeStatic.cstr_from_csstr(deviceId), mute);
+                Module1.SetSpeakerDeviceMute(Module1.cstr_from_csstr(deviceId), mute);
             }
         }
 
@@ -374,7 +374,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                return ZenveTix.UnsafeStatic.GetSpeakerSimpleMute(ZenveTix.UnsafeStatic.cstr_from_csstr(deviceId));
+                return Module1.GetSpeakerSimpleMute(Module1.cstr_from_csstr(deviceId));
             }
         }
 
@@ -382,7 +382,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                ZenveTix.UnsafeStatic.SetSpeakerSimpleMute(ZenveTix.UnsafeStatic.cstr_from_csstr(deviceId), mute);
+                Module1.SetSpeakerSimpleMute(Module1.cstr_from_csstr(deviceId), mute);
             }
         }
 
@@ -391,7 +391,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                return ZenveTix.UnsafeStatic.SetAudioVolumeNotify((MIRIVAN.AV.AudioDeviceType)deviceType, ZenveTix.UnsafeStatic.cstr_from_csstr(deviceId));
+                return Module1.SetAudioVolumeNotify((MIRIVAN.AV.AudioDeviceType)deviceType, Module1.cstr_from_csstr(deviceId));
             }
         }
 
@@ -400,7 +400,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                return ZenveTix.UnsafeStatic.StopAudioVolumeNotify((MIRIVAN.AV.AudioDeviceType)deviceType, ZenveTix.UnsafeStatic.cstr_from_csstr(deviceId));
+                return Module1.StopAudioVolumeNotify((MIRIVAN.AV.AudioDeviceType)deviceType, Module1.cstr_from_csstr(deviceId));
             }
         }
 
@@ -408,7 +408,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                ZenveTix.UnsafeStatic.SetConfig(ZenveTix.UnsafeStatic.cstr_from_csstr(config));
+                Module1.SetConfig(Module1.cstr_from_csstr(config));
             }
         }
         
@@ -417,7 +417,7 @@ namespace Mirivan.LiveRoom
         /// </summary>
         public static int GetMaxPlayChannelCount()
         {
-            return ZenveTix.UnsafeStatic.GetMaxPlayChannelCount();
+            return Module1.GetMaxPlayChannelCount();
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
@@ -425,7 +425,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                ZenveTix.UnsafeStatic.SetLivePlayerCallback(&this.m_pCallback->livePlayerCallback, callback);
+                Module1.SetPlayerCallback(&this.m_pCallback->livePlayerCallback, callback);
             }
             return true;
         }
@@ -437,7 +437,7 @@ namespace Mirivan.LiveRoom
             {
                 // A native extra-info object is always created, even when info is null. Playback
                 // then gets an empty object instead of a null pointer.
-                ZenveTix.UnsafeStatic.MirivanStreamExtraPlayInfo* _info = ZenveTix.UnsafeStatic.mirivan_stream_extra_info_create();
+                MirivanStreamExtraPlayInfo* _info = Module1.mirivan_stream_extra_info_create();
                 // When info is given, rtmpUrls and flvUrls must be non-null arrays. Empty arrays
                 // add no URLs.
                 if (info != null)
@@ -446,23 +446,23 @@ namespace Mirivan.LiveRoom
                     // default params.
                     if (info.@params.Length != 0)
                     {
-                        ZenveTix.UnsafeStatic.mirivan_stream_extra_info_set_params(_info, ZenveTix.UnsafeStatic.cstr_from_csstr(info.@params));
+                        Module1.mirivan_stream_extra_info_set_params(_info, Module1.cstr_from_csstr(info.@params));
                     }
 
                     for (var i = 0; i < info.rtmpUrls.Length; ++i)
                     {
-                        ZenveTix.UnsafeStatic.mirivan_stream_extra_info_add_rtmp_url(_info, ZenveTix.UnsafeStatic.cstr_from_csstr(info.rtmpUrls[i]));
+                        Module1.mirivan_stream_extra_info_add_rtmp_url(_info, Module1.cstr_from_csstr(info.rtmpUrls[i]));
                     }
 
                     for (var j = 0; j < info.flvUrls.Length; ++j)
                     {
-                        ZenveTix.UnsafeStatic.mirivan_stream_extra_info_add_flv_url(_info, ZenveTix.UnsafeStatic.cstr_from_csstr(info.flvUrls[j]));
+                        Module1.mirivan_stream_extra_info_add_flv_url(_info, Module1.cstr_from_csstr(info.flvUrls[j]));
                     }
                 }
-                bool bReturn = ZenveTix.UnsafeStatic.StartPlayingStream(ZenveTix.UnsafeStatic.cstr_from_csstr(streamID), view.ToPointer(), _info);
+                bool bReturn = Module1.StartPlayingStream(Module1.cstr_from_csstr(streamID), view.ToPointer(), _info);
                 // The extra-info object is destroyed as soon as the start call returns, whatever
                 // that call returned. It exists only for the duration of the call.
-                ZenveTix.UnsafeStatic.mirivan_stream_extra_info_destroy(_info);
+                Module1.mirivan_stream_extra_info_destroy(_info);
 
                 return bReturn;
             }
@@ -481,7 +481,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                return ZenveTix.UnsafeStatic.UpdatePlayView(view.ToPointer(), ZenveTix.UnsafeStatic.cstr_from_csstr(streamID));
+                return Module1.UpdatePlayView(view.ToPointer(), Module1.cstr_from_csstr(streamID));
             }
         }
 
@@ -490,7 +490,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                return ZenveTix.UnsafeStatic.StopPlayingStream(ZenveTix.UnsafeStatic.cstr_from_csstr(streamID));
+                return Module1.StopPlayingStream(Module1.cstr_from_csstr(streamID));
             }
         }
         
@@ -507,13 +507,13 @@ namespace Mirivan.LiveRoom
                 }
                 // A positive value is taken as a valid request sequence. Zero or a negative value
                 // means the request was not sent, and no callback is stored.
-                int seq = ZenveTix.UnsafeStatic.GetJoinLiveUserID();
+                int seq = Module1.GetJoinLiveUserID();
                 if (seq > 0)
                 {
                     // The sequence is saved with the callback block before the delegate is set, so
                     // the join-live result can be matched to this request.
                     m_pCallback->SeqOfJoinLive = seq;
-                    ZenveTix.UnsafeStatic.setJoinLiveCallback(&m_pCallback->joinLiveCallback, _delegate);
+                    Module1.SetJoinLiveResultDelegate(&m_pCallback->joinLiveCallback, _delegate);
 
                     return true;
                 }
@@ -528,19 +528,19 @@ namespace Mirivan.LiveRoom
             // This forwards to the native SetRespondJoinLiveReq, while RespondJoinLiveRequest
             // below forwards to the native RespondInviteJoinLiveRequest. The two public names do
             // not match the native calls they reach.
-            return ZenveTix.UnsafeStatic.SetRespondJoinLiveReq(seq, rspResult);
+            return Module1.SetRespondJoinLiveReq(seq, rspResult);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool EnableSpeaker([MarshalAs(UnmanagedType.I1)] bool enable)
         {
-            return ZenveTix.UnsafeStatic.EnableSpeaker(enable);
+            return Module1.EnableSpeaker(enable);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool SetBuiltInSpeakerOn([MarshalAs(UnmanagedType.I1)] bool on)
         {
-            return ZenveTix.UnsafeStatic.SetBuiltInSpeakerOn(on);
+            return Module1.SetBuiltInSpeakerOn(on);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
@@ -548,7 +548,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                return ZenveTix.UnsafeStatic.SetPlayVolume(volume, ZenveTix.UnsafeStatic.cstr_from_csstr(streamID));
+                return Module1.SetPlayVolume(volume, Module1.cstr_from_csstr(streamID));
             }
         }
 
@@ -559,7 +559,7 @@ namespace Mirivan.LiveRoom
             {
                 // A null stream ID pointer is passed here instead of a converted string. This is
                 // what sets the volume without naming a stream.
-                return ZenveTix.UnsafeStatic.SetPlayVolume(volume, (sbyte*)IntPtr.Zero);
+                return Module1.SetPlayVolume(volume, (sbyte*)IntPtr.Zero);
             }
         }
 
@@ -567,7 +567,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                return ZenveTix.UnsafeStatic.GetSoundLevel(ZenveTix.UnsafeStatic.cstr_from_csstr(streamID));
+                return Module1.GetSoundLevel(Module1.cstr_from_csstr(streamID));
             }
         }
 
@@ -576,7 +576,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                return ZenveTix.UnsafeStatic.SetViewMode((MIRIVAN.LIVEROOM.MirivanVideoViewMode)mode, ZenveTix.UnsafeStatic.cstr_from_csstr(streamID));
+                return Module1.SetViewMode((MIRIVAN.LIVEROOM.MirivanVideoViewMode)mode, Module1.cstr_from_csstr(streamID));
             }
         }
 
@@ -587,7 +587,7 @@ namespace Mirivan.LiveRoom
             {
                 // The native call returns an int, and only the value 1 maps to true. Every other
                 // value, including other positive ones, is reported as failure.
-                return (ZenveTix.UnsafeStatic.ActivateAudioPlayStream(ZenveTix.UnsafeStatic.cstr_from_csstr(streamID), active) == 1) ? true : false;
+                return (Module1.ActivateAudioPlayStream(Module1.cstr_from_csstr(streamID), active) == 1) ? true : false;
             }
         }
  
@@ -597,7 +597,7 @@ namespace Mirivan.LiveRoom
             unsafe
             {
                 // Only a native result of 1 counts as success, as with the audio variant.
-                return (ZenveTix.UnsafeStatic.ActivateVideoPlayStream(ZenveTix.UnsafeStatic.cstr_from_csstr(streamID), active, (MIRIVAN.AV.VideoStreamLayer)videoLayer) == 1) ? true : false;
+                return (Module1.ActivateVideoPlayStream(Module1.cstr_from_csstr(streamID), active, (MIRIVAN.AV.VideoStreamLayer)videoLayer) == 1) ? true : false;
             }
         }
 
@@ -607,14 +607,14 @@ namespace Mirivan.LiveRoom
             unsafe
             {
                 // Uses the Auto video layer when the caller names none.
-                return (ZenveTix.UnsafeStatic.ActivateVideoPlayStream(ZenveTix.UnsafeStatic.cstr_from_csstr(streamID), active, MIRIVAN.AV.VideoStreamLayer.Auto) == 1) ? true : false;
+                return (Module1.ActivateVideoPlayStream(Module1.cstr_from_csstr(streamID), active, MIRIVAN.AV.VideoStreamLayer.Auto) == 1) ? true : false;
             }
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool SetPlayQualityMonitorCycle(UInt32 timeInMS)
         {
-            return ZenveTix.UnsafeStatic.SetPlayQualityMonitorCycle(timeInMS);
+            return Module1.SetPlayQualityMonitorCycle(timeInMS);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
@@ -627,7 +627,7 @@ namespace Mirivan.LiveRoom
 
             // A null config returns false before the native call. The mask is passed as an
             // unsigned 32-bit value.
-            return ZenveTix.UnsafeStatic.EnableSelectedAudioRecord((UInt32)config.mask, config.sampleRate, config.channels);
+            return Module1.EnableSelectedAudioRecord((UInt32)config.mask, config.sampleRate, config.channels);
         }
         
         [return: MarshalAs(UnmanagedType.I1)]
@@ -635,7 +635,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                ZenveTix.UnsafeStatic.SetLivePublisherCallback(&m_pCallback->livePublisherCallback, callback);
+                Module1.SetPublisherCallback(&m_pCallback->livePublisherCallback, callback);
             }
             return true;
         }
@@ -645,7 +645,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                return ZenveTix.UnsafeStatic.SetPreviewView(view.ToPointer(), (MIRIVAN.AV.PublishChannelIndex)index);
+                return Module1.SetPreviewView(view.ToPointer(), (MIRIVAN.AV.PublishChannelIndex)index);
             }
         }
 
@@ -654,32 +654,32 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                return ZenveTix.UnsafeStatic.SetPreviewView(view.ToPointer(), MIRIVAN.AV.PublishChannelIndex.Main);
+                return Module1.SetPreviewView(view.ToPointer(), MIRIVAN.AV.PublishChannelIndex.Main);
             }
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool StartPreview(PublishChannelIndex index)
         {
-            return ZenveTix.UnsafeStatic.StartPreview((MIRIVAN.AV.PublishChannelIndex)index);
+            return Module1.StartPreview((MIRIVAN.AV.PublishChannelIndex)index);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool StartPreview()
         {
-            return ZenveTix.UnsafeStatic.StartPreview(MIRIVAN.AV.PublishChannelIndex.Main);
+            return Module1.StartPreview(MIRIVAN.AV.PublishChannelIndex.Main);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool StopPreview(PublishChannelIndex index)
         {
-            return ZenveTix.UnsafeStatic.StopPreview((MIRIVAN.AV.PublishChannelIndex)index);
+            return Module1.StopPreview((MIRIVAN.AV.PublishChannelIndex)index);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool StopPreview()
         {
-            return ZenveTix.UnsafeStatic.StopPreview(MIRIVAN.AV.PublishChannelIndex.Main);
+            return Module1.StopPreview(MIRIVAN.AV.PublishChannelIndex.Main);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
@@ -687,7 +687,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                return ZenveTix.UnsafeStatic.SetPublishStreamExtraInfo(ZenveTix.UnsafeStatic.cstr_from_csstr(streamExtraInfo), (MIRIVAN.AV.PublishChannelIndex)index);
+                return Module1.SetPublishStreamExtraInfo(Module1.cstr_from_csstr(streamExtraInfo), (MIRIVAN.AV.PublishChannelIndex)index);
             }
         }
 
@@ -696,7 +696,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                return ZenveTix.UnsafeStatic.SetPublishStreamExtraInfo(ZenveTix.UnsafeStatic.cstr_from_csstr(streamExtraInfo), MIRIVAN.AV.PublishChannelIndex.Main);
+                return Module1.SetPublishStreamExtraInfo(Module1.cstr_from_csstr(streamExtraInfo), MIRIVAN.AV.PublishChannelIndex.Main);
             }
         }
 
@@ -704,7 +704,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                ZenveTix.UnsafeStatic.SetCustomPublishTarget(ZenveTix.UnsafeStatic.cstr_from_csstr(customPublishTarget), (MIRIVAN.AV.PublishChannelIndex)index);
+                Module1.SetCustomPublishTarget(Module1.cstr_from_csstr(customPublishTarget), (MIRIVAN.AV.PublishChannelIndex)index);
             }
         }
 
@@ -712,7 +712,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                ZenveTix.UnsafeStatic.SetCustomPublishTarget(ZenveTix.UnsafeStatic.cstr_from_csstr(customPublishTarget), MIRIVAN.AV.PublishChannelIndex.Main);
+                Module1.SetCustomPublishTarget(Module1.cstr_from_csstr(customPublishTarget), MIRIVAN.AV.PublishChannelIndex.Main);
             }
         }
 
@@ -720,7 +720,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                ZenveTix.UnsafeStatic.StartPublishing(ZenveTix.UnsafeStatic.cstr_from_csstr(title), ZenveTix.UnsafeStatic.cstr_from_csstr(streamID), (int)flag, ZenveTix.UnsafeStatic.cstr_from_csstr(_params), (MIRIVAN.AV.PublishChannelIndex)index);
+                Module1.StartPublishing(Module1.cstr_from_csstr(title), Module1.cstr_from_csstr(streamID), (int)flag, Module1.cstr_from_csstr(_params), (MIRIVAN.AV.PublishChannelIndex)index);
             }
         }
 
@@ -728,7 +728,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                ZenveTix.UnsafeStatic.StartPublishing(ZenveTix.UnsafeStatic.cstr_from_csstr(title), ZenveTix.UnsafeStatic.cstr_from_csstr(streamID), (int)flag, ZenveTix.UnsafeStatic.cstr_from_csstr(_params), MIRIVAN.AV.PublishChannelIndex.Main);
+                Module1.StartPublishing(Module1.cstr_from_csstr(title), Module1.cstr_from_csstr(streamID), (int)flag, Module1.cstr_from_csstr(_params), MIRIVAN.AV.PublishChannelIndex.Main);
             }
         }
 
@@ -736,7 +736,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                ZenveTix.UnsafeStatic.StopPublishing(0, 0, (MIRIVAN.AV.PublishChannelIndex)index);
+                Module1.StopPublishing(0, null, (MIRIVAN.AV.PublishChannelIndex)index);
             }
         }
 
@@ -744,7 +744,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                ZenveTix.UnsafeStatic.StopPublishing(0, 0, MIRIVAN.AV.PublishChannelIndex.Main);
+                Module1.StopPublishing(0, null, MIRIVAN.AV.PublishChannelIndex.Main);
             }
         }
 
@@ -753,7 +753,7 @@ namespace Mirivan.LiveRoom
         {
             // This forwards to the native RespondInviteJoinLiveRequest. See
             // RespondInviteJoinLiveRequest above for the other mapping.
-            return ZenveTix.UnsafeStatic.RespondInviteJoinLiveRequest(seq, result);
+            return Module1.RespondInviteJoinLiveRequest(seq, result);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
@@ -768,13 +768,13 @@ namespace Mirivan.LiveRoom
 
             unsafe
             {
-                int seq = ZenveTix.UnsafeStatic.InviteJoinLive(ZenveTix.UnsafeStatic.cstr_from_csstr(userID));
+                int seq = Module1.InviteJoinLive(Module1.cstr_from_csstr(userID));
 
                 if (seq > 0)
                 {
                     // The result is keyed by the invite sequence, so several invites can be
                     // pending at once.
-                    ZenveTix.UnsafeStatic.SetInviteJoinLiveCallback(m_pCallback, seq, _delegate);
+                    Module1.SetInviteJoinLiveCallback(m_pCallback, seq, _delegate);
 
                     return true;
                 }
@@ -788,7 +788,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                int seq = ZenveTix.UnsafeStatic.EndJoinLive(ZenveTix.UnsafeStatic.cstr_from_csstr(userID));
+                int seq = Module1.EndJoinLive(Module1.cstr_from_csstr(userID));
 
                 if (seq > 0)
                 {
@@ -798,7 +798,7 @@ namespace Mirivan.LiveRoom
                     {
                         // This reuses the custom-command callback slot, so the result arrives
                         // through the same path as SendCustomCommand.
-                        ZenveTix.UnsafeStatic.SetCustomCommandCallback(m_pCallback, seq, _delegate);
+                        Module1.SetCustomCommandCallback(m_pCallback, seq, _delegate);
                     }
 
                     return true;
@@ -811,73 +811,73 @@ namespace Mirivan.LiveRoom
         [return: MarshalAs(UnmanagedType.I1)]
         public bool SetVideoBitrate(int bitrate, PublishChannelIndex index)
         {
-            return ZenveTix.UnsafeStatic.SetVideoBitrate(bitrate, (MIRIVAN.AV.PublishChannelIndex)index);
+            return Module1.SetVideoBitrate(bitrate, (MIRIVAN.AV.PublishChannelIndex)index);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool SetVideoBitrate(int bitrate)
         {
-            return ZenveTix.UnsafeStatic.SetVideoBitrate(bitrate, MIRIVAN.AV.PublishChannelIndex.Main);
+            return Module1.SetVideoBitrate(bitrate, MIRIVAN.AV.PublishChannelIndex.Main);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool SetVideoFPS(int fps, PublishChannelIndex index)
         {
-            return ZenveTix.UnsafeStatic.SetVideoFPS(fps, (MIRIVAN.AV.PublishChannelIndex)index);
+            return Module1.SetVideoFPS(fps, (MIRIVAN.AV.PublishChannelIndex)index);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool SetVideoFPS(int fps)
         {
-            return ZenveTix.UnsafeStatic.SetVideoFPS(fps, MIRIVAN.AV.PublishChannelIndex.Main);
+            return Module1.SetVideoFPS(fps, MIRIVAN.AV.PublishChannelIndex.Main);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool SetVideoEncodeResolution(int width, int height, PublishChannelIndex index)
         {
-            return ZenveTix.UnsafeStatic.SetVideoEncodeResolution(width, height, (MIRIVAN.AV.PublishChannelIndex)index);
+            return Module1.SetVideoEncodeResolution(width, height, (MIRIVAN.AV.PublishChannelIndex)index);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool SetVideoEncodeResolution(int width, int height)
         {
-            return ZenveTix.UnsafeStatic.SetVideoEncodeResolution(width, height, MIRIVAN.AV.PublishChannelIndex.Main);
+            return Module1.SetVideoEncodeResolution(width, height, MIRIVAN.AV.PublishChannelIndex.Main);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool SetVideoCaptureResolution(int width, int height, PublishChannelIndex index)
         {
-            return ZenveTix.UnsafeStatic.SetVideoCaptureResolution(width, height, (MIRIVAN.AV.PublishChannelIndex)index);
+            return Module1.SetVideoCaptureResolution(width, height, (MIRIVAN.AV.PublishChannelIndex)index);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool SetVideoCaptureResolution(int width, int height)
         {
-            return ZenveTix.UnsafeStatic.SetVideoCaptureResolution(width, height, MIRIVAN.AV.PublishChannelIndex.Main);
+            return Module1.SetVideoCaptureResolution(width, height, MIRIVAN.AV.PublishChannelIndex.Main);
         }
        
         [return: MarshalAs(UnmanagedType.I1)]
         public bool SetPreviewViewMode(MirivanVideoViewMode mode, PublishChannelIndex index)
         {
-            return ZenveTix.UnsafeStatic.SetPreviewViewMode((MIRIVAN.LIVEROOM.MirivanVideoViewMode)mode, (MIRIVAN.AV.PublishChannelIndex)index);
+            return Module1.SetPreviewViewMode((MIRIVAN.LIVEROOM.MirivanVideoViewMode)mode, (MIRIVAN.AV.PublishChannelIndex)index);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool SetPreviewViewMode(MirivanVideoViewMode mode)
         {
-            return ZenveTix.UnsafeStatic.SetPreviewViewMode((MIRIVAN.LIVEROOM.MirivanVideoViewMode)mode, MIRIVAN.AV.PublishChannelIndex.Main);
+            return Module1.SetPreviewViewMode((MIRIVAN.LIVEROOM.MirivanVideoViewMode)mode, MIRIVAN.AV.PublishChannelIndex.Main);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool EnableMic([MarshalAs(UnmanagedType.I1)] bool enable)
         {
-            return ZenveTix.UnsafeStatic.EnableMic(enable);
+            return Module1.EnableMic(enable);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool SetAudioBitrate(int bitrate)
         {
-            return ZenveTix.UnsafeStatic.SetAudioBitrate(bitrate);
+            return Module1.SetAudioBitrate(bitrate);
         }
 
         /// <summary>
@@ -886,31 +886,31 @@ namespace Mirivan.LiveRoom
         /// </summary>
         public static void SetAudioDeviceMode(MirivanAudioDeviceMode mode)
         {
-            ZenveTix.UnsafeStatic.SetAudioDeviceMode((MIRIVAN.AV.MirivanAVAPIAudioDeviceMode)mode);
+            Module1.SetAudioDeviceMode((MIRIVAN.AV.MirivanAVAPIAudioDeviceMode)mode);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool EnableAGC([MarshalAs(UnmanagedType.I1)] bool enable)
         {
-            return ZenveTix.UnsafeStatic.EnableAGC(enable);
+            return Module1.EnableAGC(enable);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool EnableAEC([MarshalAs(UnmanagedType.I1)] bool enable)
         {
-            return ZenveTix.UnsafeStatic.EnableAEC(enable);
+            return Module1.EnableAEC(enable);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool EnableCamera([MarshalAs(UnmanagedType.I1)] bool enable, PublishChannelIndex index)
         {
-            return ZenveTix.UnsafeStatic.EnableCamera(enable, (MIRIVAN.AV.PublishChannelIndex)index);
+            return Module1.EnableCamera(enable, (MIRIVAN.AV.PublishChannelIndex)index);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool EnableCamera([MarshalAs(UnmanagedType.I1)] bool enable)
         {
-            return ZenveTix.UnsafeStatic.EnableCamera(enable, MIRIVAN.AV.PublishChannelIndex.Main);
+            return Module1.EnableCamera(enable, MIRIVAN.AV.PublishChannelIndex.Main);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
@@ -918,14 +918,14 @@ namespace Mirivan.LiveRoom
         {
             // The native snapshot is requested first. The delegate is stored only if the request
             // was accepted, so a rejected request leaves the existing callback slot untouched.
-            bool bRet = ZenveTix.UnsafeStatic.TakeSnapshotPreview((MIRIVAN.AV.PublishChannelIndex)index);
+            bool bRet = Module1.TakeSnapshotPreview((MIRIVAN.AV.PublishChannelIndex)index);
             unsafe
             {
                 if (bRet)
                 {
                     // The snapshot result is keyed by the channel index, not by a sequence.
                     // Requests on different channels are told apart only by their index.
-                    ZenveTix.UnsafeStatic.SetTakePreviewSnapshotCallback(m_pCallback, (int)index, _delegate);
+                    Module1.SetTakePreviewSnapshotCallback(m_pCallback, (int)index, _delegate);
                 }
             }
 
@@ -935,14 +935,14 @@ namespace Mirivan.LiveRoom
         [return: MarshalAs(UnmanagedType.I1)]
         public bool TakeSnapshotPreview(OnPreviewSnapshotDeleage _delegate)
         {
-            bool bRet = ZenveTix.UnsafeStatic.TakeSnapshotPreview(MIRIVAN.AV.PublishChannelIndex.Main);
+            bool bRet = Module1.TakeSnapshotPreview(MIRIVAN.AV.PublishChannelIndex.Main);
             unsafe
             {
                 if (bRet)
                 {
                     // Keyed by the Main channel index so it matches the result of the Main-channel
                     // snapshot requested above.
-                    ZenveTix.UnsafeStatic.SetTakePreviewSnapshotCallback(m_pCallback, (Int32)MIRIVAN.AV.PublishChannelIndex.Main, _delegate);
+                    Module1.SetTakePreviewSnapshotCallback(m_pCallback, (Int32)MIRIVAN.AV.PublishChannelIndex.Main, _delegate);
                 }
             }
 
@@ -952,24 +952,24 @@ namespace Mirivan.LiveRoom
         [return: MarshalAs(UnmanagedType.I1)]
         public bool EnableLoopback([MarshalAs(UnmanagedType.I1)] bool enable)
         {
-            return ZenveTix.UnsafeStatic.EnableLoopback(enable);
+            return Module1.EnableLoopback(enable);
         }
 
         public void SetLoopbackVolume(int volume)
         {
-            ZenveTix.UnsafeStatic.SetLoopbackVolume(volume);
+            Module1.SetLoopbackVolume(volume);
         }
 
         public float GetCaptureSoundLevel()
         {
-            return ZenveTix.UnsafeStatic.GetCaptureSoundLevel();
+            return Module1.GetCaptureSoundLevel();
         }
         
         public void SetWaterMarkImagePath(String filePath, PublishChannelIndex index)
         {
             unsafe
             {
-                ZenveTix.UnsafeStatic.SetWaterMarkImagePath(ZenveTix.UnsafeStatic.cstr_from_csstr(filePath), (MIRIVAN.AV.PublishChannelIndex)index);
+                Module1.SetWaterMarkImagePath(Module1.cstr_from_csstr(filePath), (MIRIVAN.AV.PublishChannelIndex)index);
             }
         }
 
@@ -977,126 +977,126 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                ZenveTix.UnsafeStatic.SetWaterMarkImagePath(ZenveTix.UnsafeStatic.cstr_from_csstr(filePath), MIRIVAN.AV.PublishChannelIndex.Main);
+                Module1.SetWaterMarkImagePath(Module1.cstr_from_csstr(filePath), MIRIVAN.AV.PublishChannelIndex.Main);
             }
         }
 
         public void SetPublishWaterMarkRect(int left, int top, int right, int bottom, PublishChannelIndex index)
         {
-            ZenveTix.UnsafeStatic.SetPublishWaterMarkRect(left, top, right, bottom, (MIRIVAN.AV.PublishChannelIndex)index);
+            Module1.SetPublishWaterMarkRect(left, top, right, bottom, (MIRIVAN.AV.PublishChannelIndex)index);
         }
 
         public void SetPublishWaterMarkRect(int left, int top, int right, int bottom)
         {
-            ZenveTix.UnsafeStatic.SetPublishWaterMarkRect(left, top, right, bottom, MIRIVAN.AV.PublishChannelIndex.Main);
+            Module1.SetPublishWaterMarkRect(left, top, right, bottom, MIRIVAN.AV.PublishChannelIndex.Main);
         }
 
         public void SetPreviewWaterMarkRect(int left, int top, int right, int bottom, PublishChannelIndex index)
         {
-            ZenveTix.UnsafeStatic.SetPreviewWaterMarkRect(left, top, right, bottom, (MIRIVAN.AV.PublishChannelIndex)index);
+            Module1.SetPreviewWaterMarkRect(left, top, right, bottom, (MIRIVAN.AV.PublishChannelIndex)index);
         }
 
         public void SetPreviewWaterMarkRect(int left, int top, int right, int bottom)
         {
-            ZenveTix.UnsafeStatic.SetPreviewWaterMarkRect(left, top, right, bottom, MIRIVAN.AV.PublishChannelIndex.Main);
+            Module1.SetPreviewWaterMarkRect(left, top, right, bottom, MIRIVAN.AV.PublishChannelIndex.Main);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool SetVideoCodecId(MirivanVideoCodecAvc codecId, PublishChannelIndex index)
         {
-            return ZenveTix.UnsafeStatic.SetVideoCodecId((MIRIVAN.AV.MirivanVideoCodecAvc)codecId, (MIRIVAN.AV.PublishChannelIndex)index);
+            return Module1.SetVideoCodecId((MIRIVAN.AV.MirivanVideoCodecAvc)codecId, (MIRIVAN.AV.PublishChannelIndex)index);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool SetVideoCodecId(MirivanVideoCodecAvc codecId)
         {
-            return ZenveTix.UnsafeStatic.SetVideoCodecId((MIRIVAN.AV.MirivanVideoCodecAvc)codecId, MIRIVAN.AV.PublishChannelIndex.Main);
+            return Module1.SetVideoCodecId((MIRIVAN.AV.MirivanVideoCodecAvc)codecId, MIRIVAN.AV.PublishChannelIndex.Main);
         }
 
         public void SetVideoEncoderRateControlConfig(MirivanVideoEncoderRateControlStrategy strategy, int encoderCRF, PublishChannelIndex index)
         {
-            ZenveTix.UnsafeStatic.SetVideoEncoderRateControlConfig((MIRIVAN.AV.MirivanVideoEncoderRateControlStrategy)strategy, encoderCRF, (MIRIVAN.AV.PublishChannelIndex)index);
+            Module1.SetVideoEncoderRateControlConfig((MIRIVAN.AV.MirivanVideoEncoderRateControlStrategy)strategy, encoderCRF, (MIRIVAN.AV.PublishChannelIndex)index);
         }
 
         public void SetVideoEncoderRateControlConfig(MirivanVideoEncoderRateControlStrategy strategy, int encoderCRF)
         {
-            ZenveTix.UnsafeStatic.SetVideoEncoderRateControlConfig((MIRIVAN.AV.MirivanVideoEncoderRateControlStrategy)strategy, encoderCRF, MIRIVAN.AV.PublishChannelIndex.Main);
+            Module1.SetVideoEncoderRateControlConfig((MIRIVAN.AV.MirivanVideoEncoderRateControlStrategy)strategy, encoderCRF, MIRIVAN.AV.PublishChannelIndex.Main);
         }
 
         public void EnableCheckPoc([MarshalAs(UnmanagedType.I1)] bool enable)
         {
-            ZenveTix.UnsafeStatic.EnableCheckPoc(enable);
+            Module1.EnableCheckPoc(enable);
         }
 
         public void SetCapturePipelineScaleMode(MirivanCapturePipelineScaleMode mode)
         {
-            ZenveTix.UnsafeStatic.SetCapturePipelineScaleMode((MIRIVAN.AV.MirivanCapturePipelineScaleMode)mode);
+            Module1.SetCapturePipelineScaleMode((MIRIVAN.AV.MirivanCapturePipelineScaleMode)mode);
         }
 
         public void SetLatencyMode(MirivanLatencyMode mode)
         {
-            ZenveTix.UnsafeStatic.SetLatencyMode((MIRIVAN.AV.MirivanAVAPILatencyMode)mode);
+            Module1.SetLatencyMode((MIRIVAN.AV.MirivanAVAPILatencyMode)mode);
         }
 
         public void SetAudioChannelCount(int count)
         {
-            ZenveTix.UnsafeStatic.SetAudioChannelCount(count);
+            Module1.SetAudioChannelCount(count);
         }
 
         public void EnableDTX([MarshalAs(UnmanagedType.I1)] bool enable)
         {
-            ZenveTix.UnsafeStatic.EnableDTX(enable);
+            Module1.EnableDTX(enable);
         }
 
         public void EnableVAD([MarshalAs(UnmanagedType.I1)] bool enable)
         {
-            ZenveTix.UnsafeStatic.EnableVAD(enable);
+            Module1.EnableVAD(enable);
         }
 
         public void EnableTrafficControl(int properties, [MarshalAs(UnmanagedType.I1)] bool enable)
         {
-            ZenveTix.UnsafeStatic.EnableTrafficControl(properties, enable);
+            Module1.EnableTrafficControl(properties, enable);
         }
 
         public void SetMinVideoBitrateForTrafficControl(int bitrate, MirivanTrafficControlMinVideoBitrateMode mode)
         {
-            ZenveTix.UnsafeStatic.SetMinVideoBitrateForTrafficControl(bitrate, (MIRIVAN.AV.MirivanTrafficControlMinVideoBitrateMode)mode);
+            Module1.SetMinVideoBitrateForTrafficControl(bitrate, (MIRIVAN.AV.MirivanTrafficControlMinVideoBitrateMode)mode);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool EnableNoiseSuppress([MarshalAs(UnmanagedType.I1)] bool enable)
         {
-            return ZenveTix.UnsafeStatic.EnableNoiseSuppress(enable);
+            return Module1.EnableNoiseSuppress(enable);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool EnableAudioCaptureStereo(int captureType)
         {
-            return ZenveTix.UnsafeStatic.EnableAudioCaptureStereo(captureType);
+            return Module1.EnableAudioCaptureStereo(captureType);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool EnablePreviewMirror([MarshalAs(UnmanagedType.I1)] bool enable, PublishChannelIndex index)
         {
-            return ZenveTix.UnsafeStatic.EnablePreviewMirror(enable, (MIRIVAN.AV.PublishChannelIndex)index);
+            return Module1.EnablePreviewMirror(enable, (MIRIVAN.AV.PublishChannelIndex)index);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool EnablePreviewMirror([MarshalAs(UnmanagedType.I1)] bool enable)
         {
-            return ZenveTix.UnsafeStatic.EnablePreviewMirror(enable, MIRIVAN.AV.PublishChannelIndex.Main);
+            return Module1.EnablePreviewMirror(enable, MIRIVAN.AV.PublishChannelIndex.Main);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool SetVideoMirrorMode(MirivanVideoMirrorMode mode, PublishChannelIndex index)
         {
-            return ZenveTix.UnsafeStatic.SetVideoMirrorMode((MIRIVAN.AV.MirivanVideoMirrorMode)mode, (MIRIVAN.AV.PublishChannelIndex)index);
+            return Module1.SetVideoMirrorMode((MIRIVAN.AV.MirivanVideoMirrorMode)mode, (MIRIVAN.AV.PublishChannelIndex)index);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool SetVideoMirrorMode(MirivanVideoMirrorMode mode)
         {
-            return ZenveTix.UnsafeStatic.SetVideoMirrorMode((MIRIVAN.AV.MirivanVideoMirrorMode)mode, MIRIVAN.AV.PublishChannelIndex.Main);
+            return Module1.SetVideoMirrorMode((MIRIVAN.AV.MirivanVideoMirrorMode)mode, MIRIVAN.AV.PublishChannelIndex.Main);
         }
 
         // for message
@@ -1107,7 +1107,7 @@ namespace Mirivan.LiveRoom
             {
                 // Stores the IM interface in its slot inside the callback block and always returns
                 // true.
-                ZenveTix.UnsafeStatic.SetIMCallback(&m_pCallback->iMCallback, callback);
+                Module1.SetIMCallback(&m_pCallback->iMCallback, callback);
             }
             return true;
         }
@@ -1117,12 +1117,12 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                int ret = ZenveTix.UnsafeStatic.SendRoomMessage((MIRIVAN.ROOM.MirivanMessageType)type, (MIRIVAN.ROOM.MirivanMessageCategory)category, (MIRIVAN.ROOM.MirivanMessagePriority)priority, ZenveTix.UnsafeStatic.cstr_from_csstr(content));
+                int ret = Module1.SendRoomMessage((MIRIVAN.ROOM.MirivanMessageType)type, (MIRIVAN.ROOM.MirivanMessageCategory)category, (MIRIVAN.ROOM.MirivanMessagePriority)priority, Module1.cstr_from_csstr(content));
                 // A positive return is the message sequence used to key the result delegate. Zero
                 // or a negative value returns false and stores nothing.
                 if (ret > 0)
                 {
-                    ZenveTix.UnsafeStatic.setRoomMessageCallback(m_pCallback, ret, _delegate);
+                    Module1.setRoomMessageCallback(m_pCallback, ret, _delegate);
 
                     return true;
                 }
@@ -1136,11 +1136,11 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                int ret = ZenveTix.UnsafeStatic.SendBigRoomMessage((MIRIVAN.ROOM.MirivanMessageType)type, (MIRIVAN.ROOM.MirivanMessageCategory)category, ZenveTix.UnsafeStatic.cstr_from_csstr(content));
+                int ret = Module1.SendBigRoomMessage((MIRIVAN.ROOM.MirivanMessageType)type, (MIRIVAN.ROOM.MirivanMessageCategory)category, Module1.cstr_from_csstr(content));
                 // Same rule as room messages: only a positive sequence registers the delegate.
                 if (ret > 0)
                 {
-                    ZenveTix.UnsafeStatic.SetBigRoomMessageCallback(m_pCallback, ret, _delegate);
+                    Module1.SetBigRoomMessageCallback(m_pCallback, ret, _delegate);
 
                     return true;
                 }
@@ -1154,12 +1154,12 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                int ret = ZenveTix.UnsafeStatic.SendRelayData((MIRIVAN.ROOM.MirivanRelayType)type, ZenveTix.UnsafeStatic.cstr_from_csstr(data));
+                int ret = Module1.SendRelayData((MIRIVAN.ROOM.MirivanRelayType)type, Module1.cstr_from_csstr(data));
                 // The relay result delegate is stored under the positive sequence. Any other
                 // return leaves no callback behind.
                 if (ret > 0)
                 {
-                    ZenveTix.UnsafeStatic.SetRelayCallback(m_pCallback, ret, _delegate);
+                    Module1.SetRelayCallback(m_pCallback, ret, _delegate);
 
                     return true;
                 }
@@ -1173,12 +1173,12 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                int ret = ZenveTix.UnsafeStatic.SendReliableMessage(ZenveTix.UnsafeStatic.cstr_from_csstr(content), ZenveTix.UnsafeStatic.cstr_from_csstr(type), lastMsgSeq);
+                int ret = Module1.SendReliableMessage(Module1.cstr_from_csstr(content), Module1.cstr_from_csstr(type), lastMsgSeq);
                 // Only a positive sequence registers the reliable-message delegate. lastMsgSeq is
                 // passed through unchanged.
                 if (ret > 0)
                 {
-                    ZenveTix.UnsafeStatic.SetReliableMessageCallback(m_pCallback, ret, _delegate);
+                    Module1.SetReliableMessageCallback(m_pCallback, ret, _delegate);
 
                     return true;
                 }
@@ -1195,7 +1195,7 @@ namespace Mirivan.LiveRoom
                 // This overload takes an interface and fills the reliable-message slot. The Send
                 // path fills per-sequence delegates through the overload of the same name that
                 // takes m_pCallback.
-                ZenveTix.UnsafeStatic.SetReliableMessageCallback(&m_pCallback->reliableMessageCallback, callback);
+                Module1.SetReliableMessageCallback(&m_pCallback->reliableMessageCallback, callback);
             }
             return true;
         }
@@ -1207,7 +1207,7 @@ namespace Mirivan.LiveRoom
                 // The native memory for the callback block is allocated first and then constructed
                 // in place. The size given here must stay equal to the size passed to
                 // zenvetix_Fdelete in the finally block.
-                MirivanLiveRoomCallback* pMemory = (MirivanLiveRoomCallback*)(ZenveTix.UnsafeStatic.zenvetix_Fnew(0xBC));
+                MirivanLiveRoomCallback* pMemory = (MirivanLiveRoomCallback*)(Module1.@new(0xBC));
                 bool bConstructed = false;
                 // If in-place construction throws, bConstructed stays false and the raw allocation
                 // is released, so a failed constructor frees it.
@@ -1215,28 +1215,28 @@ namespace Mirivan.LiveRoom
                 {
                     // A failed allocation leaves m_pCallback as a null pointer instead of
                     // constructing into it.
-                    m_pCallback = pMemory != null ? ZenveTix.UnsafeStatic.zenvetix_Nnew(pMemory) : (MirivanLiveRoomCallback*)0;
+                    m_pCallback = pMemory != null ? Module1.zenvetix_Nnew(pMemory) : (MirivanLiveRoomCallback*)0;
                     bConstructed = true;
                 }
                 finally
                 {
                     if (!bConstructed)
                     {
-                        ZenveTix.UnsafeStatic.zenvetix_Fdelete(pMemory, 0xBC);
+                        Module1.delete(pMemory, 0xBC);
                     }
                 }
 
                 // Each result callback slot gets its own lock object. Field initializers run
                 // before this constructor body, so all of these objects already exist when they
                 // are passed in.
-                ZenveTix.UnsafeStatic.InitCbMutex(&m_pCallback->loginCallback, m_pLoginMutex);
-                ZenveTix.UnsafeStatic.InitCbMutex(&m_pCallback->commandCallback, m_pCustomCommandMutex);
-                ZenveTix.UnsafeStatic.InitCbMutex(&m_pCallback->snapShotCallback, m_pSnapShotMutex);
-                ZenveTix.UnsafeStatic.InitCbMutex(&m_pCallback->inviteJoinLiveCallback, m_pInviteJoinLiveMutex);
-                ZenveTix.UnsafeStatic.InitCbMutex(&m_pCallback->previewSnapShotCallback, m_pSnapShotPreviewMutex);
-                ZenveTix.UnsafeStatic.InitCbMutex(&m_pCallback->roomMessageCallback, m_pRoomMessageMutex);
-                ZenveTix.UnsafeStatic.InitCbMutex(&m_pCallback->relayCallback, m_pRelayMutex);
-                ZenveTix.UnsafeStatic.InitCbMutex(&m_pCallback->reliableMessageCallback, m_pReliableMutex);
+                Module1.abz(&m_pCallback->loginCallback, m_pLoginMutex);
+                Module1.abz(&m_pCallback->commandCallback, m_pCustomCommandMutex);
+                Module1.abz(&m_pCallback->snapShotCallback, m_pSnapShotMutex);
+                Module1.abz(&m_pCallback->inviteJoinLiveCallback, m_pInviteJoinLiveMutex);
+                Module1.abz(&m_pCallback->previewSnapShotCallback, m_pSnapShotPreviewMutex);
+                Module1.abz(&m_pCallback->roomMessageCallback, m_pRoomMessageMutex);
+                Module1.abz(&m_pCallback->relayCallback, m_pRelayMutex);
+                Module1.abz(&m_pCallback->reliableCallback, m_pReliableMutex);
             }
         }
 

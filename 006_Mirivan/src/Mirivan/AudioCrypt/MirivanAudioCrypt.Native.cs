@@ -1,0 +1,19 @@
+namespace Mirivan.AudioCrypt
+{
+    public partial class MirivanAudioCrypt
+    {
+        /// <summary>
+        /// Unregisters the block from the SDK and frees it with its handle.
+        /// </summary>
+        private unsafe void dispose_f3_allocated()
+        {
+            if (m_pCallback != null)
+            {
+                Module1.asn(null);
+                Module1.CryptCallbackRootFree((s*)((byte*)m_pCallback + 4));
+                Module1.delete(m_pCallback, 8);
+                m_pCallback = null;
+            }
+        }
+    }
+}

@@ -1,0 +1,469 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Security;
+using System.Text;
+using Mirivan.LiveRoom;
+
+/// <summary>
+/// The helpers the wrappers call besides the SDK entry points: C runtime calls, strings, the
+/// callback blocks' construction and release, and the result maps with their forwarders.
+/// </summary>
+internal partial class Module1
+{
+    [DllImport("MirivanSDK", EntryPoint = "mirivan_new", CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
+    internal static extern unsafe void* @new(uint size);
+
+    [DllImport("MirivanSDK", EntryPoint = "mirivan_memmove", CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
+    internal static extern unsafe void* memmove(void* destination, void* source, uint count);
+
+    [DllImport("MirivanSDK", EntryPoint = "abort", CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
+    internal static extern void _invalid_parameter_noinfo_noreturn();
+
+    /// <summary>
+    /// Reads a zero-terminated UTF-8 string; a null pointer gives null.
+    /// </summary>
+    internal static unsafe string amb(sbyte* text)
+    {
+        if (text == null)
+        {
+            return null;
+        }
+        int length = 0;
+        while (text[length] != 0)
+        {
+            length++;
+        }
+        return new string(text, 0, length, Encoding.UTF8);
+    }
+
+    /// <summary>
+    /// The same for a string pointer kept in four bytes of a 32-bit layout.
+    /// </summary>
+    internal static unsafe string amb(int text)
+    {
+        return amb((sbyte*)(uint)text);
+    }
+
+    /// <summary>
+    /// Copies a string into a new zero-terminated UTF-8 buffer on the native heap; null stays
+    /// null. The buffer is not freed: callers hand it straight to the SDK.
+    /// </summary>
+    internal static unsafe sbyte* cstr_from_csstr(string text)
+    {
+        if (text == null)
+        {
+            return null;
+        }
+        byte[] bytes = Encoding.UTF8.GetBytes(text);
+        byte* buffer = (byte*)Marshal.AllocHGlobal(bytes.Length + 1);
+        Marshal.Copy(bytes, 0, (IntPtr)buffer, bytes.Length);
+        buffer[bytes.Length] = 0;
+        return (sbyte*)buffer;
+    }
+
+    internal static unsafe void* zenvetix_FallocatorPtrWrapper(uint size)
+    {
+        return @new(size);
+    }
+
+    internal static unsafe void Free(sbyte* memory)
+    {
+        delete(memory);
+    }
+
+    /// <summary>
+    /// std::string tidy: back to the empty inline buffer of 15 bytes.
+    /// </summary>
+    internal static unsafe void adu(std.ay* r, [MarshalAs(UnmanagedType.U1)] bool built, uint newSize)
+    {
+        if (built && 16U <= (uint)*((int*)r + 5))
+        {
+            Deallocate((void*)*(int*)r, (uint)*((int*)r + 5) + 1U, 1U);
+        }
+        *((int*)r + 5) = 15;
+        *((int*)r + 4) = (int)newSize;
+        *((sbyte*)r + newSize) = 0;
+    }
+
+    // A slot holds a GCHandle in four bytes; a new slot's handle has no target.
+    internal static unsafe void* SlotInit(void* r)
+    {
+        *(int*)r = (int)((IntPtr)GCHandle.Alloc(null)).ToPointer();
+        return r;
+    }
+
+    internal static unsafe void SlotFree(void* r)
+    {
+        ((GCHandle)new IntPtr(*(int*)r)).Free();
+        *(int*)r = 0;
+    }
+
+    // A result map takes eight bytes: a GCHandle to a dictionary of delegates by request key.
+    internal static unsafe void MapInit(void* map)
+    {
+        *(int*)map = (int)((IntPtr)GCHandle.Alloc(new Dictionary<object, Delegate>())).ToPointer();
+        *((int*)map + 1) = 0;
+    }
+
+    internal static unsafe Dictionary<object, Delegate> MapOf(void* map)
+    {
+        return (Dictionary<object, Delegate>)((GCHandle)new IntPtr(*(int*)map)).Target;
+    }
+
+    internal static unsafe void MapPut(void* map, ci* mutex, object key, Delegate value)
+    {
+        using (new Mirivan.LiveRoom.Lock(aby(mutex)))
+        {
+            MapOf(map)[key] = value;
+        }
+    }
+
+    /// <summary>
+    /// Removes and returns the delegate stored under the key, or null.
+    /// </summary>
+    internal static unsafe Delegate MapTake(void* map, ci* mutex, object key)
+    {
+        using (new Mirivan.LiveRoom.Lock(aby(mutex)))
+        {
+            Delegate value;
+            if (MapOf(map).TryGetValue(key, out value))
+            {
+                MapOf(map).Remove(key);
+            }
+            return value;
+        }
+    }
+
+    internal static unsafe void acd(std.cj* r) { MapOf(r).Clear(); }
+    internal static unsafe void abr(std.cg* r) { MapOf(r).Clear(); }
+    internal static unsafe void aar(std.bz* r) { MapOf(r).Clear(); }
+    internal static unsafe void zw(std.bs* r) { MapOf(r).Clear(); }
+    internal static unsafe void aac(std.bu* r) { MapOf(r).Clear(); }
+    internal static unsafe void zm(std.bp* r) { MapOf(r).Clear(); }
+    internal static unsafe void zg(std.bn* r) { MapOf(r).Clear(); }
+    internal static unsafe void za(std.bl* r) { MapOf(r).Clear(); }
+    internal static unsafe void yq(std.bi* r) { MapOf(r).Clear(); }
+
+    /// <summary>
+    /// Builds a room's callback block in place: every slot gets an empty handle, every result
+    /// map its dictionary.
+    /// </summary>
+    internal static unsafe MirivanLiveRoomCallback* zenvetix_Nnew(MirivanLiveRoomCallback* r)
+    {
+        *r = default(MirivanLiveRoomCallback);
+        SlotInit(&r->roomCallback);
+        SlotInit(&r->liveEventCallback);
+        SlotInit(&r->avDeviceEventCallback);
+        SlotInit(&r->avEngineCallback);
+        SlotInit(&r->livePlayerCallback);
+        InitJoinLiveResultDelegate(&r->joinLiveCallback);
+        SlotInit(&r->livePublisherCallback);
+        InitAudioRecordCallback(&r->audioRecordCallback);
+        SlotInit(&r->iMCallback);
+        SlotInit(&r->reliableMessageCallback);
+        acb(&r->loginCallback);
+        acb(&r->commandCallback);
+        acb(&r->snapShotCallback);
+        acb(&r->previewSnapShotCallback);
+        acb(&r->inviteJoinLiveCallback);
+        acb(&r->roomMessageCallback);
+        acb(&r->relayCallback);
+        acb(&r->reliableCallback);
+        MapInit(&r->loginMap);
+        MapInit(&r->commandMap);
+        MapInit(&r->snapShotMap);
+        MapInit(&r->previewSnapShotMap);
+        MapInit(&r->inviteJoinLiveMap);
+        MapInit(&r->roomMessageMap);
+        MapInit(&r->bigRoomMessageMap);
+        MapInit(&r->relayMap);
+        MapInit(&r->reliableMessageMap);
+        return r;
+    }
+
+    /// <summary>
+    /// Undoes zenvetix_Nnew; the memory itself is freed by the caller.
+    /// </summary>
+    internal static unsafe void DestructLiveRoomCallback(MirivanLiveRoomCallback* r)
+    {
+        ClearLiveRoomCallbacks(r);
+        acm(&r->roomCallback);
+        abh(&r->liveEventCallback);
+        abl(&r->avDeviceEventCallback);
+        abp(&r->avEngineCallback);
+        FreePlayerCallback(&r->livePlayerCallback);
+        FreeJoinLiveResultDelegate(&r->joinLiveCallback);
+        FreePublisherCallback(&r->livePublisherCallback);
+        FreeAudioRecordCallback(&r->audioRecordCallback);
+        FreeIMCallback(&r->iMCallback);
+        FreeReliableMessageCallback(&r->reliableMessageCallback);
+        aca(&r->loginCallback);
+        aca(&r->commandCallback);
+        aca(&r->snapShotCallback);
+        aca(&r->previewSnapShotCallback);
+        aca(&r->inviteJoinLiveCallback);
+        aca(&r->roomMessageCallback);
+        aca(&r->relayCallback);
+        aca(&r->reliableCallback);
+        SlotFree(&r->loginMap);
+        SlotFree(&r->commandMap);
+        SlotFree(&r->snapShotMap);
+        SlotFree(&r->previewSnapShotMap);
+        SlotFree(&r->inviteJoinLiveMap);
+        SlotFree(&r->roomMessageMap);
+        SlotFree(&r->bigRoomMessageMap);
+        SlotFree(&r->relayMap);
+        SlotFree(&r->reliableMessageMap);
+    }
+
+    internal static unsafe void SetLoginCallback(MirivanLiveRoomCallback* r, string roomID, OnLoginRoomDelegate d)
+    {
+        MapPut(&r->loginMap, &r->loginCallback, roomID, d);
+    }
+
+    internal static unsafe void ClearLoginCallback(MirivanLiveRoomCallback* r)
+    {
+        using (new Mirivan.LiveRoom.Lock(aby(&r->loginCallback)))
+        {
+            acd(&r->loginMap);
+        }
+    }
+
+    internal static unsafe void SetCustomCommandCallback(MirivanLiveRoomCallback* r, int seq, OnCustomCommandDelegate d)
+    {
+        MapPut(&r->commandMap, &r->commandCallback, seq, d);
+    }
+
+    internal static unsafe void setRoomMessageCallback(MirivanLiveRoomCallback* r, int seq, OnRoomMessageDelegate d)
+    {
+        MapPut(&r->roomMessageMap, &r->roomMessageCallback, seq, d);
+    }
+
+    internal static unsafe void SetBigRoomMessageCallback(MirivanLiveRoomCallback* r, int seq, OnBigRoomMessageDelegate d)
+    {
+        MapPut(&r->bigRoomMessageMap, &r->roomMessageCallback, seq, d);
+    }
+
+    internal static unsafe void SetRelayCallback(MirivanLiveRoomCallback* r, int seq, OnRelayDelegate d)
+    {
+        MapPut(&r->relayMap, &r->relayCallback, seq, d);
+    }
+
+    internal static unsafe void SetReliableMessageCallback(MirivanLiveRoomCallback* r, int seq, OnReliableMessageDelegate d)
+    {
+        MapPut(&r->reliableMessageMap, &r->reliableCallback, seq, d);
+    }
+
+    internal static unsafe void SetInviteJoinLiveCallback(MirivanLiveRoomCallback* r, int seq, OnInviteJoinLiveDelegate d)
+    {
+        MapPut(&r->inviteJoinLiveMap, &r->inviteJoinLiveCallback, seq, d);
+    }
+
+    internal static unsafe void SetTakePreviewSnapshotCallback(MirivanLiveRoomCallback* r, int index, OnPreviewSnapshotDeleage d)
+    {
+        MapPut(&r->previewSnapShotMap, &r->previewSnapShotCallback, index, d);
+    }
+
+    // The result forwarders: the SDK calls each with the interface sub-object it was given (see
+    // MirivanLiveRoomCallback), so the block starts that many bytes before r.
+
+    internal static unsafe void LiveRoomOnLoginRoom(MirivanLiveRoomCallback* r, int errorCode, sbyte* pszRoomID, MIRIVAN.COMMON.MirivanStreamInfo* pStreamInfo, uint streamCount)
+    {
+        string roomID = amb(pszRoomID);
+        OnLoginRoomDelegate d = (OnLoginRoomDelegate)MapTake(&r->loginMap, &r->loginCallback, roomID);
+        if (d != null)
+        {
+            Mirivan.LiveRoom.MirivanStreamInfo[] streams = new Mirivan.LiveRoom.MirivanStreamInfo[(int)streamCount];
+            for (int i = 0; i < streams.Length; i++)
+            {
+                streams[i] = ConvertStreamInfo((MIRIVAN.COMMON.MirivanStreamInfo*)((byte*)pStreamInfo + i * 1856));
+            }
+            d(errorCode, roomID, streams);
+        }
+    }
+
+    internal static unsafe void LiveRoomOnSendCustomCommand(MirivanLiveRoomCallback* r, int errorCode, int seq, sbyte* pszRoomID)
+    {
+        OnCustomCommandDelegate d = (OnCustomCommandDelegate)MapTake(&r->commandMap, &r->commandCallback, seq);
+        if (d != null)
+        {
+            d(errorCode, amb(pszRoomID));
+        }
+    }
+
+    internal static unsafe void ForwardSendRoomMessage(MirivanLiveRoomCallback* r, int errorCode, sbyte* pszRoomID, int sendSeq, ulong messageId)
+    {
+        MirivanLiveRoomCallback* b = (MirivanLiveRoomCallback*)((byte*)r - 28);
+        OnRoomMessageDelegate d = (OnRoomMessageDelegate)MapTake(&b->roomMessageMap, &b->roomMessageCallback, sendSeq);
+        if (d != null)
+        {
+            d(errorCode, amb(pszRoomID), sendSeq, messageId);
+        }
+    }
+
+    internal static unsafe void ForwardSendBigRoomMessage(MirivanLiveRoomCallback* r, int errorCode, sbyte* pszRoomID, int sendSeq, sbyte* pszMessageID)
+    {
+        MirivanLiveRoomCallback* b = (MirivanLiveRoomCallback*)((byte*)r - 28);
+        OnBigRoomMessageDelegate d = (OnBigRoomMessageDelegate)MapTake(&b->bigRoomMessageMap, &b->roomMessageCallback, sendSeq);
+        if (d != null)
+        {
+            d(errorCode, amb(pszRoomID), sendSeq, amb(pszMessageID));
+        }
+    }
+
+    internal static unsafe void ForwardRelay(MirivanLiveRoomCallback* r, int errorCode, sbyte* pszRoomID, int sendSeq, MIRIVAN.ROOM.MirivanRelayType type, sbyte* pszRelayResult)
+    {
+        MirivanLiveRoomCallback* b = (MirivanLiveRoomCallback*)((byte*)r - 32);
+        OnRelayDelegate d = (OnRelayDelegate)MapTake(&b->relayMap, &b->relayCallback, sendSeq);
+        if (d != null)
+        {
+            d(errorCode, amb(pszRoomID), sendSeq, (Mirivan.LiveRoom.MirivanRelayType)type, amb(pszRelayResult));
+        }
+    }
+
+    internal static unsafe void ForwardSendReliableMessage(MirivanLiveRoomCallback* r, int errorCode, sbyte* pszRoomID, int sendSeq, sbyte* pszMsgType, uint latestSeq)
+    {
+        MirivanLiveRoomCallback* b = (MirivanLiveRoomCallback*)((byte*)r - 36);
+        OnReliableMessageDelegate d = (OnReliableMessageDelegate)MapTake(&b->reliableMessageMap, &b->reliableCallback, sendSeq);
+        if (d != null)
+        {
+            d(errorCode, amb(pszRoomID), sendSeq, amb(pszMsgType), latestSeq);
+        }
+    }
+
+    internal static unsafe void ForwardInviteJoinLiveResponse(MirivanLiveRoomCallback* r, int result, sbyte* pszFromUserId, sbyte* pszFromUserName, int seq)
+    {
+        MirivanLiveRoomCallback* b = (MirivanLiveRoomCallback*)((byte*)r - 20);
+        OnInviteJoinLiveDelegate d = (OnInviteJoinLiveDelegate)MapTake(&b->inviteJoinLiveMap, &b->inviteJoinLiveCallback, seq);
+        if (d != null)
+        {
+            d(result, amb(pszFromUserId), amb(pszFromUserName));
+        }
+    }
+
+    internal static unsafe void ForwardPreviewSnapshot(MirivanLiveRoomCallback* r, MIRIVAN.AV.PublishChannelIndex index, void* pImage)
+    {
+        MirivanLiveRoomCallback* b = (MirivanLiveRoomCallback*)((byte*)r - 20);
+        OnPreviewSnapshotDeleage d = (OnPreviewSnapshotDeleage)MapTake(&b->previewSnapShotMap, &b->previewSnapShotCallback, (int)index);
+        if (d != null)
+        {
+            d((Mirivan.LiveRoom.PublishChannelIndex)index, new IntPtr(pImage));
+        }
+    }
+
+    /// <summary>
+    /// Turns the SDK's device list (1024-byte entries: id, then name at 512) into managed
+    /// entries and frees it.
+    /// </summary>
+    internal static unsafe Mirivan.LiveRoom.DeviceInfo[] ConvertDeviceList(MIRIVAN.AV.DeviceInfo* list, int count)
+    {
+        Mirivan.LiveRoom.DeviceInfo[] devices = new Mirivan.LiveRoom.DeviceInfo[list == null ? 0 : count];
+        for (int i = 0; i < devices.Length; i++)
+        {
+            byte* entry = (byte*)list + i * 1024;
+            devices[i] = new Mirivan.LiveRoom.DeviceInfo();
+            devices[i].deviceID = amb((sbyte*)entry);
+            devices[i].deviceName = amb((sbyte*)(entry + 512));
+        }
+        if (list != null)
+        {
+            auc(list);
+        }
+        return devices;
+    }
+
+    // The smaller wrappers' blocks: each is registered with the SDK while it lives.
+
+    internal static unsafe Mirivan.AudioAux.MirivanAudioAuxCallback* sp(Mirivan.AudioAux.MirivanAudioAuxCallback* r)
+    {
+        *(int*)r = 0;
+        SlotInit((byte*)r + 4);
+        ask((MIRIVAN.AUDIOAUX.IMirivanAuxCallback*)r);
+        return r;
+    }
+
+    internal static unsafe Mirivan.AudioCrypt.MirivanAudioCryptCallback* sz(Mirivan.AudioCrypt.MirivanAudioCryptCallback* r)
+    {
+        *(int*)r = 0;
+        SlotInit((byte*)r + 4);
+        asn((MIRIVAN.AUDIO_ENCRYPT_DECRYPT.IMirivanAudioEncryptDecryptCallback*)r);
+        return r;
+    }
+
+    internal static unsafe Mirivan.MediaSide.MirivanMediaSideCallback* ConstructMediaSideCallback(Mirivan.MediaSide.MirivanMediaSideCallback* r)
+    {
+        *(int*)r = 0;
+        SlotInit((byte*)r + 4);
+        axe((MIRIVAN.MEDIASIDEINFO.IMirivanMediaSideCallback*)r);
+        return r;
+    }
+
+    internal static unsafe Mirivan.VideoRender.MirivanVideoRenderCallback* ConstructVideoRenderCallback(Mirivan.VideoRender.MirivanVideoRenderCallback* r)
+    {
+        *(int*)r = 0;
+        SlotInit((byte*)r + 4);
+        axm((MIRIVAN.EXTERNAL_RENDER.IMirivanExternalRenderCallback2*)r);
+        return r;
+    }
+
+    internal static unsafe Mirivan.MixStream.MirivanMixStreamCallback* ConstructMixStreamCallback(Mirivan.MixStream.MirivanMixStreamCallback* r)
+    {
+        *(int*)r = 0;
+        *((int*)r + 1) = 0;
+        SlotInit((byte*)r + 8);
+        SlotInit((byte*)r + 12);
+        axj((MIRIVAN.MIXSTREAM.IMirivanMixStreamCallback*)r);
+        return r;
+    }
+
+    internal static unsafe Mirivan.License.MirivanLicenseCallback* ConstructLicenseCallback(Mirivan.License.MirivanLicenseCallback* r)
+    {
+        *(int*)r = 0;
+        MapInit((byte*)r + 4);
+        acb((ci*)((byte*)r + 12));
+        axp((MIRIVAN.LICENSE.IMirivanLicenseCallback*)r);
+        return r;
+    }
+
+    internal static unsafe void DestructLicenseCallback(Mirivan.License.MirivanLicenseCallback* r)
+    {
+        axp(null);
+        SlotFree((byte*)r + 4);
+        aca((ci*)((byte*)r + 12));
+    }
+
+    internal static unsafe void AddLicenseRequest(Mirivan.License.MirivanLicenseCallback* r, int requestID, Mirivan.License.OnRequestLicenseDelegate d)
+    {
+        MapPut((byte*)r + 4, (ci*)((byte*)r + 12), requestID, d);
+    }
+
+    [SecuritySafeCritical]
+    internal static unsafe Mirivan.MixStream.IMirivanMixStreamCallback alv(fw* r)
+    {
+        return (Mirivan.MixStream.IMirivanMixStreamCallback)((GCHandle)new IntPtr(*(int*)r)).Target;
+    }
+
+    [SecuritySafeCritical]
+    internal static unsafe Mirivan.MixStream.IMirivanMixStreamCallback alw(fw* r)
+    {
+        return (Mirivan.MixStream.IMirivanMixStreamCallback)((GCHandle)new IntPtr(*(int*)r)).Target;
+    }
+
+    [SecurityCritical]
+    internal static unsafe fw* AssignMixStreamCallback(fw* r, Mirivan.MixStream.IMirivanMixStreamCallback t)
+    {
+        GCHandle handle = (GCHandle)new IntPtr(*(int*)r);
+        handle.Target = t;
+        return r;
+    }
+
+    [SecurityCritical]
+    internal static unsafe RenderCallbackRoot* AssignRenderCallback(RenderCallbackRoot* r, Mirivan.VideoRender.IMirivanRenderCallback t)
+    {
+        GCHandle handle = (GCHandle)new IntPtr(*(int*)r);
+        handle.Target = t;
+        return r;
+    }
+}
