@@ -1,0 +1,201 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Runtime.InteropServices;
+using System.Threading;
+using Mirivan.License;
+using Mirivan.LiveRoom;
+using Mirivan.MixStream;
+using Xunit;
+
+namespace CalviVel.Tests.Mirivan
+{
+    // The wrapper over the SDK stand-in (stubs/mirivan-native). The SDK keeps one session per
+    // process, so these tests run one after another (one class). Answers come later, from other
+    // threads: each test waits for them.
+    public class MirivanLiveRoomTests : IDisposable
+    {
+        // Every callback writes one line here.
+        class Events : IMirivanRoomCallback, IMirivanLivePublisherCallback, IMirivanLivePlayerCallback, IMirivanMixStreamCallback
+        {
+            readonly BlockingCollection<string> lines = new BlockingCollection<string>();
+            public readonly ConcurrentQueue<string> All = new ConcurrentQueue<string>();
+
+            public void Add(string line) { All.Enqueue(line); lines.Add(line); }
+
+            // Skips other lines until the expected one; fails after 5 s.
+            public void Expect(string line)
+            {
+                string next;
+                while (lines.TryTake(out next, 5000))
+                    if (next == line) return;
+                Assert.Fail("no callback: " + line);
+            }
+
+            public void OnInitSDK(int error) => Add("init " + error);
+            public void OnLogoutRoom(int errorCode, string roomID) { }
+            public void OnKickOut(int reason, string roomID) { }
+            public void OnDisconnect(int errorCode, string roomID) { }
+            public void OnReconnect(int errorCode, string roomID) { }
+            public void OnTempBroken(int errorCode, string roomID) { }
+            public void OnStreamUpdated(MirivanStreamUpdateType type, MirivanStreamInfo[] streamList, string roomID) { }
+            public void OnStreamExtraInfoUpdated(MirivanStreamInfo[] streamList, string roomID) { }
+            public void OnRecvCustomCommand(string userID, string userName, string content, string roomID) =>
+                Add($"command from {userID} {userName} in {roomID}: {content}");
+            public void OnPublishStateUpdate(int stateCode, string streamID, MirivanPublishingStreamInfo info) =>
+                Add($"publish {stateCode} {streamID} urls {info.rtmpUrlList.Length + info.flvUrlList.Length + info.hlsUrlList.Length}");
+            public void OnJoinLiveRequest(int seq, string fromUserID, string fromUserName, string roomID) { }
+            public void OnPublishQualityUpdate(string streamID, int quality, double videoFPS, double videoKBS) { }
+            public void OnCaptureVideoSizeChanged(PublishChannelIndex index, int width, int height) { }
+            public void OnCaptureVideoFirstFrame(PublishChannelIndex index) { }
+            public void OnPlayStateUpdate(int stateCode, string streamID) => Add($"play {stateCode} {streamID}");
+            public void OnPlayQualityUpdate(string streamID, int quality, double videoFPS, double videoKBS) { }
+            public void OnRecvEndJoinLiveCommand(string fromUserID, string fromUserName, string roomID) { }
+            public void OnInviteJoinLiveRequest(int seq, string fromUserID, string fromUserName, string roomID) { }
+            public void OnVideoSizeChanged(string streamID, int width, int height) { }
+            public void OnMixStreamConfigUpdated(int errorCode, string mixStreamID, MirivanMixStreamInfo info) =>
+                Add($"mix {errorCode} {mixStreamID} seq {info.requestSeq} missing {info.noExistStreamIDList.Length}");
+        }
+
+        // xunit runs shadow copies, and Mono looks for the SDK library beside the copy of
+        // Mirivan.dll only: load it from the build output first, where its soname finds it.
+        [DllImport("libdl.so.2")] static extern IntPtr dlopen(string file, int mode);
+        static MirivanLiveRoomTests() =>
+            dlopen(Path.Combine(Path.GetDirectoryName(new Uri(typeof(MirivanLiveRoom).Assembly.CodeBase).LocalPath), "libMirivanSDK.so"), 0x102);
+
+        readonly Events events = new Events();
+        readonly MirivanLiveRoom room = new MirivanLiveRoom();
+
+        public MirivanLiveRoomTests()
+        {
+            Assert.True(MirivanLiveRoom.SetUser("u1", "Ann"));
+            room.SetRoomCallback(events);
+            room.SetLivePublisherCallback(events);
+            room.SetLivePlayerCallback(events);
+            Assert.True(room.InitSDK(7, new byte[] { 1, 2, 3 }));
+            events.Expect("init 0");
+        }
+
+        public void Dispose()
+        {
+            room.LogoutRoom();
+            room.UnInitSDK();
+            room.Dispose();
+        }
+
+        void Login(string roomID)
+        {
+            Assert.True(room.LoginRoom(roomID, MirivanRoomRole.Anchor, (error, id, streams) => events.Add($"login {error} {id} streams {streams.Length}")));
+            events.Expect($"login 0 {roomID} streams 0");
+        }
+
+        [Fact]
+        public void LoginRoom_GivesTheResultWithTheRoomsStreams_AndLogoutDropsAPendingOne()
+        {
+            Login("room-a");
+
+            Assert.True(room.LoginRoom("room-b", MirivanRoomRole.Audience, (error, id, streams) => events.Add("late login " + id)));
+            Assert.True(room.LogoutRoom());
+            Assert.True(room.LoginRoom("room-c", MirivanRoomRole.Audience, (error, id, streams) => events.Add("login " + id)));
+            events.Expect("login room-c");
+            Assert.DoesNotContain("late login room-b", events.All); // answers keep their order: room-b's came first
+        }
+
+        [Fact]
+        public void PublishAndPlay_GiveTheirStateEvents()
+        {
+            Login("room-a");
+            room.StartPublishing("title", "s1", MirivanPublishFlag.JoinPublish, "");
+            events.Expect("publish 0 s1 urls 0");
+
+            Assert.True(room.StartPlayingStream("s1", IntPtr.Zero));
+            events.Expect("play 0 s1");
+            Assert.True(room.StartPlayingStream("nobody", IntPtr.Zero));
+            events.Expect("play 1 nobody");
+            Assert.True(room.StopPlayingStream("s1"));
+            Assert.False(room.StopPlayingStream("s1"));
+        }
+
+        [Fact]
+        public void CustomCommandAndRoomMessages_GetTheirOwnResults()
+        {
+            Login("room-a");
+            var me = new[] { new MirivanUser { userID = "u1", userName = "Ann" } };
+            Assert.True(room.SendCustomCommand(me, "hello", (error, id) => events.Add($"command {error} {id}")));
+            events.Expect("command 0 room-a");
+            events.Expect("command from u1 Ann in room-a: hello");
+            Assert.False(room.SendCustomCommand(new[] { new MirivanUser { userID = "", userName = "x" } }, "hello", (error, id) => { }));
+
+            OnRoomMessageDelegate result(string name) => (error, id, seq, messageID) => events.Add($"{name} {error} {id}");
+            Assert.True(room.SendRoomMessage("one", MirivanMessageType.MIRIVAN_MESSAGE_TYPE_TEXT, MirivanMessageCategory.MIRIVAN_MESSAGE_CATEGORY_CHAT, MirivanMessagePriority.MIRIVAN_MESSAGE_PRIORITY_DEFAULT, result("first")));
+            Assert.True(room.SendRoomMessage("two", MirivanMessageType.MIRIVAN_MESSAGE_TYPE_TEXT, MirivanMessageCategory.MIRIVAN_MESSAGE_CATEGORY_CHAT, MirivanMessagePriority.MIRIVAN_MESSAGE_PRIORITY_DEFAULT, result("second")));
+            events.Expect("first 0 room-a");
+            events.Expect("second 0 room-a");
+        }
+
+        [Fact]
+        public void DeviceLists_ComeBack_AndOnlyListedDevicesCanBeChosen()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "mirivan-devices-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(root, "proc/asound"));
+            Directory.CreateDirectory(Path.Combine(root, "sys/class/video4linux/video0"));
+            File.WriteAllText(Path.Combine(root, "proc/asound/pcm"),
+                "00-00: ALC892 Analog : ALC892 Analog : playback 1 : capture 1\n01-03: HDMI 0 : HDMI 0 : playback 1\n");
+            File.WriteAllText(Path.Combine(root, "sys/class/video4linux/video0/name"), "Board Camera\n");
+            Environment.SetEnvironmentVariable("MIRIVAN_SDK_DEVICE_ROOT", root);
+            try
+            {
+                var mics = room.GetAudioDeviceList(AudioDeviceType.AudioDevice_Input);
+                var speakers = room.GetAudioDeviceList(AudioDeviceType.AudioDevice_Output);
+                var cameras = room.GetVideoDeviceList();
+                Assert.Equal(new[] { "hw:0,0 ALC892 Analog" }, Array.ConvertAll(mics, d => d.deviceID + " " + d.deviceName));
+                Assert.Equal(new[] { "hw:0,0", "hw:1,3" }, Array.ConvertAll(speakers, d => d.deviceID));
+                Assert.Equal(new[] { "/dev/video0 Board Camera" }, Array.ConvertAll(cameras, d => d.deviceID + " " + d.deviceName));
+
+                Assert.True(room.SetAudioDevice(AudioDeviceType.AudioDevice_Input, "hw:0,0"));
+                Assert.False(room.SetAudioDevice(AudioDeviceType.AudioDevice_Input, "hw:1,3"));
+                Assert.True(room.SetVideoDevice("/dev/video0"));
+                room.SetSpeakerDeviceVolume("hw:1,3", 35);
+                room.SetSpeakerDeviceMute("hw:1,3", true);
+                Assert.Equal(35, room.GetSpeakerDeviceVolume("hw:1,3"));
+                Assert.True(room.GetSpeakerDeviceMute("hw:1,3"));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("MIRIVAN_SDK_DEVICE_ROOT", null);
+                Directory.Delete(root, true);
+            }
+            Assert.Empty(room.GetVideoDeviceList());
+        }
+
+        [Fact]
+        public void MixStream_AnswersWithItsSeq_AndAnErrorForAStreamNotInTheRoom()
+        {
+            Login("room-a");
+            room.StartPublishing("title", "s1", MirivanPublishFlag.MixStream, "");
+            events.Expect("publish 0 s1 urls 0");
+            using (var mix = new MirivanMixStream())
+            {
+                mix.SetMixStreamCallback(events);
+                MirivanCompleteMixStreamConfig config(params string[] inputs) => new MirivanCompleteMixStreamConfig
+                {
+                    outputStream = "mixed",
+                    inputStreamList = Array.ConvertAll(inputs, id => new MirivanMixStreamConfig { streamID = id })
+                };
+                Assert.True(mix.MixStream(config("s1"), 41));
+                events.Expect("mix 0 mixed seq 41 missing 0");
+                Assert.True(mix.MixStream(config("s1", "s9"), 42));
+                events.Expect("mix 1 mixed seq 42 missing 0");
+            }
+        }
+
+        [Fact]
+        public void License_IsRefused()
+        {
+            using (var license = new MirivanLicense())
+            {
+                Assert.False(license.RequestLicense("room-a", "u1", "token", (error, id) => { }));
+            }
+        }
+    }
+}
