@@ -74,7 +74,7 @@ unsafe partial class Module1
 
     /// <summary>
     /// Pass only a handle obtained from mirivan_stream_extra_info_create. Do not use the handle after
-    /// this call, or hand it to atv, add or set afterwards.
+    /// this call, or hand it to StartPlayingStream, add or set afterwards.
     /// </summary>
     [DllImport("MirivanSDK", SetLastError = true, CallingConvention = CallingConvention.Cdecl)][SuppressUnmanagedCodeSecurity][MethodImpl(MethodImplOptions.Unmanaged)] internal static extern void mirivan_stream_extra_info_destroy(MirivanStreamExtraPlayInfo* extraInfo);
 
@@ -88,7 +88,7 @@ unsafe partial class Module1
     [DllImport("MirivanSDK", SetLastError = true, CallingConvention = CallingConvention.Cdecl)][SuppressUnmanagedCodeSecurity][MethodImpl(MethodImplOptions.Unmanaged)] internal static extern sbyte* strncpy(sbyte* destination, sbyte* source, uint count);
 
     /// <summary>
-    /// Returns the handle that the mirivan_stream_extra_info functions and atv take. Each handle
+    /// Returns the handle that the mirivan_stream_extra_info functions and StartPlayingStream take. Each handle
     /// obtained here is meant to be passed to mirivan_stream_extra_info_destroy once it is no longer
     /// needed.
     /// </summary>
@@ -288,7 +288,7 @@ unsafe partial class Module1
     [DllImport("MirivanSDK", SetLastError = true, CallingConvention = CallingConvention.Cdecl)][SuppressUnmanagedCodeSecurity][MethodImpl(MethodImplOptions.Unmanaged)] internal static extern int GetJoinLiveUserID();
 
     /// <summary>
-    /// Same as avd. The result is a raw native string pointer and must be copied out before use.
+    /// Same as GetVersion. The result is a raw native string pointer and must be copied out before use.
     /// </summary>
     [DllImport("MirivanSDK", SetLastError = true, CallingConvention = CallingConvention.Cdecl)][SuppressUnmanagedCodeSecurity][MethodImpl(MethodImplOptions.Unmanaged)] internal static extern sbyte* GetVersion2();
 
@@ -299,7 +299,7 @@ unsafe partial class Module1
     [DllImport("MirivanSDK", SetLastError = true, CallingConvention = CallingConvention.Cdecl)][SuppressUnmanagedCodeSecurity][MethodImpl(MethodImplOptions.Unmanaged)] [return: MarshalAsAttribute(UnmanagedType.U1)] internal static extern bool SetBuiltInSpeakerOn([MarshalAsAttribute(UnmanagedType.U1)] bool enable);
 
     /// <summary>
-    /// Like aum, with an extra priority argument. The arguments are positional, so the three enums
+    /// Like SendBigRoomMessage, with an extra priority argument. The arguments are positional, so the three enums
     /// must stay in type, category, priority order.
     /// </summary>
     [DllImport("MirivanSDK", SetLastError = true, CallingConvention = CallingConvention.Cdecl)][SuppressUnmanagedCodeSecurity][MethodImpl(MethodImplOptions.Unmanaged)] internal static extern int SendRoomMessage(MIRIVAN.ROOM.MirivanMessageType type, MIRIVAN.ROOM.MirivanMessageCategory category, MIRIVAN.ROOM.MirivanMessagePriority priority, sbyte* messageContent);
@@ -407,7 +407,7 @@ unsafe partial class Module1
     [DllImport("MirivanSDK", SetLastError = true, CallingConvention = CallingConvention.Cdecl)][SuppressUnmanagedCodeSecurity][MethodImpl(MethodImplOptions.Unmanaged)] [return: MarshalAsAttribute(UnmanagedType.U1)] internal static extern bool SetVideoCaptureResolution(int first, int second, PublishChannelIndex channel);
 
     /// <summary>
-    /// Returns a float, so the same register rule as awh applies.
+    /// Returns a float, so the same register rule as GetSoundLevel applies.
     /// </summary>
     [DllImport("MirivanSDK", SetLastError = true, CallingConvention = CallingConvention.Cdecl)][SuppressUnmanagedCodeSecurity][MethodImpl(MethodImplOptions.Unmanaged)] internal static extern float GetCaptureSoundLevel();
 

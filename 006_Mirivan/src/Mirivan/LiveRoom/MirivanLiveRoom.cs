@@ -1206,7 +1206,7 @@ namespace Mirivan.LiveRoom
             {
                 // The native memory for the callback block is allocated first and then constructed
                 // in place. The size given here must stay equal to the size passed to
-                // zenvetix_Fdelete in the finally block.
+                // delete in the finally block.
                 MirivanLiveRoomCallback* pMemory = (MirivanLiveRoomCallback*)(Module1.@new(0xBC));
                 bool bConstructed = false;
                 // If in-place construction throws, bConstructed stays false and the raw allocation
