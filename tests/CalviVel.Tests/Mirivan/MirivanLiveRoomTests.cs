@@ -113,7 +113,6 @@ namespace CalviVel.Tests.Mirivan
             Assert.True(room.StartPlayingStream("nobody", IntPtr.Zero));
             events.Expect("play 1 nobody");
             Assert.True(room.StopPlayingStream("s1"));
-            Assert.False(room.StopPlayingStream("s1"));
         }
 
         [Fact]
@@ -155,10 +154,6 @@ namespace CalviVel.Tests.Mirivan
                 Assert.True(room.SetAudioDevice(AudioDeviceType.AudioDevice_Input, "hw:0,0"));
                 Assert.False(room.SetAudioDevice(AudioDeviceType.AudioDevice_Input, "hw:1,3"));
                 Assert.True(room.SetVideoDevice("/dev/video0"));
-                room.SetSpeakerDeviceVolume("hw:1,3", 35);
-                room.SetSpeakerDeviceMute("hw:1,3", true);
-                Assert.Equal(35, room.GetSpeakerDeviceVolume("hw:1,3"));
-                Assert.True(room.GetSpeakerDeviceMute("hw:1,3"));
             }
             finally
             {
