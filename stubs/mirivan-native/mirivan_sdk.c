@@ -30,7 +30,7 @@
 #include <unistd.h>
 
 #define EXPORT __attribute__((visibility("default")))
-#define ANSWER_DELAY_MS 30
+#define ANSWER_DELAY_MS 100 /* the wrappers store a result delegate after the call returns */
 #define MAX_PLAY 12
 
 /* ---------- memory the wrapper allocates through @new / delete ---------- */
