@@ -264,9 +264,9 @@ static bool is_published(const char *id)
     return false;
 }
 
-static void leave_room(void)
+static void leave_room(void) /* stops publishing and playing */
 {
-    memset(g_pub, 0, sizeof g_pub);
+    g_pub[0].on = g_pub[1].on = false;
     memset(g_play, 0, sizeof g_play);
     g_room[0] = 0;
 }
