@@ -25,10 +25,16 @@ namespace CalviVel.Audio
         /// </summary>
         public SoundPlayService()
         {
+            InitPlayer();
         }
 
+        /// <summary>
+        /// Only the join and leave cues ship with the program; the other players stay unset.
+        /// </summary>
         private void InitPlayer()
         {
+            memeberJoin = new SoundPlayer(ZenveDex.Properties.Resources.memberjoin);
+            memeberExit = new SoundPlayer(ZenveDex.Properties.Resources.memberexit);
         }
 
         /// <summary>
@@ -36,6 +42,10 @@ namespace CalviVel.Audio
         /// </summary>
         public void Stop()
         {
+            foreach (var player in new[] { ringTonePlayer, hungupPlayer, connPlayer, errorPlayer, memeberJoin, memeberExit })
+            {
+                player?.Stop();
+            }
         }
 
         /// <summary>
@@ -43,6 +53,7 @@ namespace CalviVel.Audio
         /// </summary>
         public void PlayMemeberJoin()
         {
+            memeberJoin.Play();
         }
 
         /// <summary>
@@ -50,6 +61,7 @@ namespace CalviVel.Audio
         /// </summary>
         public void PlayMemberExit()
         {
+            memeberExit.Play();
         }
     }
 }

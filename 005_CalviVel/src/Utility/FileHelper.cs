@@ -17,9 +17,11 @@ namespace CalviVel.Utility
         /// <returns>文件夹</returns>
         public static DirectoryInfo CreateDirectory(string path)
         {
-            // Callers receive null here whether or not the folder already exists, so they must
-            // check the result before using it.
-            return null;
+            if (Directory.Exists(path))
+            {
+                return new DirectoryInfo(path);
+            }
+            return Directory.CreateDirectory(path);
         }
 
         /// <summary>
@@ -30,9 +32,11 @@ namespace CalviVel.Utility
         /// <returns>文件夹</returns>
         public static DirectoryInfo CreateDirectoryWithError(string path)
         {
-            // This also yields null, so callers cannot rely on the returned DirectoryInfo to tell
-            // a new folder from an existing one.
-            return null;
+            if (Directory.Exists(path))
+            {
+                throw new IOException("The folder already exists: " + path);
+            }
+            return Directory.CreateDirectory(path);
         }
 
         /// <summary>
@@ -42,6 +46,14 @@ namespace CalviVel.Utility
         /// <param name="dirName">文件夹路径</param>
         public static void DeleteDirectoryWithError(string dirName, bool deleteSelf = true)
         {
+            if (deleteSelf)
+            {
+                Directory.Delete(dirName, true);
+            }
+            else
+            {
+                DeleteFiles(dirName);
+            }
         }
 
         /// <summary>
@@ -51,6 +63,7 @@ namespace CalviVel.Utility
         /// <param name="fileName">文件完整路径</param>
         public static void DeleteFileWithError(string fileName)
         {
+            File.Delete(fileName);
         }
 
         /// <summary>
@@ -60,6 +73,7 @@ namespace CalviVel.Utility
         /// <param name="filename">文件完整路径</param>
         public static void RenameFileWithError(string filename, string newName)
         {
+            File.Move(filename, Path.Combine(Path.GetDirectoryName(filename), newName));
         }
 
         /// <summary>
@@ -69,6 +83,7 @@ namespace CalviVel.Utility
         /// <param name="filename">文件夹完整路径</param>
         public static void RenameDirectoryWithError(string filename, string newName)
         {
+            Directory.Move(filename, Path.Combine(Path.GetDirectoryName(filename.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar)), newName));
         }
 
         /// <summary>
@@ -79,9 +94,22 @@ namespace CalviVel.Utility
         /// <param name="dirName">文件夹完整路径</param>
         public static bool DeleteDirectory(string dirName, bool deleteSelf = true)
         {
-            // The result is the default false, so callers cannot treat false as meaning the folder
-            // still exists.
-            return default(bool);
+            try
+            {
+                if (Directory.Exists(dirName))
+                {
+                    DeleteDirectoryWithError(dirName, deleteSelf);
+                }
+                return true;
+            }
+            catch (IOException)
+            {
+                return false;
+            }
+            catch (System.UnauthorizedAccessException)
+            {
+                return false;
+            }
         }
 
         /// <summary>
@@ -90,6 +118,8 @@ namespace CalviVel.Utility
         /// <param name="fileName">文件名</param>
         public static void CreateFile(string fileName)
         {
+            CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(fileName)));
+            File.Create(fileName).Dispose();
         }
 
         /// <summary>
@@ -98,9 +128,19 @@ namespace CalviVel.Utility
         /// <param name="fileName">文件名</param>
         public static bool DeleteFile(string fileName)
         {
-            // This reports the default false for any path, so the value says nothing about whether
-            // the file was removed.
-            return default(bool);
+            try
+            {
+                File.Delete(fileName);
+                return true;
+            }
+            catch (IOException)
+            {
+                return false;
+            }
+            catch (System.UnauthorizedAccessException)
+            {
+                return false;
+            }
         }
 
         /// <summary>
@@ -109,6 +149,14 @@ namespace CalviVel.Utility
         /// <param name="directory">文件夹路径</param>
         private static void DeleteFiles(string directory)
         {
+            foreach (var file in Directory.GetFiles(directory))
+            {
+                File.Delete(file);
+            }
+            foreach (var dir in Directory.GetDirectories(directory))
+            {
+                Directory.Delete(dir, true);
+            }
         }
 
         /// <summary>
@@ -118,6 +166,11 @@ namespace CalviVel.Utility
         /// <param name="destFile">现文件</param>
         public static void MoveFile(string sourceFile, string destFile)
         {
+            if (File.Exists(destFile))
+            {
+                File.Delete(destFile);
+            }
+            File.Move(sourceFile, destFile);
         }
 
         /// <summary>
@@ -128,6 +181,29 @@ namespace CalviVel.Utility
         /// <param name="exceptList">不移动的文件匹配</param>
         public static void MoveDirectory(string sourceDir, string destDir, List<string> exceptList)
         {
+            CreateDirectory(destDir);
+            foreach (var file in Directory.GetFiles(sourceDir))
+            {
+                var name = Path.GetFileName(file);
+                if (exceptList != null && exceptList.Exists(pattern => MatchesPattern(name, pattern)))
+                {
+                    continue;
+                }
+                MoveFile(file, Path.Combine(destDir, name));
+            }
+            foreach (var dir in Directory.GetDirectories(sourceDir))
+            {
+                MoveDirectory(dir, Path.Combine(destDir, Path.GetFileName(dir)), exceptList);
+            }
+        }
+
+        /// <summary>
+        /// A name matches a pattern with * and ? wildcards, ignoring case.
+        /// </summary>
+        private static bool MatchesPattern(string name, string pattern)
+        {
+            var regex = "^" + System.Text.RegularExpressions.Regex.Escape(pattern).Replace("\\*", ".*").Replace("\\?", ".") + "$";
+            return System.Text.RegularExpressions.Regex.IsMatch(name, regex, System.Text.RegularExpressions.RegexOptions.IgnoreCase);
         }
 
         /// <summary>
@@ -137,6 +213,8 @@ namespace CalviVel.Utility
         /// <param name="destDir">目标文件夹</param>
         public static void MoveDirectory(string sourceDir, string destDir)
         {
+            CopyDirectory(new DirectoryInfo(sourceDir), CreateDirectory(destDir));
+            Directory.Delete(sourceDir, true);
         }
 
         /// <summary>
@@ -146,6 +224,14 @@ namespace CalviVel.Utility
         /// <param name="destDir">目标文件夹</param>
         private static void CopyDirectory(DirectoryInfo sourceDir, DirectoryInfo destDir)
         {
+            foreach (var file in sourceDir.GetFiles())
+            {
+                file.CopyTo(Path.Combine(destDir.FullName, file.Name), true);
+            }
+            foreach (var dir in sourceDir.GetDirectories())
+            {
+                CopyDirectory(dir, CreateDirectory(Path.Combine(destDir.FullName, dir.Name)));
+            }
         }
 
         /// <summary>
@@ -155,9 +241,17 @@ namespace CalviVel.Utility
         /// <returns>文件是否占用</returns>
         public static bool IsUsing(string fileName)
         {
-            // The default false is returned, so a true result should not be expected for a file
-            // that is open elsewhere.
-            return default(bool);
+            try
+            {
+                using (new FileStream(fileName, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+                {
+                    return false;
+                }
+            }
+            catch (IOException)
+            {
+                return true;
+            }
         }
 
         /// <summary>
@@ -167,9 +261,10 @@ namespace CalviVel.Utility
         /// <returns>文件的 MD5 码</returns>
         public static string CreateMD5(Stream stream)
         {
-            // Callers get null instead of a hash string, so comparisons against another hash must
-            // handle null first.
-            return default(string);
+            using (var md5 = MD5.Create())
+            {
+                return ByteArrayToHexString(md5.ComputeHash(stream));
+            }
         }
 
         /// <summary>
@@ -178,8 +273,12 @@ namespace CalviVel.Utility
         /// <returns>二进制表示的字符串</returns>
         private static string ByteArrayToHexString(byte[] values)
         {
-            // The result is null for any input, including an empty or null array.
-            return default(string);
+            var text = new System.Text.StringBuilder(values.Length * 2);
+            foreach (var b in values)
+            {
+                text.Append(b.ToString("x2"));
+            }
+            return text.ToString();
         }
 
         /// <summary>
@@ -188,9 +287,9 @@ namespace CalviVel.Utility
         /// <returns>文件格式</returns>
         public static string BuilderFileFilter()
         {
-            // The filter string is null, so it must not be passed straight to a dialog Filter
-            // property without a check.
-            return default(string);
+            var images = string.Join(";", Global.ImageExtensions.ConvertAll(e => "*" + e));
+            var documents = string.Join(";", Global.NormalExtensions.ConvertAll(e => "*" + e));
+            return "图片|" + images + "|文档|" + documents + "|所有文件|*.*";
         }
     }
 }

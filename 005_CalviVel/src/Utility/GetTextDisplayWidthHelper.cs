@@ -16,9 +16,7 @@ namespace CalviVel.Utility
         /// <returns>文字宽度</returns>
         public static double GetTextDisplayWidth(TextBlock tb)
         {
-            // Every TextBlock measures as 0 here, so layout that divides by this width must guard
-            // against zero.
-            return default(double);
+            return GetTextDisplayWidth(tb.Text, tb.FontFamily, tb.FontStyle, tb.FontWeight, tb.FontStretch, tb.FontSize);
         }
 
         /// <summary>
@@ -33,8 +31,25 @@ namespace CalviVel.Utility
         /// <returns>文字宽度</returns>
         public static double GetTextDisplayWidth(string str, FontFamily fontFamily, FontStyle fontStyle, FontWeight fontWeight, FontStretch fontStretch, double FontSize)
         {
-            // The width is 0 for any string, font or size, including an empty string.
-            return default(double);
+            return CreateFormattedText(str, new Typeface(fontFamily, fontStyle, fontWeight, fontStretch), FontSize).WidthIncludingTrailingWhitespace;
+        }
+
+        /// <summary>
+        /// 获取文字高度
+        /// </summary>
+        /// <param name="tb">文本块</param>
+        /// <returns>文字高度</returns>
+        public static double GetTextDisplayHeight(TextBlock tb)
+        {
+            return CreateFormattedText(tb.Text, new Typeface(tb.FontFamily, tb.FontStyle, tb.FontWeight, tb.FontStretch), tb.FontSize).Height;
+        }
+
+        /// <summary>
+        /// The text laid out in one line with the font, as WPF would draw it.
+        /// </summary>
+        private static FormattedText CreateFormattedText(string str, Typeface typeface, double fontSize)
+        {
+            return new FormattedText(str ?? string.Empty, System.Globalization.CultureInfo.CurrentUICulture, FlowDirection.LeftToRight, typeface, fontSize, Brushes.Black);
         }
     }
 }

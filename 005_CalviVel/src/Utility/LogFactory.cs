@@ -8,6 +8,6 @@ namespace CalviVel.Utility
         /// <summary>
         /// A single static logger serves every caller in the application.
         /// </summary>
-        public static ILog Log { get; }
+        public static ILog Log { get; } = LogManager.GetLogger("CalviVel");
     }
 }

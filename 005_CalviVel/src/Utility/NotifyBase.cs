@@ -1,0 +1,33 @@
+// Written from its callers (gaps/005.md G8, gaps/004-menu.md 3.2): the base of the meeting data
+// models and view models that do not use Prism's NotificationObject.
+namespace CalviVel.Utility
+{
+    using System.ComponentModel;
+    using System.Windows.Threading;
+
+    /// <summary>
+    /// Raises INotifyPropertyChanged for WPF bindings; Dispatcher is the one of the thread that
+    /// created the object (the UI thread for view models).
+    /// </summary>
+    public abstract class NotifyBase : INotifyPropertyChanged
+    {
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected NotifyBase()
+        {
+            this.Dispatcher = Dispatcher.CurrentDispatcher;
+        }
+
+        protected Dispatcher Dispatcher { get; private set; }
+
+        protected void RaisePropertyChanged(string propertyName)
+        {
+            this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        protected void OnPropertyChanged(string propertyName)
+        {
+            this.RaisePropertyChanged(propertyName);
+        }
+    }
+}
