@@ -27,6 +27,8 @@ namespace CalviVel {
         protected override IUnityContainer CreateContainer() {
             var container = new UnityContainer();
             Utility.Global.UnityContainer = container;
+            // One meeting state for the whole program (MeetingSessionManager.Current resolves it).
+            container.RegisterSingleton<Data.MeetingSessionManager>();
             return container;
         }
 

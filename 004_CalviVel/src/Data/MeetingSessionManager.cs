@@ -1,16 +1,15 @@
 namespace CalviVel.Data
 {
-    using InkPad.Protocol.WP;
+    using InkPad.Protocol;
     using InkPad.Protocol.WP.Notify;
-    using Microsoft.Practices.ServiceLocation;
+    using CommonServiceLocator;
     using Newtonsoft.Json;
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using System.Linq;
-    using VBoard.Library;
-    using VBoard.Message;
-    using VBoard.Module;
+    using System.Threading;
+    using CalviVel.Audio;
     using CalviVel.Utility;
 
     /// <summary>
@@ -19,6 +18,11 @@ namespace CalviVel.Data
     /// </summary>
     public class MeetingSessionManager
     {
+        /// <summary>
+        /// Raised with the new and old loudest-speaker session.
+        /// </summary>
+        public event EventHandler<ValueChangedEventArgs<MeetingSession>> MaximumVolumeSessionChanged;
+
         /// <summary>
         /// Newtonsoft.Json skips private fields unless they are opted in, so this attribute matters
         /// only in that case.
@@ -39,6 +43,16 @@ namespace CalviVel.Data
         /// </summary>
         private ObservableCollection<MeetingSession> _Sessions;
         private string screenShareSessionID;
+        private string _Password;
+        private Timer updateVolumnTimer;
+        private MeetingSession maxVolumeSession;
+        /// <summary>
+        /// Another member becomes the loudest only after it was the loudest on limit ticks in a
+        /// row; count holds how many so far.
+        /// </summary>
+        private int count = 0;
+        private int limit = 3;
+        private SoundPlayService sound = null;
 
         public MeetingSessionManager()
         {
@@ -83,6 +97,17 @@ namespace CalviVel.Data
             set { this._MeetingTheme = value; }
         }
 
+        public string Password
+        {
+            get { return this._Password; }
+            set { this._Password = value; }
+        }
+
+        /// <summary>
+        /// The board mode of the meeting (the settings' meeting modes).
+        /// </summary>
+        public int BoardType { get; set; }
+
         public string MirivanRoomID
         {
             get { return this.mirivanRoomID; }
@@ -101,12 +126,30 @@ namespace CalviVel.Data
             set { this.isHostRole = value; }
         }
 
+        /// <summary>
+        /// 会议主持人; null when no member has the host role.
+        /// </summary>
+        [JsonIgnore]
+        public MeetingSession Host
+        {
+            get
+            {
+                lock (this.sessionLocker)
+                {
+                    return this._Sessions.FirstOrDefault(s => s.Role == MeetingRole.Host);
+                }
+            }
+        }
+
+        /// <summary>
+        /// This client's own session: the member whose UserID is Global.OwnID; null when absent.
+        /// </summary>
         [JsonIgnore]
         public MeetingSession SelfSession
         {
             get
             {
-                return default(MeetingSession);
+                return Global.OwnID == null ? null : this[Global.OwnID];
             }
         }
 
@@ -211,11 +254,133 @@ namespace CalviVel.Data
             this.activeClipID = Guid.Empty;
             this._IsPermissionOpened = false;
             this.screenShareSessionID = null;
+            this._Password = null;
+            this.BoardType = 0;
+            this.StopVideoVolumnMonitor();
             this.ClearSession();
         }
 
+        /// <summary>
+        /// Takes the meeting state the whiteboard server sends. Members are matched by UserID: a
+        /// known member keeps its session (and what else is known of it), a new one gets a
+        /// session with its UserID as SessionId, and a member no longer listed is removed.
+        /// </summary>
         public void Update(UpdateMeetingStatusProtocol protocol)
         {
+            this._MeetingID = protocol.MeetingID;
+            this.meetingSysId = protocol.MeetingSysId;
+            this._MeetingTheme = protocol.MeetingTheme;
+            this.mirivanRoomID = protocol.MirivanRoomID;
+            this.isLocked = protocol.IsLocked;
+            this.isHostRole = protocol.IsHostRole;
+            this.activeClipID = protocol.ActiveClipID;
+            this._IsPermissionOpened = protocol.IsPermissionOpened;
+            this.screenShareSessionID = protocol.ScreenShareSessionID;
+            var sessions = (protocol.Sessions ?? new List<InkPad.Protocol.WP.Common.SessionData>())
+                .Select(d => new MeetingSession { SessionId = d.UserID, UserID = d.UserID, DisplayName = d.Name })
+                .ToList();
+            this.ReplaceSessions(sessions);
+        }
+
+        #region 更新会议信息
+
+        /// <summary>
+        /// Takes the meeting state the meeting process sends over the pipe.
+        /// </summary>
+        public void Update(MeetingInfo protocol)
+        {
+            this._MeetingID = protocol.MeetingID;
+            this.meetingSysId = protocol.MeetingSysId;
+            this._MeetingTheme = protocol.MeetingTheme;
+            this._Password = protocol.Password;
+            this.isLocked = protocol.IsLocked;
+            this.screenShareSessionID = protocol.ScreenShareSessionID;
+            this.ReplaceSessions(protocol.Sessions ?? new List<MeetingSession>());
+        }
+
+        /// <summary>
+        /// 获取共享屏幕的流ID，如果没有开启共享屏幕，就返回null
+        /// </summary>
+        public string GetScreenShareStreamId()
+        {
+            if (string.IsNullOrEmpty(this.screenShareSessionID))
+            {
+                return null;
+            }
+            lock (this.sessionLocker)
+            {
+                return this._Sessions.FirstOrDefault(s => s.SessionId == this.screenShareSessionID)?.SessionId;
+            }
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Keeps the sessions of members still listed, adds the new ones and removes the rest;
+        /// the loudest-speaker monitor runs while a meeting does.
+        /// </summary>
+        private void ReplaceSessions(List<MeetingSession> sessions)
+        {
+            lock (this.sessionLocker)
+            {
+                foreach (var gone in this._Sessions.Where(s => !sessions.Any(n => n.UserID == s.UserID)).ToList())
+                {
+                    this._Sessions.Remove(gone);
+                }
+                foreach (var session in sessions)
+                {
+                    if (!this._Sessions.Any(s => s.UserID == session.UserID))
+                    {
+                        this._Sessions.Add(session);
+                    }
+                }
+            }
+            if (this.InMeeting)
+            {
+                this.StartVideoVolumnMonitor();
+            }
+            else
+            {
+                this.StopVideoVolumnMonitor();
+            }
+        }
+
+        private void StartVideoVolumnMonitor()
+        {
+            if (this.updateVolumnTimer == null)
+            {
+                this.updateVolumnTimer = new Timer(this.UpdateVolumn, null, 1000, 1000);
+            }
+        }
+
+        private void StopVideoVolumnMonitor()
+        {
+            this.updateVolumnTimer?.Dispose();
+            this.updateVolumnTimer = null;
+            this.maxVolumeSession = null;
+            this.count = 0;
+        }
+
+        /// <summary>
+        /// One tick of the loudest-speaker monitor: raises MaximumVolumeSessionChanged once another
+        /// member has been the loudest (above silence) on limit ticks in a row.
+        /// </summary>
+        private void UpdateVolumn(object state)
+        {
+            var loudest = this.SessionsSnap.Where(s => s.Volume > 0).OrderByDescending(s => s.Volume).FirstOrDefault();
+            if (loudest == null || loudest == this.maxVolumeSession)
+            {
+                this.count = 0;
+                return;
+            }
+            if (++this.count < this.limit)
+            {
+                return;
+            }
+            this.count = 0;
+            var old = this.maxVolumeSession;
+            this.maxVolumeSession = loudest;
+            this.MaximumVolumeSessionChanged?.Invoke(this, new ValueChangedEventArgs<MeetingSession>(loudest, old));
         }
 
         /// <summary>
@@ -229,5 +394,39 @@ namespace CalviVel.Data
                 this._Sessions.Clear();
             }
         }
+
+        #region 内部类
+
+        /// <summary>
+        /// Carries a new and old value; both are set once in the constructor and are read-only
+        /// outside.
+        /// </summary>
+        public class ValueChangedEventArgs<T> : EventArgs
+        {
+            private T _NewItem;
+            public T NewItem
+            {
+                get { return _NewItem; }
+                private set { _NewItem = value; }
+            }
+
+            private T _OldItem;
+            /// <summary>
+            /// 获取旧的值.
+            /// </summary>
+            public T OldItem
+            {
+                get { return _OldItem; }
+                private set { _OldItem = value; }
+            }
+
+            public ValueChangedEventArgs(T newItem, T oldItem)
+            {
+                NewItem = newItem;
+                OldItem = oldItem;
+            }
+        }
+
+        #endregion
     }
 }

@@ -12,6 +12,7 @@ using CalviVel.ViewModels;
 using VBoard.Events;
 using System.Windows;
 using VBoard.Models;
+using CalviVel.Data;
 
 namespace CalviVel.Utility
 {
@@ -237,10 +238,124 @@ namespace CalviVel.Utility
         {
             var payload = new UIEventPayload()
             {
+                Type = type,
                 Parameter = parameter
             };
             EventAggregator.GetEvent<UINotifyEvent>().Publish(payload);
         }
+
+        /// <summary>
+        /// Publishes a UI event (CalviVel.UIEvent) on the aggregator, as EventBus.UIEvent does.
+        /// </summary>
+        public static void ProcessUIEventHandle(object sender, UIEventArgs e)
+        {
+            EventAggregator.GetEvent<UIEvent>().Publish(e);
+        }
         #endregion
+
+        #region 会议与用户状态 (what the menu, toolbar and whiteboard read; gaps/004-menu.md 3.2, 004-ink.md 3.4)
+
+        /// <summary>
+        /// The meeting that runs (MeetingSessionManager), or null outside a meeting.
+        /// </summary>
+        public static MeetingSessionManager CurrentMeeting
+        {
+            get
+            {
+                var meeting = MeetingSessionManager.Current;
+                return meeting.InMeeting ? meeting : null;
+            }
+        }
+
+        /// <summary>
+        /// The sharing state of the current meeting (instance().IsSharing(), instance().ConfID).
+        /// </summary>
+        public static MeetingState instance()
+        {
+            return meetingState;
+        }
+
+        private static readonly MeetingState meetingState = new MeetingState();
+
+        public class MeetingState
+        {
+            /// <summary>True while someone shares a screen in the current meeting.</summary>
+            public bool IsSharing()
+            {
+                var meeting = CurrentMeeting;
+                return meeting != null && !string.IsNullOrEmpty(meeting.ScreenShareSessionID);
+            }
+
+            /// <summary>The current meeting's number, or null outside a meeting.</summary>
+            public string ConfID
+            {
+                get { return CurrentMeeting?.MeetingID; }
+            }
+        }
+
+        /// <summary>
+        /// Raised when OPSMode, IsSubmiting or IsSaving changes.
+        /// </summary>
+        public static event EventHandler OPSModeChanged;
+
+        private static bool _OPSMode;
+        public static bool OPSMode
+        {
+            get { return _OPSMode; }
+            set { _OPSMode = value; OPSModeChanged?.Invoke(null, EventArgs.Empty); }
+        }
+
+        private static bool _IsSubmiting;
+        public static bool IsSubmiting
+        {
+            get { return _IsSubmiting; }
+            set { _IsSubmiting = value; OPSModeChanged?.Invoke(null, EventArgs.Empty); }
+        }
+
+        private static bool _IsSaving;
+        public static bool IsSaving
+        {
+            get { return _IsSaving; }
+            set { _IsSaving = value; OPSModeChanged?.Invoke(null, EventArgs.Empty); }
+        }
+
+        public static bool IsAdmin { get; set; }
+
+        /// <summary>
+        /// The signed-in member; null until sign-in.
+        /// </summary>
+        public static MemberInfo MemberInfo { get; set; }
+
+        public static string UserName { get; set; }
+
+        /// <summary>
+        /// This client's ID in the meeting (the sender of its whiteboard data).
+        /// </summary>
+        public static string OwnID { get; set; }
+
+        public static int AppToken { get; set; }
+
+        public static bool IsFreeUser { get; set; }
+
+        /// <summary>
+        /// A string of the application's resources, else of the program's string table; null when
+        /// neither has the key.
+        /// </summary>
+        public static string FindResource(string key)
+        {
+            return Application.Current?.TryFindResource(key) as string
+                ?? CalviVel.Properties.Resources.ResourceManager.GetString(key, CalviVel.Properties.Resources.Culture);
+        }
+        #endregion
+    }
+
+    /// <summary>
+    /// 登录成员信息
+    /// </summary>
+    public class MemberInfo
+    {
+        public string UserID { get; set; }
+
+        public string Name { get; set; }
     }
 }

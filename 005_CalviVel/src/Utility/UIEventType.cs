@@ -280,9 +280,45 @@ namespace CalviVel.Utility
         MiniWindowState,
         ChangeLayout,
         /// <summary>
-        /// LockLayout is the last member, at 89. Appending new members after it leaves all existing
-        /// values unchanged.
+        /// LockLayout is at 89. The members after it were appended, which leaves all earlier values
+        /// unchanged.
         /// </summary>
         LockLayout,
+        /// <summary>
+        /// 开始动画
+        /// </summary>
+        BeginAnimation,
+        /// <summary>
+        /// 圈选
+        /// </summary>
+        CircleSelect,
+        /// <summary>
+        /// 客户端关闭
+        /// </summary>
+        ClientShutdown,
+        /// <summary>
+        /// 主持人身份
+        /// </summary>
+        IsHost,
+        /// <summary>
+        /// 画布锁定状态改变
+        /// </summary>
+        IsLockCanvasChanged,
+        /// <summary>
+        /// 登录状态改变
+        /// </summary>
+        LogStateChange,
+        /// <summary>
+        /// 笔粗细
+        /// </summary>
+        PenThickness,
+        /// <summary>
+        /// 停止合并
+        /// </summary>
+        StopMergeClicked,
+        /// <summary>
+        /// 缩略图更新完成
+        /// </summary>
+        UpdateTileImageEnd,
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Controls;
-using CalviVel.Services;
 using CalviVel.Utility;
 
 namespace CalviVel.Views.Log

@@ -3,9 +3,11 @@ namespace VBoard.Events
 {
     using Microsoft.Practices.Prism.Events;
 
-    /// <summary>What Global.Publish sends to the UI.</summary>
+    /// <summary>What Global.Publish sends to the UI: the event type and its parameter.</summary>
     public class UIEventPayload
     {
+        public CalviVel.Utility.UIEventType Type { get; set; }
+
         public object Parameter { get; set; }
     }
 

@@ -1,0 +1,31 @@
+// The background menu's UI event processor (gaps/004-menu.md 3.2): a thin wrapper over the
+// program's one aggregator; FireUIEvent publishes CalviVel.UIEvent and the UIEvent event of this
+// object passes every published one on.
+namespace CalviVel.Library
+{
+    using System;
+    using CalviVel.Utility;
+
+    public class UIEventProcessor
+    {
+        private static readonly UIEventProcessor instance = new UIEventProcessor();
+
+        private readonly UIEventForwarder forwarder = new UIEventForwarder();
+
+        public static UIEventProcessor GetInstance()
+        {
+            return instance;
+        }
+
+        public event Action<UIEventArgs> UIEvent
+        {
+            add { this.forwarder.Add(value); }
+            remove { this.forwarder.Remove(value); }
+        }
+
+        public void FireUIEvent(UIEventArgs e)
+        {
+            UIEventForwarder.Publish(e);
+        }
+    }
+}

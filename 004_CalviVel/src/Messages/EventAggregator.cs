@@ -1,0 +1,23 @@
+// EventAggregator.Default of the toolbar views (gaps/004-menu.md 3.1): a thin wrapper over the
+// program's one aggregator, Global.EventAggregator.
+namespace CalviVel.Messages
+{
+    using CalviVel.Utility;
+    using Microsoft.Practices.Prism.Events;
+
+    public class EventAggregator
+    {
+        public static EventAggregator Default { get; } = new EventAggregator();
+
+        public TEventType GetEvent<TEventType>() where TEventType : EventBase, new()
+        {
+            return Global.EventAggregator.GetEvent<TEventType>();
+        }
+
+        /// <summary>Publishes an event that carries no payload (its payload is null).</summary>
+        public void Publish<TEventType>() where TEventType : CompositePresentationEvent<object>, new()
+        {
+            this.GetEvent<TEventType>().Publish(null);
+        }
+    }
+}

@@ -1,0 +1,31 @@
+// The toolbar's own UI events (gaps/004-menu.md 3.2), carried in UIEventArgs.UIEventArg; the
+// toolbar view models find this enum before the event type CalviVel.UIEvent.
+namespace CalviVel.ViewModels.Toolbar
+{
+    using CalviVel.Utility;
+
+    public enum UIEvent
+    {
+        None,
+        /// <summary>
+        /// 跳转到加入会议的密码输入
+        /// </summary>
+        JumpFocusToJoinMeeting,
+        /// <summary>
+        /// 区域已失效，键盘复位
+        /// </summary>
+        RegionDirty,
+    }
+
+    /// <summary>Jumps to the password of a meeting to join, with the password.</summary>
+    public class MeetingInputEventArgs : UIEventArgs
+    {
+        public MeetingInputEventArgs(string password)
+            : base(UIEvent.JumpFocusToJoinMeeting)
+        {
+            this.Password = password;
+        }
+
+        public string Password { get; private set; }
+    }
+}
