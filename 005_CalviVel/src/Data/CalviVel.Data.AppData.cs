@@ -3,12 +3,14 @@ namespace CalviVel.Data
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
+    using System.Linq;
+    using System.Security.Cryptography;
+    using System.Text;
     using log4net;
     using Newtonsoft.Json;
     using IO = global::System.IO;
     using System.Windows;
-    using CalviVel.Models;
-    using CalviVel.Common;
+    using CalviVel.Utility;
 
     /// <summary>
     /// Settings, saved accounts and past meetings kept together as one serializable object; every
@@ -35,7 +37,7 @@ namespace CalviVel.Data
         private readonly byte[] _Key;
 
         /// <summary>
-        /// Backing field for Current; the getter shown never reads it and returns null.
+        /// Backing field for Current.
         /// </summary>
         private static AppData _current;
 
@@ -48,22 +50,45 @@ namespace CalviVel.Data
             }
         }
 
+        /// <summary>
+        /// The data is kept in AppData.dat under the local data root, AES-encrypted.
+        /// </summary>
         public AppData()
         {
+            _filePath = IO.Path.Combine(Global.GetLocalRootDataPath(), "AppData.dat");
+            _Key = Encoding.ASCII.GetBytes("CalviVel.AppData.Key.2016.Local!");
+            _Vector = Encoding.ASCII.GetBytes("CalviVel.AppData");
         }
+
+        /// <summary>
+        /// Creates the lists and settings a new or loaded object lacks.
+        /// </summary>
         internal void Init()
         {
+            if (_Accounts == null) _Accounts = new List<Account>();
+            if (_Meetings == null) _Meetings = new List<Meeting>();
+            if (_Constants == null) _Constants = new Constant();
+            if (_Constants.RecentFiles == null) _Constants.RecentFiles = new ObservableCollection<Constant.RecentFile>();
+            if (_Constants.RecentDirectories == null) _Constants.RecentDirectories = new ObservableCollection<Constant.RecentFile>();
+            if (_Constants.MeetingIds == null) _Constants.MeetingIds = new ObservableCollection<string>();
         }
 
 
         /// <summary>
-        /// Always returns null here, so callers must check before use.
+        /// The program's data, loaded from its file on first use (empty when there is none yet).
         /// </summary>
         internal static AppData Current
         {
             get
             {
-                return null;
+                if (_current == null)
+                {
+                    var data = new AppData();
+                    data.Load();
+                    data.Init();
+                    _current = data;
+                }
+                return _current;
             }
         }
 
@@ -92,11 +117,202 @@ namespace CalviVel.Data
         }
 
         /// <summary>
-        /// Save and Load both report success without doing any work.
+        /// The name of the account signed in last (AccoutManager.CurrentAccount).
         /// </summary>
-        internal bool Save() { return true; }
+        public string CurrentAccountName { get; set; }
 
-        internal bool Load() { return true; }
+        /// <summary>
+        /// Writes this object to its file as encrypted JSON; false when the file cannot be written.
+        /// </summary>
+        internal bool Save()
+        {
+            try
+            {
+                var json = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(this));
+                using (var aes = Aes.Create())
+                using (var encryptor = aes.CreateEncryptor(_Key, _Vector))
+                {
+                    IO.File.WriteAllBytes(_filePath, encryptor.TransformFinalBlock(json, 0, json.Length));
+                }
+                return true;
+            }
+            catch (Exception ex) when (ex is IO.IOException || ex is UnauthorizedAccessException)
+            {
+                LogFactory.Log.Error("AppData.Save: " + ex.Message);
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Reads this object from its file; false when there is no file or it cannot be read.
+        /// </summary>
+        internal bool Load()
+        {
+            if (!IO.File.Exists(_filePath))
+            {
+                return false;
+            }
+            try
+            {
+                var data = IO.File.ReadAllBytes(_filePath);
+                using (var aes = Aes.Create())
+                using (var decryptor = aes.CreateDecryptor(_Key, _Vector))
+                {
+                    var json = decryptor.TransformFinalBlock(data, 0, data.Length);
+                    JsonConvert.PopulateObject(Encoding.UTF8.GetString(json), this);
+                }
+                return true;
+            }
+            catch (Exception ex) when (ex is IO.IOException || ex is CryptographicException || ex is JsonException)
+            {
+                LogFactory.Log.Error("AppData.Load: " + ex.Message);
+                return false;
+            }
+        }
+
+        #region 登录窗口 (what the login view model reads and sets; gaps/004-menu.md 3.2)
+
+        /// <summary>
+        /// The title the login window shows, what its back button does, and whether it shows a
+        /// close button.
+        /// </summary>
+        public static string WinTitle { get; set; }
+
+        public static Action NormalWinBackTrick { get; set; }
+
+        public static bool IsShowClose { get; set; }
+
+        public static SignType SignType { get; set; }
+
+        public static string UserOssFileAddress { get; set; }
+
+        public static string Downloadcache { get; set; }
+
+        /// <summary>
+        /// The DingDing sign-in of this run; null until there is one.
+        /// </summary>
+        public static LoginInfo LoginInfo { get; set; }
+
+        private static AccountManager _AccoutManager;
+
+        /// <summary>
+        /// The saved accounts.
+        /// </summary>
+        public static AccountManager AccoutManager
+        {
+            get { return _AccoutManager ?? (_AccoutManager = new AccountManager(Current)); }
+        }
+
+        private static RecentRecord _RecentFile;
+
+        /// <summary>
+        /// The recently used files.
+        /// </summary>
+        public static RecentRecord RecentFile
+        {
+            get { return _RecentFile ?? (_RecentFile = new RecentRecord(Current, Current.Constants.RecentFiles)); }
+        }
+
+        /// <summary>
+        /// The recent DingDing minutes; null, as no minutes are kept.
+        /// </summary>
+        public static RecentRecord RecentDingDingMinute { get; set; }
+
+        /// <summary>
+        /// The accounts of an AppData: each account added is saved with it, its password only when
+        /// it is to be remembered.
+        /// </summary>
+        public class AccountManager
+        {
+            private readonly AppData data;
+
+            public AccountManager(AppData data)
+            {
+                this.data = data;
+            }
+
+            public List<Account> AccountList { get; private set; }
+
+            public Account CurrentAccount { get; private set; }
+
+            /// <summary>
+            /// Adds or updates the account, makes it the current one, saves, and returns how many
+            /// accounts are saved. The sign-in response is not kept.
+            /// </summary>
+            public int AddAccount(string name, string password, object response, bool remember)
+            {
+                var account = GetAccount(name);
+                if (account == null)
+                {
+                    account = new Account { UserName = name, Mobile = name };
+                    data.Accounts.Add(account);
+                }
+                account.SafeIsTrue = remember;
+                account.Password = remember ? password : null;
+                data.CurrentAccountName = name;
+                CurrentAccount = account;
+                data.Save();
+                return data.Accounts.Count;
+            }
+
+            public Account GetAccount(string name)
+            {
+                return data.Accounts.FirstOrDefault(a => a.UserName == name);
+            }
+
+            /// <summary>
+            /// The account signed in last; an empty account when there is none.
+            /// </summary>
+            public void LoadCurrentAccount()
+            {
+                CurrentAccount = GetAccount(data.CurrentAccountName) ?? new Account();
+            }
+
+            public void LoadAccountsList()
+            {
+                AccountList = data.Accounts.ToList();
+            }
+
+            /// <summary>
+            /// Forgets which account is signed in.
+            /// </summary>
+            public void ClearCurrentAccountInfo()
+            {
+                data.CurrentAccountName = null;
+                CurrentAccount = null;
+                data.Save();
+            }
+        }
+
+        /// <summary>
+        /// A list of recent files (FileBriefs) that Save writes back into its AppData.
+        /// </summary>
+        public class RecentRecord
+        {
+            private readonly AppData data;
+            private readonly ObservableCollection<Constant.RecentFile> store;
+
+            public RecentRecord(AppData data, ObservableCollection<Constant.RecentFile> store)
+            {
+                this.data = data;
+                this.store = store;
+                this.FileBriefs = store.ToList();
+            }
+
+            public List<Constant.RecentFile> FileBriefs { get; private set; }
+
+            public void Save()
+            {
+                store.Clear();
+                foreach (var file in FileBriefs)
+                {
+                    store.Add(file);
+                }
+                data.Save();
+            }
+        }
+
+        #endregion
 
 
 
@@ -119,6 +335,16 @@ namespace CalviVel.Data
                 get { return _Password; }
                 set { _Password = value; }
             }
+
+            /// <summary>
+            /// The phone number the account signs in with (its user name).
+            /// </summary>
+            public string Mobile { get; set; }
+
+            /// <summary>
+            /// Whether the password is remembered.
+            /// </summary>
+            public bool SafeIsTrue { get; set; }
         }
 
         /// <summary>
@@ -323,5 +549,30 @@ namespace CalviVel.Data
                 None = 2
             }
         }
+    }
+
+    /// <summary>Whether the user is signed in.</summary>
+    public enum SignType
+    {
+        NotSign,
+        SignIn,
+    }
+
+    /// <summary>A DingDing sign-in with the DingDing accounts it brought.</summary>
+    public class LoginInfo
+    {
+        public List<D_DingDingAccount> DingDingAccounts { get; set; }
+    }
+
+    /// <summary>A DingDing account, recorded for the sign-in it came with.</summary>
+    public class D_DingDingAccount
+    {
+        public D_DingDingAccount(LoginInfo login)
+        {
+            this.Login = login;
+        }
+
+        [JsonIgnore]
+        public LoginInfo Login { get; private set; }
     }
 }

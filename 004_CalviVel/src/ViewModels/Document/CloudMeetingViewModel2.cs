@@ -16,7 +16,6 @@ using CalviVel.Controls.Commands;
 using System.Windows.Controls.Primitives;
 using System.Windows.Interop;
 using System.Net.Sockets;
-using CalviVel.Data.AppData.Constant;
 using CalviVel.Views;
 using VBoard.Local;
 using CalviVel.Views.Document;

@@ -4,17 +4,10 @@ using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.Prism.ViewModel;
 using Microsoft.Practices.ServiceLocation;
 using CalviVel.Controls;
-using CalviVel.Data.AppData;
-using CalviVel.Data.AppData.Constant;
-using CalviVel.Data.AppData.MeetingElement;
-using CalviVel.Data.AppData.MsgBox;
 using CalviVel.Utility.NetBoard;
 using CalviVel.Views.Document;
 using CalviVel.Views.MaterialManageView;
 using CalviVel.Views.Upload;
-using CalviVel.Data.AppData.Classify;
-using CalviVel.Data.AppData.Infos;
-using CalviVel.Data.AppData.ImageView;
 using VP.Client.Entity;
 using VBoard.Document.Share;
 using VBoard.Externals;
@@ -27,7 +20,6 @@ using VBoard.Document.Baidu;
 using VPCommonTool.MessageBox;
 using CalviVel.Utility.Directory;
 using VBoard.Trace;
-using CalviVel.Data.AppData.Setting;
 
 namespace CalviVel.ViewModels.Document
 {

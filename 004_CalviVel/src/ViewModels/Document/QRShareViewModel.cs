@@ -8,7 +8,6 @@ using CalviVel.Controls.Commands;
 using CalviVel.Data;
 using VBoard.Local;
 using CalviVel.Data.Meeting;
-using CalviVel.Data.AppData.Constant;
 using VPCommonTool;
 using VBoard.Local.InkUtils;
 using VBoard.Utils;

@@ -6,7 +6,6 @@ using System.Collections.ObjectModel;
 using CalviVel.Controls.Commands;
 using CalviVel.Views.Document;
 using VBoard.Events.Document;
-using CalviVel.Data.AppData.Constant;
 using VBoard.Utils;
 
 namespace CalviVel.ViewModels.Document

@@ -5,7 +5,6 @@ using System.Collections.ObjectModel;
 using CalviVel.Controls.Commands;
 using CalviVel.Views.Document;
 using VBoard.Events.Document;
-using CalviVel.Data.AppData.Constant;
 using System.Collections.Specialized;
 using CalviVel.Data;
 using VBoard.Utils;

@@ -12,7 +12,6 @@ using VBoard.Local;
 using VBoard.Properties;
 using CalviVel.Views;
 using VBoard.Events.Document;
-using CalviVel.Data.AppData.Constant;
 using VBoard.Windows;
 using CalviVel.Data.Document;
 using VBoard.Resources;

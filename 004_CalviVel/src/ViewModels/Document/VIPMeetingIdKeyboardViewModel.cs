@@ -3,15 +3,11 @@ using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.Prism.ViewModel;
 using CalviVel.Controls.Commands;
-using CalviVel.Data.AppData.MeetingElement;
-using CalviVel.Data.AppData.Constant;
 using VBoard.Interface.MMLogin;
 using Microsoft.Practices.Prism;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using VBoard.Meeting.Common.Event;
-using CalviVel.Data.AppData;
-using CalviVel.Data.AppData.Setting;
 
 namespace CalviVel.ViewModels.Document
 {

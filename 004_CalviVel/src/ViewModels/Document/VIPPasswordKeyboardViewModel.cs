@@ -2,10 +2,7 @@ using System.Windows.Input;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.ViewModel;
 using CalviVel.Controls.Commands;
-using CalviVel.Data.AppData.MeetingElement;
-using CalviVel.Data.AppData.Constant;
 using VBoard.Interface.MMLogin;
-using CalviVel.Data.AppData.Classify;
 using Microsoft.Practices.Prism;
 
 namespace CalviVel.ViewModels.Document
