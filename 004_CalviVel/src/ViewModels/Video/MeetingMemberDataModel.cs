@@ -1,5 +1,7 @@
 using InkPad.Protocol;
+using System;
 using System.Windows.Input;
+using CalviVel.Data;
 using CalviVel.Events;
 using CalviVel.Utility;
 
@@ -47,6 +49,10 @@ namespace CalviVel.ViewModels.Video
 
         private ICommand _ChangeCameraStateCommand;
 
+        private bool _HasPublishStream = true;
+
+        private DateTime clickTime;
+
         #endregion
 
         #region 属性
@@ -76,8 +82,8 @@ namespace CalviVel.ViewModels.Video
         }
 
         /// <summary>
-        /// Read-only with no setter, so it stays false; the mic and camera commands below can
-        /// therefore never execute.
+        /// Read-only: true only for the row the session constructor builds for this client's own
+        /// session; the mic and camera commands below execute only for that row.
         /// </summary>
         public bool IsSelf
         {
@@ -156,7 +162,38 @@ namespace CalviVel.ViewModels.Video
             set { _ChangeCameraStateCommand = value; RaisePropertyChanged("ChangeCameraStateCommand"); }
         }
 
+        /// <summary>
+        /// New members count as publishing until told otherwise.
+        /// </summary>
+        public bool HasPublishStream
+        {
+            get { return _HasPublishStream; }
+            set { _HasPublishStream = value; RaisePropertyChanged("HasPublishStream"); }
+        }
+
+        /// <summary>
+        /// True only when strictly more than 3 seconds have passed since clickTime. Before any
+        /// click, clickTime is DateTime.MinValue, so it reads true.
+        /// </summary>
+        private bool ClickActive
+        {
+            get { return (DateTime.Now - clickTime).TotalSeconds > 3; }
+        }
+
         #endregion
+
+        /// <summary>
+        /// The row of a meeting member; IsSelf marks this client's own session (Global.OwnID).
+        /// </summary>
+        public MeetingMemberDataModel(MeetingSession session)
+            : this()
+        {
+            this.SessionID = session.SessionId;
+            this.DisplayName = session.DisplayName;
+            this.DeviceT = session.DeviceType;
+            this.IsHost = session.Role == MeetingRole.Host;
+            this._IsSelf = session.UserID != null && session.UserID == Global.OwnID;
+        }
 
         public MeetingMemberDataModel()
         {

@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Input;
+using Microsoft.Practices.Prism.Commands;
 
 namespace CalviVel.ViewModels.Video
 {
@@ -15,10 +16,20 @@ namespace CalviVel.ViewModels.Video
         /// </summary>
         public ICommand ConfirmMeeting
         {
-            get { return confirmMeeting; }
+            // Created on first read and then reused, so every binding shares one command.
+            get { if (confirmMeeting == null)
+                    { confirmMeeting = new DelegateCommand(OnConfirmMeetingExecute); } return confirmMeeting; }
             set { confirmMeeting = value;
             RaisePropertyChanged("ConfirmMeeting");
             }
+        }
+
+        private void OnConfirmMeetingExecute()
+        {
+            // Resetting first means IsAddShare is always true after a confirm, whatever it held
+            // before.
+            IsAddShare = false;
+            IsAddShare = true;
         }
 
         public System.Windows.UIElement view;

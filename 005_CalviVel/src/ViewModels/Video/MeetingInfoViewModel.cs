@@ -1,17 +1,3 @@
-using Microsoft.Practices.Prism.Commands;
-using VBoard.Enum;
-using VBoard.Model;
-using VBoard.Delegate.UI.Video;
-using VBoard.DataBase.Sqlite;
-using VBoard.Utils;
-using System.Xml.Serialization;
-using System.Windows.Forms;
-using Newtonsoft.Json;
-using VBoard.Messenger;
-using ZenveDex.VideoCore.HttpCore;
-using ZenveDex.VideoCore.MirivanCore;
-using ZenveDex.VideoCore;
-
 namespace CalviVel.ViewModels.Video {
     /// <summary>
     /// Public fields carry the meeting summary fields returned by the server, and every value,

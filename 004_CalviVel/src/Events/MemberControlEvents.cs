@@ -1,0 +1,37 @@
+// The member list's requests to unmute (gaps/004-menu.md 3.3), written from
+// ViewModels/Video/MeetingMemberDataModel.cs: UiRouter.RouteEvent passes a request on the one
+// aggregator to whoever handles it.
+namespace CalviVel.Events
+{
+    using CalviVel.Utility;
+    using Microsoft.Practices.Prism.Events;
+
+    /// <summary>A request to switch a member's audio on (Mute 0) or off (Mute 1).</summary>
+    public class SoftMuteApplyEvent
+    {
+        public int Mute { get; set; }
+
+        public string SessionID { get; set; }
+    }
+
+    /// <summary>A request to switch a member's video on (Mute 0) or off (Mute 1).</summary>
+    public class SoftMuteVideoApplyEvent
+    {
+        public int Mute { get; set; }
+
+        public string SessionID { get; set; }
+    }
+
+    /// <summary>A routed request, whatever its type.</summary>
+    public class RoutedUIEvent : CompositePresentationEvent<object>
+    {
+    }
+
+    public static class UiRouter
+    {
+        public static void RouteEvent(object evt)
+        {
+            Global.EventAggregator.GetEvent<RoutedUIEvent>().Publish(evt);
+        }
+    }
+}
