@@ -25,9 +25,22 @@ namespace CalviVel {
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         void Shell_Closing(object sender, CancelEventArgs e) {
-            // Filled by issue 7 (shared core): whether a meeting runs is MeetingSessionManager's
-            // (InMeeting), and the dialog to end or leave it is HostExitVideo; neither is in the
-            // build yet. Then: e.Cancel = true while a meeting runs, and HostExitVideo is offered.
+            var meeting = Data.MeetingSessionManager.Current;
+            if (!meeting.InMeeting) {
+                return;
+            }
+            // While a meeting runs the dialog offers to end it (host) or leave it; either lets the
+            // window close, after the meeting state is cleared. Cancel keeps the window open.
+            bool meetingLeft = false;
+            var dialog = new Views.Video.HostExitVideo(() => meetingLeft = true, () => meetingLeft = true, () => { });
+            dialog.Owner = this;
+            dialog.ShowDialog();
+            if (meetingLeft) {
+                meeting.Reset();
+            }
+            else {
+                e.Cancel = true;
+            }
         }
     }
 }

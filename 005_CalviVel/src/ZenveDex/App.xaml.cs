@@ -25,6 +25,14 @@ namespace ZenveDex
     public partial class App : Application
     {
         /// <summary>
+        /// The width of the primary screen, in WPF units (the meeting views scale their text by it).
+        /// </summary>
+        public static double ScreenWidth
+        {
+            get { return SystemParameters.PrimaryScreenWidth; }
+        }
+
+        /// <summary>
         /// ParseArgs runs first so the language and the configuration sources exist before logging
         /// starts. The result of the single-instance check is not used here.
         /// </summary>

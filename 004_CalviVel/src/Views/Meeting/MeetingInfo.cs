@@ -1,6 +1,8 @@
 using System.Windows.Controls;
-using CalviVel.Resource;
-using CalviVel.ViewModels.Meeting;
+using System.Windows.Documents;
+using System.Windows.Media;
+using VBoard.Utils.ViewTools;
+using ZenveDex;
 
 namespace CalviVel.Views.Meeting
 {
@@ -16,6 +18,48 @@ namespace CalviVel.Views.Meeting
             this.DataContext = model;
 
             InitializeComponent();
+
+            // The sign-in and sign-out notices, sized by AppService.AppModel.
+            switch (AppService.AppModel)
+            {
+                case AppModelEnum.tablet:
+                    //签到签退框
+                    rtbsignin.Document.Blocks.Clear();
+                    Run run1 = new Run();
+                    run1.Foreground = new SolidColorBrush(Colors.White);
+                    // Scales the 40-point font by the ratio of screen width to a 1920 base, e.g.
+                    // 1280 wide gives about 26.7 points.
+                    run1.FontSize = ((App.ScreenWidth) / 1920) * 40;
+                    run1.Text = "请各位领导签到！";
+                    rtbsignin.Document.Blocks.Add(new Paragraph(run1));
+
+                    // The sign-out notice is red while the sign-in one is white, and both use the
+                    // same scaled size.
+                    rtbsignout.Document.Blocks.Clear();
+                    Run run2 = new Run();
+                    run2.Foreground = new SolidColorBrush(Colors.Red);
+                    run2.FontSize = ((App.ScreenWidth) / 1920) * 40;
+                    run2.Text = "您已签退！";
+                    rtbsignout.Document.Blocks.Add(new Paragraph(run2));
+                    break;
+                // Any mode other than tablet uses the fixed 40-point size with no scaling.
+                default:
+                    //签到签退框
+                    rtbsignin.Document.Blocks.Clear();
+                    Run run3 = new Run();
+                    run3.Foreground = new SolidColorBrush(Colors.White);
+                    run3.FontSize = 40;
+                    run3.Text = "请各位领导签到！";
+                    rtbsignin.Document.Blocks.Add(new Paragraph(run3));
+
+                    rtbsignout.Document.Blocks.Clear();
+                    Run run4 = new Run();
+                    run4.Foreground = new SolidColorBrush(Colors.Red);
+                    run4.FontSize = 40;
+                    run4.Text = "您已签退！";
+                    rtbsignout.Document.Blocks.Add(new Paragraph(run4));
+                    break;
+            }
         }
         /// <summary>
         /// Keeps the read-only box scrolled to the newest text after every change.

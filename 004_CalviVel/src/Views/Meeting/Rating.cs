@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using CalviVel.Resource;
+using CalviVel.ViewModels.Meeting;
 
 namespace CalviVel.Views.Meeting
 {
@@ -117,6 +118,7 @@ namespace CalviVel.Views.Meeting
             // RatingStarStyleIsOnColor. Clicking the star that gives the current score again does
             // not change Score, so the stars keep the brush set in the loop.
             this.Score = (double)score;
+            UIStateViewModel.Instance.ScoreStarLabelInfo = ((Button)sender).Content.ToString();
         }
     }
 }

@@ -3,11 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Media;
-using ZenveDex.Tools;
-using ZenveDex.Controllers;
-using ZenveDex.IModels;
 using ZenveDex.Models;
-using ZenveDex.Protocol.Vchannels;
 
 namespace CalviVel.Views.Video
 {
@@ -26,6 +22,17 @@ namespace CalviVel.Views.Video
         public HostExitVideo()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// Each button runs its action (none may be null), then the dialog closes.
+        /// </summary>
+        public HostExitVideo(Action endMeeting, Action exitMeeting, Action cancel)
+            : this()
+        {
+            this.EndMeetingEvent += (s, e) => endMeeting();
+            this.ExitMeetingEvent += (s, e) => exitMeeting();
+            this.CancerMeetingEvent += (s, e) => cancel();
         }
 
 

@@ -1,0 +1,24 @@
+// Names Views/Video/HostExitVideo.xaml.cs reads (gaps/005.md G17), written from that view.
+namespace ZenveDex.Models
+{
+    /// <summary>The role of the signed-in user in the meeting.</summary>
+    public enum UserRoles
+    {
+        User,
+        Administrator,
+    }
+
+    /// <summary>How the video meeting ended.</summary>
+    public enum VideoEnd
+    {
+        None,
+        /// <summary>This client ended the meeting.</summary>
+        SelfEnd,
+    }
+
+    /// <summary>The signed-in user as the meeting sees it.</summary>
+    public class UserModel
+    {
+        public UserRoles Roles { get; set; }
+    }
+}
