@@ -16,7 +16,8 @@ namespace CalviVel.Controls.Converters
 
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            return null;
+            // The same job as the video views' DeviceConverter: the device's icon.
+            return new CalviVel.Views.Video.DeviceConverter().Convert(value, targetType, parameter, culture);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
