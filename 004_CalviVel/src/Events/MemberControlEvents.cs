@@ -31,7 +31,7 @@ namespace CalviVel.Events
     {
         public static void RouteEvent(object evt)
         {
-            Global.EventAggregator.GetEvent<RoutedUIEvent>().Publish(evt);
+            OneAggregator.Current.GetEvent<RoutedUIEvent>().Publish(evt);
         }
     }
 }

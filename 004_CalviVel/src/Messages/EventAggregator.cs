@@ -1,5 +1,5 @@
 // EventAggregator.Default of the toolbar views (gaps/004-menu.md 3.1): a thin wrapper over the
-// program's one aggregator, Global.EventAggregator.
+// program's one aggregator (the container's, which Global.EventAggregator resolves too).
 namespace CalviVel.Messages
 {
     using CalviVel.Utility;
@@ -11,7 +11,7 @@ namespace CalviVel.Messages
 
         public TEventType GetEvent<TEventType>() where TEventType : EventBase, new()
         {
-            return Global.EventAggregator.GetEvent<TEventType>();
+            return OneAggregator.Current.GetEvent<TEventType>();
         }
 
         /// <summary>Publishes an event that carries no payload (its payload is null).</summary>

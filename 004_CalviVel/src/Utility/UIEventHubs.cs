@@ -1,5 +1,5 @@
 // The UI event hubs the program's files name (gaps/004-menu.md 3.2, 004-docs.md G10, 004-ink.md
-// 3.4), each a thin wrapper over the one aggregator, Global.EventAggregator: UI events travel as
+// 3.4), each a thin wrapper over the one aggregator (OneAggregator): UI events travel as
 // CalviVel.UIEvent, named events as NamedUIEvent.
 namespace CalviVel.Utility
 {
@@ -8,14 +8,27 @@ namespace CalviVel.Utility
     using System.Linq;
     using System.Windows;
     using System.Windows.Media;
+    using CommonServiceLocator;
     using Microsoft.Practices.Prism.Events;
+
+    /// <summary>
+    /// The program's one event aggregator, as the container holds it: the bootstrapper registers
+    /// one instance, which Global.EventAggregator resolves too.
+    /// </summary>
+    internal static class OneAggregator
+    {
+        public static IEventAggregator Current
+        {
+            get { return ServiceLocator.Current.GetInstance<IEventAggregator>(); }
+        }
+    }
 
     /// <summary>EventBus.UIEvent: the UI event itself.</summary>
     public static class EventBus
     {
         public static UIEvent UIEvent
         {
-            get { return Global.EventAggregator.GetEvent<UIEvent>(); }
+            get { return OneAggregator.Current.GetEvent<UIEvent>(); }
         }
     }
 
@@ -24,7 +37,7 @@ namespace CalviVel.Utility
     {
         public static TEventType GetEvent<TEventType>() where TEventType : EventBase, new()
         {
-            return Global.EventAggregator.GetEvent<TEventType>();
+            return OneAggregator.Current.GetEvent<TEventType>();
         }
     }
 
@@ -68,7 +81,7 @@ namespace CalviVel.Utility
             {
                 if (!this.subscribed)
                 {
-                    Global.EventAggregator.GetEvent<UIEvent>().Subscribe(e => this.handlers?.Invoke(e));
+                    OneAggregator.Current.GetEvent<UIEvent>().Subscribe(e => this.handlers?.Invoke(e));
                     this.subscribed = true;
                 }
                 this.handlers += handler;
@@ -85,7 +98,7 @@ namespace CalviVel.Utility
 
         public static void Publish(UIEventArgs e)
         {
-            Global.EventAggregator.GetEvent<UIEvent>().Publish(e);
+            OneAggregator.Current.GetEvent<UIEvent>().Publish(e);
         }
     }
 
@@ -107,7 +120,7 @@ namespace CalviVel.Utility
         /// <summary>The handler gets the payloads of type T published under the name.</summary>
         public void Resiger<T>(string name, Action<T> handler)
         {
-            Global.EventAggregator.GetEvent<NamedUIEvent>().Subscribe(p =>
+            OneAggregator.Current.GetEvent<NamedUIEvent>().Subscribe(p =>
             {
                 if (p.Key == name && p.Value is T)
                 {
@@ -118,7 +131,7 @@ namespace CalviVel.Utility
 
         public void Publish(string name, object payload)
         {
-            Global.EventAggregator.GetEvent<NamedUIEvent>().Publish(new KeyValuePair<string, object>(name, payload));
+            OneAggregator.Current.GetEvent<NamedUIEvent>().Publish(new KeyValuePair<string, object>(name, payload));
         }
     }
 
@@ -167,7 +180,7 @@ namespace CalviVel.Utility
 
         public void RegisterEvent<T>(T request, Action<T> handler)
         {
-            Global.EventAggregator.GetEvent<ResponseEvent<T>>().Subscribe(handler);
+            OneAggregator.Current.GetEvent<ResponseEvent<T>>().Subscribe(handler);
         }
     }
 

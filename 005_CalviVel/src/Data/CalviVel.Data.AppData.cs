@@ -51,11 +51,11 @@ namespace CalviVel.Data
         }
 
         /// <summary>
-        /// The data is kept in AppData.dat under the local data root, AES-encrypted.
+        /// The data is kept in AppData.dat beside the program, AES-encrypted.
         /// </summary>
         public AppData()
         {
-            _filePath = IO.Path.Combine(Global.GetLocalRootDataPath(), "AppData.dat");
+            _filePath = IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AppData.dat");
             _Key = Encoding.ASCII.GetBytes("CalviVel.AppData.Key.2016.Local!");
             _Vector = Encoding.ASCII.GetBytes("CalviVel.AppData");
         }
@@ -163,7 +163,7 @@ namespace CalviVel.Data
                 }
                 return true;
             }
-            catch (Exception ex) when (ex is IO.IOException || ex is CryptographicException || ex is JsonException)
+            catch (Exception ex)
             {
                 LogFactory.Log.Error("AppData.Load: " + ex.Message);
                 return false;
