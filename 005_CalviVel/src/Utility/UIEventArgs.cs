@@ -10,7 +10,7 @@ namespace CalviVel.Utility
 
         /// <summary>
         /// Parameter defaults to null, so handlers must allow for a missing value; both properties
-        /// are set only here.
+        /// are set only by the constructors.
         /// </summary>
         public UIEventArgs(UIEventType command, object parameter = null)
         {
