@@ -7,7 +7,6 @@ namespace CalviVel.Utility
     using System.Collections.Generic;
     using System.Linq;
     using System.Windows;
-    using System.Windows.Media;
     using CommonServiceLocator;
     using Microsoft.Practices.Prism.Events;
 
