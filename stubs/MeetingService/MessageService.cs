@@ -1,38 +1,31 @@
-// Stands in for the meeting server's member control, which the member list
-// (MeetingMemberDataModel) calls through MessageService. The server is not part of this
-// repository; this in-process stand-in keeps the control state the calls change, in memory:
-// whose audio or video the host muted, who was removed from the meeting, and whose picture is
-// the main screen.
+// Stands in for the meeting service's member control, which the member list
+// (MeetingMemberDataModel) calls through MessageService: the host mutes a member's audio or
+// video, removes a member, or puts a member on the main screen. The change is made to that member
+// of the meeting MeetingServer keeps (a session is identified by its user ID).
 namespace CalviVel.Events
 {
-    using System.Collections.Generic;
+    using MeetingService;
 
     public static class MessageService
     {
-        private static readonly object locker = new object();
-        private static readonly HashSet<string> audioMuted = new HashSet<string>();
-        private static readonly HashSet<string> videoMuted = new HashSet<string>();
-        private static readonly HashSet<string> removed = new HashSet<string>();
-        private static string mainScreen;
-
         public static void SoftMuteAudio(string sessionId)
         {
-            lock (locker) audioMuted.Add(sessionId);
+            MeetingServer.Instance.ChangeMember(sessionId, (meeting, member) => member.AudioMuted = true);
         }
 
         public static void SoftMuteVideo(string sessionId)
         {
-            lock (locker) videoMuted.Add(sessionId);
+            MeetingServer.Instance.ChangeMember(sessionId, (meeting, member) => member.VideoMuted = true);
         }
 
         public static void RemoveAttendee(string sessionId)
         {
-            lock (locker) removed.Add(sessionId);
+            MeetingServer.Instance.ChangeMember(sessionId, (meeting, member) => meeting.Members.Remove(member));
         }
 
         public static void SwitchMainScreen(string sessionId)
         {
-            lock (locker) mainScreen = sessionId;
+            MeetingServer.Instance.ChangeMember(sessionId, (meeting, member) => meeting.MainScreen = sessionId);
         }
     }
 }

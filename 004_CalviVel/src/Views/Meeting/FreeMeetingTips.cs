@@ -89,12 +89,13 @@ namespace CalviVel.Views.Meeting
                     System.Threading.Thread.Sleep(TimeSpan.FromSeconds(1));
 
 
-                    // At zero, the main user leaves through the chairman path. Any other user
-                    // cancels the loop and leaves as a normal member.
+                    // At zero the loop stops; the main user leaves through the chairman path, any
+                    // other user as a normal member.
                     if (leftTimer <= 0)
                     {
                         if (MeetingManager.GetMeetingManager().IsMainUserState)
                         {
+                         cts.Cancel();
                          //主用户则离开教室
                          VPChannelViewModel.Meeting_ChairManLeaveRoom();
                             

@@ -22,7 +22,7 @@ namespace CalviVel.Views.Toolbar
         }
 
         public static readonly DependencyProperty CornerRadiusProperty =
-            DependencyProperty.Register(nameof(CornerRadius), typeof(Thickness), typeof(ImgRadioButton), new PropertyMetadata(null));
+            DependencyProperty.Register(nameof(CornerRadius), typeof(Thickness), typeof(ImgRadioButton), new PropertyMetadata(new Thickness()));
 
         public Thickness CornerRadius
         {
