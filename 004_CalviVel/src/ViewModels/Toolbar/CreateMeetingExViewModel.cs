@@ -1,21 +1,16 @@
-using InkPad.Protocol.RR;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.ViewModel;
-using Microsoft.Practices.Unity;
+using Unity;
 using log4net;
 using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using CalviVel.Controls.Commands;
 using CalviVel.Toolbar;
-using CalviVel.Util;
-using CalviVel.Views.Section;
-using VComponent.VideoModule.Common;
-using VPMeetingsCommon.Appliction.Common;
-using VPMeetingsCommon.Appliction.Logger;
-using VPMeetingsCommon.Common;
+using CalviVel.Utility;
 
 namespace CalviVel.ViewModels.Toolbar
 {
@@ -84,10 +79,10 @@ namespace CalviVel.ViewModels.Toolbar
         }
 
         /// <summary>
-        /// Static, so one flag is shared by every instance; once Login clears it, later Login calls
-        /// on any instance return at once, because nothing shown sets it back.
+        /// Static, so one flag is shared by every instance (and the join screen); it is false while
+        /// a sign-in is under way, and later Login calls on any instance return at once then.
         /// </summary>
-        static bool IsLoginFinished=true;
+        internal static bool IsLoginFinished=true;
 
         /// <summary>
         /// The saved microphone and camera choices come from a delegate in the shared resource
@@ -105,8 +100,7 @@ namespace CalviVel.ViewModels.Toolbar
             IsOpenMic = isOpenMicrophone;
             IsOpenCamera = isOpenVideo;
             this.KeyDown = new DelegateCommand<CommandParameterEx>((p) => KeyDownHandle());
-
-
+            this.Back = new DelegateCommand(() => BackCallback?.Invoke());
         }
 
 
@@ -120,6 +114,18 @@ namespace CalviVel.ViewModels.Toolbar
             }
             //set the flag for the finish state that the login state
             IsLoginFinished = false;
+            var responsor = FunctionControler.Login();
+            responsor.RequestCallback = (response) =>
+            {
+                IsLoginFinished = true;
+                if (response.ResponseCode != (uint)ResponseCode.RES_SUCCESS)
+                {
+                    ApplicationClass.xamlDialog.ShowDialog(DialogStrings.Dialog_ServerErrorConnect, () => 1);
+                    return;
+                }
+                ApplicationClass.AbilityRes = response.Abilities;
+                CreateMeeting(password);
+            };
         }
 
         /// <summary>
@@ -160,7 +166,7 @@ namespace CalviVel.ViewModels.Toolbar
                     VLog.info("CreateMeetingViewModel CreateMeeting get Response responsor.ResponseCode：" + responsor.ResponseCode);
                     ApplicationClass.xamlDialog.ShowDialog(DialogStrings.Dialog_ServerErrorConnect, () =>
                     {
-                        BitmapSource bs = (BitmapSource)ApplicationClass.context.Resolve<IMainForm>().MainWindow.Background;
+                        BitmapSource bs = (ApplicationClass.context.Resolve<IMainForm>().MainWindow.Background as ImageBrush)?.ImageSource as BitmapSource;
 
                         if (InkPad.Common.Util.VersionUtil.IsAeroOn())
                         {
@@ -184,7 +190,7 @@ namespace CalviVel.ViewModels.Toolbar
                     ApplicationClass.VIA_INFO.isUserLogin = true;
                     if (System.Windows.Application.Current.MainWindow.Background != null)
                     {
-                        BitmapSource bs = (BitmapSource)System.Windows.Application.Current.MainWindow.Background;
+                        BitmapSource bs = (System.Windows.Application.Current.MainWindow.Background as ImageBrush)?.ImageSource as BitmapSource;
                         ApplicationClass.context.Resolve<IMainForm>().ShowMainForm(bs);
                     }
 
@@ -308,7 +314,7 @@ namespace CalviVel.ViewModels.Toolbar
             NumericKeyboard.StartInput(View, 0, ConfirmDialogType.OK,
                 (reslult) => { }, (text) =>
                 {
-
+                    OnCreateMeeting(text);
                 });
         }
     }

@@ -1,26 +1,14 @@
-using InkPad.Common.Config;
-using InkPad.Common.Config.Section;
-using InkPad.Protocol.Login;
-using InkPad.Protocol.RR;
-using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.Unity;
+using Unity;
 using log4net;
 using System;
 using System.Windows.Controls;
 using System.Windows.Input;
+using System.Windows.Media;
 using System.Windows.Media.Imaging;
+using Microsoft.Practices.Prism.Commands;
 using CalviVel.Controls.Commands;
 using CalviVel.Toolbar;
-using CalviVel.Util;
-using CalviVel.Views.Section;
-using VComponent.Common;
-using VComponent.VideoModule.Common;
-using VComponent.VideoModule.Device.Common;
-using VComponent.VideoModule.ModuleManager;
-using VComponent.VideoModule.VideoRenderer.Common;
-using VPMeetingsCommon.Appliction.Common;
-using VPMeetingsCommon.Appliction.Logger;
-using VPMeetingsCommon.Common;
+using CalviVel.Utility;
 
 namespace CalviVel.ViewModels.Toolbar
 {
@@ -39,6 +27,11 @@ namespace CalviVel.ViewModels.Toolbar
 
         public CreateMeetingViewModel()
         {
+            this.Back = new DelegateCommand(() => BackCallback?.Invoke());
+            this.NumericKeyboard = new NumericKeyboardViewModel();
+            this.NumericKeyboard.Text = "";
+            this.NumericKeyboard.MaxLength = LimitUtil.PasswordMaxLimit;
+            this.NumericKeyboard.Confirm.DataExecuted = (text) => this.OnCreateMeeting(this.NumericKeyboard.Text);
         }
 
         /// <summary>
@@ -76,7 +69,7 @@ namespace CalviVel.ViewModels.Toolbar
                     VLog.info("CreateMeetingViewModel CreateMeeting get Response responsor.ResponseCode：" + responsor.ResponseCode);
                     ApplicationClass.xamlDialog.ShowDialog(DialogStrings.Dialog_ServerErrorConnect, () =>
                     {
-                        BitmapSource bs = (BitmapSource)ApplicationClass.context.Resolve<IMainForm>().MainWindow.Background;
+                        BitmapSource bs = (ApplicationClass.context.Resolve<IMainForm>().MainWindow.Background as ImageBrush)?.ImageSource as BitmapSource;
 
                         if (InkPad.Common.Util.VersionUtil.IsAeroOn())
                         {
@@ -98,7 +91,7 @@ namespace CalviVel.ViewModels.Toolbar
                     ApplicationClass.VIA_INFO.isUserLogin = true;
                     if (System.Windows.Application.Current.MainWindow.Background != null)
                     {
-                        BitmapSource bs = (BitmapSource)System.Windows.Application.Current.MainWindow.Background;
+                        BitmapSource bs = (System.Windows.Application.Current.MainWindow.Background as ImageBrush)?.ImageSource as BitmapSource;
                         ApplicationClass.context.Resolve<IMainForm>().ShowMainForm(bs);
                     }
 

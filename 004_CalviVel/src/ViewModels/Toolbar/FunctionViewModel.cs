@@ -1,25 +1,9 @@
-using InkPad.Common;
-using InkPad.Common.Config.Section;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.ViewModel;
 using log4net;
 using System.Windows;
 using System.Windows.Input;
 using CalviVel.Controls.Commands;
-using CalviVel.Toolbar;
-using CalviVel.Util;
-using CalviVel.ViewModels.Page;
-using CalviVel.Views.Section;
-using Vdaemon.CmdSocketCore;
-using VPMeetingsCommon.Appliction.Common;
-using VPMeetingsCommon.Appliction.Logger;
-using VPMeetingsCommon.Common;
-using VRenderer;
-using VComponent.Common;
-using VComponent.VideoRenderer.View;
-using VRenderer.MediaFramework.MediaPlayer;
-using VComponent.VideoRenderer.Common;
-using VComponent.VideoRenderer.ViewModel;
 
 namespace CalviVel.ViewModels.Toolbar
 {

@@ -1,9 +1,6 @@
-using InkPad.Common;
-using InkPad.Common.Controls;
-using InkPad.Protocol.RR;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.ViewModel;
-using Microsoft.Practices.Unity;
+using Unity;
 using log4net;
 using System;
 using System.Windows;
@@ -11,12 +8,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using CalviVel.Controls.Commands;
 using CalviVel.Toolbar;
-using CalviVel.Util;
-using CalviVel.Views.Section;
-using VComponent.VideoModule.Common;
-using VPMeetingsCommon.Appliction.Common;
-using VPMeetingsCommon.Appliction.Logger;
-using VPMeetingsCommon.Common;
+using CalviVel.Utility;
 
 namespace CalviVel.ViewModels.Toolbar
 {
@@ -115,6 +107,7 @@ namespace CalviVel.ViewModels.Toolbar
 
             IsOpenMic = isOpenMicrophone;
             IsOpenCamera = isOpenVideo;
+            this.Back = new DelegateCommand(() => BackCallback?.Invoke());
         }
 
         /// <summary>
@@ -130,6 +123,18 @@ namespace CalviVel.ViewModels.Toolbar
             }
             //set the flag for the finish state that the login state
             IsLoginFinished = false;
+            var responsor = FunctionControler.Login();
+            responsor.RequestCallback = (response) =>
+            {
+                IsLoginFinished = true;
+                if (response.ResponseCode != (uint)ResponseCode.RES_SUCCESS)
+                {
+                    ApplicationClass.xamlDialog.ShowDialog(DialogStrings.Dialog_ServerErrorConnect, () => 1);
+                    return;
+                }
+                ApplicationClass.AbilityRes = response.Abilities;
+                JoinMeeting(meetingID, password);
+            };
         }
 
         /// <summary>
@@ -199,7 +204,8 @@ namespace CalviVel.ViewModels.Toolbar
             InputMeetingIDNumericKeyboard.StartInput(View, 0, ConfirmDialogType.OK,
                 (reslult) => { }, (text1) =>
                 {
-
+                    InputPasswordState = true;
+                    _InputPasswordNumericKeyCommand_Click(text1);
                 });
         }
 
@@ -231,7 +237,7 @@ namespace CalviVel.ViewModels.Toolbar
             InputPasswordNumericKeyboard.StartInput(View, 0, ConfirmDialogType.OK,
                 (reslult) => { }, (text1) =>
                 {
-
+                    OnJoinMeeting(InputMeetingIDNumericKeyboard.Text, text1);
                 });
         }
     }

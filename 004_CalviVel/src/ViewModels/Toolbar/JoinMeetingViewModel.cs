@@ -7,7 +7,7 @@ using Calvivel.Log;
 using CalviVel.Views.Toolbar;
 using System.Windows;
 using Calvivel.Log.dymaicLog;
-using CalviVel.ViewModels.Dialog;
+using Microsoft.Practices.Prism.Commands;
 
 namespace CalviVel.ViewModels.Toolbar
 {
@@ -71,8 +71,10 @@ namespace CalviVel.ViewModels.Toolbar
 		{
             // The meeting-number keypad starts visible and caps input at 9 characters; the
             // password keypad below caps at 6 and starts hidden by its own default.
+            Back = new DelegateCommand(() => BackCallback?.Invoke());
             InputMeetingIDNumericKeyboard = new NumericKeyboardViewModel();
             InputMeetingIDNumericKeyboard.PassWordText = "";
+            InputMeetingIDNumericKeyboard.Text = "";
             InputMeetingIDNumericKeyboard.MaxLength = 9;
             // Both keypads' Confirm read the current Text of both keypads, so confirming from
             // either one submits the same number and password pair.
@@ -96,8 +98,7 @@ namespace CalviVel.ViewModels.Toolbar
 
         private void JoinMeeting(string meetingID, string password)
         {
-            // An empty meeting number sends nothing and leaves BackCallback uncalled. A null Text
-            // would already have thrown in the Confirm lambda.
+            // An empty meeting number sends nothing and leaves BackCallback uncalled.
             if (meetingID != "")
             {
                 VPSDK.RR.VPRR_JoinMeetingParams joinIn = new VPSDK.RR.VPRR_JoinMeetingParams();

@@ -1,38 +1,10 @@
+using System;
 using Microsoft.Practices.Prism.ViewModel;
 using CalviVel.Controls.Commands;
-using Microsoft.Practices.Unity;
 using System.Windows.Input;
 using Microsoft.Practices.Prism.Commands;
-using CalviVel.Events;
-using CalviVel.Events.Toolbar;
-using CalviVel.Events.Toolbar.Eraser.Events;
-using CalviVel.Events.Message;
-using CalviVel.Events.WhiteBoard.MeetingServerShare;
 using System.Windows.Controls;
-using CalviVel.Events.Common;
-using CalviVel.Views.Toolbar;
-using CalviVel.ViewModels.Dialog;
-using System.Windows;
-using VPSDK;
-using VPNetwork.instance;
-using CalviVel.ViewModels.Login;
-using VPSDK.SA;
-using VPSDK.RV;
-using System.Windows.Threading;
-using CalviVel.Events.Notification.User;
-using CalviVel.Events.Notification;
-using CalviVel.Events.Meeting;
-using System.Drawing.Drawing2D;
-using CalviVel.Events.Whiteboard;
-using CalviVel.ViewModels.Notification;
 using CalviVel.Utility;
-using VPSDK.Doc;
-using VPSDK.SlideShow;
-using CalviVel.Events.Network.NetworkSetting;
-using Calvivel.Log.dymaicLog;
-using CalviVel.Controls;
-using VUtils.SourceProvider;
-using CalviVel.Events.ThirdPartyTask;
 
 namespace CalviVel.ViewModels.Toolbar
 {
@@ -82,20 +54,20 @@ namespace CalviVel.ViewModels.Toolbar
             {
                 return isVisible; 
             }
-            set { isVisible = value; }
+            set { isVisible = value; RaisePropertyChanged("IsVisible"); }
         }
 
         private bool _Focus;
         public bool Focus
         {
             get { return _Focus; }
-            set { _Focus = value; }
+            set { _Focus = value; RaisePropertyChanged("Focus"); }
         }
         private int _CaretIndex;
         public int CaretIndex
         {
             get { return _CaretIndex; }
-            set { _CaretIndex = value; }
+            set { _CaretIndex = value; RaisePropertyChanged("CaretIndex"); }
         }
         private ICommand _Backspace;
         public ICommand Backspace
@@ -113,14 +85,14 @@ namespace CalviVel.ViewModels.Toolbar
         public string Placeholder
         {
             get { return _Placeholder; }
-            set { _Placeholder = value; }
+            set { _Placeholder = value; RaisePropertyChanged("Placeholder"); }
         }
 
         private string _Error;
         public string Error
         {
             get { return _Error; }
-            set { _Error = value; }
+            set { _Error = value; RaisePropertyChanged("Error"); }
         }
         private string _Text;
         public string Text
@@ -129,6 +101,7 @@ namespace CalviVel.ViewModels.Toolbar
             set
             {
                 _Text = value;
+                RaisePropertyChanged("Text");
             }
         }
 
@@ -136,7 +109,7 @@ namespace CalviVel.ViewModels.Toolbar
         public string PassWordText
         {
             get { return _PassWordText; }
-            set { _PassWordText = value; }
+            set { _PassWordText = value; RaisePropertyChanged("PassWordText"); }
         }
 
         private int _MaxLength;
@@ -189,6 +162,54 @@ namespace CalviVel.ViewModels.Toolbar
 
 
         }
+        /// <summary>
+        /// A keypad that takes up to maxLength characters, one key at a time (Number gets one key);
+        /// the input filter, when given, may refuse a key (false) or put it in itself.
+        /// </summary>
+        public NumericKeyboardViewModel(InputType inputType, int maxLength)
+            : this(inputType, maxLength, null)
+        {
+        }
+
+        public NumericKeyboardViewModel(InputType inputType, int maxLength, Func<string, bool> input)
+            : this()
+        {
+            this.InputType = inputType;
+            this.MaxLength = maxLength;
+            this.Text = "";
+            Number = new DefaultCommand<string>((key) =>
+            {
+                string before = Text;
+                if (input != null && !input(key)) return;
+                // A filter that put the key in itself has changed Text already.
+                if (Text == before && before.Length + key.Length <= MaxLength)
+                {
+                    Text = before + key;
+                    PassWordText += key;
+                }
+            });
+        }
+
+        public InputType InputType { get; private set; }
+
+        /// <summary>
+        /// Opens the keypad for the view with empty text and the caret at caretIndex. Confirming
+        /// gives result the confirm step's button and confirmed the text.
+        /// </summary>
+        public void StartInput(UserControl view, int caretIndex, ConfirmDialogType confirmType, Action<ConfirmDialogType> result, Action<string> confirmed)
+        {
+            Text = "";
+            PassWordText = "";
+            CaretIndex = caretIndex;
+            IsVisible = true;
+            Focus = true;
+            Confirm.DataExecuted = (text) =>
+            {
+                result(confirmType);
+                confirmed(Text);
+            };
+        }
+
         private void RegisterEvent()
         {
             Focus = true;

@@ -1,0 +1,34 @@
+// The shared view models the older join screen reads (gaps/004-menu.md 3.3: ViewModelLocator),
+// written from JoinMeetingViewModel: the signed-in account's token, and the meeting whose join
+// failed last.
+namespace CalviVel.ViewModels
+{
+    public static class ViewModelLocator
+    {
+        public static ClientLoginViewModel ClientLogin { get; } = new ClientLoginViewModel();
+
+        public static HomeViewModel Home { get; } = new HomeViewModel();
+    }
+
+    public class ClientLoginViewModel
+    {
+        public AccountInfo AccountInfo { get; } = new AccountInfo();
+    }
+
+    public class AccountInfo
+    {
+        /// <summary>The token the meeting service knows the signed-in user by; null before sign-in.</summary>
+        public string UserToken { get; set; }
+    }
+
+    public class HomeViewModel
+    {
+        public JoinMeetingErrorInfo JoinMeetingErrorInfo { get; } = new JoinMeetingErrorInfo();
+    }
+
+    public class JoinMeetingErrorInfo
+    {
+        /// <summary>The number of the meeting whose join failed last; null when none failed.</summary>
+        public string MeetingID { get; set; }
+    }
+}
