@@ -34,6 +34,8 @@ namespace CalviVel {
             // with RegionNames.MainRegion and the layout views with RegionNames.VideoLayoutRegion
             // (issue 13, video screens), e.g.
             // this.regionViewRegistry.RegisterViewWithRegion(RegionNames.MenuRegion, typeof(MenuView));
+            // The main form the create and join screens show a meeting in (issue 12).
+            this.container.RegisterInstance<ViewModels.Toolbar.IMainForm>(new ViewModels.Toolbar.MainForm());
         }
     }
 }

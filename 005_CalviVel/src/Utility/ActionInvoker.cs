@@ -37,6 +37,13 @@ namespace CalviVel.Utility
 
         public ActionInvoker()
         {
+            // The ops server (the meeting service's REST side) comes from the settings.
+            _opsServerAddress = System.Configuration.ConfigurationManager.AppSettings["OpsServerAddress"];
+            if (!string.IsNullOrEmpty(_opsServerAddress))
+            {
+                OpsUrl = _opsServerAddress;
+                opsclient = new RestClient(_opsServerAddress);
+            }
         }
 
         public void SetToken(string token)

@@ -173,14 +173,14 @@ namespace CalviVel.ViewModels.Toolbar
 
                         if (remainingSeconds == 180)
                         {
-                            txt = StringResources.FiveMin;
+                            txt = Properties.Resources.FiveMin;
                         }
                         else if (remainingSeconds == 60)
                         {
-                            txt = StringResources.OneMin;
+                            txt = Properties.Resources.OneMin;
                         }
                         VLog.info("JoinMeetingViewExViewModel StartMeetingAudioModeView show txt  :" + txt);
-                        ApplicationClass.context.Resolve<IMainForm>().ToastMessage(string.Format(StringResources.FreeMeetingStateRemainingTip, txt));
+                        ApplicationClass.context.Resolve<IMainForm>().ToastMessage(string.Format(Properties.Resources.FreeMeetingStateRemainingTip, txt));
                     }
 
                     remainingSeconds -= 1;

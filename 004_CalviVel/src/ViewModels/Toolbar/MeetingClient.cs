@@ -1,6 +1,6 @@
 // What the create and join screens call besides the meeting service (gaps/004-menu.md 3.3, 3.4),
 // written from those calls: the account's abilities and the meeting client's settings
-// (ApplicationClass), the dialogs and strings, the main form that shows the meeting, the keypad's
+// (ApplicationClass), the dialogs and their strings, the main form that shows the meeting, the keypad's
 // enums and limits. The meeting service itself is the stand-in FunctionControler
 // (stubs/MeetingService).
 namespace CalviVel.ViewModels.Toolbar
@@ -229,13 +229,6 @@ namespace CalviVel.ViewModels.Toolbar
         public const string Dialog_Switch_licence = "会议授权数已用完，请联系管理员。";
         public const string Dialog_Switch_Expired = "会员已过期，请续费后再使用会议功能。";
         public const string Dialog_Switch_to_standard = "请先登录标准版账号再使用会议功能。";
-    }
-
-    public static class StringResources
-    {
-        public const string FiveMin = "5分钟";
-        public const string OneMin = "1分钟";
-        public const string FreeMeetingStateRemainingTip = "免费会议剩余时间{0}，请注意。";
     }
 
     /// <summary>Gives the saved microphone and camera choices.</summary>

@@ -1,6 +1,7 @@
 // Hands a meeting the meeting service entered over to the video meeting screen (gaps/004-menu.md
 // 3.3): after a create or join, EventBus.UIEvent carries ShowVideoView with the meeting
-// (JoinMeetingResultEx); after leaving, ExitVideo with the meeting number.
+// (JoinMeetingResultEx); after leaving, ExitVideo with the meeting number, and the meeting scoring
+// gets the meeting that ended (EventManager.RefreashMeetingScoreUI).
 namespace CalviVel.ViewModels.Toolbar
 {
     using CalviVel.Toolbar;
@@ -33,7 +34,11 @@ namespace CalviVel.ViewModels.Toolbar
                 remainingSeconds = ticket.RemainingSeconds,
                 host = ticket.Host,
             }));
-            FunctionControler.MeetingLeft += ticket => EventBus.UIEvent.Publish(new UIEventArgs(UIEventType.ExitVideo, ticket.MeetingID));
+            FunctionControler.MeetingLeft += ticket =>
+            {
+                EventBus.UIEvent.Publish(new UIEventArgs(UIEventType.ExitVideo, ticket.MeetingID));
+                VBoard.View.Meeting.EventManager.OnRefreashMeetingScoreUI(ticket.MeetingSysID);
+            };
         }
     }
 }

@@ -2,6 +2,8 @@ using System.Windows;
 using System.Windows.Controls;
 using CalviVel.Resource;
 using CalviVel.ViewModels.Meeting;
+using VBoard.Utils.ViewTools;
+using ZenveDex;
 
 namespace CalviVel.Views.Meeting
 {
@@ -18,7 +20,20 @@ namespace CalviVel.Views.Meeting
             this.DataContext = viewmodel;
             
             InitializeComponent();
-
+            // The font sizes are set once the named controls exist.
+            switch (AppService.AppModel)
+            {
+                case AppModelEnum.tablet:
+                    // Scales by width over 1920, so a 2560-wide tablet gets about 53.3 points;
+                    // other modes keep a fixed 40.
+                    this.tbThink.FontSize = ((App.ScreenWidth) / 1920) * 40;
+                    this.btEnd.FontSize = ((App.ScreenWidth) / 1920) * 40;
+                    break;
+                default:
+                    this.tbThink.FontSize = 40;
+                    this.btEnd.FontSize = 40;
+                    break;
+            }
 
         }
 

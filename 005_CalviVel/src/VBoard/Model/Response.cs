@@ -39,11 +39,46 @@ namespace VBoard.Model
     public static class RuntimeContext
     {
         public static RuntimeUser User { get; } = new RuntimeUser();
+
+        /// <summary>The client of the meeting service's REST side.</summary>
+        public static VBoardClient VBoardClient { get; } = new VBoardClient();
     }
 
     public class RuntimeUser
     {
+        /// <summary>The signed-in member's ID; null before sign-in.</summary>
+        public string ID
+        {
+            get { return CalviVel.Utility.Global.MemberInfo?.UserID; }
+        }
+
+        /// <summary>The program's REST invoker, which holds the access token.</summary>
+        public CalviVel.Utility.ActionInvoker ActionInvoker
+        {
+            get { return CalviVel.Utility.Global.ActionInvoker; }
+        }
+
         /// <summary>Set once the user is logged out (for instance when the server refuses the token).</summary>
         public bool LogOut { get; set; }
+    }
+
+    /// <summary>REST requests to the meeting service, by resource and method.</summary>
+    public static class RequestFactory
+    {
+        public static RestSharp.IRestRequest Create(string resource, RestSharp.Method method)
+        {
+            return new RestSharp.RestRequest(resource, method);
+        }
+    }
+
+    /// <summary>Sends requests to the meeting service's REST side (ActionInvoker's ops server).</summary>
+    public class VBoardClient
+    {
+        /// <summary>Sends on a worker thread; the callback gets the reply and the request.</summary>
+        public void OPSInvokeAsync(RestSharp.IRestRequest request, System.Action<Response, object> callback)
+        {
+            var invoker = RuntimeContext.User.ActionInvoker;
+            System.Threading.Tasks.Task.Run(() => callback(invoker.OPSInvoke(request), request));
+        }
     }
 }

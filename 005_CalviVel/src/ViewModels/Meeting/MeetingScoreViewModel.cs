@@ -6,10 +6,9 @@ using System.IO;
 using System.Windows;
 using System.Windows.Input;
 using VBoard.Model;
-using VBoard.Properties;
+using CalviVel.Properties;
 using CalviVel.Utility;
 using VBoard.View.Meeting;
-using InkPad.Protocol.RR;
 using RestSharp;
 
 #endregion
@@ -42,10 +41,10 @@ namespace CalviVel.ViewModels.Meeting
         /// </summary>
         public MeetingScoreViewModel()
         {
-            SaveCommand = DelegateCommand.From(Save);
+            SaveCommand = new RelayCommand(Save);
             // Each refresh switches to a new meeting ID and resets the video, collaboration and
             // pen scores to 0. The audio score and the feedback text keep their previous values.
-            EventManager.RefreashMeetingScoreUI += s =>
+            VBoard.View.Meeting.EventManager.RefreashMeetingScoreUI += s =>
             {
                 sysMeetingId = s;
                 videoScore = 0;
@@ -205,6 +204,11 @@ namespace CalviVel.ViewModels.Meeting
         /// <param name="e">异步处理信息</param>
         private void OnSubmitted(AsyncCompletedEventArgs e)
         {
+            // The scoring view closes once the score was taken.
+            if (View != null)
+            {
+                View.Visibility = Visibility.Collapsed;
+            }
             VBoardMessageBox.Show("   提交成功，感谢您的反馈!   ", Resources.TITLE, MessageButton.OK, MessageImage.Information);
         }
     }

@@ -35,5 +35,13 @@ namespace VBoard.View.Meeting
         {
             UIEventTriggered?.Invoke(target, sender, command);
         }
+
+        /// <summary>Raised with the system ID of a meeting that just ended, to score it.</summary>
+        public static event Action<string> RefreashMeetingScoreUI;
+
+        public static void OnRefreashMeetingScoreUI(string sysMeetingId)
+        {
+            RefreashMeetingScoreUI?.Invoke(sysMeetingId);
+        }
     }
 }
