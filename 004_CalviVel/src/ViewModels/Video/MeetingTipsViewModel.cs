@@ -77,6 +77,14 @@ namespace CalviVel.ViewModels.Video
 
         private void ProcessUIEvent(UIEventArgs e)
         {
+            // The text follows the screen sharing of the meeting.
+            switch (e.Type)
+            {
+                case UIEventType.StartScreenShare:
+                case UIEventType.StopScreenShare:
+                    ProcessEvent();
+                    break;
+            }
         }
 
         private void ProcessEvent()

@@ -1,6 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using CalviVel.Service;
+using CalviVel.Data;
 using CalviVel.ViewModels.Video;
 
 namespace CalviVel.Views.Toolbar
@@ -19,7 +19,7 @@ namespace CalviVel.Views.Toolbar
         {
             // Each click saves all application data, not just this panel's settings. Repeated
             // clicks save again.
-            ApplicationContext.Default.SaveAppData();
+            AppData.Current.Save();
         }
     }
 }

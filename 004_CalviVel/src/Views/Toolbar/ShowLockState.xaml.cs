@@ -1,9 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using CalviVel.Core.Interfaces;
 using CalviVel.Messages;
-using CalviVel.Models;
-using CalviVel.Service;
 using CalviVel.Utility;
 
 namespace CalviVel.Views.Toolbar
@@ -36,11 +33,16 @@ namespace CalviVel.Views.Toolbar
         /// <param name="e"></param>
         private void ProcessUIEvent(UIEventArgs e)
         {
+            // The badge shows while the current meeting is locked; events may come from any thread.
             switch (e.EventType)
             {
-                case EventSource.UI:
-                case EventSource.Actux:
-                case EventSource.Unity3d:
+                case UIEventType.LockMeeting:
+                case UIEventType.MeetingDataUpdated:
+                    Dispatcher.BeginInvoke(new System.Action(() =>
+                    {
+                        var meeting = Global.CurrentMeeting;
+                        Visibility = meeting != null && meeting.IsLocked ? Visibility.Visible : Visibility.Collapsed;
+                    }));
                     break;
             }
 
