@@ -1,10 +1,9 @@
 using Microsoft.Practices.Prism.ViewModel;
 using CalviVel.Controls.Commands;
-using Microsoft.Practices.Unity;
+using CalviVel.Controls.InkPad;
+using CalviVel.Utility;
+using System.Windows.Ink;
 using System.Windows.Input;
-using CalviVel.Events.Toolbar;
-using CalviVel.Events.Toolbar.Eraser.Events;
-using CalviVel.Events;
 
 namespace CalviVel.ViewModels.Toolbar
 {
@@ -82,13 +81,25 @@ namespace CalviVel.ViewModels.Toolbar
         }
 
 
+        /// <summary>
+        /// The three choices run the whiteboard's eraser commands; the point eraser, a 20-pixel
+        /// circle, is the one checked at first.
+        /// </summary>
         public EraserViewModel()
         {
-
+            PointEraser = new PointEraserDataModel
+            {
+                Command = InkPadCommands.PointEraser,
+                CommandParameter = new EllipseStylusShape(20, 20),
+                IsChecked = true,
+            };
+            RectEraser = new RectEraserDataModel { Command = InkPadCommands.RectEraser };
+            ClearStroke = new ClearStrokeDataModel { Command = InkPadCommands.Clear };
         }
 
         internal void SwitchToEraserMode()
         {
+            EventBus.UIEvent.Publish(new UIEventArgs(UIEventType.PointEraserMode, PointEraser.CommandParameter));
         }
     }
 }

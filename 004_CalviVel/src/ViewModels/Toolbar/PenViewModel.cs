@@ -2,18 +2,13 @@ using Microsoft.Practices.Prism.ViewModel;
 using System.Windows.Input;
 using System;
 using System.Windows.Ink;
+using System.Windows.Media;
 using System.Collections.Generic;
+using System.Linq;
+using CalviVel.Controls.InkPad;
 using CalviVel.Utility;
-using CalviVel.ViewModels.Ink;
-using VBoard.Model.Local;
-using System.Runtime.CompilerServices;
-using CalviVel.Controls.Windows;
-using System.Windows.Controls;
-using CalviVel.Views.Windows;
 using Newtonsoft.Json;
-using VBoard.Model.Meeting;
-using CalviVel.Controls.Toolbar;
-using VBoard.Ext.Toolbar;
+using ZenveDex;
 
 namespace CalviVel.ViewModels.Toolbar
 {
@@ -41,17 +36,14 @@ namespace CalviVel.ViewModels.Toolbar
         #endregion
 
         #region Commands
-        /// <summary>
-        /// Always returns null, so a binding to this command gives a control with no action.
-        /// </summary>
         public ICommand PenCommand
         {
-            get { return null; }
+            get { return InkPadCommands.Pen; }
         }
 
         public ICommand HighlighterCommand
         {
-            get { return null; }
+            get { return InkPadCommands.Highlighter; }
         }
         #endregion
 
@@ -114,8 +106,18 @@ namespace CalviVel.ViewModels.Toolbar
         }
         #endregion
         #region Constructors
+        /// <summary>
+        /// The palette and the thicknesses run the whiteboard's colour and thickness commands; black
+        /// and the thinnest line are checked at first.
+        /// </summary>
         public PenViewModel()
         {
+            Colors = new[] { System.Windows.Media.Colors.Black, System.Windows.Media.Colors.Red, System.Windows.Media.Colors.Blue, System.Windows.Media.Colors.Green, System.Windows.Media.Colors.Yellow, System.Windows.Media.Colors.White }
+                .Select((c, i) => new ColorDataModel { Command = InkPadCommands.Color, Color = new SolidColorBrush(c), IsChecked = i == 0 })
+                .ToList();
+            Thicknesses = new[] { 2.0, 4.0, 8.0 }
+                .Select((t, i) => new ThicknessDataModel { Command = InkPadCommands.Thickness, Thickness = t, Enabled = true, IsChecked = i == 0 })
+                .ToList();
             RegisterEvent();
         }
 
@@ -123,7 +125,7 @@ namespace CalviVel.ViewModels.Toolbar
         {
             // ShowInteligent is re-raised so bindings read it again whenever OPS mode flips.
             RaisePropertyChanged("ShowInteligent");
-            if (!CalviVel.Global.OPSMode)
+            if (!CalviVel.Utility.Global.OPSMode)
             {
                 // Any exception from closing smart ink is swallowed, so leaving OPS mode never
                 // fails here even with no ink manager ready.
@@ -142,7 +144,7 @@ namespace CalviVel.ViewModels.Toolbar
         {
             EventBus.UIEvent.Subscribe(OnUIEvent);
             // Static event: the handler keeps this instance alive while Global lives.
-            CalviVel.Global.OPSModeChanged += Global_OPSModeChanged;
+            CalviVel.Utility.Global.OPSModeChanged += Global_OPSModeChanged;
         }
 
         private void OnUIEvent(UIEventArgs e)
@@ -164,8 +166,18 @@ namespace CalviVel.ViewModels.Toolbar
 
         }
 
+        /// <summary>
+        /// Checks the thickness the event carries (a double); the others are unchecked.
+        /// </summary>
         private void HandlePenThickness(UIEventArgs e)
         {
+            if (e.Parameter is double)
+            {
+                foreach (var thickness in Thicknesses)
+                {
+                    thickness.IsChecked = thickness.Thickness == (double)e.Parameter;
+                }
+            }
         }
 
         private void HandlePenMode(UIEventArgs e)
@@ -174,8 +186,10 @@ namespace CalviVel.ViewModels.Toolbar
             {
                 case ToolType.Pen:
                 case ToolType.Highlighter:
+                    IsPenMode = true;
                     break;
                 default:
+                    IsPenMode = false;
                     break;
             }
         }

@@ -1,26 +1,16 @@
+using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.ViewModel;
 using System.Windows.Input;
 using System;
 using System.Windows;
 using CalviVel.Views.Toolbar;
-using VBoard.Events;
 using CalviVel.Utility;
 using System.Windows.Ink;
 using System.Windows.Media;
-using VBoard.Ext;
-using VBoard.Ext.Toolbar;
-using VBoard.Model.Toolbar;
-using CalviVel.ViewModels.Ink;
-using VBoard.Properties;
-using VBoard.Model.Ink;
-using VBoard.Model.Local;
-using VBoard.Tool.Configuration;
 using CalviVel.Controls;
 using CalviVel.Controls.Ink;
-using VBoard.Ink.Shapes;
-using VBoard.Model.Meeting;
-using VPInkProtocol.Common.Message;
-using VBoard.Ink;
+using CalviVel.Controls.InkPad;
+using ZenveDex;
 
 namespace CalviVel.ViewModels.Toolbar
 {
@@ -270,10 +260,34 @@ namespace CalviVel.ViewModels.Toolbar
         #endregion
         #region Constructors
         /// <summary>
-        /// Subscribes to the UI bus on construction; nothing shown unsubscribes.
+        /// Subscribes to the UI bus on construction; nothing shown unsubscribes. Opening one popup
+        /// closes the others; the pen and eraser popups also switch the whiteboard to that tool.
         /// </summary>
         public ToolbarViewModel()
         {
+            PenViewModel = new PenViewModel();
+            EraserViewModel = new EraserViewModel();
+            RaisePenPopup = new DelegateCommand(() =>
+            {
+                PenViewModel.SwitchToInkMode();
+                IsEraserPopupOpened = false;
+                IsMorePopupOpened = false;
+                IsPenPopupOpened = !IsPenPopupOpened;
+            });
+            RaiseEraserPopup = new DelegateCommand(() =>
+            {
+                EraserViewModel.SwitchToEraserMode();
+                IsPenPopupOpened = false;
+                IsMorePopupOpened = false;
+                IsEraserPopupOpened = !IsEraserPopupOpened;
+            });
+            RaiseMorePopup = new DelegateCommand(() =>
+            {
+                IsPenPopupOpened = false;
+                IsEraserPopupOpened = false;
+                IsMorePopupOpened = !IsMorePopupOpened;
+            });
+            CircleSelectCommand = InkPadCommands.Lasso;
             RegisterUIEvent();
         }
         #endregion
@@ -290,6 +304,13 @@ namespace CalviVel.ViewModels.Toolbar
             {
                 // Lock canvas changes are received but take no action here.
                 case UIEventType.IsLockCanvasChanged:
+                    break;
+                // The ruler shows while it is the tool.
+                case UIEventType.PenMode:
+                    if (e.ToolType == ToolType.Ruler)
+                    {
+                        AddRuler();
+                    }
                     break;
                 default:
                     break;

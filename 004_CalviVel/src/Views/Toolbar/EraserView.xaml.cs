@@ -1,12 +1,7 @@
 using System.Windows.Controls;
-using CalviVel.ViewModels.SettingModel;
 using CalviVel.Messages;
-using CalviVel.Service;
 using System.Windows;
-using CalviVel.Messages.Mqtt;
-using CalviVel.Models.SceneModel;
 using log4net;
-using CalviVel.Messages.Unity;
 
 namespace CalviVel.Views.Toolbar
 {

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using CalviVel.Core.Events;
 using CalviVel.Messages;
 using CalviVel.ViewModels.Toolbar;
 

@@ -1,10 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using CalviVel.Core.Events;
-using CalviVel.Core.Models;
 using CalviVel.Messages;
-using CalviVel.Messages.Mqtt;
-using CalviVel.Service;
 using CalviVel.ViewModels;
 using CalviVel.ViewModels.Toolbar;
 

@@ -1,6 +1,5 @@
 using System.Windows.Controls;
 using System.Windows.Input;
-using CalviVel.Core.Events;
 using CalviVel.Messages;
 using CalviVel.ViewModels.Toolbar;
 

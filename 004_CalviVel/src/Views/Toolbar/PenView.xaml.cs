@@ -1,10 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using CalviVel.Messages;
-using CalviVel.Messages.Mqtt;
-using CalviVel.Models;
-using CalviVel.Service;
-using CalviVel.ViewModels.SettingModel;
 
 namespace CalviVel.Views.Toolbar
 {

@@ -1,11 +1,6 @@
-using CalviVel.Core.Utility;
-using CalviVel.Core.Events;
 using System.Windows;
 using System.Windows.Controls;
-using CalviVel.Core.Modules;
 using CalviVel.ViewModels.Toolbar;
-using CalviVel.Core.Views;
-using CalviVel.Messages;
 
 namespace CalviVel.Views.Toolbar
 {
@@ -35,6 +30,11 @@ namespace CalviVel.Views.Toolbar
         private void redoBtn_IsEnabledChanged(object sender, DependencyPropertyChangedEventArgs
             e)
         {
+            // A redo button that turns disabled while focused hands the focus to undo.
+            if (!(bool)e.NewValue && ((UIElement)sender).IsKeyboardFocusWithin)
+            {
+                UndoFocus();
+            }
         }
     }
 
@@ -46,8 +46,8 @@ namespace CalviVel.Views.Toolbar
 
         public bool IsPen
         {
-            get { return true; }
-            set { }
+            get { return (bool)GetValue(IsPenProperty); }
+            set { SetValue(IsPenProperty, value); }
         }
     }
 }
