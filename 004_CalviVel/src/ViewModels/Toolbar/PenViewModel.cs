@@ -151,7 +151,8 @@ namespace CalviVel.ViewModels.Toolbar
         {
             switch (e.Type)
             {
-                // Circle select, thickness and mode events reach this class; others are ignored.
+                // Circle select, thickness, pen and eraser mode events reach this class; others are
+                // ignored.
                 case UIEventType.CircleSelect:
                     break;
                 case UIEventType.PenThickness:
@@ -159,6 +160,10 @@ namespace CalviVel.ViewModels.Toolbar
                     break;
                 case UIEventType.PenMode:
                     HandlePenMode(e);
+                    break;
+                // The eraser took over, so the next pen choice switches back to ink.
+                case UIEventType.PointEraserMode:
+                    IsPenMode = false;
                     break;
                 default:
                     break;
