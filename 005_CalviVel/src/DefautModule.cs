@@ -29,11 +29,10 @@ namespace CalviVel {
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void Initialize() {
-            // No view of a region is in the build yet. Each is registered here by the issue that
-            // brings it in: MenuView with RegionNames.MenuRegion (issue 11, menus); VideoMainView
+            // Each view of a region is registered here by the issue that brings it in: VideoMainView
             // with RegionNames.MainRegion and the layout views with RegionNames.VideoLayoutRegion
-            // (issue 13, video screens), e.g.
-            // this.regionViewRegistry.RegisterViewWithRegion(RegionNames.MenuRegion, typeof(MenuView));
+            // (issue 13, video screens).
+            this.regionViewRegistry.RegisterViewWithRegion(RegionNames.MenuRegion, typeof(CalviVel.Views.Menu.MenuView));
         }
     }
 }

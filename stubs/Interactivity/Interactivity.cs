@@ -80,6 +80,8 @@ namespace System.Windows.Interactivity
 
         /// <summary>Runs the action when its trigger fires.</summary>
         protected abstract void Invoke(object parameter);
+
+        internal void CallInvoke(object parameter) => this.Invoke(parameter);
     }
 
     public abstract class TriggerAction<T> : TriggerAction where T : DependencyObject

@@ -2,10 +2,8 @@ using System;
 using System.Windows.Input;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.ViewModel;
-using Aliyun.OSS;
 using System.Windows;
 using CalviVel.Views;
-using VBoard.Properties;
 using Updater;
 
 namespace CalviVel.ViewModels

@@ -1,6 +1,8 @@
 using Newtonsoft.Json;
 using PipeCommunication;
 using System;
+using System.Windows;
+using CalviVel.Data;
 using CalviVel.Utility;
 
 namespace CalviVel.Pipe
@@ -13,6 +15,8 @@ namespace CalviVel.Pipe
         public const string LockMeeting = "VPMeeting_LockMeeting";
         public const string ExitMeeting = "VPMeeting_ExitMeeting";
         public const string ReloadAppData = "ReloadAppData";
+
+        private static NamedPipeClient<PipeMessage> client;
 
         /// <summary>
         /// Runs on first use of PipeClient; handlers are attached before Start so events raised
@@ -29,12 +33,40 @@ namespace CalviVel.Pipe
 
         #region Private Method
 
+        /// <summary>
+        /// A command of the other process: the meeting's state (JSON of MeetingInfo), its lock,
+        /// leaving it, reloading the saved data, or closing this program.
+        /// </summary>
         private static void Client_ServerMessage(NamedPipeConnection<PipeMessage, PipeMessage> connection, PipeMessage message)
         {
+            switch (message.CommandType)
+            {
+                case UpdateMeetingSession:
+                    MeetingSessionManager.Current.Update(JsonConvert.DeserializeObject<MeetingInfo>(message.Message));
+                    break;
+                case CloseProcess:
+                    Application.Current?.Dispatcher.BeginInvoke(new Action(() => Application.Current.Shutdown()));
+                    break;
+                case LockMeeting:
+                    EventBus.UIEvent.Publish(new UIEventArgs(UIEventType.LockMeeting, message.Message));
+                    break;
+                case ExitMeeting:
+                    MeetingSessionManager.Current.Reset();
+                    EventBus.UIEvent.Publish(new UIEventArgs(UIEventType.ExitMeeting));
+                    break;
+                case ReloadAppData:
+                    AppData.Current.Load();
+                    break;
+            }
         }
 
+        /// <summary>
+        /// The other process closed the pipe; it is reported in the log (a new PipeClient start
+        /// needs the program to start again).
+        /// </summary>
         private static void Client_Disconnected(NamedPipeConnection<PipeMessage, PipeMessage> connection)
         {
+            LogFactory.Log.Info("PipeClient: the pipe " + client.PipeName + " closed");
         }
         #endregion
 
@@ -52,6 +84,22 @@ namespace CalviVel.Pipe
             catch
             {
                 Console.WriteLine("client send error");
+            }
+        }
+        /// <summary>
+        /// 发送管道消息: a text (e.g. JSON) as the message's data. A message that cannot be written
+        /// is counted in Global._semaphore, which empties once a message is written again.
+        /// </summary>
+        public static void Send(string msg)
+        {
+            try
+            {
+                client.PushMessage(new PipeMessage { Message = msg });
+                Global._semaphore.Clear();
+            }
+            catch
+            {
+                Global._semaphore.Add(msg);
             }
         }
         /// <summary>

@@ -347,6 +347,63 @@ namespace CalviVel.Utility
                 ?? CalviVel.Properties.Resources.ResourceManager.GetString(key, CalviVel.Properties.Resources.Culture);
         }
         #endregion
+
+        #region 设置 (what the menu and its settings read; gaps/004-menu.md 3.2)
+
+        private static AppSetting _AppSetting;
+
+        /// <summary>
+        /// The user's settings, kept in the setting file.
+        /// </summary>
+        public static AppSetting AppSetting
+        {
+            get { return _AppSetting ?? (_AppSetting = SerializeIniAccessor.AppSetting); }
+        }
+
+        private static SerializeIniAccessor _SerializeIniAccessor;
+
+        /// <summary>
+        /// The setting file Setting.ini beside the program, read on first use.
+        /// </summary>
+        public static SerializeIniAccessor SerializeIniAccessor
+        {
+            get
+            {
+                return _SerializeIniAccessor ?? (_SerializeIniAccessor = new SerializeIniAccessor(
+                    Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Setting.ini"), new AppSetting()));
+            }
+        }
+
+        private static SerializeTemplateAccessor _SerializeTemplateAccessor;
+
+        /// <summary>
+        /// The template file Template.ini beside the program, read on first use.
+        /// </summary>
+        public static SerializeTemplateAccessor SerializeTemplateAccessor
+        {
+            get
+            {
+                return _SerializeTemplateAccessor ?? (_SerializeTemplateAccessor = new SerializeTemplateAccessor(
+                    Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Template.ini")));
+            }
+        }
+
+        public static List<TemplateInfo> Templates
+        {
+            get { return SerializeTemplateAccessor.Templates; }
+        }
+
+        /// <summary>
+        /// The board's operations plugin (cameras' admin mode, top-right notices).
+        /// </summary>
+        public static OprsPlugin _OprsPlugin { get; } = new OprsPlugin();
+
+        /// <summary>
+        /// The pipe messages (PipeClient.Send) that could not be written to the other process since
+        /// the last one that could.
+        /// </summary>
+        public static List<string> _semaphore { get; } = new List<string>();
+        #endregion
     }
 
     /// <summary>

@@ -21,6 +21,12 @@ namespace Microsoft.Practices.Prism.Commands
 
         public event EventHandler CanExecuteChanged;
 
+        /// <summary>Tells the bound controls to ask CanExecute again.</summary>
+        public void RaiseCanExecuteChanged()
+        {
+            this.CanExecuteChanged?.Invoke(this, EventArgs.Empty);
+        }
+
         public bool CanExecute(T parameter)
         {
             return this.canExecuteMethod == null || this.canExecuteMethod(parameter);

@@ -8,6 +8,7 @@ using System.Windows.Input;
 using System.Windows;
 using System.ComponentModel;
 using Updater;
+using ZenveDex;
 
 namespace CalviVel.ViewModels.Menu
 {
@@ -22,7 +23,7 @@ namespace CalviVel.ViewModels.Menu
         private AboutView _View;
         public AboutView View {
             get { return this._View; }
-            set { this._View = value; }
+            set { this._View = value; value.Loaded += this.OnViewLoaded; }
         }
         private ICommand _UpdateCommand;
         public ICommand UpdateCommand {
@@ -59,6 +60,8 @@ namespace CalviVel.ViewModels.Menu
         /// <param name="e"></param>
         private void OnViewLoaded(object sender, RoutedEventArgs e)
         {
+            this.Version = ServerInterface.getInstance().CurrentVersion;
+            this.RaisePropertyChanged("Version");
         }
         #endregion
 
@@ -91,6 +94,10 @@ namespace CalviVel.ViewModels.Menu
                 }
                 else if (monitor.Code == ServerInterface.cUpdateFound)
                 {
+                    // The tooltip is a WPF window, so it is built and shown on the view's
+                    // dispatcher thread, not in DoWork.
+                    this.View.Dispatcher.Invoke(new Action(() =>
+                    {
                     // 选择是否更新对话框
                     PageToolTip tooltip = new PageToolTip(string.Empty, StaticResource.FindString("ChooseUpdateInfo"), UI.Tools.WhiteToolTipStyle());
 
@@ -111,9 +118,8 @@ namespace CalviVel.ViewModels.Menu
                         this.View.UpdateLink.Dispatcher.Invoke(new Action(() => { this.View.UpdateTip.Visibility = System.Windows.Visibility.Collapsed; this.View.UpdateLink.Visibility = System.Windows.Visibility.Visible; }));
                     });
 
-                    // The tooltip is built and shown from inside DoWork, not on the dispatcher
-                    // thread.
                     tooltip.Show();
+                    }));
                 }
                 else if (monitor.Code == ServerInterface.cUpdateFailed)
                 {

@@ -1,4 +1,3 @@
-using InkPad.Each2Many.RR;
 using InkPad.Protocol;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.ViewModel;
@@ -13,19 +12,17 @@ using System.ComponentModel;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows;
-using VBoard.Controller;
-using VBoard.Properties;
+using Resources = CalviVel.Properties.Resources;
+using Settings = ZenveDex.Properties.Settings;
 using CalviVel.Views.Menu;
 using System.Text;
 using CalviVel.Data;
-using CalviVel.ViewModels.SubToolBars.PluginToolBar;
 using VBoard.Common;
 using VoiceMeeting.Network;
-using VBoard.OSS.Provider;
 
 namespace CalviVel.ViewModels.Menu
 {
-    public class UserEmailInfo : NotificationObject, IDataErrorInfo
+    public partial class UserEmailInfo : NotificationObject, IDataErrorInfo
     {
         private bool currentMailValid;
 
@@ -124,7 +121,7 @@ namespace CalviVel.ViewModels.Menu
         }
     }
 
-    public class LoginViewModel : NotificationObject
+    public partial class LoginViewModel : NotificationObject
     {
         #region Command
 
@@ -221,7 +218,7 @@ namespace CalviVel.ViewModels.Menu
         }
 
 
-        private bool _IsLoginDefault;
+        private bool _IsLoginDefault = true;
         public bool IsLoginDefault
         {
             get { return _IsLoginDefault; }
@@ -292,14 +289,14 @@ namespace CalviVel.ViewModels.Menu
         }
         public bool _RememberPassword;
         /// <summary>
-        /// 验证码是否可用
+        /// 验证码是否可用: true until a countdown runs, so the first code can be asked for.
         /// </summary>
         public bool ValidateEnable
         {
             get { return _ValidateEnable; }
             set { _ValidateEnable = value; RaisePropertyChanged(); }
         }
-        private bool _ValidateEnable;
+        private bool _ValidateEnable = true;
         #endregion
         #endregion
 
@@ -423,7 +420,7 @@ namespace CalviVel.ViewModels.Menu
             ValidateCodeCommand = new DelegateCommand(() =>
             {
                 // The phone must pass ValidatePhoneNumber and the resend button must be enabled;
-                // ValidateEnable only becomes true when a countdown reaches zero.
+                // ValidateEnable is false only while a countdown runs.
                 if (ValidatePhoneNumber(PhoneNumber) != null)
                 {
                     return;
@@ -655,11 +652,11 @@ namespace CalviVel.ViewModels.Menu
                             // moves to the phone validation step.
                             if (result.Count() > 5)
                             {
-                                // The name is lower-cased when stored but looked up with its
-                                // original case in GetAccount just below.
+                                // The name is lower-cased when stored and when looked up in
+                                // GetAccount just below.
                                 var count = AppData.AccoutManager.AddAccount(result[4].ToLower(), result[5], RequestHelper.Instance.Responses, true);
                                 ConData.IsNewUserLogin = true;
-                                ConData.MyselfInfo = AppData.AccoutManager.GetAccount(result[4]);
+                                ConData.MyselfInfo = AppData.AccoutManager.GetAccount(result[4].ToLower());
                                 LoadSetting();
                                 LoginSuccessed(true);
                             }
@@ -739,15 +736,15 @@ namespace CalviVel.ViewModels.Menu
         /// <param name="obj"></param>
         private void ComputerCodeTimer(object obj)
         {
-            // The timer fires once at start and then every second, but only acts while no panel
-            // flag is set; the QR-code command clears IsLoginDefault before starting it, so a tick
-            // with every flag false is the signal that the countdown should run.
-            if (IsUserInfoDefault == false && IsLoginDefault == false && IsValidateDefault == false)
+            // The timer fires once at start and then every second, but only acts while the login
+            // panel is not shown: on the phone validation panel, and in the QR-code window (the
+            // QR-code command clears IsLoginDefault before starting it).
+            if (IsLoginDefault == false)
             {
-                // Every tick sends a new code request for PhoneNumber and only moves the countdown
-                // when that request succeeds, so a failed or rejected request leaves TotalTicker
-                // unchanged and the next tick tries again.
-                RequestHelper.Instance.RequestValidateCode(PhoneNumber, (response) =>
+                // The first tick of a countdown asks for one code for PhoneNumber; the countdown
+                // moves only once that request succeeds, so a failed or rejected request leaves
+                // TotalTicker unchanged and the next tick asks again. Later ticks only count down.
+                Action<SignInResponse> tick = (response) =>
                 {
                     // Response codes 80, 81 and 82 are all reported as a phone format error; any
                     // other invalid response is reported as a failed code fetch.
@@ -780,8 +777,15 @@ namespace CalviVel.ViewModels.Menu
                         ValidateEnable = false;
                         ValidateCodeText = TotalTicker + "秒后重新获取";
                     }
-                });
-
+                };
+                if (TotalTicker == 60)
+                {
+                    RequestHelper.Instance.RequestValidateCode(PhoneNumber, tick);
+                }
+                else
+                {
+                    tick(new SignInResponse { IsValid = true });
+                }
             }
 
         }

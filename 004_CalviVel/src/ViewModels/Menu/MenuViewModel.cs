@@ -1,3 +1,5 @@
+using Microsoft.Practices.Prism.Commands;
+using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.ViewModel;
 using System;
 using System.Globalization;
@@ -9,10 +11,8 @@ using CalviVel.Views.Menu;
 using CalviVel.Utility;
 using System.Windows.Input;
 using System.Windows;
-using VBoard.Constants.MenuView;
 using System.Windows.Interop;
 using static CalviVel.Views.Menu.MenuView;
-using VBoard.OPS.Views;
 using VBoard.OPS.Commons;
 using log4net;
 
@@ -21,7 +21,7 @@ namespace CalviVel.ViewModels.Menu
     /// <summary>
     /// 主菜单窗体模型
     /// </summary>
-    public class MenuViewModel : NotificationObject
+    public partial class MenuViewModel : NotificationObject
     {
         #region 私有成员
         private ICommand _WindowMinCommand;         // 窗体最小化命令
@@ -267,7 +267,7 @@ namespace CalviVel.ViewModels.Menu
         public MenuView View
         {
             get { return _View; }
-            set { _View = value; }
+            set { _View = value; _View.Loaded += OnViewLoaded; }
         }
 
 
@@ -287,6 +287,68 @@ namespace CalviVel.ViewModels.Menu
             Global.OPSModeChanged += Global_OPSModeChanged;
 
             _regionViewRegistry = registry; 
+
+            WindowMinCommand = new DelegateCommand(() => Window.WindowState = WindowState.Minimized);
+            WindowNormalCommand = new DelegateCommand(() => SetWindowState(WindowState.Normal));
+            WindowMaxCommand = new DelegateCommand(() => SetWindowState(WindowState.Maximized));
+            WindowCloseCommand = new DelegateCommand(() => Window.Close());
+            TopMostTitle = "置顶";
+            TopmostCommand = new DelegateCommand(() =>
+            {
+                topmost = !topmost;
+                Window.Topmost = topmost;
+                TopMostTitle = topmost ? "取消置顶" : "置顶";
+            });
+            MouseLeftDownCommand = new ExecuteActionCommand(OnMouseLeftDownCommandExecuted);
+            RaiseLoginPopupCommand = new DelegateCommand(OnRaiseLoginPopup);
+            AboutCommand = new DelegateCommand(OnAbout);
+            // Settings and background show the whiteboard's page background (BackgroundViewModel),
+            // in MenuViewModel.Background.cs.
+            RaiseSettingPopupCommand = new DelegateCommand(() => OnRaiseSettingPopup());
+            RaiseBackgroundPopupCommand = new DelegateCommand(() => OnRaiseBackgroundPopup());
+            SettingItemMouseLeave = new DelegateCommand(() => IsSettingPopupOpened = false);
+
+            EventBus.UIEvent.Subscribe(OnUIEvent, ThreadOption.UIThread, true);
+        }
+
+        partial void OnRaiseSettingPopup();
+
+        partial void OnRaiseBackgroundPopup();
+
+        private void SetWindowState(WindowState state)
+        {
+            Window.WindowState = state;
+            MenuView.IsMaxState = state == WindowState.Maximized;
+            RaisePropertyChanged(() => IsMaxState);
+        }
+
+        /// <summary>
+        /// 登录: the login window, owned by the main window; once signed in, the profile summary.
+        /// </summary>
+        private void OnRaiseLoginPopup()
+        {
+            if (Global.MemberInfo != null)
+            {
+                var brief = new ProfileBriefView(new ProfileBriefViewModel(_regionViewRegistry));
+                new Window { Content = brief, Owner = Window, SizeToContent = SizeToContent.WidthAndHeight, WindowStartupLocation = WindowStartupLocation.CenterOwner }.Show();
+                return;
+            }
+            var model = new LoginViewModel();
+            var login = new LoginView(model, CalviVel.Properties.Resources.Login);
+            login.Owner = Window;
+            model.View = login;
+            login.Show();
+        }
+
+        /// <summary>
+        /// 关于: the version and the update check.
+        /// </summary>
+        private void OnAbout()
+        {
+            var model = new AboutViewModel();
+            var about = new AboutView(model);
+            model.View = about;
+            new Window { Content = about, Owner = Window, Title = "关于", SizeToContent = SizeToContent.WidthAndHeight, WindowStartupLocation = WindowStartupLocation.CenterOwner }.Show();
         }
 
         //状态变化
@@ -344,8 +406,8 @@ namespace CalviVel.ViewModels.Menu
             if (e.TaskID == (int)UIEventArgs.EMenuViewEventType.ChangeButtonState)
             {
                 // Locked: new, open and login buttons go to their disabled visual states and the
-                // user ID and password boxes to state "True". Submit is disabled directly, so only
-                // the unlock branch restores it through a visual state.
+                // user ID and password boxes to state "True". Submit is disabled directly, and the
+                // unlock branch enables it again.
                 if (ControlsMethodPoxy.BoolPoxy(IsMeetingLocked))
                 {
                     VisualStateManager.GoToState(View.Btn_NewMeeting, "NewMeetingDisable", true);
@@ -362,10 +424,12 @@ namespace CalviVel.ViewModels.Menu
                     VisualStateManager.GoToState(View.Btn_BackupMeeting, "OpenMeetingNormal", true);
                     VisualStateManager.GoToState(View.Btn_Login, "LoginNormal", true);
                     // The state names "True" and "False" must match the visual states defined in
-                    // the text box template; GoToState does nothing when a name is absent.
+                    // the text box template; GoToState does nothing when a name is absent. Submit is
+                // enabled again here, as the lock branch disabled it directly.
                     VisualStateManager.GoToState(View.TxtBox_UsesID, "False", true);
                     VisualStateManager.GoToState(View.TxtBox_UsesPWD, "False", true);
                     VisualStateManager.GoToState(View.Btn_Submit, "DisabledNormal", true);
+                    View.Btn_Submit.IsEnabled = true;
                 }
             }
         }
@@ -377,9 +441,9 @@ namespace CalviVel.ViewModels.Menu
         /// <param name="args"></param>
         private void OnMouseLeftDownCommandExecuted(CommandParameterEx args)
         {
-            // Only a Window target can be dragged; any other command target is ignored. DragMove
-            // requires the left mouse button to be down when it is called.
-            var window = args.Target as Window;
+            // The window that holds the menu is dragged. DragMove requires the left mouse button
+            // to be down when it is called.
+            var window = args.Window;
             if (window != null)
             {
                 window.DragMove();

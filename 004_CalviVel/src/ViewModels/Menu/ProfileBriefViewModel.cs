@@ -1,4 +1,3 @@
-using InkPad.Common.ViewModel;
 using InkPad.Protocol.RR;
 using Microsoft.Practices.Prism.Regions;
 using System.Windows;
@@ -7,6 +6,7 @@ using VBoard.Constants;
 using CalviVel.Controls.Commands;
 using CalviVel.Utility;
 using CalviVel.Views.Menu;
+using Microsoft.Practices.Prism.Commands;
 
 namespace CalviVel.ViewModels.Menu
 {
@@ -75,6 +75,20 @@ namespace CalviVel.ViewModels.Menu
         {
             _regionViewRegistry = registry;
             RegisterEvent();
+
+            // Log out closes the window the summary is shown in.
+            LogoutCommand = new ExecuteActionCommand(args =>
+            {
+                LoginViewModel.SignOut();
+                args?.Window?.Close();
+            });
+            ShowDetailProfileCommand = new DelegateCommand(() =>
+            {
+                var model = new ProfileDetailViewModel();
+                var view = new ProfileDetailView(model);
+                model.View = view;
+                new Window { Content = view, Title = "个人信息", SizeToContent = SizeToContent.WidthAndHeight, Owner = Application.Current.MainWindow, WindowStartupLocation = WindowStartupLocation.CenterOwner }.Show();
+            });
         }
 
         #endregion
@@ -95,7 +109,8 @@ namespace CalviVel.ViewModels.Menu
 
         private void ProcessUIEvent(UIEventArgs e)
         {
-
+            RaisePropertyChanged("UserID");
+            RaisePropertyChanged("Name");
         }
 
         #endregion

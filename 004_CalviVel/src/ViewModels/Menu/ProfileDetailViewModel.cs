@@ -5,22 +5,13 @@ using System.Windows.Input;
 using Microsoft.Practices.Prism.Commands;
 using System.Threading;
 using InkPad.Protocol.RR;
-using InkPad.Extensions.Log;
 using CalviVel.Controls;
 using System.Windows.Controls;
-using Microsoft.Practices.Unity;
-using CalviVel.ViewModels.License;
-using VBoard.Configration;
-using CalviVel.Views.PojectLibrary;
-using CalviVel.Views.PojectLibrary.Model;
-using CalviVel.Controls.Pager2;
-using CalviVel.Views.License;
-using Microsoft.Practices.Prism.PubSubEvents;
 using VBoard.Events;
-using VBoard.Core.Telemetry;
 using System.Windows.Threading;
 using VPCommonTool;
-using CalviVel.Views.PojectLibrary.ViewModel;
+using CalviVel.Utility;
+using UCMessageBox = CalviVel.Controls.MessageBox;
 
 namespace CalviVel.ViewModels.Menu
 {
@@ -122,7 +113,7 @@ namespace CalviVel.ViewModels.Menu
                         ModifyPwdCommand = new DelegateCommand(ChangePassword, CanUpdatePwd);
                         PhoneEditCommand = new DelegateCommand(PhoneEdit);
                         SumbitPhoneChange = new DelegateCommand(ChangePhone, CanSavePhoneProfile);
-                        SumbitEmailChange = new DelegateCommand(ChangeEmail, CanSavePhoneProfile);
+                        SumbitEmailChange = new DelegateCommand(ChangeEmail, CanUpdateEmail);
                         Loginout = new DelegateCommand(LoginOut);
 
                         break;
@@ -141,7 +132,7 @@ namespace CalviVel.ViewModels.Menu
                 if (this.UIStateChanged != null)
                 {
 
-                    this.UIStateChanged(this, _State);
+                    this.UIStateChanged(_State);
                 }
             }
         }
@@ -447,6 +438,12 @@ namespace CalviVel.ViewModels.Menu
 
         public ProfileDetailViewModel()
         {
+            // The three editors exist before the first State set, which restores the passwords.
+            // Each tells the submit commands to ask their can-execute again when it changes.
+            PasswordInfo = new PasswordInfo(RaiseSubmitCanExecuteChanged);
+            CellPhone = new PhoneNumberInfo(RaiseSubmitCanExecuteChanged);
+            UserEmail = new UserEmailInfo(RaiseSubmitCanExecuteChanged);
+            LoadUserInfo();
         }
         #endregion
 
@@ -454,6 +451,7 @@ namespace CalviVel.ViewModels.Menu
 
         private void Close()
         {
+            System.Windows.Window.GetWindow(View)?.Close();
         }
 
         /// <summary>

@@ -125,7 +125,7 @@ namespace CalviVel.ViewModels.Menu
                         if (IsSuccess)
                         {
                             TouchResult = "校准成功";                            
-                            ((Window)args.Window).DragMove();
+                            args.Window.Close();
                         }
                         else
                         {

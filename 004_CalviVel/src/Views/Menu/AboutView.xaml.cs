@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using CalviVel.ViewModels;
 using CalviVel.ViewModels.Menu;
 
 namespace CalviVel.Views.Menu
@@ -17,8 +18,15 @@ namespace CalviVel.Views.Menu
             InitializeComponent();
         }
 
+        /// <summary>
+        /// The update link (shown after the update was put off): the update dialog, which starts
+        /// the update.
+        /// </summary>
         private void Button_Click(object sender, RoutedEventArgs e)
         {
+            var model = new UpdateViewModel(new Updater.Monitor());
+            var dialog = new UpdateView(model) { Owner = Window.GetWindow(this) };
+            dialog.ShowDialog();
         }
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using CalviVel.ViewModels.Menu;
-using VBoard.BLL;
 using CalviVel.Controls;
 using System.Windows.Forms.Integration;
 using System.ComponentModel;
@@ -15,9 +14,24 @@ namespace CalviVel.Views.Menu
     /// <summary>
     /// LoginView.xaml 的交互逻辑
     /// </summary>
-    public partial class LoginView : UserControl
+    public partial class LoginView : Window
     {
         LoginViewModel viewmodel;
+
+        /// <summary>
+        /// The login window that is open, if any.
+        /// </summary>
+        public static LoginView Current { get; private set; }
+
+        /// <summary>
+        /// A login window with its title (e.g. the WeChat login).
+        /// </summary>
+        public LoginView(LoginViewModel model, string title)
+            : this(model)
+        {
+            this.Title = title;
+        }
+
         public LoginView(LoginViewModel model)
         {
             InitializeComponent();
@@ -35,6 +49,20 @@ namespace CalviVel.Views.Menu
             // becomes the owner of the main window.
             var helper = new System.Windows.Interop.WindowInteropHelper(Application.Current.MainWindow);
             helper.Owner = this.FormsHost.Handle;
+
+            Current = this;
+            this.Closed += (s, e) => Current = null;
+        }
+
+        private string _ifocx;
+
+        /// <summary>
+        /// The page the browser shows (the WeChat QR code); setting it navigates there.
+        /// </summary>
+        public string ifocx
+        {
+            get { return _ifocx; }
+            set { _ifocx = value; Navigate(value); }
         }
 
         private void LoginView_Loaded(object sender, RoutedEventArgs e)

@@ -10,6 +10,11 @@ namespace CalviVel.Views.Menu
     /// </summary>
     public partial class MenuView : UserControl
     {
+        /// <summary>
+        /// Whether the main window is maximised (set by the menu's window commands).
+        /// </summary>
+        public static bool IsMaxState { get; set; }
+
         public MenuView(MenuViewModel model)
         {
             this.DataContext = model;
@@ -18,6 +23,7 @@ namespace CalviVel.Views.Menu
 
             // uc is given the same model directly, not through DataContext inheritance.
             this.uc.DataContext = model;
+            model.View = this;
             this.btnSetting.Focus();
         }
     }
