@@ -9,6 +9,15 @@ namespace CalviVel.Utility
         /// <summary>Whether the cameras run in admin mode; follows Global.IsAdmin.</summary>
         public bool IsCamerasAdminMode { get; private set; }
 
+        /// <summary>
+        /// The device's admin activation code. The board's plugin is not here, so there is none
+        /// and every code typed is refused.
+        /// </summary>
+        public string AdminCode
+        {
+            get { return null; }
+        }
+
         public void SetCamerasAdminMode()
         {
             this.IsCamerasAdminMode = Global.IsAdmin;

@@ -36,6 +36,7 @@ namespace CalviVel.Utility
     {
         private const string SettingSection = "Setting";
         private const string AppSettingSection = "AppSetting";
+        private const string ServersSection = "Servers";
 
         private readonly string path;
 
@@ -60,8 +61,18 @@ namespace CalviVel.Utility
                 {
                     appSetting.CurrentCulture = new CultureInfo(culture);
                 }
+                Dictionary<string, string> servers;
+                this.Servers = ini.TryGetValue(ServersSection, out servers) ? servers.ToList() : new List<KeyValuePair<string, string>>();
             }
         }
+
+        /// <summary>
+        /// The meeting servers to choose from ([Servers]: name=ID); a new file lists this machine.
+        /// </summary>
+        public List<KeyValuePair<string, string>> Servers { get; private set; } = new List<KeyValuePair<string, string>>
+        {
+            new KeyValuePair<string, string>("本机", "127.0.0.1"),
+        };
 
         public AppSetting AppSetting { get; private set; }
 
@@ -91,6 +102,7 @@ namespace CalviVel.Utility
                     ["CurrentTemplate"] = this.AppSetting.CurrentTemplate.ToString(CultureInfo.InvariantCulture),
                     ["CurrentCulture"] = this.AppSetting.CurrentCulture?.Name,
                 },
+                [ServersSection] = this.Servers.ToDictionary(p => p.Key, p => p.Value),
             };
             WriteIni(this.path, ini);
         }

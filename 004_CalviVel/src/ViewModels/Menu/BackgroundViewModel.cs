@@ -8,6 +8,7 @@ using CalviVel.Utility;
 using System.Diagnostics;
 using System.Windows.Controls;
 using System.Windows;
+using System.Windows.Media;
 
 namespace CalviVel.ViewModels.Menu
 {
@@ -33,6 +34,40 @@ namespace CalviVel.ViewModels.Menu
             // Subscribes to the shared UI event processor, so selections from any
             // BackgroundDataModel reach this instance; nothing here ever unsubscribes.
             CalviVel.Library.UIEventProcessor.GetInstance().UIEvent += ProcessUIEvent;
+
+            // One entry per background type, on the whiteboard's clips (ClipManager.Current).
+            this.Backgrounds = new List<BackgroundDataModel>();
+            foreach (var type in new[] { BackgroundType.Dark_SolidColor, BackgroundType.Light_SolidColor, BackgroundType.Dark_Grid,
+                BackgroundType.Light_Grid, BackgroundType.Ginger_SolidColor, BackgroundType.Blue_Gradient })
+            {
+                this.Backgrounds.Add(new BackgroundDataModel { Type = type, Background = SwatchOf(type) });
+            }
+            this._ClipManager = ClipManager.Current;
+            if (this._ClipManager != null)
+            {
+                this.RegisterEvent();
+                this.RecheckBackground(this._ClipManager.ActiveClip);
+            }
+        }
+
+        /// <summary>The swatch a background type shows in the list.</summary>
+        private static Brush SwatchOf(BackgroundType type)
+        {
+            switch (type)
+            {
+                case BackgroundType.Dark_SolidColor: return new SolidColorBrush(Color.FromRgb(0x1E, 0x1E, 0x1E));
+                case BackgroundType.Light_SolidColor: return Brushes.White;
+                case BackgroundType.Dark_Grid: return GridBrush(Color.FromRgb(0x1E, 0x1E, 0x1E), Colors.Gray);
+                case BackgroundType.Light_Grid: return GridBrush(Colors.White, Colors.LightGray);
+                case BackgroundType.Ginger_SolidColor: return new SolidColorBrush(Color.FromRgb(0xF3, 0xE5, 0xAB));
+                default: return new LinearGradientBrush(Color.FromRgb(0x1E, 0x3C, 0x72), Color.FromRgb(0x2A, 0x52, 0x98), 90);
+            }
+        }
+
+        private static Brush GridBrush(Color back, Color line)
+        {
+            var drawing = new GeometryDrawing(new SolidColorBrush(back), new Pen(new SolidColorBrush(line), 1), new RectangleGeometry(new Rect(0, 0, 10, 10)));
+            return new DrawingBrush(drawing) { TileMode = TileMode.Tile, Viewport = new Rect(0, 0, 10, 10), ViewportUnits = BrushMappingMode.Absolute };
         }
         #endregion 
 
@@ -119,7 +154,7 @@ namespace CalviVel.ViewModels.Menu
         /// </summary>
         private void RegisterEvent()
         {
-            this._ClipManager.ActiveClipChanged += new EventHandler<ValueChangedEventArgs<Clip>>(OnActiveClipChanged);
+            this._ClipManager.ActiveClipChanged += OnActiveClipChanged;
             // Needs ActiveClip to be non-null when this runs.
             this._ClipManager.ActiveClip.BackgroundTypeChanged += OnActiveClipBackgroundChanged;
         }

@@ -67,6 +67,42 @@ namespace CalviVel.ViewModels.Menu
         /// </summary>
         public string expiredDate { get => _expiredDate; set => _expiredDate = value; }
 
+        #region 服务器选择 (the settings' server list)
+
+        public ServerDataModel()
+        {
+        }
+
+        /// <summary>
+        /// A server to choose; choosing it checks it and passes its ID (null for a placeholder) to
+        /// onChecked.
+        /// </summary>
+        public ServerDataModel(string name, string id, System.Action<string> onChecked)
+        {
+            this.Name = name;
+            this.ServerID = id;
+            this.IsChecked = id != null && id == Global.SerializeIniAccessor.ServerID;
+            this.Command = new Microsoft.Practices.Prism.Commands.DelegateCommand(() =>
+            {
+                this.IsChecked = true;
+                onChecked(id);
+            });
+        }
+
+        public string Name { get; private set; }
+
+        public string ServerID { get; private set; }
+
+        public System.Windows.Input.ICommand Command { get; private set; }
+
+        private bool _IsChecked;
+        public bool IsChecked
+        {
+            get { return _IsChecked; }
+            set { _IsChecked = value; RaisePropertyChanged("IsChecked"); }
+        }
+        #endregion
+
 
     }
 }

@@ -12,11 +12,9 @@ using VBoard.Constants;
 using CalviVel.Utility;
 using CalviVel.Views.Menu;
 using System.ComponentModel;
-using CalviVel.ViewModels.System;
-using VBoard.Template;
-using VBoard.Constants.MenuView;
 using VBoard.Request;
 using log4net;
+using WPFLocalizeExtension.Engine;
 
 namespace CalviVel.ViewModels.Menu
 {
@@ -186,7 +184,13 @@ namespace CalviVel.ViewModels.Menu
         public SettingView View
         {
             get { return _View; }
-            set { _View = value; }
+            set
+            {
+                _View = value;
+                // The settings close with the view (the window or the menu's popup that holds it).
+                _View.Loaded += OnViewLoaded;
+                _View.Unloaded += (sender, e) => w_Closing(sender, new CancelEventArgs());
+            }
         }
 
         /// <summary>
@@ -272,6 +276,14 @@ namespace CalviVel.ViewModels.Menu
         #region 构造函数
         public SettingViewModel()
         {
+            Cultures = new ObservableCollection<CultureDataModel>();
+            foreach (var name in new[] { SystemLanguage.CHINESE, SystemLanguage.ENGLISH, SystemLanguage.JAPAN })
+            {
+                Cultures.Add(new CultureDataModel(new CultureInfo(name)) { IsChecked = name == Global.AppSetting.CurrentCulture.Name });
+            }
+            BVM = new BackgroundViewModel();
+            ActiveCommand = new DelegateCommand(() => ActiveCodeData(Global._OprsPlugin.AdminCode));
+            GestureTipCommand = new DelegateCommand(OnGestureTip);
         }
 
 
@@ -364,8 +376,7 @@ namespace CalviVel.ViewModels.Menu
                 {
                     Global.Templates[Global.AppSetting.CurrentTemplate].BoardType = (int)CalviVel.Service.EMeetingBoardType.Library;
                     this.SettingMeetingVisible = Visibility.Hidden;
-                    // The template state is persisted here and in the Online and TrainOnline
-                    // handlers, but not in the LongOnline or ClassOnline handlers.
+                    // The template state is persisted here and in every other mode's handler.
                     Global.SerializeTemplateAccessor.SaveTemplateState();
                 }
             }));
@@ -384,6 +395,7 @@ namespace CalviVel.ViewModels.Menu
                 {
                     Global.Templates[Global.AppSetting.CurrentTemplate].BoardType = (int)CalviVel.Service.EMeetingBoardType.LongOnline;
                     this.SettingMeetingVisible = Visibility.Visible;
+                    Global.SerializeTemplateAccessor.SaveTemplateState();
                 }
             }));
             this.MeetingModes.Add(new MeetingDataModel((int)CalviVel.Service.EMeetingBoardType.ClassOnline, delegate (bool b)
@@ -392,6 +404,7 @@ namespace CalviVel.ViewModels.Menu
                 {
                     Global.Templates[Global.AppSetting.CurrentTemplate].BoardType = (int)CalviVel.Service.EMeetingBoardType.ClassOnline;
                     this.SettingMeetingVisible = Visibility.Visible;
+                    Global.SerializeTemplateAccessor.SaveTemplateState();
                 }
             }));
             this.MeetingModes.Add(new MeetingDataModel((int)CalviVel.Service.EMeetingBoardType.TrainOnline, delegate (bool b)
@@ -414,7 +427,7 @@ namespace CalviVel.ViewModels.Menu
             var httpText = GetCameraList();
             if (httpText == null)
             {
-                ServerList.Add(new ServerDataModel(CalviVel.Controls.Language.GetCultureString("LB_NoServer"), null, (b) => { Global.SerializeIniAccessor.ServerID = null; Global.SerializeIniAccessor.SaveSettingFile(); }));
+                ServerList.Add(new ServerDataModel(LanguageHelper.Get("LB_NoServer"), null, (b) => { Global.SerializeIniAccessor.ServerID = null; Global.SerializeIniAccessor.SaveSettingFile(); }));
                 return;
             }
 
@@ -423,12 +436,12 @@ namespace CalviVel.ViewModels.Menu
             if (httpText.Code == VPService.EMeetingServerStatus.ServerAppearException)
             {
                 // 获取服务异常提示
-                ServerList.Add(new ServerDataModel(CalviVel.Controls.Language.GetCultureString("LB_ServerAppearException"), null, (b) => { Global.SerializeIniAccessor.ServerID = null; Global.SerializeIniAccessor.SaveSettingFile(); }));
+                ServerList.Add(new ServerDataModel(LanguageHelper.Get("LB_ServerAppearException"), null, (b) => { Global.SerializeIniAccessor.ServerID = null; Global.SerializeIniAccessor.SaveSettingFile(); }));
             }
             else if (httpText.Code == VPService.EMeetingServerStatus.ServerIPNotFind)
             {
                 // 服务IP地址找不到服务异常
-                ServerList.Add(new ServerDataModel(CalviVel.Controls.Language.GetCultureString("LB_ServerIPNotFind"), null, (b) => { Global.SerializeIniAccessor.ServerID = null; Global.SerializeIniAccessor.SaveSettingFile(); }));
+                ServerList.Add(new ServerDataModel(LanguageHelper.Get("LB_ServerIPNotFind"), null, (b) => { Global.SerializeIniAccessor.ServerID = null; Global.SerializeIniAccessor.SaveSettingFile(); }));
             }
             else
             {
@@ -457,11 +470,11 @@ namespace CalviVel.ViewModels.Menu
                 if (httpText.Cameras.Count == 0)
                 {
                     // 没有服务可选
-                    ServerList.Add(new ServerDataModel(CalviVel.Controls.Language.GetCultureString("LB_ServerNoData"), null, (b) => { Global.SerializeIniAccessor.ServerID = null; Global.SerializeIniAccessor.SaveSettingFile(); }));
+                    ServerList.Add(new ServerDataModel(LanguageHelper.Get("LB_ServerNoData"), null, (b) => { Global.SerializeIniAccessor.ServerID = null; Global.SerializeIniAccessor.SaveSettingFile(); }));
                 }
                 else if (!isChecked)
                 {
-                    ServerList.Add(new ServerDataModel(CalviVel.Controls.Language.GetCultureString("LB_NoServer"), null, (b) => { Global.SerializeIniAccessor.ServerID = null; Global.SerializeIniAccessor.SaveSettingFile(); }));
+                    ServerList.Add(new ServerDataModel(LanguageHelper.Get("LB_NoServer"), null, (b) => { Global.SerializeIniAccessor.ServerID = null; Global.SerializeIniAccessor.SaveSettingFile(); }));
                 }
             }
         }
@@ -514,7 +527,7 @@ namespace CalviVel.ViewModels.Menu
                 // cases.
                 if (Global._semaphore.Count < 3)
                 {
-                    Global.copyPipeClient.Send(Convert.ToString(TeleprompterJson));
+                    CalviVel.Pipe.PipeClient.Send(Convert.ToString(TeleprompterJson));
                 }
 
                 this.SendRequest();

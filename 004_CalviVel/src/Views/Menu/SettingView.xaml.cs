@@ -5,8 +5,8 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
 using CalviVel.ViewModels.Menu;
+using CalviVel.Utility;
 using System.Windows.Resources;
-using VBoard.BLL;
 using System.Windows.Input;
 using CalviVel.Controls;
 
