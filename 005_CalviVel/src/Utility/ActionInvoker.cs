@@ -10,6 +10,8 @@ using VBoard.Model;
 using VBoard.OmConnect;
 using VBoard.View;
 using VBoard.View.Meeting;
+using CalviVel.Views.Menu;
+using CalviVel.ViewModels.Menu;
 
 #endregion
 

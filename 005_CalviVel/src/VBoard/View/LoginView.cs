@@ -1,27 +1,13 @@
 // The board's other-version names that Utility/ActionInvoker.cs calls, written from those calls
-// (gaps/005.md G17); sign-in and the meeting server behind them are not in this program.
+// (gaps/005.md G17); sign-in and the meeting server behind them are not in this program. Its
+// LoginView.Current and LoginViewModel.StopMask/LogDown are the login window's
+// (CalviVel.Views.Menu.LoginView, CalviVel.ViewModels.Menu.LoginViewModel).
 namespace VBoard.View
 {
     using System.Diagnostics;
     using System.Reflection;
     using System.Windows;
     using VBoard.Enums;
-
-    /// <summary>The sign-in window of the board; Current is the open one, if any.</summary>
-    public class LoginView : Window
-    {
-        public static LoginView Current { get; set; }
-    }
-
-    /// <summary>Sign-in state shared with the sign-in window.</summary>
-    public static class LoginViewModel
-    {
-        /// <summary>Stops the sign-in window's busy mask.</summary>
-        public static bool StopMask { get; set; }
-
-        /// <summary>Whether the user logged out on purpose.</summary>
-        public static bool LogDown { get; set; }
-    }
 
     public static class WindowMain
     {
