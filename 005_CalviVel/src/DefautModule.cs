@@ -33,6 +33,8 @@ namespace CalviVel {
             // with RegionNames.MainRegion and the layout views with RegionNames.VideoLayoutRegion
             // (issue 13, video screens).
             this.regionViewRegistry.RegisterViewWithRegion(RegionNames.MenuRegion, typeof(CalviVel.Views.Menu.MenuView));
+            // The pipe to the meeting process: PipeClient's static constructor starts it.
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(CalviVel.Pipe.PipeClient).TypeHandle);
         }
     }
 }
