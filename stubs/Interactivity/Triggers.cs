@@ -50,12 +50,21 @@ namespace System.Windows.Interactivity
     [ContentProperty("Actions")]
     public abstract class TriggerBase : Animatable
     {
+        // A dependency property, so that the actions share the trigger's inheritance context.
+        private static readonly DependencyPropertyKey ActionsPropertyKey = DependencyProperty.RegisterReadOnly(
+            "Actions", typeof(FreezableCollection<TriggerAction>), typeof(TriggerBase), new FrameworkPropertyMetadata(null));
+
+        public static readonly DependencyProperty ActionsProperty = ActionsPropertyKey.DependencyProperty;
+
         protected TriggerBase()
         {
-            this.Actions = new FreezableCollection<TriggerAction>();
+            this.SetValue(ActionsPropertyKey, new FreezableCollection<TriggerAction>());
         }
 
-        public FreezableCollection<TriggerAction> Actions { get; private set; }
+        public FreezableCollection<TriggerAction> Actions
+        {
+            get { return (FreezableCollection<TriggerAction>)this.GetValue(ActionsProperty); }
+        }
 
         protected DependencyObject AssociatedObject { get; private set; }
 

@@ -37,19 +37,24 @@ namespace PipeCommunication
 
         public event ConnectionEventHandler<T, T> Disconnected;
 
-        /// <summary>Connects to PipeName on a background thread and reads the server's messages.</summary>
+        /// <summary>
+        /// Connects to PipeName on a background thread (waiting for the server to open it) and
+        /// reads the server's messages.
+        /// </summary>
         public void Start()
         {
             var thread = new Thread(() =>
             {
-                var stream = new NamedPipeClientStream(".", this.PipeName, PipeDirection.InOut, PipeOptions.Asynchronous);
+                NamedPipeClientStream stream = null;
                 try
                 {
+                    stream = new NamedPipeClientStream(".", this.PipeName, PipeDirection.InOut, PipeOptions.Asynchronous);
                     stream.Connect();
                 }
-                catch (IOException)
+                catch (Exception e) when (e is IOException || e is ArgumentException)
                 {
-                    stream.Dispose();
+                    // No such pipe (or no usable name): the client stays unconnected.
+                    stream?.Dispose();
                     return;
                 }
                 var open = new NamedPipeConnection<T, T>(stream);
