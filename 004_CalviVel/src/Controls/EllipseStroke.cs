@@ -48,19 +48,20 @@ namespace CalviVel.Controls
             }
         }
 
-        public override Geometry GetGeometry(DrawingAttributes drawingAttributes)
+        public new Geometry GetGeometry(DrawingAttributes drawingAttributes)
         {
             EllipseGeometry ellipseGeometry = new EllipseGeometry();
             // This indexes point 3 without a count check, so the stroke needs at least four
-            // points.
+            // points. The radii are half the corners' distances, whichever corner is the upper
+            // left, as in DrawCore.
             ellipseGeometry.Center = new Point((StylusPoints[3].X + StylusPoints[0].X) / 2, (StylusPoints[3].Y + StylusPoints[0].Y) / 2);
-            ellipseGeometry.RadiusX = (StylusPoints[3].X - StylusPoints[0].X) / 2;
-            ellipseGeometry.RadiusY = (StylusPoints[3].Y - StylusPoints[0].Y) / 2;
+            ellipseGeometry.RadiusX = Math.Abs(StylusPoints[3].X - StylusPoints[0].X) / 2;
+            ellipseGeometry.RadiusY = Math.Abs(StylusPoints[3].Y - StylusPoints[0].Y) / 2;
             return ellipseGeometry;
         }
 
         //Point参数中p.X和p.Y是相对于屏幕左上角的坐标
-        public override bool HitTest(Point p)
+        public new bool HitTest(Point p)
         {
             bool flag = false;
             StylusPointCollection stylusPoints = this.StylusPoints;

@@ -36,7 +36,7 @@ namespace CalviVel.Controls
                 GetGeometry(this.DrawingAttributes));
         }
 
-        public override Geometry GetGeometry(DrawingAttributes drawingAttributes)
+        public new Geometry GetGeometry(DrawingAttributes drawingAttributes)
         {
             int count = this.StylusPoints.Count;
             LineGeometry lineGeometry = null;
@@ -51,7 +51,7 @@ namespace CalviVel.Controls
         }
 
         //内部方法，p参数的X和Y是针对画布左上角的坐标
-        public override bool HitTest(Point p)
+        public new bool HitTest(Point p)
         {
             bool flag = false;
             StylusPointCollection stylusPoints = this.StylusPoints;

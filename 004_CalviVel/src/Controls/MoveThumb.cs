@@ -36,8 +36,18 @@ namespace CalviVel.Controls
 
         #region Methods
 
+        /// <summary>
+        /// The element takes the place the frame was dragged to (one undo step, sent to the other
+        /// clients by the pad).
+        /// </summary>
         public void MoveThumb_DragCompleted(object sender, DragCompletedEventArgs e)
         {
+            DesignerItemDecorator decorator = TemplatedParent as DesignerItemDecorator;
+            if (designerItem != null && canvas != null && decorator != null)
+            {
+                canvas.OnDesignerItemChanged(designerItem, new Rect((double)decorator.GetValue(Canvas.LeftProperty),
+                    (double)decorator.GetValue(Canvas.TopProperty), decorator.ActualWidth, decorator.ActualHeight));
+            }
         }
 
         public void MoveThumb_DragStarted(object sender, DragStartedEventArgs e)
@@ -55,10 +65,11 @@ namespace CalviVel.Controls
                 
             }
             // designerItem and canvas are fields, so when this drag finds no decorator or no
-            // InkPadCanvas parent they keep the values from the previous drag.
+            // InkPadCanvas parent they keep the values from the previous drag. The item's visual
+            // parent is the InkCanvas's inner canvas; the pad is its logical parent.
             if (designerItem != null && LogicalTreeHelper.GetParent(designerItem) as InkPadCanvas != null)
             {
-                canvas = VisualTreeHelper.GetParent(designerItem) as InkPadCanvas;
+                canvas = LogicalTreeHelper.GetParent(designerItem) as InkPadCanvas;
             }
         }
         public void MoveThumb_DragDelta(object sender, DragDeltaEventArgs e)
@@ -68,7 +79,7 @@ namespace CalviVel.Controls
                 DesignerItemDecorator decorator;
                 Thumb t = e.OriginalSource as Thumb;
                 if (t != null)
-                    decorator = t.Parent as DesignerItemDecorator;
+                    decorator = t.TemplatedParent as DesignerItemDecorator;
                 else
                     decorator = e.OriginalSource as DesignerItemDecorator;
         

@@ -50,7 +50,7 @@ namespace CalviVel.Controls
             DesignerItemDecorator decorator;
             Thumb t = e.OriginalSource as Thumb;
             if (t != null)
-                decorator = t.Parent as DesignerItemDecorator;
+                decorator = t.TemplatedParent as DesignerItemDecorator;
             else
                 decorator = e.OriginalSource as DesignerItemDecorator;
             if (decorator != null)
@@ -61,7 +61,7 @@ namespace CalviVel.Controls
             }
             if (designerItem != null && LogicalTreeHelper.GetParent(designerItem) as InkPadCanvas != null)
             {
-                canvas = VisualTreeHelper.GetParent(designerItem) as InkPadCanvas;
+                canvas = LogicalTreeHelper.GetParent(designerItem) as InkPadCanvas;
             
                 if (canvas != null)
                 {

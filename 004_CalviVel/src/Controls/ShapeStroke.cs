@@ -24,12 +24,19 @@ namespace CalviVel.Controls
         {
         }
 
+        protected ShapeStroke(StylusPointCollection stylusPoints, DrawingAttributes drawingAttributes)
+            : base(stylusPoints, drawingAttributes)
+        {
+        }
+
         /// <summary>
         /// 若Attributes属性变化，更新bound
         /// </summary>
         /// <param name="e"></param>
         override protected void OnDrawingAttributesChanged(PropertyDataChangedEventArgs e)
         {
+            // Stroke drops its cached bounds before this and raises Invalidated after it.
+            base.OnDrawingAttributesChanged(e);
         }
 
         /// <summary>
@@ -38,6 +45,7 @@ namespace CalviVel.Controls
         /// <param name="e"></param>
         override protected void OnDrawingAttributesReplaced(DrawingAttributesReplacedEventArgs e)
         {
+            base.OnDrawingAttributesReplaced(e);
         }
 
         /// <summary>
@@ -47,10 +55,15 @@ namespace CalviVel.Controls
         {
             get
             {
-
-                return true;
+                return isSelected;
+            }
+            internal set
+            {
+                isSelected = value;
             }
         }
+
+        private bool isSelected;
 
         /// <summary>
         /// 填充色
@@ -63,6 +76,7 @@ namespace CalviVel.Controls
             }
             set
             {
+                fillColor = value;
             }
         }
     }

@@ -55,7 +55,7 @@ namespace CalviVel.Controls
         }
 
         //内部方法，p参数的X和Y是针对画布左上角的坐标
-        public override bool HitTest(Point p)
+        public new bool HitTest(Point p)
         {
             bool flag = false;
             StylusPointCollection stylusPoints = this.StylusPoints;
@@ -76,7 +76,7 @@ namespace CalviVel.Controls
             return stroke;
         }
 
-        public override Geometry GetGeometry(DrawingAttributes drawingAttributes)
+        public new Geometry GetGeometry(DrawingAttributes drawingAttributes)
         {
             PathGeometry geometry = new PathGeometry();
             // With fewer than four points an empty PathGeometry is returned, not null.

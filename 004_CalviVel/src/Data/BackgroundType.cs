@@ -19,5 +19,10 @@ namespace CalviVel.Data
         Ginger_SolidColor,
 
         Blue_Gradient,
+
+        /// <summary>
+        /// No background of its own: a new page shows what lies under the pad.
+        /// </summary>
+        Transparent,
     }
 }

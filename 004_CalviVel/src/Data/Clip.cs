@@ -1,5 +1,4 @@
 using InkPad.Common;
-using InkPad.Common.Utility;
 using InkPad.Protocol.WP;
 using InkPad.Protocol.WP.Command;
 using log4net;
@@ -175,12 +174,10 @@ namespace CalviVel.Data
             else
             {
                 item.Undo();
-                // The undo head steps back to the older item. The undone item becomes the redo
-                // head only if no redo head exists yet.
+                // The undo head steps back to the older item, and the undone item becomes the redo
+                // head, so redo takes the items back in the reverse order of their undo.
                 _commandStack.Next = item.Prev;
-
-                if (_commandStack.Prev == null)
-                    _commandStack.Prev = item;
+                _commandStack.Prev = item;
             }
 
             return item;
@@ -195,12 +192,10 @@ namespace CalviVel.Data
             if (item != null)
             {
                 item.Redo();
-                // The redo head steps forward. The redone item becomes the undo head only if the
-                // undo side was empty.
+                // The redo head steps forward to the newer item, and the redone item becomes the
+                // undo head.
                 _commandStack.Prev = item.Next;
-
-                if (_commandStack.Next == null)
-                    _commandStack.Next = item;
+                _commandStack.Next = item;
             }
             else
             {
@@ -380,6 +375,63 @@ namespace CalviVel.Data
         {
             get { return _Sync2Host; }
             set { _Sync2Host = value; }
+        }
+        #endregion
+
+        #region 视图模型与命令使用的成员
+
+        /// <summary>
+        /// The page's id under the names the view model (Id) and the save command (ClipID) use.
+        /// </summary>
+        public Guid Id
+        {
+            get { return _ID; }
+        }
+
+        public Guid ClipID
+        {
+            get { return _ID; }
+        }
+
+        /// <summary>
+        /// What the commands edit on this page: its strokes and elements, and the pad while it
+        /// shows this page.
+        /// </summary>
+        public DrawCanvas DrawCanvas
+        {
+            get { return new DrawCanvas(this); }
+        }
+
+        /// <summary>
+        /// While the page is zoomed out, the offset of its background, so that other clients place
+        /// elements alike.
+        /// </summary>
+        public bool IsZoomIn { get; set; }
+
+        public double ElementMarginX { get; set; }
+
+        public double ElementMarginY { get; set; }
+
+        /// <summary>
+        /// The layers and background layers of a lesson page; a whiteboard page has none.
+        /// </summary>
+        public IList<Layer> Layers { get; } = new List<Layer>();
+
+        public IList<Layer> BGLayers { get; } = new List<Layer>();
+
+        /// <summary>
+        /// Whether this user may not edit the page (asked each time); null until LockClip.
+        /// </summary>
+        public Func<bool> IsLocked { get; private set; }
+
+        /// <summary>
+        /// Sets who may not edit the page, then calls locked (when given).
+        /// </summary>
+        public void LockClip(Func<bool> isLocked, Action locked)
+        {
+            IsLocked = isLocked;
+            if (locked != null)
+                locked();
         }
         #endregion
 

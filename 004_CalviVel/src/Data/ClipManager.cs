@@ -1,5 +1,4 @@
 using InkPad.Protocol.WP;
-using InkPad.Common.Utility;
 using log4net;
 using System;
 using System.Collections;
@@ -9,6 +8,7 @@ using System.Linq;
 using System.Threading;
 using System.Windows;
 using CalviVel.Utility;
+using CalviVel.Controls.InkPad;
 
 namespace CalviVel.Data
 {
@@ -16,7 +16,7 @@ namespace CalviVel.Data
     /// Ordered list of clips plus the one being edited. Unlike ClipGroup, it takes no lock and does
     /// not rename clips.
     /// </summary>
-    public class ClipManager
+    public partial class ClipManager
     {
         private List<Clip> _innerList = new List<Clip>();
         private int limit = 10;
@@ -77,7 +77,11 @@ namespace CalviVel.Data
         /// </summary>
         public ClipManager()
         {
-
+            // A local board starts with one page, ready at once (no host sends it).
+            Clip first = new Clip();
+            first.IsPrepared = true;
+            Add(first);
+            NavigateTo(first);
         }
 
         /// <summary>
@@ -153,14 +157,14 @@ namespace CalviVel.Data
         /// <param name="clips">给定Clip集合</param>
         public void InsertRange(int index, IEnumerable<Clip> clips)
         {
-            // curindex advances even when Insert refuses a clip already present, so later clips
-            // land one position further on. Inserting A, an existing B and C at index 2 of a
-            // 2-item list puts A at 2 and then tries C at 4, past Count 3, which throws.
+            // curindex advances only past a clip that was inserted, so a clip already present
+            // leaves no gap: inserting A, an existing B and C at index 2 of a 2-item list puts A
+            // at 2 and C at 3.
             int curindex = index;
             foreach (Clip clip in clips)
             {
-                Insert(curindex, clip);
-                curindex += 1;
+                if (Insert(curindex, clip))
+                    curindex += 1;
             }
         }
 
@@ -179,8 +183,8 @@ namespace CalviVel.Data
             {
                 clip.Manager = this;
                 _innerList.Insert(index, clip);
-                // Add events always report index 0, whatever position the clip took.
-                OnCollecionChanged(NotifyCollectionChangedAction.Add, new Clip[] { clip }, 0);
+                // Add events report the position the clip took.
+                OnCollecionChanged(NotifyCollectionChangedAction.Add, new Clip[] { clip }, index);
                 return true;
             }
 
@@ -265,6 +269,16 @@ namespace CalviVel.Data
         /// <param name="force">是否强制切换</param>
         public bool NavigateTo(Clip clip, bool force)
         {
+            // Only a listed page can become the active one. Navigating to the active page does
+            // nothing unless forced; forcing runs OnActiveClipChanged again (a remote manager
+            // then tells the host once more).
+            if (clip == null || !Contains(clip))
+                return false;
+            if (clip == ActiveClip && !force)
+                return true;
+
+            OnActiveClipChanged(this, clip, ActiveClip);
+            ActiveClip = clip;
             return true;
         }
 
@@ -297,8 +311,12 @@ namespace CalviVel.Data
                     Clip oldValue = _ActiveClip;
                     _ActiveClip = value;
 
+                    if (oldValue != null)
+                        Unwatch(oldValue);
                     if (ActiveClipChanged != null)
                         ActiveClipChanged(this, new ValueChangedEventArgs<Clip>(value, oldValue));
+                    if (value != null)
+                        Watch(value);
 
                     updateLayout();
                 }
@@ -332,6 +350,147 @@ namespace CalviVel.Data
             // and every event reports index 0.
             _innerList.ToList().ForEach(i => this.Remove(i));
         }
+
+        #region 画板（视图模型使用的成员）
+
+        /// <summary>
+        /// The page being edited, under the name the view model uses.
+        /// </summary>
+        public Clip CurrentClip
+        {
+            get { return ActiveClip; }
+        }
+
+        /// <summary>
+        /// The pad that shows the active page.
+        /// </summary>
+        public InkPadCanvas RenderContainer { get; set; }
+
+        /// <summary>
+        /// The active page's background changed (Clip.BackgroundChanged).
+        /// </summary>
+        public event EventHandler ActiveClipBackgroundChanged;
+
+        /// <summary>
+        /// The active page's transform changed (Clip.ScaleChanged); the value is the page's Matrix.
+        /// </summary>
+        public event RenderTransformChangedEventHandler RenderTransformChanged;
+
+        /// <summary>
+        /// The active page is ready to show: at once for a local page, after the host sent its
+        /// content for a remote one (Clip.Prepared).
+        /// </summary>
+        public event EventHandler ClipPrepared;
+
+        /// <summary>
+        /// A page was created here (ClipCreated) or for the other clients' sync (ClipCreatedForSync).
+        /// </summary>
+        public event EventHandler ClipCreated;
+
+        public event EventHandler ClipCreatedForSync;
+
+        /// <summary>
+        /// Edits from elsewhere (the host) for the pad to show; the pad's own edits are its events.
+        /// </summary>
+        public event StrokeAddingOrRemovingEventHandler StrokesAddingOrRemoving;
+
+        public event StrokeMovingOrResizingEventHandler StrokesMovingOrResizing;
+
+        public event ElementAddingOrRemovingEventHandler ElementAddingOrRemoving;
+
+        public event EventHandler ElementPropertyChanged;
+
+        public event ElementTransformingEventHandler ElementTransforming;
+
+        public event RenderTransformChangingEventHandler RenderTransformChanging;
+
+        /// <summary>
+        /// A layer was locked or unlocked (OnLocked).
+        /// </summary>
+        public event EventHandler Locked;
+
+        /// <summary>
+        /// The active layer's pen thickness changed.
+        /// </summary>
+        public event EventHandler ThicknessChanged;
+
+        /// <summary>
+        /// Whether this client holds the board (a local board always does).
+        /// </summary>
+        public bool IsHost { get; set; }
+
+        /// <summary>
+        /// The clip group settings: ink mode, image mode, and whether participants may switch and
+        /// move pages (Constant.PermissionAction).
+        /// </summary>
+        public int SCGInkMode { get; set; }
+
+        public int SCGImageMode { get; set; }
+
+        public int SCGIsAllowSwitch { get; set; }
+
+        public int SCGIsAllowMove { get; set; }
+
+        /// <summary>
+        /// Sent with a page inserted without playing its courseware.
+        /// </summary>
+        public InkPad.Protocol.WP.ProtocolBase InsertClipNotPlayCammand { get; set; }
+
+        public void OnLocked()
+        {
+            if (Locked != null)
+                Locked(this, EventArgs.Empty);
+        }
+
+        public void OnClipCreated()
+        {
+            if (ClipCreated != null)
+                ClipCreated(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Puts the pad back to ink.
+        /// </summary>
+        public void SwitchToInk()
+        {
+            if (RenderContainer != null)
+                RenderContainer.InkingMode = InkCanvasInkingMode.Ink;
+        }
+
+        private void Watch(Clip clip)
+        {
+            clip.BackgroundChanged += OnActiveClipBackgroundChanged;
+            clip.ScaleChanged += OnActiveClipScaleChanged;
+            clip.Prepared += OnActiveClipPrepared;
+            if (clip.IsPrepared)
+                OnActiveClipPrepared(clip, EventArgs.Empty);
+        }
+
+        private void Unwatch(Clip clip)
+        {
+            clip.BackgroundChanged -= OnActiveClipBackgroundChanged;
+            clip.ScaleChanged -= OnActiveClipScaleChanged;
+            clip.Prepared -= OnActiveClipPrepared;
+        }
+
+        private void OnActiveClipBackgroundChanged(object sender, EventArgs e)
+        {
+            if (ActiveClipBackgroundChanged != null)
+                ActiveClipBackgroundChanged(sender, e);
+        }
+
+        private void OnActiveClipScaleChanged(object sender, EventArgs e)
+        {
+            if (RenderTransformChanged != null)
+                RenderTransformChanged(this, new ValueEventArgs<System.Windows.Media.Matrix>(((Clip)sender).Matrix));
+        }
+
+        private void OnActiveClipPrepared(object sender, EventArgs e)
+        {
+            if (ClipPrepared != null)
+                ClipPrepared(sender, e);
+        }
+        #endregion
 
     }
 }

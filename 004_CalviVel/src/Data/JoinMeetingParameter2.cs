@@ -1,7 +1,5 @@
-using InkPad.Protocol;
 using InkPad.Protocol.RR;
 using System.Security.Cryptography;
-using InkPad.Common;
 
 namespace CalviVel.Data
 {

@@ -1,6 +1,5 @@
 using System.Windows.Media;
 using System.Windows;
-using DralaNia.Common.Logger;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Collections.Generic;

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media;
 using InkPad.Common.WbCanvasCommon;
-using InkPad.Common.WbCanvasCommon.StrokeClass;
 
 namespace CalviVel.Controls.InkPad
 {

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Controls;
 using System.Windows;
 
@@ -7,6 +9,7 @@ using System.Windows.Ink;
 using System.Windows.Media;
 using CalviVel.Data;
 using CalviVel.Utility;
+using InkPad.Protocol.WP.Command;
 
 namespace CalviVel.Controls.InkPad
 {
@@ -66,23 +69,57 @@ namespace CalviVel.Controls.InkPad
 
         #region 成员 - 方法
 
+        /// <summary>
+        /// The points of the drag in progress, from the down point on; null between drags.
+        /// </summary>
+        private StylusPointCollection _points;
+
+        /// <summary>
+        /// Drops the drag in progress; the canvas redraws without its preview.
+        /// </summary>
         public void Reset(InkPadCanvas inkCanvas)
         {
+            _points = null;
+            inkCanvas.InvalidateVisual();
         }
 
         public virtual void OnStylusDown(InkPadCanvas inkCanvas, System.Windows.Point point)
         {
-
+            _points = new StylusPointCollection();
+            _points.Add(new StylusPoint(point.X, point.Y));
         }
 
         public virtual void OnStylusMove(InkPadCanvas inkCanvas, System.Windows.Point point)
         {
-
+            if (_points == null)
+                return;
+            _points.Add(new StylusPoint(point.X, point.Y));
+            inkCanvas.InvalidateVisual();
         }
 
+        /// <summary>
+        /// Ends the drag: a drag that moved makes its shape and raises ShapeStrokeCreated.
+        /// </summary>
         public virtual void OnStylusUp(InkPadCanvas inkCanvas)
         {
+            ShapeStroke stroke = Preview(inkCanvas);
+            Reset(inkCanvas);
+            if (stroke != null && ShapeStrokeCreated != null)
+                ShapeStrokeCreated(this, new ShapeStrokeCreateEventArgs(stroke));
+        }
 
+        /// <summary>
+        /// The shape the drag in progress would make, with the tool's attributes (else the
+        /// canvas's) and fill; null before the drag has moved.
+        /// </summary>
+        internal ShapeStroke Preview(InkPadCanvas inkCanvas)
+        {
+            if (_points == null || _points.Count < 2)
+                return null;
+            ShapeStroke stroke = CreateStroke(_points, (DrawingAttributes ?? inkCanvas.DefaultDrawingAttributes).Clone());
+            if (stroke != null)
+                stroke.FillColor = Fill;
+            return stroke;
         }
 
         /// <summary>
@@ -93,6 +130,23 @@ namespace CalviVel.Controls.InkPad
         public virtual ShapeStroke CreateStroke(System.Windows.Input.StylusPointCollection pts, System.Windows.Ink.DrawingAttributes drawingAttributes)
         {
             return null;
+        }
+
+        /// <summary>
+        /// The corners of the box the drag spans, from its first point to its last:
+        /// left, top, right, bottom.
+        /// </summary>
+        protected static Rect Box(StylusPointCollection pts)
+        {
+            return new Rect(pts[0].ToPoint(), pts[pts.Count - 1].ToPoint());
+        }
+
+        protected static StylusPointCollection Points(params System.Windows.Point[] points)
+        {
+            StylusPointCollection result = new StylusPointCollection();
+            foreach (System.Windows.Point point in points)
+                result.Add(new StylusPoint(point.X, point.Y));
+            return result;
         }
 
         #endregion
@@ -110,7 +164,9 @@ namespace CalviVel.Controls.InkPad
         /// <param name="drawingAttributes">The DrawingAttributes.</param>
         public override ShapeStroke CreateStroke(System.Windows.Input.StylusPointCollection pts, System.Windows.Ink.DrawingAttributes drawingAttributes)
         {
-            return null;
+            // Points 0 and 3 are the upper-left and lower-right corners of the box.
+            Rect box = Box(pts);
+            return new EllipseStroke(Points(box.TopLeft, box.TopRight, box.BottomLeft, box.BottomRight), drawingAttributes);
         }
         #endregion
 
@@ -148,7 +204,8 @@ namespace CalviVel.Controls.InkPad
         /// <param name="drawingAttributes">The DrawingAttributes.</param>
         public override ShapeStroke CreateStroke(System.Windows.Input.StylusPointCollection pts, System.Windows.Ink.DrawingAttributes drawingAttributes)
         {
-            return null;
+            // From the down point to the last point.
+            return new LineStroke(Points(pts[0].ToPoint(), pts[pts.Count - 1].ToPoint()), drawingAttributes) { DashStyle = DashStyle };
         }
         #endregion
 
@@ -175,7 +232,9 @@ namespace CalviVel.Controls.InkPad
         /// <param name="drawingAttributes">The DrawingAttributes.</param>
         public override ShapeStroke CreateStroke(System.Windows.Input.StylusPointCollection pts, System.Windows.Ink.DrawingAttributes drawingAttributes)
         {
-            return null;
+            // Points 0 and 2 are the upper-left and lower-right corners.
+            Rect box = Box(pts);
+            return new RectangleStroke(Points(box.TopLeft, box.TopRight, box.BottomRight, box.BottomLeft), drawingAttributes) { DashStyle = DashStyle };
         }
         #endregion
 
@@ -193,7 +252,10 @@ namespace CalviVel.Controls.InkPad
         /// <param name="drawingAttributes">The DrawingAttributes.</param>
         public override ShapeStroke CreateStroke(System.Windows.Input.StylusPointCollection pts, System.Windows.Ink.DrawingAttributes drawingAttributes)
         {
-            return null;
+            // A right triangle in the box: upper-left, lower-left, lower-right; point 3 repeats
+            // the lower-right corner, so points 0 and 3 span the box.
+            Rect box = Box(pts);
+            return new TriangleStroke(Points(box.TopLeft, box.BottomLeft, box.BottomRight, box.BottomRight), drawingAttributes);
         }
         #endregion
 
@@ -213,6 +275,7 @@ namespace CalviVel.Controls.InkPad
         /// CommandItem
         /// </summary>
         protected CommandItem()
+            : this(null)
         {
 
         }
@@ -223,6 +286,68 @@ namespace CalviVel.Controls.InkPad
         protected CommandItem(object trigger)
         {
             _trigger = trigger;
+            Command = trigger as CommandBase ?? new ItemCommand { ID = Guid.NewGuid() };
+        }
+        #endregion
+
+        #region 撤销栈中的位置与命令所读的成员
+        /// <summary>
+        /// The page operation Clip.Enqueue applies to the page's strokes before it pushes the item:
+        /// a MoveByCommand trigger moves them. The items below carry a plain one, as their change
+        /// is on the page already; its ID names the item (Clip.ClearInvalidStack).
+        /// </summary>
+        public CommandBase Command { get; private set; }
+
+        /// <summary>
+        /// The page the item belongs to.
+        /// </summary>
+        public Guid ClipID { get; protected set; }
+
+        /// <summary>
+        /// The older (Prev) and newer (Next) items of the page's undo list.
+        /// </summary>
+        public CommandItem Prev { get; set; }
+
+        public CommandItem Next { get; set; }
+
+        /// <summary>
+        /// What an undo of the item sends the other clients the opposite of: an add or a delete of
+        /// Items[0] (strokes) and Items[2] (elements); neither for a move or transform.
+        /// </summary>
+        public virtual CommandOperation Operation
+        {
+            get { return CommandOperation.None; }
+        }
+
+        /// <summary>
+        /// Always three entries: strokes (StrokeCollection), unused, elements (List&lt;ElementEx&gt;).
+        /// </summary>
+        public virtual IList<object> Items
+        {
+            get { return new List<object> { null, null, null }; }
+        }
+
+        /// <summary>
+        /// Returned by an undo or redo that had nothing to do (NoItem) or failed (FailingItem).
+        /// </summary>
+        public static readonly CommandItem NoItem = new SentinelItem();
+
+        public static readonly CommandItem FailingItem = new SentinelItem();
+
+        private sealed class SentinelItem : CommandItem
+        {
+            public override void Undo()
+            {
+            }
+
+            public override void Redo()
+            {
+            }
+        }
+
+        [Serializable]
+        private sealed class ItemCommand : CommandBase
+        {
         }
         #endregion
 
@@ -246,7 +371,9 @@ namespace CalviVel.Controls.InkPad
     }
 
     /// <summary>
-    /// CommandStack
+    /// CommandStack: a page's undo list. The items are linked oldest to newest (CommandItem.Prev
+    /// and Next); Next is the undo head (the last item done) and Prev the redo head (the last item
+    /// undone). Pushing an item drops the undone ones.
     /// </summary>
     public sealed class CommandStack
     {
@@ -260,59 +387,144 @@ namespace CalviVel.Controls.InkPad
         /// </summary>
         internal FSStack<CommandItem> _redoList;
 
+        /// <summary>
+        /// Keeps at most capacity items; pushing one more drops the oldest.
+        /// </summary>
         public CommandStack(int capacity)
         {
+            _capacity = capacity;
         }
 
+        private readonly int _capacity;
+
+        /// <summary>
+        /// True while an item is undone or redone here, so that what it changes is not enqueued.
+        /// </summary>
         private bool _disableChangeTracking = false;
 
         #region 构造函数
+        public CommandStack()
+            : this(int.MaxValue)
+        {
+        }
         #endregion
 
         #region 成员 - 方法
+        /// <summary>
+        /// The undo head: the last item done, or null.
+        /// </summary>
+        public CommandItem Next { get; set; }
+
+        /// <summary>
+        /// The redo head: the last item undone, or null.
+        /// </summary>
+        public CommandItem Prev { get; set; }
+
+        public void Push(CommandItem item)
+        {
+            item.Prev = Next;
+            item.Next = null;
+            if (Next != null)
+                Next.Next = item;
+            Next = item;
+            Prev = null;
+
+            CommandItem oldest = item;
+            for (int i = 1; i < _capacity && oldest.Prev != null; i++)
+                oldest = oldest.Prev;
+            if (oldest.Prev != null)
+            {
+                oldest.Prev.Next = null;
+                oldest.Prev = null;
+            }
+        }
+
         public bool CanUndo
         {
-            get { return true; }
+            get { return Next != null; }
         }
 
         public bool CanRedo
         {
-            get { return true; }
+            get { return Prev != null; }
         }
 
+        /// <summary>
+        /// Undoes the undo head, which then becomes the redo head.
+        /// </summary>
         public void Undo()
         {
-
+            CommandItem item = Next;
+            if (item == null)
+                return;
+            _disableChangeTracking = true;
+            try
+            {
+                item.Undo();
+            }
+            finally
+            {
+                _disableChangeTracking = false;
+            }
+            Next = item.Prev;
+            Prev = item;
         }
 
+        /// <summary>
+        /// Redoes the redo head, which then becomes the undo head.
+        /// </summary>
         public void Redo()
         {
-
+            CommandItem item = Prev;
+            if (item == null)
+                return;
+            _disableChangeTracking = true;
+            try
+            {
+                item.Redo();
+            }
+            finally
+            {
+                _disableChangeTracking = false;
+            }
+            Prev = item.Next;
+            Next = item;
         }
 
         public CommandItem PeekUndo()
         {
-            return null;
+            return Next;
         }
 
         public CommandItem PeekRedo()
         {
-            return null;
+            return Prev;
         }
 
         public void Enqueue(CommandItem item)
         {
-
+            if (!_disableChangeTracking)
+                Push(item);
         }
 
+        /// <summary>
+        /// The numbers of items to undo and to redo, e.g. "Undo 2, Redo 1".
+        /// </summary>
         public override string ToString()
         {
-            return null;
+            int undo = 0;
+            for (CommandItem item = Next; item != null; item = item.Prev)
+                undo++;
+            int redo = 0;
+            for (CommandItem item = Prev; item != null; item = item.Next)
+                redo++;
+            return string.Format("Undo {0}, Redo {1}", undo, redo);
         }
 
         public void Clear()
         {
-
+            Next = null;
+            Prev = null;
         }
         #endregion
         #region 内部成员
@@ -334,6 +546,7 @@ namespace CalviVel.Controls.InkPad
         /// <param name="addedElement">The added element.</param>
         /// <param name="removedElement">The removed element.</param>
         public ElementAddedOrRemovedCI(Clip container, ElementEx addedElement, ElementEx removedElement)
+            : this(container, One(addedElement), One(removedElement))
         {
 
         }
@@ -346,10 +559,33 @@ namespace CalviVel.Controls.InkPad
         /// <param name="removedElements">The removed elements.</param>
         public ElementAddedOrRemovedCI(Clip container, ElementCollection addedElements, ElementCollection removedElements)
         {
+            _container = container;
+            ClipID = container.ID;
+            Added = addedElements ?? new ElementCollection();
+            Removed = removedElements ?? new ElementCollection();
+        }
 
+        private static ElementCollection One(ElementEx element)
+        {
+            ElementCollection elements = new ElementCollection();
+            if (element != null)
+                elements.Add(element);
+            return elements;
         }
 
         #endregion
+
+        private readonly Clip _container;
+
+        public override CommandOperation Operation
+        {
+            get { return Removed.Count > 0 ? CommandOperation.Delete : CommandOperation.Add; }
+        }
+
+        public override IList<object> Items
+        {
+            get { return new List<object> { null, null, (Operation == CommandOperation.Delete ? Removed : Added).OfType<ElementEx>().ToList() }; }
+        }
 
         #region 内部成员 - 属性
         /// <summary>
@@ -381,10 +617,24 @@ namespace CalviVel.Controls.InkPad
 
         public override void Undo()
         {
+            Apply(_container.Elements, Removed, Added);
         }
 
         public override void Redo()
         {
+            Apply(_container.Elements, Added, Removed);
+        }
+
+        /// <summary>
+        /// Takes the removed elements off the page and puts the added ones on it (each once).
+        /// </summary>
+        internal static void Apply(ElementCollection elements, ElementCollection added, ElementCollection removed)
+        {
+            foreach (var element in removed)
+                elements.Remove(element);
+            foreach (var element in added)
+                if (!elements.Contains(element))
+                    elements.Add(element);
         }
         #endregion
 
@@ -407,10 +657,18 @@ namespace CalviVel.Controls.InkPad
         /// <param name="oldMatrix">The old matrix.</param>
         public ElementTransformedCI(Clip container, ElementEx element, Rect newRect, Rect oldRect, Matrix newMatrix, Matrix oldMatrix)
         {
-
+            _container = container;
+            ClipID = container.ID;
+            Element = element;
+            NewRect = newRect;
+            OldRect = oldRect;
+            NewMatrix = newMatrix;
+            OldMatrix = oldMatrix;
         }
 
         #endregion
+
+        private readonly Clip _container;
 
         #region 内部成员 - 属性
         private ElementEx _element;
@@ -472,10 +730,24 @@ namespace CalviVel.Controls.InkPad
         #region 重载成员 - 方法
         public override void Undo()
         {
+            Apply(OldRect, OldMatrix);
         }
 
         public override void Redo()
         {
+            Apply(NewRect, NewMatrix);
+        }
+
+        /// <summary>
+        /// Gives the element the size of rect and the matrix; a pad that shows it follows.
+        /// </summary>
+        private void Apply(Rect rect, Matrix matrix)
+        {
+            Element.Width = rect.Width;
+            Element.Height = rect.Height;
+            Element.Matrix = matrix;
+            if (_container.Manager != null && _container.Manager.RenderContainer != null)
+                _container.Manager.RenderContainer.UpdateElement(Element);
         }
         #endregion
     }
@@ -495,9 +767,24 @@ namespace CalviVel.Controls.InkPad
         /// <param name="removedStrokes">The removed strokes.</param>
         public StrokeAddedOrRemovedCI(Clip container, StrokeCollection addedStrokes, StrokeCollection removedStrokes)
         {
-
+            _container = container;
+            ClipID = container.ID;
+            Added = addedStrokes ?? new StrokeCollection();
+            Removed = removedStrokes ?? new StrokeCollection();
         }
         #endregion
+
+        private readonly Clip _container;
+
+        public override CommandOperation Operation
+        {
+            get { return Removed.Count > 0 ? CommandOperation.Delete : CommandOperation.Add; }
+        }
+
+        public override IList<object> Items
+        {
+            get { return new List<object> { Operation == CommandOperation.Delete ? Removed : Added, null, null }; }
+        }
 
         #region 内部成员 - 属性
         /// <summary>
@@ -528,10 +815,25 @@ namespace CalviVel.Controls.InkPad
         #region 重载成员 - 方法
         public override void Undo()
         {
+            Apply(_container.Strokes, Removed, Added);
         }
 
         public override void Redo()
         {
+            Apply(_container.Strokes, Added, Removed);
+        }
+
+        /// <summary>
+        /// Takes the removed strokes off the page and puts the added ones on it (each once).
+        /// </summary>
+        internal static void Apply(StrokeCollection strokes, StrokeCollection added, StrokeCollection removed)
+        {
+            foreach (Stroke stroke in removed)
+                if (strokes.Contains(stroke))
+                    strokes.Remove(stroke);
+            foreach (Stroke stroke in added)
+                if (!strokes.Contains(stroke))
+                    strokes.Add(stroke);
         }
         #endregion
     }
@@ -550,7 +852,9 @@ namespace CalviVel.Controls.InkPad
         /// <param name="oldrect">The old rect.</param>
         public StrokeMovedOrResizedCI(StrokeCollection selection, Rect newrect, Rect oldrect)
         {
-
+            Strokes = selection;
+            NewRect = newrect;
+            OldRect = oldrect;
         }
         #endregion
 
@@ -599,10 +903,12 @@ namespace CalviVel.Controls.InkPad
         #region 重载成员 - 方法
         public override void Undo()
         {
+            Strokes.Transform(GetTransformFromRectToRect(NewRect, OldRect), false);
         }
 
         public override void Redo()
         {
+            Strokes.Transform(GetTransformFromRectToRect(OldRect, NewRect), false);
         }
         #endregion
 
