@@ -34,6 +34,13 @@ namespace CalviVel {
             // with RegionNames.MainRegion and the layout views with RegionNames.VideoLayoutRegion
             // (issue 13, video screens), e.g.
             // this.regionViewRegistry.RegisterViewWithRegion(RegionNames.MenuRegion, typeof(MenuView));
+
+            // The whiteboard: one view model for the program, which builds its view. The main
+            // region shows the first view registered with it, so the video view, registered above
+            // it, shows at start; until then the whiteboard is the region's view.
+            this.container.RegisterSingleton<ViewModels.Ink.InkViewModel>();
+            this.container.RegisterFactory<Views.Ink.InkView>(c => c.Resolve<ViewModels.Ink.InkViewModel>().View);
+            this.regionViewRegistry.RegisterViewWithRegion(RegionNames.MainRegion, typeof(Views.Ink.InkView));
         }
     }
 }

@@ -367,7 +367,8 @@ namespace CalviVel.Data
         public InkPadCanvas RenderContainer { get; set; }
 
         /// <summary>
-        /// The active page's background changed (Clip.BackgroundChanged).
+        /// The active page's background changed (Clip.BackgroundChanged), or another page became
+        /// the active one.
         /// </summary>
         public event EventHandler ActiveClipBackgroundChanged;
 
@@ -462,6 +463,8 @@ namespace CalviVel.Data
             clip.BackgroundChanged += OnActiveClipBackgroundChanged;
             clip.ScaleChanged += OnActiveClipScaleChanged;
             clip.Prepared += OnActiveClipPrepared;
+            // The page now shown has its own background.
+            OnActiveClipBackgroundChanged(clip, EventArgs.Empty);
             if (clip.IsPrepared)
                 OnActiveClipPrepared(clip, EventArgs.Empty);
         }

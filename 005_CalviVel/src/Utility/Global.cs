@@ -338,6 +338,19 @@ namespace CalviVel.Utility
         public static bool IsFreeUser { get; set; }
 
         /// <summary>
+        /// The team the user's saved boards belong to; null until one is made (CreateNewTeam).
+        /// </summary>
+        public static Team CurrentTeam { get; set; }
+
+        /// <summary>
+        /// Makes a new team for the saved boards, in the server group given ("" for none).
+        /// </summary>
+        public static void CreateNewTeam(string serverGroupNo)
+        {
+            CurrentTeam = new Team { TeamID = Guid.NewGuid().ToString(), ServerGroupNo = serverGroupNo };
+        }
+
+        /// <summary>
         /// A string of the application's resources, else of the program's string table; null when
         /// neither has the key.
         /// </summary>

@@ -1,16 +1,9 @@
 using InkPad.Common;
-using InkPad.Common.Modules;
-using InkPad.Common.Services;
 using InkPad.Protocol;
-using InkPad.Protocol.Extensions;
-using InkPad.Protocol.FT.Response;
 using InkPad.Protocol.RR;
-using InkPad.Protocol.RR.Meta;
-using InkPad.Protocol.RR.Response;
 using InkPad.Protocol.WP;
 using InkPad.Protocol.WP.Meta;
 using InkPad.Protocol.WP.Request;
-using InkPad.Protocol.WP.Response;
 using log4net;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Modularity;
@@ -32,21 +25,14 @@ using System.Windows.Media.Animation;
 using CalviVel.Controls;
 using CalviVel.Controls.Commands;
 using CalviVel.Controls.InkPad;
-using CalviVel.Controls.Local;
 using CalviVel.Data;
 using VBoard.ES.Common;
 using VBoard.Events;
-using VBoard.OpenOffice;
 using VBoard.Tools;
 using CalviVel.Utility;
-using CalviVel.ViewModels.Media;
 using CalviVel.Views.Ink;
-using CalviVel.Views.Main;
 using VBoard.VPCommon;
 using VBoard.VPCommon.Service;
-using VBoard.WP.Response;
-using VBoard.WP.Service;
-using ZXing;
 using DrawingColor = System.Drawing.Color;
 
 namespace CalviVel.ViewModels.Ink
@@ -85,7 +71,9 @@ namespace CalviVel.ViewModels.Ink
 
         private ClipManager _LocalClipManager;
 
+#if MEETING_SYNC
         private RemoteClipManager _RemoteClipManager;
+#endif
 
         private ClipManager _ActiveClipManager;
 
@@ -203,6 +191,7 @@ namespace CalviVel.ViewModels.Ink
 
             _DrawingAttributes = new DrawingAttributes();
             SetPenAttribute(Matrix.Identity);
+#if MEETING_SYNC
             // The remote manager is configured and connected before its Closed, Reconnect and
             // Received handlers are attached. It becomes the active manager that every later call
             // goes through.
@@ -219,9 +208,21 @@ namespace CalviVel.ViewModels.Ink
             _RemoteClipManager.Reconnect += _RemoteClipManager_Reconnect;
             _RemoteClipManager.Received += OnRemoteClipManagerReceived;
             _ActiveClipManager = _RemoteClipManager;
+#else
+            // Until the meeting sync (RemoteClipManager, issue 10) is built, the board is the
+            // local one.
+            _ActiveClipManager = _LocalClipManager;
+#endif
+            // The commands, the menus and the undo messages reach the board through the process's
+            // current manager.
+            ClipManager.Current = _ActiveClipManager;
+            _NavigateStoryboard = CreateNavigateStoryboard();
             // The view is created last, so its constructor already sees a fully set up
             // ActiveClipManager.
             _View = new InkView(this);
+            // The shared toolbar commands act on this view model (the view binds the routed
+            // commands to CommandInvoker).
+            Commands.CommandInvoker.Initialize(this);
 
             View.Loaded += OnViewLoaded;
             // Closing the main window tears down the sync connection owned by this view model.
@@ -230,11 +231,13 @@ namespace CalviVel.ViewModels.Ink
 
         private void MainWindow_Closed(object sender, EventArgs e)
         {
+#if MEETING_SYNC
             // Close is called before Dispose, and the field is then cleared. Any handler that runs
             // later must not rely on _RemoteClipManager.
             _RemoteClipManager.Close();
             _RemoteClipManager.Dispose();
             _RemoteClipManager = null;
+#endif
             // Clip group and clip ids return to the "-1" value stored here, so no stale clip stays
             // current after shutdown.
             SharedInfo.Instance.crrentClipGroupID = "-1";
@@ -256,7 +259,7 @@ namespace CalviVel.ViewModels.Ink
             RegisterEvent();
             // New sessions always start on a white background.
             if (this.ActiveClipManager != null)
-                this.ActiveClipManager.CurrentClip.Background.Type = BackgroundType.White;
+                this.ActiveClipManager.CurrentClip.Background = BackgroundType.Light_SolidColor;
             Singleton<ResourceService>.Instance.SwitchLayout(LayoutType.Full);
         }
 
@@ -314,7 +317,7 @@ namespace CalviVel.ViewModels.Ink
                         // remote clients can place elements the same way.
                         this.ActiveClipManager.ActiveClip.ElementMarginX = this.ActiveClipManager.BackgroundLayerManager.ActiveLayer.OffsetX;
                         this.ActiveClipManager.ActiveClip.ElementMarginY = this.ActiveClipManager.BackgroundLayerManager.ActiveLayer.OffsetY;
-                        this.ActiveClipManager.SendProtocol(new ClipScaleResumeProtocol(this.ActiveClipManager.ActiveClip.Id, matrix));
+                        this.ActiveClipManager.SendProtocol(new ClipScaleResumeProtocol(this.ActiveClipManager.ActiveClip.Id, ToData(matrix)));
                     }
                 }
             }
@@ -348,7 +351,7 @@ namespace CalviVel.ViewModels.Ink
                     this.ActiveClipManager.SendProtocol(new UpdateTBRenderTransform(
                         this.ActiveClipManager.ActiveClip.Id,
                         this.ActiveClipManager.TopBackgroundLayerManager.ActiveLayer.Id,
-                        matrixP));
+                        ToData(matrixP)));
                 }
 
                 #endregion
@@ -486,7 +489,7 @@ namespace CalviVel.ViewModels.Ink
                             // The lock flag sent here matches the Active value just set. The
                             // current background type goes with it.
                             var toolboxProtocol = new UpdateTopBackgroundLockProtocol(manager.ActiveClip.Id,
-            Bgtoolbox.Id, true, manager.ActiveClip.Background.Type);
+            Bgtoolbox.Id, true, (int)manager.ActiveClip.Background);
                             manager.SendProtocol(toolboxProtocol);
                         }
                     }
@@ -588,7 +591,7 @@ namespace CalviVel.ViewModels.Ink
                             Bgtoolbox.Active = false;
                             manager.OnLocked();
                             var toolboxProtocol = new UpdateTopBackgroundLockProtocol(manager.ActiveClip.Id,
-            Bgtoolbox.Id, false, manager.ActiveClip.Background.Type);
+            Bgtoolbox.Id, false, (int)manager.ActiveClip.Background);
                             manager.SendProtocol(toolboxProtocol);
                         }
                     }
@@ -639,7 +642,7 @@ namespace CalviVel.ViewModels.Ink
         /// </summary>
         private void OneMuteAllUser()
         {
-            Protocol proto = new OffAllClipProtocol();
+            ProtocolBase proto = new OffAllClipProtocol();
             ActiveClipManager.SendProtocol(proto);
         }
 
@@ -735,16 +738,16 @@ namespace CalviVel.ViewModels.Ink
         {
             // Blackboard and white backgrounds use the plain border brushes. Any other type uses
             // the masked brush with an inner shadow.
-            if (ActiveClipManager.ActiveClip.Background.Type == BackgroundType.Blackboard || ActiveClipManager.ActiveClip.Background.Type == BackgroundType.White)
+            if (ActiveClipManager.ActiveClip.Background == BackgroundType.Dark_SolidColor || ActiveClipManager.ActiveClip.Background == BackgroundType.Light_SolidColor)
             {
                 View.ModeStatusBorder.Background = (System.Windows.Media.Brush)System.Windows.Application.Current.Resources["ModeBorderBrush1"];
                 View.InkPadBorder.Background = (System.Windows.Media.Brush)System.Windows.Application.Current.Resources["CenterGridBackGround"];
-                if (ActiveClipManager.ActiveClip.Background.Type == BackgroundType.Blackboard)
+                if (ActiveClipManager.ActiveClip.Background == BackgroundType.Dark_SolidColor)
                 {
                     View.AuxiliaryBorder.Background = (System.Windows.Media.Brush)System.Windows.Application.Current.Resources["AuxiliaryBorder"];
                     View.AuxiliaryBorder.BorderBrush = (System.Windows.Media.Brush)System.Windows.Application.Current.Resources["AuxiliaryBorder"];
                 }
-                else if (ActiveClipManager.ActiveClip.Background.Type == BackgroundType.White)
+                else if (ActiveClipManager.ActiveClip.Background == BackgroundType.Light_SolidColor)
                 {
                     View.AuxiliaryBorder.Background = (System.Windows.Media.Brush)System.Windows.Application.Current.Resources["AuxiliaryBorder1"];
                     View.AuxiliaryBorder.BorderBrush = (System.Windows.Media.Brush)System.Windows.Application.Current.Resources["AuxiliaryBorder1"];
@@ -790,7 +793,7 @@ namespace CalviVel.ViewModels.Ink
         {
             var element = sender as CalviVel.ES.DrawingLibrary.ElementParameter;
 
-            InkPad.TransformElement(element, e.Matrix);
+            InkPad.TransformElement(element, e.NewMatrix);
             InkPad.UpdateMenuBasedOnSelectedContent();
         }
 
@@ -799,7 +802,7 @@ namespace CalviVel.ViewModels.Ink
 
         private void OnRenderTransformChanging(object sender, RenderTransformChangingEventArgs e)
         {
-            InkPad.RenderTransform = e.Matrix;
+            InkPad.RenderTransform = new MatrixTransform(e.Matrix);
             // Every toolbar on the top background takes the pad transform and is synced. The
             // protocol always names BGLayers[0] as the layer.
             if (ActiveClipManager != null && ActiveClipManager.ActiveClip != null && ActiveClipManager.ActiveClip.BGLayers.Count > 0)
@@ -817,7 +820,7 @@ namespace CalviVel.ViewModels.Ink
                         ActiveClipManager.SendProtocol(new UpdateTBPreRenderTransformProtocol(ActiveClipManager.ActiveClip.Id,
                             ActiveClipManager.ActiveClip.BGLayers[0].Id,
                             Bucktoolbar.Id,
-                            e.Matrix));
+                            ToData(e.Matrix)));
                     }
                 }
 
@@ -866,7 +869,8 @@ namespace CalviVel.ViewModels.Ink
                             ActiveClipManager.ActiveClip.BGLayers[0].Id,
                             Bucktoolbar.Id,
                             Bucktoolbar.Location,
-                            Bucktoolbar.Size,
+                            Bucktoolbar.Size.Width,
+                            Bucktoolbar.Size.Height,
                             (double)InkPad.RenderTransform.Value.OffsetX,
                             (double)InkPad.RenderTransform.Value.OffsetY
                             ));
@@ -879,16 +883,28 @@ namespace CalviVel.ViewModels.Ink
 
         private void OnRenderTransformChanged(object sender, ValueEventArgs<Matrix> e)
         {
-            _View.InkPadCanvas.RenderTransform = e.Value;
+            _View.InkPadCanvas.RenderTransform = new MatrixTransform(e.Value);
         }
 
+        /// <summary>
+        /// Strokes moved or resized elsewhere: they take the new bounds on the pad.
+        /// </summary>
         private void OnStrokesMovingOrResizing(object sender, StrokeMovingOrResizingEventArgs e)
         {
+            Matrix matrix = Matrix.Identity;
+            matrix.Translate(-e.OldRect.X, -e.OldRect.Y);
+            matrix.Scale(e.OldRect.Width > 0 ? e.NewRect.Width / e.OldRect.Width : 1, e.OldRect.Height > 0 ? e.NewRect.Height / e.OldRect.Height : 1);
+            matrix.Translate(e.NewRect.X, e.NewRect.Y);
+            e.Strokes.Transform(matrix, false);
         }
 
         private void OnStrokesAddingOrRemoving(object sender, StrokeAddingOrRemovingEventArgs e)
         {
-            InkPad.Strokes.Add(e.Stroke);
+            // A stroke added elsewhere goes on the pad, a removed one comes off it.
+            if (e.IsAdding)
+                InkPad.Strokes.Add(e.Stroke);
+            else if (InkPad.Strokes.Contains(e.Stroke))
+                InkPad.Strokes.Remove(e.Stroke);
         }
 
         /// <summary>
@@ -898,8 +914,8 @@ namespace CalviVel.ViewModels.Ink
         private void OnActiveClipScaleChanged(object sender, EventArgs e)
         {
             currentScaleValue = 1.0f;
-            View.BackgroundGrid.RenderTransform = Matrix.Identity;
-            _View.InkPadCanvas.LayoutTransform = Matrix.Identity;
+            View.BackgroundGrid.RenderTransform = Transform.Identity;
+            _View.InkPadCanvas.LayoutTransform = Transform.Identity;
             _scaleRate = 1.0f;
             MoveCanvasRate = 1.0f;
             _DrawingAttributes.Width = SharedInfo.Instance.MeetingPenAttribute.Width * _scaleRate;
@@ -910,7 +926,7 @@ namespace CalviVel.ViewModels.Ink
         private void OnActiveClipChanged(object sender, ValueChangedEventArgs<Clip> args)
         {
             if (args.NewValue != null)
-                View.BackgroundGrid.RenderTransform = Matrix.Identity;
+                View.BackgroundGrid.RenderTransform = Transform.Identity;
             // The host is never restricted by clip group permissions.
             if (isHostMeeting)
             {

@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Media.Imaging;
+using And.Common;
 
 namespace CalviVel.Views.Ink
 {
@@ -13,6 +14,7 @@ namespace CalviVel.Views.Ink
             this.DataContext = model;
 
             InitializeComponent();
+            BindCommands(model);
         }
         private void InkView_Loaded(object sender, RoutedEventArgs e)
         {

@@ -40,18 +40,6 @@ namespace CalviVel.Controls.InkPad.StrokeEx
         };
     }
 
-    /// <summary>
-    /// What the pen is doing, as the toolbar commands set it.
-    /// </summary>
-    public enum InputType
-    {
-        Undefined,
-        DrawnInk,
-        Highlighter,
-        EraseByPoint,
-        SelectStrokes
-    }
-
     public static class StrokeExtensions
     {
         /// <summary>

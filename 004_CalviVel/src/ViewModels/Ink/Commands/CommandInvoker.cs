@@ -68,15 +68,18 @@ namespace CalviVel.ViewModels.Ink.Commands
         }
 
         /// <summary>
-        /// The routed command parameter must itself be a CommandBase, and it is then passed as its
-        /// own parameter. Anything else is ignored.
+        /// The routed command names the shared command it runs (InkPadCommands.Ink runs
+        /// InkCommand, ApplicationCommands.Undo runs UndoCommand, ApplicationCommands.New runs
+        /// NewClipCommand), and the routed command's parameter is the command's own. Anything
+        /// else is ignored.
         /// </summary>
         public static void Execute(object sender, ExecutedRoutedEventArgs e)
         {
             CommandBase popCommand = null;
-            if (e.Parameter is CommandBase)
+            RoutedCommand routed = e.Command as RoutedCommand;
+            if (routed != null)
             {
-                popCommand = e.Parameter as CommandBase;
+                Commands.TryGetValue(routed == ApplicationCommands.New ? typeof(NewClipCommand).Name : routed.Name + "Command", out popCommand);
             }
 
             if (popCommand == null)

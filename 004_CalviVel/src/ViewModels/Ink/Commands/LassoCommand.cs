@@ -1,9 +1,7 @@
 using System.Linq;
 using System.Windows.Input;
 using CalviVel.Controls.InkPad;
-using EnumCollection;
 using System.Windows.Ink;
-using VBoard.EventAggregatorLib;
 using VBoard.Macro;
 
 namespace CalviVel.ViewModels.Ink.Commands

@@ -1,6 +1,7 @@
 using System.Windows;
 using CalviVel.Controls.InkPad;
 using CalviVel.Data;
+using CalviVel.Utility;
 
 namespace CalviVel.ViewModels.Ink.Commands
 {

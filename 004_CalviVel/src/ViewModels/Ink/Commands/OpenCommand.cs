@@ -5,9 +5,10 @@ using CalviVel.Controls.InkPad.StrokeEx;
 using System.Windows.Ink;
 using VBoard.Services;
 using CalviVel.Data;
+using CalviVel.Utility;
 using System.Windows;
 using VBoard.Macro;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace CalviVel.ViewModels.Ink.Commands
 {
@@ -28,7 +29,7 @@ namespace CalviVel.ViewModels.Ink.Commands
         {
             MacroManager.inputSend(InputIndex.OPEN);
 
-            var actCtrl = App.Container.Resolve<JudgeActivationStatusCtrl>();
+            var actCtrl = Global.UnityContainer.Resolve<JudgeActivationStatusCtrl>();
             int actStatus = actCtrl.JudgeActivationStatus();
             // Status 0 or 1 shows the authorisation dialog and opens nothing.
             if ((actStatus == 1) || (actStatus == 0))

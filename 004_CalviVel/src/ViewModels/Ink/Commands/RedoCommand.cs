@@ -6,7 +6,6 @@ using CalviVel.Controls.InkPad;
 using CalviVel.Controls.InkPad.StrokeEx;
 using System.Windows.Ink;
 using CalviVel.Data;
-using VBoard.EventAggregatorLib;
 using CalviVel.Utility;
 using InkPad.Protocol.WP;
 
@@ -83,7 +82,7 @@ namespace CalviVel.ViewModels.Ink.Commands
                                 var data = new DataProtocol { Type = (int)DataType.TYPE.DT_MSG_Add, Sender = Global.OwnID, Time = DateTime.Now };
                                 var len = new List<int> { 0, 0, elements.Count };
                                 data.Content = new Tuple<List<int>, List<object>, object>(len, 
-                                    new List<object>(elements.Select(e => (object)e.OID).ToArray()),
+                                    new List<object>(elements.Select(e => (object)e.Id).ToArray()),
                                     "");
                                 NetworkMgr.Instance.sendMsg(data);
                                 var pp = new EventInfo { EventID = (int)EventIDs.PenColorChanged, Sender = this };
@@ -128,7 +127,7 @@ namespace CalviVel.ViewModels.Ink.Commands
                                 var data = new DataProtocol { Type = (int)DataType.TYPE.DT_MSG_Delete, Sender = Global.OwnID, Time = DateTime.Now };
                                 var len = new List<int> { 0, 0, elements.Count };
                                 data.Content = new Tuple<List<int>, List<object>, object>(len, 
-                                    new List<object>(elements.Select(e => (object)e.OID).ToArray()),
+                                    new List<object>(elements.Select(e => (object)e.Id).ToArray()),
                                     "");
                                 NetworkMgr.Instance.sendMsg(data);
                                 CalviVel._ControlPanel._ControlPanel.GetInstance().setHadImageOrBlot(0);
@@ -174,7 +173,7 @@ namespace CalviVel.ViewModels.Ink.Commands
                         {
                             var len = new List<int> { 0, 0, elements.Count };
                             data.Content = new Tuple<List<int>, List<object>, object>(len, 
-                                new List<object>(elements.Select(e => (object)e.OID).ToArray()), "");
+                                new List<object>(elements.Select(e => (object)e.Id).ToArray()), "");
                         }
                     }
                     break;
@@ -194,7 +193,7 @@ namespace CalviVel.ViewModels.Ink.Commands
                         {
                             var len = new List<int> { 0, 0, elements.Count };
                             data.Content = new Tuple<List<int>, List<object>, object>(len, 
-                                new List<object>(elements.Select(e => (object)e.OID).ToArray()), "");
+                                new List<object>(elements.Select(e => (object)e.Id).ToArray()), "");
                         }
                     }
                     break;

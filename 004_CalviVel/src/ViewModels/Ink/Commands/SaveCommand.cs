@@ -5,9 +5,10 @@ using CalviVel.Controls.InkPad.StrokeEx;
 using System.Windows.Ink;
 using VBoard.Services;
 using CalviVel.Data;
+using CalviVel.Utility;
 using System.Windows;
 using VBoard.Macro;
-using Microsoft.Practices.Unity;
+using Unity;
 
 
 
@@ -48,7 +49,7 @@ namespace CalviVel.ViewModels.Ink.Commands
                     var team = Global.CurrentTeam;
                     if (team == null)
                     {
-                        CalviVel.InkPad.InkUtility.Utility.CreateNewTeam(string.Empty);
+                        Global.CreateNewTeam(string.Empty);
                     }
                     SaveRecord sr = new SaveRecord();
                     sr.TeamID = team.TeamID;
@@ -61,7 +62,7 @@ namespace CalviVel.ViewModels.Ink.Commands
                     // A fresh ID is assigned to each successful save.
                     var id = Guid.NewGuid();
                     this.ViewModel.DesignationId = id;
-                    var actCtrl = App.Container.Resolve<JudgeActivationStatusCtrl>();
+                    var actCtrl = Global.UnityContainer.Resolve<JudgeActivationStatusCtrl>();
                     sr.Restore = actCtrl.Restore;
                     sr.Time = DateTime.Now.ToUnixTime().ToString();
                     sr.HostToken = Global.OwnID;

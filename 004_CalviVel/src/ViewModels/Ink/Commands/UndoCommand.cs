@@ -6,7 +6,6 @@ using CalviVel.Controls.InkPad;
 using CalviVel.Controls.InkPad.StrokeEx;
 using System.Windows.Ink;
 using CalviVel.Data;
-using VBoard.EventAggregatorLib;
 using CalviVel.Utility;
 using VBoard.Macro;
 using InkPad.Protocol.WP;
@@ -74,12 +73,12 @@ namespace CalviVel.ViewModels.Ink.Commands
                                     this.ViewModel.Canvas.DrawCanvas.Remove(e);
                                     // The shape table drops each element, so it keeps matching
                                     // what is on the canvas.
-                                    ViewModel.ShapeMemoryTable.Remove(e.OID);
+                                    ViewModel.ShapeMemoryTable.Remove(e.Id);
                                 });
                                 var data = new DataProtocol { Type = (int)DataType.TYPE.DT_MSG_Delete, Sender = Global.OwnID, Time = DateTime.Now };
                                 var len = new List<int> { 0, 0, elements.Count };
                                 data.Content = new Tuple<List<int>, List<object>, object>(len, 
-                                    new List<object>(elements.Select(e => (object)e.OID).ToArray()),
+                                    new List<object>(elements.Select(e => (object)e.Id).ToArray()),
                                     "");
                                 NetworkMgr.Instance.sendMsg(data);
 
@@ -124,12 +123,12 @@ namespace CalviVel.ViewModels.Ink.Commands
                                     this.ViewModel.Canvas.DrawCanvas.Add(e);
                                     // Elements are re-registered under their OID so that later
                                     // edits can find them.
-                                    ViewModel.ShapeMemoryTable.Add(e.OID, e);
+                                    ViewModel.ShapeMemoryTable.Add(e.Id, e);
                                 });
                                 var data = new DataProtocol { Type = (int)DataType.TYPE.DT_MSG_Add, Sender = Global.OwnID, Time = DateTime.Now };
                                 var len = new List<int> { 0, 0, elements.Count };
                                 data.Content = new Tuple<List<int>, List<object>, object>(len, 
-                                    new List<object>(elements.Select(e1 => (object)e1.OID).ToArray()), "");
+                                    new List<object>(elements.Select(e1 => (object)e1.Id).ToArray()), "");
                                 NetworkMgr.Instance.sendMsg(data);
                                 var pp = new EventInfo { EventID = (int)EventIDs.PenColorChanged, Sender = this };
                                 EventManager.GetInstance().Publish((int)EventIDs.CopyResult, pp, StrokeCollectEventArgs.Null);
@@ -177,7 +176,7 @@ namespace CalviVel.ViewModels.Ink.Commands
                         {
                             var len = new List<int> { 0, 0, elements.Count };
                             data.Content = new Tuple<List<int>, List<object>, object>(len, 
-                                new List<object>(elements.Select(e => (object)e.OID).ToArray()), "");
+                                new List<object>(elements.Select(e => (object)e.Id).ToArray()), "");
                         }
                     }
                     break;
@@ -197,7 +196,7 @@ namespace CalviVel.ViewModels.Ink.Commands
                         {
                             var len = new List<int> { 0, 0, elements.Count };
                             data.Content = new Tuple<List<int>, List<object>, object>(len, 
-                                new List<object>(elements.Select(e => (object)e.OID).ToArray()), "");
+                                new List<object>(elements.Select(e => (object)e.Id).ToArray()), "");
                         }
                     }
                     break;

@@ -1,0 +1,77 @@
+// Stands in for And.Common.Common, the maker's helper library, with the members the whiteboard
+// view calls: dispatcher and process helpers, paths, a guarded run of background work, and the
+// event log (written to the trace listeners).
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Windows;
+using System.Windows.Threading;
+
+namespace And.Common
+{
+    /// <summary>
+    /// What a failure of background work does: shut the application down (Exit) or go on
+    /// (Continue); both log it.
+    /// </summary>
+    public enum BackgroundExceptionAction
+    {
+        Exit,
+        Continue
+    }
+
+    public static class Common
+    {
+        /// <summary>
+        /// Runs action on the dispatcher's thread, waiting for it.
+        /// </summary>
+        public static void InvokeOnDispatcher(Dispatcher dispatcher, Action action)
+        {
+            if (dispatcher.CheckAccess())
+                action();
+            else
+                dispatcher.Invoke(action);
+        }
+
+        public static string GetCurrentProcessId()
+        {
+            return Process.GetCurrentProcess().Id.ToString();
+        }
+
+        public static void Execute(Action action, BackgroundExceptionAction onException)
+        {
+            try
+            {
+                action();
+            }
+            catch (Exception ex)
+            {
+                Log(ex.ToString(), EventLogEntryType.Error);
+                if (onException == BackgroundExceptionAction.Exit && Application.Current != null)
+                    Application.Current.Shutdown();
+            }
+        }
+
+        /// <summary>
+        /// The program's folder.
+        /// </summary>
+        public static string GetAppPath()
+        {
+            return AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar);
+        }
+
+        public static string GetDirectoryByFilePath(string filePath)
+        {
+            return Path.GetDirectoryName(filePath);
+        }
+
+        public static string PathCombin(string path1, string path2)
+        {
+            return Path.Combine(path1, path2);
+        }
+
+        public static void Log(string message, EventLogEntryType type)
+        {
+            Trace.WriteLine(type + ": " + message);
+        }
+    }
+}
