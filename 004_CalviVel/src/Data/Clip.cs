@@ -187,11 +187,10 @@ namespace CalviVel.Data
             }
             else
             {
-                item.Undo();
-                // The undo head steps back to the older item, and the undone item becomes the redo
-                // head, so redo takes the items back in the reverse order of their undo.
-                _commandStack.Next = item.Prev;
-                _commandStack.Prev = item;
+                // The stack undoes the item: the undo head steps back to the older item, and the
+                // undone item becomes the redo head, so redo takes the items back in the reverse
+                // order of their undo.
+                _commandStack.Undo();
             }
 
             return item;
@@ -205,11 +204,9 @@ namespace CalviVel.Data
             CommandItem item = _commandStack.Prev;
             if (item != null)
             {
-                item.Redo();
-                // The redo head steps forward to the newer item, and the redone item becomes the
-                // undo head.
-                _commandStack.Prev = item.Next;
-                _commandStack.Next = item;
+                // The stack redoes the item: the redo head steps forward to the newer item, and the
+                // redone item becomes the undo head.
+                _commandStack.Redo();
             }
             else
             {

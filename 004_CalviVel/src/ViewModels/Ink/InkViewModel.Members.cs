@@ -63,10 +63,20 @@ namespace CalviVel.ViewModels.Ink
         /// </summary>
         public int CurrentThickness { get; set; }
 
+        private Controls.InkPad.StrokeEx.Color _CurrentInkingColor;
+
         /// <summary>
-        /// The pen colour the toolbar chose.
+        /// The pen colour the toolbar chose; the pad's pen takes it.
         /// </summary>
-        public Controls.InkPad.StrokeEx.Color CurrentInkingColor { get; set; }
+        public Controls.InkPad.StrokeEx.Color CurrentInkingColor
+        {
+            get { return _CurrentInkingColor; }
+            set
+            {
+                _CurrentInkingColor = value;
+                InkPad.InkPropertyProcessor.PenColor = value;
+            }
+        }
 
         /// <summary>
         /// Elements by id, as undo and redo put them back on the page or take them off.

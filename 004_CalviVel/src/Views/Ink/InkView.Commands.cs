@@ -20,7 +20,7 @@ namespace CalviVel.Views.Ink
         /// <summary>
         /// The toolbar's commands, for the buttons within this view: a routed command that names a
         /// shared command (InkPadCommands.Ink runs InkCommand; ApplicationCommands.Undo, Redo,
-        /// Save, Open and Paste run UndoCommand..., New runs NewClipCommand) runs it through
+        /// Save and Open run UndoCommand..., New runs NewClipCommand) runs it through
         /// CommandInvoker with the button's parameter; Shape (a ShapeMode) draws shapes; ZoomIn and
         /// ZoomOut (a scale) zoom the page, or resize the strokes the lasso selected.
         /// </summary>
@@ -31,7 +31,7 @@ namespace CalviVel.Views.Ink
                 InkPadCommands.Ink, InkPadCommands.Pen, InkPadCommands.Highlighter, InkPadCommands.PointEraser,
                 InkPadCommands.RectEraser, InkPadCommands.Color, InkPadCommands.Thickness, InkPadCommands.Clear,
                 InkPadCommands.Lasso, ApplicationCommands.Undo, ApplicationCommands.Redo, ApplicationCommands.New,
-                ApplicationCommands.Save, ApplicationCommands.Open, ApplicationCommands.Paste,
+                ApplicationCommands.Save, ApplicationCommands.Open,
             };
             foreach (RoutedCommand command in shared)
                 CommandBindings.Add(new CommandBinding(command, CommandInvoker.Execute, (s, e) => CommandInvoker.CanExecute(s, e)));
