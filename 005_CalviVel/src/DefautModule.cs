@@ -37,6 +37,13 @@ namespace CalviVel {
             System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(CalviVel.Pipe.PipeClient).TypeHandle);
             // The main form the create and join screens show a meeting in (issue 12).
             this.container.RegisterInstance<ViewModels.Toolbar.IMainForm>(new ViewModels.Toolbar.MainForm());
+
+            // The whiteboard: one view model for the program, which builds its view. The main
+            // region shows the first view registered with it, so the video view, registered above
+            // it, shows at start; until then the whiteboard is the region's view.
+            this.container.RegisterSingleton<ViewModels.Ink.InkViewModel>();
+            this.container.RegisterFactory<Views.Ink.InkView>(c => c.Resolve<ViewModels.Ink.InkViewModel>().View);
+            this.regionViewRegistry.RegisterViewWithRegion(RegionNames.MainRegion, typeof(Views.Ink.InkView));
         }
     }
 }

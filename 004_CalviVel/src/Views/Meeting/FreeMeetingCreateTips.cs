@@ -1,4 +1,5 @@
 using System;
+using And.Common;
 using System.Diagnostics;
 using System.Windows;
 using System.Windows.Controls;
