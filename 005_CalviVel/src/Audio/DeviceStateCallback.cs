@@ -1,5 +1,6 @@
 using ZenveDex.Components;
 using Mirivan.LiveRoom;
+using CalviVel.Utility;
 
 namespace CalviVel.Audio
 {
@@ -10,10 +11,12 @@ namespace CalviVel.Audio
     {
         public void OnAudioDeviceStateChanged(AudioDeviceType deviceType, DeviceInfo deviceInfo, DeviceState state)
         {
+            MirivanAVApi.Instance.RaiseAudioDeviceStateChanged(deviceType, deviceInfo, state);
         }
 
         public void OnAudioVolumeChanged(AudioDeviceType deviceType, string deviceId, VolumeType volumeType, uint volume, bool muted)
         {
+            Logger.Info(string.Format("音量变化：{0} {1} {2} {3} {4}", deviceType, deviceId, volumeType, volume, muted));
         }
 
         /// <summary>
@@ -22,12 +25,13 @@ namespace CalviVel.Audio
         /// </summary>
         void IMirivanDeviceStateCallback.OnAudioVolumeChanged(AudioDeviceType deviceType, string deviceId, VolumeType volumeType, uint volume, bool muted)
         {
-            
+            this.OnAudioVolumeChanged(deviceType, deviceId, volumeType, volume, muted);
         }
 
 
         public void OnDeviceError(string deviceName, int errorCode)
         {
+            GlobalLogger.LogMessagePivot(string.Format("设备错误：{0} {1}", deviceName, errorCode));
         }
 
         /// <summary>
@@ -35,6 +39,7 @@ namespace CalviVel.Audio
         /// </summary>
         void IMirivanDeviceStateCallback.OnDeviceError(string deviceName, int errorCode)
         {
+            this.OnDeviceError(deviceName, errorCode);
         }
 
 
@@ -43,6 +48,7 @@ namespace CalviVel.Audio
         /// </summary>
         public void OnVideoDeviceStateChanged(DeviceInfo deviceInfo, DeviceState state)
         {
+            MirivanAVApi.Instance.RaiseVideoDeviceStateChanged(deviceInfo, state);
         }
     }
 }

@@ -1,4 +1,3 @@
-using PipeNetworkMessage;
 using System.Timers;
 using System.Windows;
 using System.Windows.Controls;
@@ -14,12 +13,13 @@ namespace CalviVel.Audio
     {
         public override MirivanVideoCaptureDevice Create(string deviceId)
         {
-            // Returns null for every deviceId.
-            return null;
+            // Every device ID gets a new source of the whole screen.
+            return new ScreenSource();
         }
 
         public override void Destroy(MirivanVideoCaptureDevice device)
         {
+            (device as ScreenSource)?.Dispose();
         }
     }
 }

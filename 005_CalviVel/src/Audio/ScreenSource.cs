@@ -2,7 +2,6 @@ using System;
 using System.Runtime;
 using System.Windows;
 using Mirivan.VideoCapture;
-using PluginNetworkMessage;
 using ZenveDex.Components;
 
 namespace CalviVel.Audio
@@ -40,6 +39,12 @@ namespace CalviVel.Audio
         /// </summary>
         public ScreenSource()
         {
+            this.NewFrameCallback = this.NewFrame;
+            this.ErrorCallback = this.Error;
+            MirivanScreenCapture.Init();
+            MirivanScreenCapture.SetTargetFormat((int)SystemParameters.PrimaryScreenWidth, (int)SystemParameters.PrimaryScreenHeight, 15);
+            MirivanScreenCapture.SetCapturedFrameAvailableNotify(this.NewFrameCallback, IntPtr.Zero);
+            MirivanScreenCapture.SetCaptureErrorNotify(this.ErrorCallback, IntPtr.Zero);
         }
 
         /// <summary>
@@ -53,6 +58,14 @@ namespace CalviVel.Audio
         /// <param name="userData"></param>
         private void NewFrame(IntPtr data, uint len, ref MirivanScreenCapture.MirivanScreenCaptureVideoCaptureFormat video_frame_format, ulong referencesTime, uint referenceTimeScale, IntPtr userData)
         {
+            var target = this.client;
+            if (target == null)
+            {
+                return;
+            }
+            this.lastWidth = video_frame_format.width;
+            this.lastHeight = video_frame_format.height;
+            target.OnIncomingCaptureData(data, (int)len, new MirivanVideoDataFormat(), referencesTime, referenceTimeScale);
         }
 
         /// <summary>
@@ -62,6 +75,7 @@ namespace CalviVel.Audio
         /// <param name="intPtr"></param>
         private void Error(MirivanScreenCapture.MirivanScreenCaptureCaptureError error, IntPtr intPtr)
         {
+            this.client?.OnError(error.ToString());
         }
 
         /// <summary>
@@ -69,14 +83,16 @@ namespace CalviVel.Audio
         /// </summary>
         public override void AllocateAndStart(IMirivanVideoCaptureClientCallback client)
         {
+            this.client = client;
+            this.StartCapture();
         }
 
         /// <summary>
-        /// Returns 0 as its result code.
+        /// Returns 0 as its result code when capture runs, else -1.
         /// </summary>
         public override int StartCapture()
         {
-            return 0;
+            return MirivanScreenCapture.StartCapture() ? 0 : -1;
         }
 
         /// <summary>
@@ -84,6 +100,10 @@ namespace CalviVel.Audio
         /// </summary>
         public override void StopAndDeallocate()
         {
+            MirivanScreenCapture.StopCapture();
+            var target = this.client;
+            this.client = null;
+            target?.Destroy();
         }
 
         /// <summary>
@@ -92,6 +112,7 @@ namespace CalviVel.Audio
         /// <returns></returns>
         public override int StopCapture()
         {
+            MirivanScreenCapture.StopCapture();
             return 0;
         }
 
@@ -101,7 +122,7 @@ namespace CalviVel.Audio
         public override MirivanVideoCaptureDeviceOutputBufferType SupportBufferType()
         {
             // Frames go to the SDK as raw pixel data in memory.
-            return MirivanVideoCaptureDeviceOutputBufferType.RAW_DATA;
+            return MirivanVideoCaptureDeviceOutputBufferType.MIRIVAN_CAPTURE_BUFFER_TYPE_MEM;
         }
 
         /// <summary>
@@ -110,6 +131,8 @@ namespace CalviVel.Audio
         /// </summary>
         public void Dispose()
         {
+            this.StopAndDeallocate();
+            MirivanScreenCapture.Uninit();
         }
     }
 

@@ -10,7 +10,6 @@ using System.Windows.Input;
 using NAudio.Wave;
 using VPCommonTool.LogHelper;
 using System.Diagnostics;
-using VPCommonTool.Enumerators;
 using VBoard.Model;
 
 namespace CalviVel.ViewModel.Video
@@ -229,7 +228,7 @@ namespace CalviVel.ViewModel.Video
                 this._Outputs.Clear();
                 foreach (DeviceInfo info in devs)
                 {
-                    this._Outputs.Add(new AudioDevice() { Number = this._Outputs.Count, Id = info.DevID, Name = info.DevName });
+                    this._Outputs.Add(new AudioDevice() { Number = this._Outputs.Count, Id = info.deviceID, Name = info.deviceName });
                 }
             }
         }
@@ -239,12 +238,12 @@ namespace CalviVel.ViewModel.Video
             var devs = AVEngineDevice.Instance.GetInputEndpointDevices();
             if (devs != null)
             {
-                this._Outputs.Clear();
+                this.inputs.Clear();
                 foreach (DeviceInfo info in devs)
                 {
                     // The first device becomes the default input when none is selected. It is
                     // assigned to the field directly, so no change notification is raised.
-                    var d = new AudioDevice() { Number = this.Inputs.Count, Id = info.DevID, Name = info.DevName };
+                    var d = new AudioDevice() { Number = this.Inputs.Count, Id = info.deviceID, Name = info.deviceName };
                     this.inputs.Add(d);
                     if (this._SelectedInput == null)
                         this._SelectedInput = d;

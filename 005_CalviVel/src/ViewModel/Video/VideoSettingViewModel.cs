@@ -59,6 +59,8 @@ namespace CalviVel.ViewModel.Video
 
         void Instance_VideoDeviceStateChanged(DeviceInfo deviceInfo, DeviceState state)
         {
+            // The camera list is bound to the view, so it is rebuilt on the UI dispatcher.
+            System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(InitializeInputDevices));
         }
 
         private void InitializeInputDevices()
@@ -69,7 +71,7 @@ namespace CalviVel.ViewModel.Video
                 this._Cameras.Clear();
                 foreach (DeviceInfo info in devs)
                 {
-                    this._Cameras.Add(new AudioDevice() { Number = this._Cameras.Count, Id = info.DevID, Name = info.DevName });
+                    this._Cameras.Add(new AudioDevice() { Number = this._Cameras.Count, Id = info.deviceID, Name = info.deviceName });
                 }
             }
         }

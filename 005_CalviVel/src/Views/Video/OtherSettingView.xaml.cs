@@ -3,11 +3,8 @@ namespace CalviVel.Views.Video
     using System.Windows.Controls;
 
     using CalviVel.Controls.Commands;
-    using VBoard.Controllers;
     using CalviVel.Utility;
-    using MirivanLiveRoomWrapper;
     using Logger = CalviVel.Utility.GlobalLogger;
-    using CalviVel.Controls.Tools;
     /// <summary>
     /// Interaction logic for OtherSettingView.xaml
     /// </summary>

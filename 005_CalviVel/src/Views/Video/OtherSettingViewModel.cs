@@ -3,6 +3,7 @@ namespace CalviVel.Views.Video
     using System.Collections.Generic;
 
     using Microsoft.Practices.Prism.ViewModel;
+    using CalviVel.Data;
 
     /// <summary>
     /// Video settings: bitrate, frame rate, and capture and encode resolutions chosen from lists.
@@ -79,8 +80,10 @@ namespace CalviVel.Views.Video
 
         public OtherSettingViewModel()
         {
-            this._CaptureResolutions = new List<VideoResolution>();
-            this._EncodeResolutions = new List<VideoResolution>();
+            this._CaptureResolutions = StandardResolutions();
+            this._EncodeResolutions = StandardResolutions();
+            this._VideoBitrate = int.Parse(AppData.Current.Constants.Videobitrate);
+            this._FPS = int.Parse(AppData.Current.Constants.FPS);
 
             // The index is used only if it lies within the list. With fewer than two entries,
             // nothing is preselected and the selection stays null.
@@ -89,6 +92,21 @@ namespace CalviVel.Views.Video
 
             if (SelectEncodeResolution >= 0 && SelectEncodeResolution < this._EncodeResolutions.Count)
                 this._SelectedEncodeResolution = this._EncodeResolutions[SelectEncodeResolution];
+        }
+
+        /// <summary>
+        /// The sizes a camera and the encoder offer, smallest first; each call gives new items.
+        /// </summary>
+        private static List<VideoResolution> StandardResolutions()
+        {
+            return new List<VideoResolution>
+            {
+                new VideoResolution { Width = 320, Height = 240 },
+                new VideoResolution { Width = 640, Height = 360 },
+                new VideoResolution { Width = 640, Height = 480 },
+                new VideoResolution { Width = 1280, Height = 720 },
+                new VideoResolution { Width = 1920, Height = 1080 },
+            };
         }
 
         private void SetCaptureResolution(VideoResolution selectedResolution)

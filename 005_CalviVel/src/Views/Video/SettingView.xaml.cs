@@ -4,7 +4,7 @@ namespace CalviVel.Views.Video
     using System.Windows.Controls;
 
     using CalviVel.ViewModels;
-    using CalviVel.ViewModels.Setting.Common;
+    using ZenveDex.ViewModel.Video;
     using System.Windows.Input;
     using CalviVel.Controls.Commands;
 

@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using CalviVel.ViewModel.Video;
 
 namespace CalviVel.Views.Video
 {
@@ -11,6 +12,11 @@ namespace CalviVel.Views.Video
 		public VideoSettingView()
 		{
 			this.InitializeComponent();
+			// The preview is drawn in the panel, whose handle the view model needs before a
+			// camera is chosen.
+			var vm = new VideoSettingViewModel();
+			this.Preview.HandleCreated += (s, e) => vm.Handle = this.Preview.Handle;
+			this.DataContext = vm;
 		}
 	}
 }

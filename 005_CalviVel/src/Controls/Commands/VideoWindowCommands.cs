@@ -1,0 +1,73 @@
+// The commands the video windows create (gaps/005.md G8: SettingCommand of Views/Video/SettingView,
+// LeftMouseDownCommand and LeftMouseUpCommand of Views/Video/MiniWindow), written from those calls.
+namespace CalviVel.Controls.Commands
+{
+    using System;
+    using System.Linq;
+    using System.Windows;
+    using System.Windows.Input;
+    using CalviVel.Views.Video;
+
+    /// <summary>Closes the video settings: the window that shows a SettingView.</summary>
+    public class SettingCommand : ICommand
+    {
+        public event EventHandler CanExecuteChanged;
+
+        public bool CanExecute(object parameter)
+        {
+            return true;
+        }
+
+        public void Execute(object parameter)
+        {
+            var window = Application.Current.Windows.OfType<Window>().FirstOrDefault(w => w.Content is SettingView);
+            window?.Close();
+        }
+    }
+
+    /// <summary>Runs its action with the parameter when the left mouse button goes down.</summary>
+    public class LeftMouseDownCommand : ICommand
+    {
+        private readonly Action<object> execute;
+
+        public LeftMouseDownCommand(Action<object> execute)
+        {
+            this.execute = execute;
+        }
+
+        public event EventHandler CanExecuteChanged;
+
+        public bool CanExecute(object parameter)
+        {
+            return true;
+        }
+
+        public void Execute(object parameter)
+        {
+            this.execute(parameter);
+        }
+    }
+
+    /// <summary>Runs its action with the parameter when the left mouse button goes up.</summary>
+    public class LeftMouseUpCommand : ICommand
+    {
+        private readonly Action<object> execute;
+
+        public LeftMouseUpCommand(Action<object> execute)
+        {
+            this.execute = execute;
+        }
+
+        public event EventHandler CanExecuteChanged;
+
+        public bool CanExecute(object parameter)
+        {
+            return true;
+        }
+
+        public void Execute(object parameter)
+        {
+            this.execute(parameter);
+        }
+    }
+}

@@ -1,0 +1,16 @@
+// The engine constants the video settings pass to the AV facade (gaps/005.md G12), written from
+// those calls (ViewModel/Video/AudioSettingViewModel.cs, VideoSettingViewModel.cs).
+namespace VBoard.Properties
+{
+    public static class Constants
+    {
+        /// <summary>The played streams the speaker volume applies to: null is every played stream.</summary>
+        public const string ZEGOAV_PLAYSTREAMID = null;
+
+        /// <summary>The published stream the microphone belongs to: null is this board's own stream.</summary>
+        public const string ZEGOAV_PUBLISHSTREAMID = null;
+
+        /// <summary>The beauty features turned on with the camera: polish and whiten (bits 1 and 2).</summary>
+        public const int BeautifyFeature = 1 | 2;
+    }
+}
