@@ -2,12 +2,11 @@ namespace CalviVel.Views.Video
 {
     using System.Windows;
     using Microsoft.Practices.Prism.ViewModel;
-    using Microsoft.Practices.Prism.Commands;
     using System.Linq;
     using System;
     using CalviVel.ViewModels.Video;
     using Microsoft.Practices.Prism.Regions;
-    using Microsoft.Practices.Unity;
+    using Unity;
     using VBoard.LiveService;
     using System.Collections.Generic;
     using System.Windows.Controls;
@@ -41,18 +40,58 @@ namespace CalviVel.Views.Video
             }
         }
 
-        private BaseLayoutView _View;
+        /// <summary>
+        /// Held as object, so the view model loads without the view's (WPF) type.
+        /// </summary>
+        private object _View;
         public BaseLayoutView View
         {
             get
             {
-                return _View;
+                return (BaseLayoutView)_View;
             }
             set
             {
                 _View = value;
 
             }
+        }
+
+        private MeetingSessionManager meeting;
+
+        /// <summary>
+        /// The meeting whose members the layout shows: the program's current meeting unless set.
+        /// </summary>
+        public MeetingSessionManager Meeting
+        {
+            get { return this.meeting ?? MeetingSessionManager.Current; }
+            set { this.meeting = value; }
+        }
+
+        private int pageSize;
+
+        /// <summary>
+        /// How many members the layout shows at once (its view's PageSize). The layout gets a free
+        /// cell for each, and two at least, as one member is shown in two cells.
+        /// </summary>
+        public int PageSize
+        {
+            get { return this.pageSize; }
+            set
+            {
+                this.pageSize = value;
+                while (value > 0 && this.VideoCellViewModels.Count < Math.Max(value, 2))
+                    this.VideoCellViewModels.Add(new VideoCellViewModel());
+            }
+        }
+
+        /// <summary>
+        /// The sessions assigned to the layout: the members on the current page, PageSize to a
+        /// page, in the meeting's order.
+        /// </summary>
+        public virtual List<MeetingSession> AssignedSessions
+        {
+            get { return this.Meeting.SessionsSnap.Skip((this.currentPage - 1) * this.PageSize).Take(this.PageSize).ToList(); }
         }
 
         protected virtual void OnViewLoaded(object sender, RoutedEventArgs e)
@@ -71,23 +110,26 @@ namespace CalviVel.Views.Video
         void OnAssignedSessionChanged(object sender, EventArgs<MeetingSession> e)
         {
 
-            var assignedSessions = View.ViewModel.AssignedSessions.Where(s => true).ToList();
+            var assignedSessions = this.AssignedSessions.Where(s => true).ToList();
             // A null payload empties the candidate list, so only clearing happens.
-            if (e.Content == null)
+            if (e.Value == null)
                 assignedSessions = new List<MeetingSession>();
 
-            var videoCellViewModels = View.ViewModel.VideoCellViewModels.Where(p => View.ViewModel.AssignedSessions.Contains(p.Session)).ToList();
+            var videoCellViewModels = this.VideoCellViewModels.Where(p => this.AssignedSessions.Contains(p.Session)).ToList();
             var sessions = videoCellViewModels.Select(p => p.Session).ToList();
 
-            var sessionsToRemove = View.ViewModel.AssignedSessions.Where(f => !sessions.Contains(f)).ToList();
-            var videoCellViewModelsToRemove = View.ViewModel.VideoCellViewModels.Where(p => sessionsToRemove.Contains(p.Session)).ToList();
+            // The cells whose session is no longer assigned are freed.
+            var sessionsToRemove = this.VideoCellViewModels.Select(p => p.Session).Where(f => f != null && !sessions.Contains(f)).ToList();
+            var videoCellViewModelsToRemove = this.VideoCellViewModels.Where(p => sessionsToRemove.Contains(p.Session)).ToList();
             foreach (var vcv in videoCellViewModelsToRemove)
             {
                 // A cleared StreamID marks the cell as free for the filling below.
                 vcv.StreamID = null;
+                vcv.Session = null;
             }
 
-            var actived = videoCellViewModelsToRemove.Select(p => p.Session).ToList();
+            // Only the assigned sessions not shown yet are placed.
+            var actived = videoCellViewModels.Select(p => p.Session).ToList();
             var candidatedToAdd = assignedSessions.Except(actived).ToList();
             // With nothing to add and nothing cleared, the cells stay as they are.
             if (candidatedToAdd.Count <= 0 && videoCellViewModelsToRemove.Count <= 0)
@@ -96,7 +138,7 @@ namespace CalviVel.Views.Video
             // The needed count is the assigned count capped at PageSize, and a single session is
             // raised to two. For example, 5 sessions with PageSize 4 gives 4, and 1 session gives
             // 2.
-            var requiredVideoCellViewModelsCount = View.ViewModel.AssignedSessions.Count < View.PageSize ? View.ViewModel.AssignedSessions.Count : View.PageSize;
+            var requiredVideoCellViewModelsCount = this.AssignedSessions.Count < this.PageSize ? this.AssignedSessions.Count : this.PageSize;
             if (requiredVideoCellViewModelsCount == 1)
                 requiredVideoCellViewModelsCount = 2;
 
@@ -107,16 +149,16 @@ namespace CalviVel.Views.Video
             // throws.
             for (int i = 0; i < requiredVideoCellViewModelsCount; i++)
             {
-                if (View.ViewModel.VideoCellViewModels[i].StreamID == null)
+                if (this.VideoCellViewModels[i].StreamID == null)
                 {
                     oldIndexForNeedFill.Add(i);
                 }
             }
 
             // Occupied cells beyond the needed count are reused before empty ones.
-            for (int i = requiredVideoCellViewModelsCount; i < View.ViewModel.VideoCellViewModels.Count; i++)
+            for (int i = requiredVideoCellViewModelsCount; i < this.VideoCellViewModels.Count; i++)
             {
-                if (View.ViewModel.VideoCellViewModels[i].StreamID != null)
+                if (this.VideoCellViewModels[i].StreamID != null)
                 {
                     oldIndexForNeedRmove.Add(i);
                 }
@@ -128,14 +170,18 @@ namespace CalviVel.Views.Video
             for (int i = 0, j = 0; i < nmbInOld; i++, j++)
             {
                 int oldIndex = oldIndexForNeedRmove[j];
-                View.ViewModel.VideoCellViewModels[oldIndex].StreamID = candidatedToAddSeed[i].SessionId;
-                View.ViewModel.VideoCellViewModels[oldIndex].SessionType = candidatedToAddSeed[i].Definition == MeetingDefinition.PHONE ? SessionType.Phone : SessionType.Student;
+                this.VideoCellViewModels[oldIndex].Session = candidatedToAddSeed[i];
+                this.VideoCellViewModels[oldIndex].StreamID = candidatedToAddSeed[i].SessionId;
+                this.VideoCellViewModels[oldIndex].SessionType = candidatedToAddSeed[i].Definition == MeetingDefinition.PHONE ? SessionType.Phone : SessionType.Student;
             }
 
             // Drops the candidates already placed and stops once all are placed.
             candidatedToAddSeed = candidatedToAddSeed.Skip(nmbInOld).ToList();
             if (candidatedToAddSeed.Count == 0)
+            {
+                this.UpdateStream();
                 return;
+            }
 
             // With more candidates than empty cells, all empty cells are filled and one cell is
             // appended per remaining candidate. For example, 2 empty cells and 5 candidates gives
@@ -151,15 +197,16 @@ namespace CalviVel.Views.Video
                 for (int i = 0, j = 0; i < nmbInOldNeedFill; i++, j++)
                 {
                     int oldIndex = oldIndexForNeedFill[j];
-                    View.ViewModel.VideoCellViewModels[oldIndex].StreamID = candidatedToAddSeed[i].SessionId;
-                    View.ViewModel.VideoCellViewModels[oldIndex].SessionType = candidatedToAddSeed[i].Definition == MeetingDefinition.PHONE ? SessionType.Phone : SessionType.Student;
+                    this.VideoCellViewModels[oldIndex].Session = candidatedToAddSeed[i];
+                    this.VideoCellViewModels[oldIndex].StreamID = candidatedToAddSeed[i].SessionId;
+                    this.VideoCellViewModels[oldIndex].SessionType = candidatedToAddSeed[i].Definition == MeetingDefinition.PHONE ? SessionType.Phone : SessionType.Student;
                 }
                 candidatedToAddSeed = candidatedToAddSeed.Skip(nmbInOldNeedFill).ToList();
 
                 for (int i = 0; i < extraLengthNeedAlloc; i++)
                 {
                     var model = new VideoCellViewModel() { Session = candidatedToAddSeed[i], StreamID = candidatedToAddSeed[i].SessionId, SessionType = candidatedToAddSeed[i].Definition == MeetingDefinition.PHONE ? SessionType.Phone : SessionType.Student };
-                    View.ViewModel.VideoCellViewModels.Add(model);
+                    this.VideoCellViewModels.Add(model);
                 }
             }
             else
@@ -168,28 +215,35 @@ namespace CalviVel.Views.Video
                 for (int i = 0; i < candidatedToAddSeed.Count; i++)
                 {
                     int oldIndex = oldIndexForNeedFill[i];
-                    View.ViewModel.VideoCellViewModels[oldIndex].StreamID = candidatedToAddSeed[i].SessionId;
-                    View.ViewModel.VideoCellViewModels[oldIndex].SessionType = candidatedToAddSeed[i].Definition == MeetingDefinition.PHONE ? SessionType.Phone : SessionType.Student;
+                    this.VideoCellViewModels[oldIndex].Session = candidatedToAddSeed[i];
+                    this.VideoCellViewModels[oldIndex].StreamID = candidatedToAddSeed[i].SessionId;
+                    this.VideoCellViewModels[oldIndex].SessionType = candidatedToAddSeed[i].Definition == MeetingDefinition.PHONE ? SessionType.Phone : SessionType.Student;
                 }
             }
 
+            this.UpdateStream();
+
         }
 
+        /// <summary>
+        /// Tells the view the cells changed: its tiles take their cells again and play their
+        /// streams.
+        /// </summary>
         public virtual void UpdateStream()
         {
-            return;
+            this.RaisePropertyChanged("VideoCellViewModels");
         }
 
         void RegisterEvent()
         {
-            Center.Container.Resolve<IEventAggregator>().GetEvent<AssignedSessionChangedEventArgs>().Subscribe(this.OnAssignedSessionChanged);
-            Center.Container.Resolve<IEventAggregator>().GetEvent<UIEventArgs>().Subscribe(ProcessUIEvent);
+            Global.UnityContainer.Resolve<IEventAggregator>().GetEvent<AssignedSessionChangedEventArgs>().Subscribe(this.OnAssignedSessionChanged);
+            Global.UnityContainer.Resolve<IEventAggregator>().GetEvent<UIEventArgs>().Subscribe(ProcessUIEvent);
         }
 
         void UnregisterEvent()
         {
-            Center.Container.Resolve<IEventAggregator>().GetEvent<AssignedSessionChangedEventArgs>().Unsubscribe(this.OnAssignedSessionChanged);
-            Center.Container.Resolve<IEventAggregator>().GetEvent<UIEventArgs>().Unsubscribe(ProcessUIEvent);
+            Global.UnityContainer.Resolve<IEventAggregator>().GetEvent<AssignedSessionChangedEventArgs>().Unsubscribe(this.OnAssignedSessionChanged);
+            Global.UnityContainer.Resolve<IEventAggregator>().GetEvent<UIEventArgs>().Unsubscribe(ProcessUIEvent);
         }
 
         void ProcessUIEvent(UIEventArgs e)

@@ -20,6 +20,8 @@ namespace CalviVel.Views.Video
         public OneLayoutView()
         {
             InitializeComponent();
+            vm = new OneLayoutViewModel();
+            this.DataContext = vm;
         }
 
         public override VideoCellView[] GetVideoCells()

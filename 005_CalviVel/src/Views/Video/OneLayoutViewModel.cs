@@ -3,20 +3,16 @@ namespace CalviVel.Views.Video
     using System.Linq;
     using System.Windows;
     using Microsoft.Practices.Prism.Regions;
-    using Microsoft.Practices.Prism.Commands;
 
     using InkPad.Protocol;
 
     using CalviVel.Data;
     using CalviVel.Utility;
-    using VBoard.Controllers;
     using CalviVel.Views;
     using CalviVel.ViewModels.Video;
 
     using Logger = CalviVel.Utility.GlobalLogger;
 
-    using CalviVel.Controls.Tools;
-    using CalviVel.Views.Setting.Common;
     using System.Windows.Controls;
 
     public class OneLayoutViewModel : BaseLayoutViewModel
@@ -46,6 +42,9 @@ namespace CalviVel.Views.Video
         public OneLayoutViewModel()
             : base()
         {
+            // The two cells the view's tiles bind to.
+            this.playerMain = new VideoCellViewModel();
+            this.playerSelf = new VideoCellViewModel();
         }
         #endregion Constructor
 
@@ -85,19 +84,19 @@ namespace CalviVel.Views.Video
             {
                 // The first session that counts as the main stream wins. If there is none, the
                 // local session fills the main cell as well.
-                var session = SessionManager.Instance.FirstOrDefault(s => { return IsMainStream(s); });
+                var session = MeetingSessionManager.Current.SessionsSnap.FirstOrDefault(s => { return IsMainStream(s); });
 
                 var main = session == null ?
-                            SessionManager.Instance.Self :
+                            MeetingSessionManager.Current.SelfSession?.SessionId :
                             session.SessionId;
                 if (this.PlayerMain != null)
-                    this.PlayerMain.StreamId = main;
+                    this.PlayerMain.StreamID = main;
 
                 if (this.PlayerSelf != null)
-                    this.PlayerSelf.StreamId = SessionManager.Instance.Self;
+                    this.PlayerSelf.StreamID = MeetingSessionManager.Current.SelfSession?.SessionId;
 
                 // Setting null and then the same object raises PropertyChanged twice, so bindings
-                // rebind and pick up the new StreamId.
+                // rebind and pick up the new StreamID.
                 var reflesh = this.PlayerMain;
                 this.PlayerMain = null;
                 this.PlayerMain = reflesh;
@@ -106,6 +105,14 @@ namespace CalviVel.Views.Video
                 this.PlayerSelf = null;
                 this.PlayerSelf = self;
             });
+        }
+
+        /// <summary>
+        /// The main stream is the meeting host's, when the host is another member.
+        /// </summary>
+        private bool IsMainStream(MeetingSession s)
+        {
+            return s.Role == MeetingRole.Host && s.UserID != Global.OwnID;
         }
         #endregion
     }

@@ -4,7 +4,10 @@ namespace CalviVel.Views.Video
     using CalviVel.ViewModels.Video;
     using System;
     using VBoard.LiveService;
-    using Microsoft.Practices.Unity;
+    using Unity;
+    using System.Collections.Generic;
+    using CalviVel.Data;
+    using CalviVel.Utility;
 
     /// <summary>
     /// View model for the screen-share layout; it renders through the window handle given by its
@@ -16,14 +19,22 @@ namespace CalviVel.Views.Video
         public IntPtr Handle
         {
             get { return _Handle; }
-            // Each new handle triggers UpdateStream, which this class overrides to return at once.
+            // Each new handle triggers UpdateStream, which plays the shared screen into it.
             set { _Handle = value; UpdateStream(); }
         }
         bool refresh = false;
 
+        /// <summary>
+        /// The session assigned to this layout is the one that shares its screen.
+        /// </summary>
+        public override List<MeetingSession> AssignedSessions
+        {
+            get { return this.Meeting.SessionsSnap.Where(s => s.SessionId == this.Meeting.GetScreenShareStreamId()).ToList(); }
+        }
+
         public override void UpdateStream()
         {
-            return;
+            PlayScreenShareStream();
         }
 
         void PlayScreenShareStream()
@@ -38,14 +49,14 @@ namespace CalviVel.Views.Video
             {
                 screenShareModel.StreamID = assignedSessions[0].SessionId;
 
-                Center.Container.Resolve<ILiveService>()
+                Global.UnityContainer.Resolve<ILiveService>()
                     .MirivanLiveWrapper
                     .mirivanPlayStream(screenShareModel.VideoWndId, (uint)Handle.ToInt32(), screenShareModel.StreamID);
 
             }
             else
             {
-                Center.Container.Resolve<ILiveService>()
+                Global.UnityContainer.Resolve<ILiveService>()
                     .MirivanLiveWrapper
                     .mirivanStopPlayStream(screenShareModel.VideoWndId);
             }

@@ -3,14 +3,10 @@ using System.Windows.Forms;
 using VBoard.Util;
 using System.Windows;
 using System.Windows.Controls;
-using Microsoft.Practices.Prism.Events;
 using VBoard.Events;
-using VBoard.Manager;
 using System.ComponentModel;
-using MirivanLiveRoom;
 using CalviVel.Data;
 using System.Windows.Input;
-using VBoard.Util.UserControl;
 using System.Windows.Media;
 
 namespace CalviVel.Views.Video
