@@ -58,10 +58,16 @@ namespace CalviVel.Views.Video
             this.Owner.SizeChanged += this.OnWindowSizeChanged;
         }
 
+        /// <summary>
+        /// Follows the owner: minimized with it, and back over it when it is restored.
+        /// </summary>
         void OnWindowStateChanged(object sender, EventArgs e)
         {
-
-
+            this.WindowState = this.Owner.WindowState == WindowState.Minimized ? WindowState.Minimized : WindowState.Normal;
+            this.Left = this.Owner.Left;
+            this.Top = this.Owner.Top;
+            this.Width = this.Owner.ActualWidth;
+            this.Height = this.Owner.ActualHeight;
         }
 
         /// <summary>

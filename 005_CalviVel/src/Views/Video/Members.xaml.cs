@@ -50,8 +50,10 @@ namespace CalviVel.Views.Video
             this.Loaded += this.Members_Loaded;
         }
 
+        /// <summary>The list opens as the members view is shown.</summary>
         void Members_Loaded(object sender, RoutedEventArgs e)
         {
+            this.MeetingSessionListTextBox.IsDropDownOpen = true;
         }
         /// <summary>
         /// A copy of MeetingSession.Items is taken on first read; later changes to the source are
@@ -72,7 +74,7 @@ namespace CalviVel.Views.Video
        
         /// <summary>
         /// The text becomes the invited label for the target id, otherwise the matching item's
-        /// DisplayText, or empty when nothing matches. ":" and the id are always appended, so an
+        /// DisplayName, or empty when nothing matches. ":" and the id are always appended, so an
         /// unknown "42" yields ":42".
         /// </summary>
         private void SelectMember(string id)
@@ -82,9 +84,9 @@ namespace CalviVel.Views.Video
             MeetingSessionListTextBox.Text =
                 id == TargetSessionId
                 ? "已邀请"
-                : (this.Items.FirstOrDefault(p => p.Content == id) == null
+                : (this.Items.FirstOrDefault(p => p.SessionId == id) == null
                     ? null
-                    : this.Items.First(p => p.Content == id).DisplayText);
+                    : this.Items.First(p => p.SessionId == id).DisplayName);
 
             MeetingSessionListTextBox.Text =
                 MeetingSessionListTextBox.Text + ":" + id;

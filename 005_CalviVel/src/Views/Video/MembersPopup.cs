@@ -37,14 +37,21 @@ namespace CalviVel.Views.Video
 
         private void RegisterEvent()
         {
+            CalviVel.Utility.EventDispatch.UIEvent += this.ProcessUIEvent;
         }
 
         private void UnregisterEvent()
         {
+            CalviVel.Utility.EventDispatch.UIEvent -= this.ProcessUIEvent;
         }
 
+        /// <summary>The list belongs to the meeting: leaving it closes the popup.</summary>
         private void ProcessUIEvent(CalviVel.Utility.UIEventArgs e)
         {
+            if (e.Type == CalviVel.Utility.UIEventType.ExitMeeting || e.Type == CalviVel.Utility.UIEventType.ExitVideo)
+            {
+                this.BeginInvoke(new Action(this.Close));
+            }
         }
 
         void Popup_Shown(object sender, EventArgs e)
@@ -69,6 +76,8 @@ namespace CalviVel.Views.Video
 
         void Popup_Deactivate(object sender, EventArgs e)
         {
+            // A click elsewhere closes the popup.
+            this.Close();
         }
 
         public string TargetSession { get; set; }

@@ -12,7 +12,6 @@ namespace CalviVel.Views.Video
     using System.Runtime.CompilerServices;
     using InkPad.Protocol;
     using System.Windows.Interop;
-    using VBoard.Controllers;
     public partial class MiniWindow : Window
     {
         #region Private Members
@@ -101,6 +100,12 @@ namespace CalviVel.Views.Video
         }
         #endregion MainWindow_Loaded
         #endregion Handlers
+
+        /// <summary>Shows or hides one of the window's parts, such as UseCameraButton.</summary>
+        public void ComponentVisibilityChange(UIElement component, bool visible)
+        {
+            component.Visibility = visible ? Visibility.Visible : Visibility.Collapsed;
+        }
 
         #region Private Methods
         /// <summary>

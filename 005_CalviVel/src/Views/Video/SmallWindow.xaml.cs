@@ -57,8 +57,11 @@ namespace CalviVel.Views.Video
 
         #region MainWindow_Loaded
 
+        /// <summary>The window opens at the top right of the screen's work area.</summary>
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
+            this.Left = SystemParameters.WorkArea.Right - this.ActualWidth;
+            this.Top = SystemParameters.WorkArea.Top;
         }
         #endregion MainWindow_Loaded
 
@@ -77,8 +80,13 @@ namespace CalviVel.Views.Video
         {
         }
 
+        /// <summary>A double click on the video brings the main window back in place of this one.</summary>
         void PlayerScreen_DoubleClick(object sender, EventArgs e)
         {
+            var main = System.Windows.Application.Current.MainWindow;
+            main.WindowState = System.Windows.WindowState.Maximized;
+            main.Activate();
+            this.Hide();
         }
         #endregion Left MouseUp On MainWindow
         #endregion Handlers

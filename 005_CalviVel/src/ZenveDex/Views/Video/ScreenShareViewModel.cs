@@ -15,6 +15,11 @@ namespace ZenveDex.Views.Video
     {
         private string _Text;
 
+        public ScreenShareViewModel()
+        {
+            this.RegisterEvent();
+        }
+
         /// <summary>
         /// 文字
         /// </summary>
@@ -110,6 +115,11 @@ namespace ZenveDex.Views.Video
         /// <param name="e">UI消息参数。</param>
         private void ProcessUIEvent(UIEventArgs e)
         {
+            // Sharing stopped: the overlay closes.
+            if (e.Type == UIEventType.StopScreenShare && this._View != null)
+            {
+                this._View.Dispatcher.BeginInvoke(new System.Action(this._View.Close));
+            }
         }
     }
 }

@@ -18,8 +18,8 @@ namespace ZenveDex.Views.Video
         /// </summary>
         public static ScreenShareWindow Instance
         {
-            // Created on first access. Later accesses return the same window, even after it has
-            // been closed.
+            // Created on first access. Later accesses return the same window until it is closed;
+            // the next access then creates a new one.
             get { return _Instance ?? (_Instance = new ScreenShareWindow()); }
         }
 
@@ -27,6 +27,8 @@ namespace ZenveDex.Views.Video
         {
             InitializeComponent();
             this.Loaded += this.MainWindow_Loaded;
+            this.Closed += (s, e) => { if (_Instance == this) _Instance = null; };
+            this.DataContext = new ScreenShareViewModel { View = this };
 
         }
 
