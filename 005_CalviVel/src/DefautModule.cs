@@ -34,6 +34,21 @@ namespace CalviVel {
             // with RegionNames.MainRegion and the layout views with RegionNames.VideoLayoutRegion
             // (issue 13, video screens), e.g.
             // this.regionViewRegistry.RegisterViewWithRegion(RegionNames.MenuRegion, typeof(MenuView));
+
+            // The video meeting (issue 13): the live service the layouts play through and their
+            // event hub; the main video view as the main region's first view, so the shell shows
+            // it at start; the layouts its layout region navigates between.
+            this.container.RegisterInstance<VBoard.LiveService.ILiveService>(new VBoard.LiveService.LiveService());
+            this.container.RegisterInstance<VBoard.Events.IEventAggregator>(new VBoard.Events.LayoutEventAggregator());
+            this.regionViewRegistry.RegisterViewWithRegion(RegionNames.MainRegion, typeof(Views.Video.VideoMainView));
+            this.regionViewRegistry.RegisterViewWithRegion(RegionNames.VideoLayoutRegion, typeof(Views.Video.OneLayoutView));
+            this.regionViewRegistry.RegisterViewWithRegion(RegionNames.VideoLayoutRegion, typeof(Views.Video.TwoLayoutView));
+            this.regionViewRegistry.RegisterViewWithRegion(RegionNames.VideoLayoutRegion, typeof(Views.Video.ThreeLayoutView));
+            this.regionViewRegistry.RegisterViewWithRegion(RegionNames.VideoLayoutRegion, typeof(Views.Video.FourLayoutView));
+            this.regionViewRegistry.RegisterViewWithRegion(RegionNames.VideoLayoutRegion, typeof(Views.Video.SixLayoutView));
+            this.regionViewRegistry.RegisterViewWithRegion(RegionNames.VideoLayoutRegion, typeof(Views.Video.NineLayoutView));
+            this.regionViewRegistry.RegisterViewWithRegion(RegionNames.VideoLayoutRegion, typeof(Views.Video.SixteenLayoutView));
+            this.regionViewRegistry.RegisterViewWithRegion(RegionNames.VideoLayoutRegion, typeof(Views.Video.ScreenShareLayoutView));
         }
     }
 }

@@ -11,5 +11,23 @@ namespace CalviVel
         public static string LogoffTips { get; set; }
 
         public static int AutoLogoffTime { get; set; }
+
+        /// <summary>The program's main window (the shell).</summary>
+        public static Window Instance
+        {
+            get { return Application.Current.MainWindow; }
+        }
+
+        /// <summary>The floating window of the video meeting (the mini window); null while none was made.</summary>
+        public static Views.Video.MiniWindow FloatingWindow
+        {
+            get { return Views.Video.MiniWindow.Instance; }
+        }
+
+        /// <summary>The floating window shown while the video meeting is left for the whiteboard.</summary>
+        public static Window HostExitVideoWindow
+        {
+            get { return Views.Video.MiniWindow.Instance; }
+        }
     }
 }

@@ -321,20 +321,25 @@ namespace CalviVel.Data
         /// </summary>
         private void ReplaceSessions(List<MeetingSession> sessions)
         {
+            bool joined = false;
+            bool left = false;
             lock (this.sessionLocker)
             {
                 foreach (var gone in this._Sessions.Where(s => !sessions.Any(n => n.UserID == s.UserID)).ToList())
                 {
                     this._Sessions.Remove(gone);
+                    left = true;
                 }
                 foreach (var session in sessions)
                 {
                     if (!this._Sessions.Any(s => s.UserID == session.UserID))
                     {
                         this._Sessions.Add(session);
+                        joined = true;
                     }
                 }
             }
+            this.PlaySounds(joined, left);
             if (this.InMeeting)
             {
                 this.StartVideoVolumnMonitor();
@@ -342,6 +347,29 @@ namespace CalviVel.Data
             else
             {
                 this.StopVideoVolumnMonitor();
+            }
+        }
+
+        /// <summary>
+        /// The join and leave cues, when the settings turn sounds on (AppData: off by default).
+        /// </summary>
+        private void PlaySounds(bool joined, bool left)
+        {
+            if ((!joined && !left) || !AppData.Current.Constants.IsSoundPlay)
+            {
+                return;
+            }
+            if (this.sound == null)
+            {
+                this.sound = new SoundPlayService();
+            }
+            if (joined)
+            {
+                this.sound.PlayMemeberJoin();
+            }
+            else
+            {
+                this.sound.PlayMemberExit();
             }
         }
 

@@ -121,6 +121,24 @@ namespace CalviVel.Utility
             ChangeButtonState,
         }
 
+        /// <summary>An application event (PubSubEvent) of the video meeting (gaps/005.md G17).</summary>
+        public UIEventArgs()
+        {
+        }
+
+        /// <summary>What an application event asks for or reports, who raised it, and what it carries.</summary>
+        public VBoard.Events.Operations Operation { get; set; }
+
+        public object Invoker { get; set; }
+
+        public ViewModels.Video.LayoutMode? LayoutMode { get; set; }
+
+        public System.Windows.Input.ICommand Command { get; set; }
+
+        public bool IsOperated { get; set; }
+
+        public bool IsShow { get; set; }
+
         /// <summary>The number of an event and who sent it.</summary>
         public class UIEventMessage
         {

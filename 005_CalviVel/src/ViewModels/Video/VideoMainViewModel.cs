@@ -4,21 +4,20 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.Prism.Events;
 using VBoard.Events;
 using CalviVel.Data;
 using CalviVel.Utility;
 using CalviVel.ViewModels;
 using CalviVel.Views.Video;
-using CalviVel.Views.Video.VideoControl;
 using System.Windows;
 using System.Windows.Media;
 using Microsoft.Practices.Prism.ViewModel;
-using VBoard.Commands;
 using System.Diagnostics;
 using VBoard.Events.Helper;
 using System.Windows.Forms.Integration;
 using VBoard.Controller;
+using Microsoft.Practices.Prism.Regions;
+using Unity;
 
 namespace CalviVel.ViewModels.Video
 {
@@ -26,7 +25,7 @@ namespace CalviVel.ViewModels.Video
     {
         #region Fields
         private VideoMainView _View;
-        private string _ScreenShareTip = Define.String("Video3");
+        private string _ScreenShareTip = Global.FindResource("Video3");
         #endregion
 
         #region Property
@@ -36,7 +35,14 @@ namespace CalviVel.ViewModels.Video
         public VideoMainView View
         {
             get { return _View; }
-            set { _View = value; }
+            set
+            {
+                _View = value;
+                if (_View != null)
+                {
+                    _View.Loaded += OnViewLoaded;
+                }
+            }
         }
 
         /// <summary>
@@ -245,6 +251,7 @@ namespace CalviVel.ViewModels.Video
         private bool firstLoad = true;
         private string targetSessionId;
         private LayoutMode lastLayout;
+        private MembersPopup membersPopup;
         #endregion
 
         #region Constructor
@@ -258,6 +265,7 @@ namespace CalviVel.ViewModels.Video
 
             InitLayoutDataModels();
 
+            this.DeviceSettingViewModel = new DeviceSettingViewModel();
         }
         #endregion
 
@@ -269,15 +277,13 @@ namespace CalviVel.ViewModels.Video
             // The menu order here is the order GetLayout searches for a checked item.
             _LayoutDataModels = new List<LayoutDataModel>
                 {
-                    new LayoutDataModel((int)LayoutMode.ONE_SPEAKER_MODE) {Command = Layout},
-                    new LayoutDataModel((int)LayoutMode.ONE_SPEAKER_MODE_4P) {Command = Layout},
-                    new LayoutDataModel((int)LayoutMode.ONE_SPEAKER_MODE_6P) {Command = Layout},
-                    new LayoutDataModel((int)LayoutMode.ONE_SPEAKER_MODE_9p) {Command = Layout},
-                    new LayoutDataModel((int)LayoutMode.ONE_SPEAKER_MODE_12P) {Command = Layout},
-                    new LayoutDataModel((int)LayoutMode.ONE_SPEAKER_MODE_16P) {Command = Layout},
-                    new LayoutDataModel((int)LayoutMode.ONE_SPEAKER_MODE_24P) {Command = Layout},
-                    new LayoutDataModel((int)LayoutMode.ONE_SPEAKER_MODE_25P) {Command = Layout},
-                    new LayoutDataModel((int)LayoutMode.ONE_SPEAKER_MODE_36P) {Command = Layout}
+                    new LayoutDataModel((int)LayoutMode.One) {Command = Layout},
+                    new LayoutDataModel((int)LayoutMode.Two) {Command = Layout},
+                    new LayoutDataModel((int)LayoutMode.Three) {Command = Layout},
+                    new LayoutDataModel((int)LayoutMode.Four) {Command = Layout},
+                    new LayoutDataModel((int)LayoutMode.Six) {Command = Layout},
+                    new LayoutDataModel((int)LayoutMode.Nine) {Command = Layout},
+                    new LayoutDataModel((int)LayoutMode.Sixteen) {Command = Layout}
                 };
         }
 
@@ -290,6 +296,7 @@ namespace CalviVel.ViewModels.Video
             // from it, for example "ShareScreen" + selfUserID.
             selfUserID = VRSessionController.Instance().SelfSession.Session.ID;
             RegisterEvent();
+            BindMeetingMembers();
            
             // Both popups start closed each time the view loads.
             IsLayoutPopupOpened = false;
@@ -303,7 +310,7 @@ namespace CalviVel.ViewModels.Video
         /// </summary>
         void Instance_PublishStreamFailed(object sender, EventArgs e)
         {
-            string exceedMaxQty = Define.String("NNEE08E25BC4D");
+            string exceedMaxQty = Global.FindResource("NNEE08E25BC4D");
             MessageBox.Show(exceedMaxQty);
             ReSelectHost();
         }
@@ -312,12 +319,12 @@ namespace CalviVel.ViewModels.Video
             // Logs at Debug level to the "video.errors" logger, with the event argument appended
             // to the text.
             log4net.ILog log = log4net.LogManager.GetLogger("video.errors");
-            log.Debug(@"大班课主持人退出." + e.Argument);
+            log.Debug(@"大班课主持人退出." + e.Value);
         }
         private void ReSelectHost()
         {
 
-            MessageBox.Show(Define.String("NNEE08E25BC4D"));
+            MessageBox.Show(Global.FindResource("NNEE08E25BC4D"));
 
             // The floating window is closed before the host reselection is invoked.
             MainWindow.HostExitVideoWindow.Close();//关闭悬浮窗
@@ -346,11 +353,18 @@ namespace CalviVel.ViewModels.Video
             Members = new DelegateCommand<object>(o =>
             {
                 IsMembersPopupOpened = !IsMembersPopupOpened;
+                ShowMembersPopup(IsMembersPopupOpened);
             }, o => true);
 
             //布局
             Layout = new DelegateCommand<object>(o =>
             {
+                // A menu item passes its layout, which is switched to; the button opens or closes the menu.
+                if (o is LayoutMode)
+                {
+                    OnLayoutCommandExecute((LayoutMode)o);
+                    return;
+                }
                 IsLayoutPopupOpened = !IsLayoutPopupOpened;
             }, o => true);
             //开始共享
@@ -455,8 +469,15 @@ namespace CalviVel.ViewModels.Video
             exit.Owner = MainWindow.Instance;
 
 
-            // On confirm, the dialog is closed first and the meeting is left afterwards.
-            exit.btn1.Click += delegate
+            // On confirm (end the meeting, or leave it), the dialog is closed first and the
+            // meeting is left afterwards.
+            exit.EndMeetingEvent += delegate
+            {
+                exit.DialogResult = true;
+                exit.Close();
+                ExitVideoAndBoard();
+            };
+            exit.ExitMeetingEvent += delegate
             {
                 exit.DialogResult = true;
                 exit.Close();
@@ -465,7 +486,7 @@ namespace CalviVel.ViewModels.Video
 
             // Setting DialogResult on a window shown with ShowDialog closes it, so no Close call
             // is needed here.
-            exit.btn2.Click += delegate
+            exit.CancerMeetingEvent += delegate
             {
                 exit.DialogResult = false;
                 
@@ -484,18 +505,14 @@ namespace CalviVel.ViewModels.Video
         /// </summary>
         private void ExitVideoAndBoard()
         {
-            FloatWindow floatWindow = MainWindow.FloatingWindow;
+            MiniWindow floatWindow = MainWindow.FloatingWindow;
             if (floatWindow != null) floatWindow.ComponentVisibilityChange(floatWindow.UseCameraButton, false);
 
             // This mute call runs before the hosting dialog is closed and before the asynchronous
             // EXIT_VIDEO call.
             VRSessionController.Instance().Invoke(VR_Enum_Function.ALL_MUTE_INVOKE, new object[] { false, true });
 
-            // Closes the dialog that hosts this view. It is reached through the view's parent, so
-            // View must already be placed in that dialog.
-            HostExitVideo exit = (HostExitVideo)((System.Windows.DependencyObject)((System.Windows.FrameworkElement)(this.View)).Parent).GetValue(HostExitVideo.ContentProperty);
-            ((HostExitVideo)exit).DialogResult = true;
-            ((HostExitVideo)exit).Close();
+            // The dialog that asked has closed itself before this runs.
 
             
             //V2.10.0：退出视频会议，更改底图上白板会议状态
@@ -507,7 +524,13 @@ namespace CalviVel.ViewModels.Video
         }
         private void Shutdown()
         {
-            MainWindow.Instance.Shutdown();
+            Application.Current.Shutdown();
+        }
+
+        /// <summary>Asks to mute every other member.</summary>
+        private void REQMute()
+        {
+            VRSessionController.Instance().Invoke(VR_Enum_Function.ALL_MUTE_INVOKE, new object[] { true, true });
         }
 
         private void RegisterEvent()
@@ -614,57 +637,57 @@ namespace CalviVel.ViewModels.Video
 
                                                                 // Picks a grid from the number of members other than
                                                                 // one. For example, 11 members give 10, which is
-                                                                // above 9, so 16P is chosen. 2 members give 1, which
-                                                                // falls through to ONE_SPEAKER_MODE.
+                                                                // above 9, so Sixteen is chosen. 2 members give 1, which
+                                                                // falls through to One.
                                                                 if (this.MeetingMembers.Count - 1 > 16)
                                                                 {
-                                                                    this.OnLayoutCommandExecute(LayoutMode.ONE_SPEAKER_MODE_36P);
+                                                                    this.OnLayoutCommandExecute(LayoutMode.Sixteen);
                                                                 }
                                                                 else if (this.MeetingMembers.Count - 1 > 12)
                                                                 {
-                                                                    this.OnLayoutCommandExecute(LayoutMode.ONE_SPEAKER_MODE_25P);
+                                                                    this.OnLayoutCommandExecute(LayoutMode.Sixteen);
                                                                 }
                                                                 else if (this.MeetingMembers.Count - 1 > 9)
                                                                 {
-                                                                    this.OnLayoutCommandExecute(LayoutMode.ONE_SPEAKER_MODE_16P);
+                                                                    this.OnLayoutCommandExecute(LayoutMode.Sixteen);
                                                                 }
                                                                 else if (this.MeetingMembers.Count - 1 > 6)
                                                                 {
-                                                                    this.OnLayoutCommandExecute(LayoutMode.ONE_SPEAKER_MODE_12P);
+                                                                    this.OnLayoutCommandExecute(LayoutMode.Nine);
                                                                 }
                                                                 else if (this.MeetingMembers.Count - 1 > 4)
                                                                 {
-                                                                    this.OnLayoutCommandExecute(LayoutMode.ONE_SPEAKER_MODE_9p);
+                                                                    this.OnLayoutCommandExecute(LayoutMode.Nine);
                                                                 }
                                                                 else if (this.MeetingMembers.Count - 1 > 3)
                                                                 {
-                                                                    this.OnLayoutCommandExecute(LayoutMode.ONE_SPEAKER_MODE_6P);
+                                                                    this.OnLayoutCommandExecute(LayoutMode.Six);
                                                                 }
                                                                 else if (this.MeetingMembers.Count - 1 > 2)
                                                                 {
-                                                                    this.OnLayoutCommandExecute(LayoutMode.ONE_SPEAKER_MODE_4P);
+                                                                    this.OnLayoutCommandExecute(LayoutMode.Four);
                                                                 }
                                                                 else if (this.MeetingMembers.Count - 1 > 1)
                                                                 {
-                                                                    this.OnLayoutCommandExecute(LayoutMode.TWO_SPEAKER_MODE);
+                                                                    this.OnLayoutCommandExecute(LayoutMode.Two);
                                                                 }
                                                                 else
                                                                 {
-                                                                    this.OnLayoutCommandExecute(LayoutMode.ONE_SPEAKER_MODE);
+                                                                    this.OnLayoutCommandExecute(LayoutMode.One);
                                                                 }
 
                                                                 // 优先顺序：南北、X型、东西线性。
                                                                 if (this.MeetingMembers.Count <= 5)
                                                                 {
-                                                                    this.OnLayoutCommandExecute(LayoutMode.FOUR_SPEAKER_MODE_NORTH_SOUTH);
+                                                                    this.OnLayoutCommandExecute(LayoutMode.Four);
                                                                 }
                                                                 else if (this.MeetingMembers.Count <= 11)
                                                                 {
-                                                                    this.OnLayoutCommandExecute(LayoutMode.FOUR_SPEAKER_MODE);
+                                                                    this.OnLayoutCommandExecute(LayoutMode.Four);
                                                                 }
                                                                 else
                                                                 {
-                                                                    this.OnLayoutCommandExecute(LayoutMode.FOUR_SPEAKER_MODE_LINEAR);
+                                                                    this.OnLayoutCommandExecute(LayoutMode.Four);
                                                                 }
                                                             }
                                                         }
@@ -724,20 +747,9 @@ namespace CalviVel.ViewModels.Video
         /// <returns></returns>
         private bool? IsSelfScreenShare()
         {
-            // Matches a VideoControlView whose first unit child is a ScreenSharingAreaControl with
-            // a DataContext of true. The (bool) cast throws if a matching control's DataContext is
-            // not a bool. The first match's IsPreview is returned.
-            return 
-                this.View
-                    .VideoDisplay
-                    .VideoPane
-                    .BoardsContainer
-                    .Children
-                    .OfType<CalviVel.Views.Video.VideoControl.VideoControlView>()
-                    .Where(f=>f.UnitAreaContainer.Children.Count > 0 && f.UnitAreaContainer.Children[0] is ScreenSharingAreaControl)
-                    .Where(f => (bool)f.ScreenSharingAreaControl.DataContext == true)
-                    .Select(f => f.ScreenSharingAreaControl.IsPreview)
-                    .FirstOrDefault();
+            // Null while nobody shares; else whether the shared session is this board's.
+            var shared = MeetingSessionManager.Current.ScreenShareSessionID;
+            return shared == null ? (bool?)null : shared == MeetingSessionManager.Current.SelfSession?.SessionId;
         }
         private void ProcessUIEvent(UIEventArgs e)
         {
@@ -745,6 +757,24 @@ namespace CalviVel.ViewModels.Video
             {
                 case Operations.CurrentMeetingEntered:
                     {
+                        UpdateStreams();
+                        break;
+                    }
+                case Operations.SwitchToVideoLayout:
+                    {
+                        NavigateLayout(e.LayoutMode + "LayoutView");
+                        break;
+                    }
+                case Operations.SwitchToPrevious:
+                case Operations.SwitchToNext:
+                    {
+                        SwitchPage(e.Operation == Operations.SwitchToNext ? 1 : -1);
+                        break;
+                    }
+                case Operations.ReduceVideoWindowWhenWhiteBoard:
+                    {
+                        // The whiteboard view takes the main region.
+                        Global.UnityContainer.Resolve<IRegionManager>().RequestNavigate(RegionNames.MainRegion, "InkView");
                         break;
                     }
                 case Operations.QueryLayout:
@@ -769,8 +799,8 @@ namespace CalviVel.ViewModels.Video
 
         }
         /// <summary>
-        /// Returns null when no menu item is checked. Layouts raised automatically that are not in
-        /// the menu, such as TWO_SPEAKER_MODE or the FOUR_SPEAKER modes, have no item to check.
+        /// Returns null when no menu item is checked. A layout raised automatically checks no
+        /// item.
         /// </summary>
         private LayoutMode? GetCurrentLayout()
         {
@@ -782,13 +812,64 @@ namespace CalviVel.ViewModels.Video
 
             return null;
         }
+        /// <summary>
+        /// A shared screen shows in the screen-share layout; otherwise the chosen layout shows the
+        /// members.
+        /// </summary>
         private void UpdateStreams()
         {
+            NavigateLayout(Global.instance().IsSharing() ? "ScreenShareLayoutView" : GetLayout() + "LayoutView");
+        }
+
+        /// <summary>
+        /// Shows the layout view in the layout region, and its cells then get the members of the
+        /// page shown.
+        /// </summary>
+        private void NavigateLayout(string view)
+        {
+            Global.UnityContainer.Resolve<IRegionManager>().RequestNavigate(RegionNames.VideoLayoutRegion, view);
+            Global.UnityContainer.Resolve<IEventAggregator>().GetEvent<AssignedSessionChangedEventArgs>()
+                .Publish(this, new AssignedSessionChangedEventArgs { Value = MeetingSessionManager.Current.SessionsSnap.FirstOrDefault() });
+        }
+
+        /// <summary>
+        /// Turns the layouts' page of members (by one, within the pages the members fill at the
+        /// chosen layout's size), then the cells get the members of that page.
+        /// </summary>
+        private void SwitchPage(int step)
+        {
+            int pageSize = Math.Max(1, (int)GetLayout());
+            int pages = Math.Max(1, (MeetingSessionManager.Current.SessionsSnap.Count() + pageSize - 1) / pageSize);
+            this.currentPageIndex = Math.Min(pages - 1, Math.Max(0, this.currentPageIndex + step));
+            var aggregator = Global.UnityContainer.Resolve<IEventAggregator>();
+            aggregator.GetEvent<UIEventArgs>().Publish(this, new UIEventArgs { Identity = CalviVel.Utility.Events.FirstPageSessionChanged, ValueGus = this.currentPageIndex + 1 });
+            aggregator.GetEvent<AssignedSessionChangedEventArgs>()
+                .Publish(this, new AssignedSessionChangedEventArgs { Value = MeetingSessionManager.Current.SessionsSnap.FirstOrDefault() });
+        }
+
+        /// <summary>Opens the members popup under the members button, or closes it.</summary>
+        private void ShowMembersPopup(bool show)
+        {
+            if (!show)
+            {
+                membersPopup?.Close();
+                return;
+            }
+            var button = View.btnMembers;
+            var corner = button.PointToScreen(new Point(button.ActualWidth, 0));
+            membersPopup = new MembersPopup
+            {
+                StartPosition = System.Windows.Forms.FormStartPosition.Manual,
+                Location = new System.Drawing.Point((int)corner.X, (int)corner.Y),
+                TargetControl = new System.Windows.Forms.Control { Height = (int)(button.PointToScreen(new Point(0, button.ActualHeight)).Y - corner.Y) },
+            };
+            membersPopup.FormClosed += delegate { IsMembersPopupOpened = false; };
+            membersPopup.Show();
         }
 
         /// <summary>
         /// Returns the first checked item in menu order. With none checked it falls back to
-        /// ONE_SPEAKER_MODE_9p, unlike GetCurrentLayout, which returns null.
+        /// Nine, unlike GetCurrentLayout, which returns null.
         /// </summary>
         private LayoutMode GetLayout()
         {
@@ -799,7 +880,7 @@ namespace CalviVel.ViewModels.Video
                     return this._LayoutDataModels[i].Layout;
                 }
             }
-            return LayoutMode.ONE_SPEAKER_MODE_9p;
+            return LayoutMode.Nine;
         }
 
         /// <summary>

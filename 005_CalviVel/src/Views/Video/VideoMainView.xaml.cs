@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using Microsoft.Practices.Prism.Regions;
 using CalviVel.ViewModels.Video;
-using Microsoft.Practices.Prism.Events;
 using VBoard.Events;
 
 namespace CalviVel.Views.Video
@@ -19,6 +17,7 @@ namespace CalviVel.Views.Video
 		{
 			this.InitializeComponent();
 			this.DataContext = vm;
+			vm.View = this;
 		}
 	}
 }
