@@ -822,11 +822,12 @@ namespace CalviVel.ViewModels.Video
         }
 
         /// <summary>
-        /// Shows the layout view in the layout region, and its cells then get the members of the
-        /// page shown.
+        /// Shows the layout view in the layout region, and its cells then get the members of its
+        /// first page.
         /// </summary>
         private void NavigateLayout(string view)
         {
+            this.currentPageIndex = 0;
             Global.UnityContainer.Resolve<IRegionManager>().RequestNavigate(RegionNames.VideoLayoutRegion, view);
             Global.UnityContainer.Resolve<IEventAggregator>().GetEvent<AssignedSessionChangedEventArgs>()
                 .Publish(this, new AssignedSessionChangedEventArgs { Value = MeetingSessionManager.Current.SessionsSnap.FirstOrDefault() });
