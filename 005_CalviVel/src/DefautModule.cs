@@ -29,18 +29,33 @@ namespace CalviVel {
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void Initialize() {
-            // Each view of a region is registered here by the issue that brings it in: VideoMainView
-            // with RegionNames.MainRegion and the layout views with RegionNames.VideoLayoutRegion
-            // (issue 13, video screens).
+            // The views of the regions: MenuView in RegionNames.MenuRegion; VideoMainView in
+            // RegionNames.MainRegion with the layout views in RegionNames.VideoLayoutRegion; InkView
+            // in RegionNames.MainRegion after the video view.
             this.regionViewRegistry.RegisterViewWithRegion(RegionNames.MenuRegion, typeof(CalviVel.Views.Menu.MenuView));
             // The pipe to the meeting process: PipeClient's static constructor starts it.
             System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(CalviVel.Pipe.PipeClient).TypeHandle);
             // The main form the create and join screens show a meeting in (issue 12).
             this.container.RegisterInstance<ViewModels.Toolbar.IMainForm>(new ViewModels.Toolbar.MainForm());
 
+            // The video meeting (issue 13): the live service the layouts play through and their
+            // event hub; the main video view as the main region's first view, so the shell shows
+            // it at start; the layouts its layout region navigates between.
+            this.container.RegisterInstance<VBoard.LiveService.ILiveService>(new VBoard.LiveService.LiveService());
+            this.container.RegisterInstance<VBoard.Events.IEventAggregator>(new VBoard.Events.LayoutEventAggregator());
+            this.regionViewRegistry.RegisterViewWithRegion(RegionNames.MainRegion, typeof(Views.Video.VideoMainView));
+            this.regionViewRegistry.RegisterViewWithRegion(RegionNames.VideoLayoutRegion, typeof(Views.Video.OneLayoutView));
+            this.regionViewRegistry.RegisterViewWithRegion(RegionNames.VideoLayoutRegion, typeof(Views.Video.TwoLayoutView));
+            this.regionViewRegistry.RegisterViewWithRegion(RegionNames.VideoLayoutRegion, typeof(Views.Video.ThreeLayoutView));
+            this.regionViewRegistry.RegisterViewWithRegion(RegionNames.VideoLayoutRegion, typeof(Views.Video.FourLayoutView));
+            this.regionViewRegistry.RegisterViewWithRegion(RegionNames.VideoLayoutRegion, typeof(Views.Video.SixLayoutView));
+            this.regionViewRegistry.RegisterViewWithRegion(RegionNames.VideoLayoutRegion, typeof(Views.Video.NineLayoutView));
+            this.regionViewRegistry.RegisterViewWithRegion(RegionNames.VideoLayoutRegion, typeof(Views.Video.SixteenLayoutView));
+            this.regionViewRegistry.RegisterViewWithRegion(RegionNames.VideoLayoutRegion, typeof(Views.Video.ScreenShareLayoutView));
+
             // The whiteboard: one view model for the program, which builds its view. The main
             // region shows the first view registered with it, so the video view, registered above
-            // it, shows at start; until then the whiteboard is the region's view.
+            // it, shows at start.
             this.container.RegisterSingleton<ViewModels.Ink.InkViewModel>();
             this.container.RegisterFactory<Views.Ink.InkView>(c => c.Resolve<ViewModels.Ink.InkViewModel>().View);
             this.regionViewRegistry.RegisterViewWithRegion(RegionNames.MainRegion, typeof(Views.Ink.InkView));
