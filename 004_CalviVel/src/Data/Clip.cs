@@ -64,20 +64,6 @@ namespace CalviVel.Data
                 }
             }
         }
-        /// <summary>
-        /// The background under the name the menu's background chooser uses.
-        /// </summary>
-        public BackgroundType BackgroundType
-        {
-            get { return Background; }
-            set { Background = value; }
-        }
-
-        public event EventHandler BackgroundTypeChanged
-        {
-            add { BackgroundChanged += value; }
-            remove { BackgroundChanged -= value; }
-        }
         private Guid _ID;
         /// <summary>
         /// 页面ID

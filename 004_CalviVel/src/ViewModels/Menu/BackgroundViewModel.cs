@@ -86,7 +86,7 @@ namespace CalviVel.ViewModels.Menu
                 var newValue = args.NewValue;
                 // Subscribe to the new clip before rechecking, so a background change on it after
                 // this point also updates the list.
-                newValue.BackgroundTypeChanged += OnActiveClipBackgroundChanged;
+                newValue.BackgroundChanged += OnActiveClipBackgroundChanged;
                 this.RecheckBackground(newValue);
             }
 
@@ -95,7 +95,7 @@ namespace CalviVel.ViewModels.Menu
                 var oldValue = args.OldValue;
                 // Detach from the old clip so its later background changes no longer move the
                 // checkmarks.
-                oldValue.BackgroundTypeChanged -= OnActiveClipBackgroundChanged;
+                oldValue.BackgroundChanged -= OnActiveClipBackgroundChanged;
             }
         }
 
@@ -124,7 +124,7 @@ namespace CalviVel.ViewModels.Menu
             // this runs.
             if (clip != null)
             {
-                BackgroundType type = clip.BackgroundType;
+                BackgroundType type = clip.Background;
                 // Exactly the entries whose Type equals the clip's type end up checked; with
                 // duplicate types, all of them are checked.
                 foreach (var model in this.Backgrounds)
@@ -156,7 +156,7 @@ namespace CalviVel.ViewModels.Menu
         {
             this._ClipManager.ActiveClipChanged += OnActiveClipChanged;
             // Needs ActiveClip to be non-null when this runs.
-            this._ClipManager.ActiveClip.BackgroundTypeChanged += OnActiveClipBackgroundChanged;
+            this._ClipManager.ActiveClip.BackgroundChanged += OnActiveClipBackgroundChanged;
         }
         #endregion
 
@@ -170,7 +170,7 @@ namespace CalviVel.ViewModels.Menu
                 {
                     // baseData is cast straight to BackgroundType, so a BackgroundSelected event
                     // must carry that type.
-                    clip.BackgroundType = (CalviVel.Data.BackgroundType)e.baseData;
+                    clip.Background = (CalviVel.Data.BackgroundType)e.baseData;
                 }
             }
         }
