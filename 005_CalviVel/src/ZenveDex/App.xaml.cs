@@ -33,6 +33,15 @@ namespace ZenveDex
         }
 
         /// <summary>
+        /// The whiteboard the toolbar draws its ruler on and closes the smart shapes of: the
+        /// program's one InkView (the container builds it with its InkViewModel).
+        /// </summary>
+        public static CalviVel.Views.Ink.InkView CurrentInkManager
+        {
+            get { return (CalviVel.Views.Ink.InkView)Global.UnityContainer.Resolve(typeof(CalviVel.Views.Ink.InkView), null); }
+        }
+
+        /// <summary>
         /// ParseArgs runs first so the language and the configuration sources exist before logging
         /// starts. The result of the single-instance check is not used here.
         /// </summary>

@@ -39,6 +39,24 @@ namespace CalviVel.ViewModels.Toolbar
             }
         }
 
+        private CalviVel.Controls.InkPad.StrokeEx.Color _commandParameter;
+
+        /// <summary>
+        /// The palette colour the command takes (InkPadCommands.Color runs the whiteboard's
+        /// ColorCommand with it).
+        /// </summary>
+        public CalviVel.Controls.InkPad.StrokeEx.Color CommandParameter
+        {
+            get
+            {
+                return this._commandParameter;
+            }
+            set
+            {
+                this._commandParameter = value;
+            }
+        }
+
         /// <summary>
         /// Raises no change notification, so toggling it in code will not update a bound check
         /// state.

@@ -107,16 +107,17 @@ namespace CalviVel.ViewModels.Toolbar
         #endregion
         #region Constructors
         /// <summary>
-        /// The palette and the thicknesses run the whiteboard's colour and thickness commands; black
-        /// and the thinnest line are checked at first.
+        /// The palette (the whiteboard's, each swatch in the colour the pen draws with) and the
+        /// thicknesses run the whiteboard's colour and thickness commands; the pen's first colour
+        /// (red) and width (8, InkCommand) are checked at first.
         /// </summary>
         public PenViewModel()
         {
-            Colors = new[] { System.Windows.Media.Colors.Black, System.Windows.Media.Colors.Red, System.Windows.Media.Colors.Blue, System.Windows.Media.Colors.Green, System.Windows.Media.Colors.Yellow, System.Windows.Media.Colors.White }
-                .Select((c, i) => new ColorDataModel { Command = InkPadCommands.Color, Color = new SolidColorBrush(c), IsChecked = i == 0 })
+            Colors = Enum.GetValues(typeof(CalviVel.Controls.InkPad.StrokeEx.Color)).Cast<CalviVel.Controls.InkPad.StrokeEx.Color>()
+                .Select(c => new ColorDataModel { Command = InkPadCommands.Color, CommandParameter = c, Color = new SolidColorBrush((System.Windows.Media.Color)ColorConverter.ConvertFromString(c.ToString())), IsChecked = c == CalviVel.Controls.InkPad.StrokeEx.Color.Red })
                 .ToList();
-            Thicknesses = new[] { 2.0, 4.0, 8.0 }
-                .Select((t, i) => new ThicknessDataModel { Command = InkPadCommands.Thickness, Thickness = t, Enabled = true, IsChecked = i == 0 })
+            Thicknesses = new[] { 2, 4, 8 }
+                .Select(t => new ThicknessDataModel { Command = InkPadCommands.Thickness, Thickness = t, CommandParameter = t, Enabled = true, IsChecked = t == 8 })
                 .ToList();
             RegisterEvent();
         }

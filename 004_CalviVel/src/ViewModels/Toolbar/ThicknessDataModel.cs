@@ -38,6 +38,23 @@ namespace CalviVel.ViewModels.Toolbar
                 this.thickness = value;
             }
         }
+        private int commandParameter;
+
+        /// <summary>
+        /// The width the command takes (InkPadCommands.Thickness runs the whiteboard's
+        /// ThicknessCommand with an Int32).
+        /// </summary>
+        public int CommandParameter
+        {
+            get
+            {
+                return this.commandParameter;
+            }
+            set
+            {
+                this.commandParameter = value;
+            }
+        }
         private bool _IsChecked;
         public bool IsChecked
         {

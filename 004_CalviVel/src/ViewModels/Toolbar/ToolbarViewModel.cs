@@ -305,12 +305,22 @@ namespace CalviVel.ViewModels.Toolbar
                 // Lock canvas changes are received but take no action here.
                 case UIEventType.IsLockCanvasChanged:
                     break;
-                // The ruler shows while it is the tool.
+                // The pen puts the board back to ink (InkCommand: the pen's colour, width 8); the
+                // ruler shows while it is the tool.
                 case UIEventType.PenMode:
                     if (e.ToolType == ToolType.Ruler)
                     {
                         AddRuler();
                     }
+                    else if (e.ToolType == ToolType.Pen)
+                    {
+                        InkPadCommands.Ink.Execute(null, View);
+                    }
+                    break;
+                // The eraser starts as the point eraser, the choice its popup shows checked.
+                case UIEventType.PointEraserMode:
+                    EraserViewModel.PointEraser.IsChecked = true;
+                    InkPadCommands.PointEraser.Execute(e.Parameter, View);
                     break;
                 default:
                     break;

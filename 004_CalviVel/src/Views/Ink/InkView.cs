@@ -15,6 +15,7 @@ namespace CalviVel.Views.Ink
 
             InitializeComponent();
             BindCommands(model);
+            AddToolbar();
         }
         private void InkView_Loaded(object sender, RoutedEventArgs e)
         {
