@@ -314,6 +314,18 @@ namespace CalviVel.Data
 
         #endregion
 
+        /// <summary>
+        /// The program's settings (the document toolbar reads Setting.AppSetting.IsDebugApp).
+        /// </summary>
+        public static class Setting
+        {
+            public static class AppSetting
+            {
+                /// <summary>Whether this is a debug build of the program (shows every function).</summary>
+                public static bool IsDebugApp { get; set; }
+            }
+        }
+
 
 
         /// <summary>

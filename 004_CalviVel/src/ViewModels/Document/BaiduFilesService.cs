@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using RestSharp;
-using VPCommonTools;
-using VPMeetings.Utils;
 
 namespace CalviVel.ViewModels.Document
 {

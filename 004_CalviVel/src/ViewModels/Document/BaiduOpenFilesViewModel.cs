@@ -9,25 +9,11 @@ using log4net;
 using Microsoft.Practices.Prism.ViewModel;
 using RestSharp;
 using CalviVel.Controls.Commands;
-using VBoard.Helpers;
 using VBoard.Models;
-using VBoard.Properties;
-using VBoard.Config;
-using CalviVel.Controls.U3dPlayer;
 
 using CalviVel.Views.Document;
-using VPCommonTool.Utils;
-using VBoard.Mediators;
-using VBoard.Managers;
-using CalviVel.ViewModels.UserControls;
-using VBoard.Command;
 using CalviVel.Controls;
-using VBoard.Common;
-using VBoard.Library;
 
-using VPCommonTool.WinNativeApi;
-using BaiduFilesService;
-using VPCommonTool.RestApi;
 
 namespace CalviVel.ViewModels.Document
 {

@@ -5,12 +5,8 @@ using System.Windows;
 using System.Windows.Input;
 using log4net;
 using Microsoft.Practices.Prism.ViewModel;
-using VBoard.Config;
 using CalviVel.Controls.Commands;
-using VBoard.Helpers;
 using VBoard.Models;
-using VBoard.Properties;
-using VBoard.RestApi;
 
 namespace CalviVel.ViewModels.Document
 {

@@ -8,8 +8,6 @@ using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.Prism.ViewModel;
 using CalviVel.Data;
 using VBoard.Events;
-using VBoard.Events.Document;
-using VBoard.Properties;
 using CalviVel.ViewModels.Document;
 using VPCommonTool;
 using CalviVel.Controls.Commands;
@@ -17,7 +15,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Interop;
 using System.Net.Sockets;
 using CalviVel.Views;
-using VBoard.Local;
 using CalviVel.Views.Document;
 using VBoard.Utils;
 

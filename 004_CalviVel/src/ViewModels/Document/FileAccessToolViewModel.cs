@@ -1,11 +1,10 @@
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
+using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.ViewModel;
-using CalviVel.Common.Topic;
 using CalviVel.Events;
 using CalviVel.Utility;
 using CalviVel.ViewModels.Toolbar;
-using CalviVel.Model;
 using System;
 using InkPad.Common;
 
@@ -27,17 +26,17 @@ namespace CalviVel.ViewModels.Document
         private CreateMeetingExViewModel _CreateMeetingViewModel;
         private JoinMeetingViewExViewModel _JoinMeetingViewModel;
         /// <summary>
-        /// The getter always returns false and the setter discards the value, so this property
-        /// never changes and raises no notification.
+        /// Kept in _IsLockCanvas; raises no notification (IsLockCanvasData does).
         /// </summary>
         public bool IsLockCanvas
         {
             get
             {
-                return false;
+                return _IsLockCanvas;
             }
             set
             {
+                _IsLockCanvas = value;
             }
         }
 
@@ -167,6 +166,9 @@ namespace CalviVel.ViewModels.Document
         public FileAccessToolViewModel()
         {
             ServiceLocator.Current.GetInstance<IEventAggregator>().GetEvent<UIEvent>().Subscribe((x => this.OnUIEvent(x)));
+            this.RaiseDocumentPopup = new DelegateCommand(RaiseDocumentPopuo);
+            this.LockCanvasCommand = new DelegateCommand(LockCanvas);
+            this.CreateMeetingViewModel = new CreateMeetingExViewModel();
         }
 
         private void OnUIEvent(UIEventArgs e)
@@ -179,8 +181,7 @@ namespace CalviVel.ViewModels.Document
             }
         }
         /// <summary>
-        /// Because IsLockCanvas always reads false, this sets IsLockCanvasData to true on every
-        /// call rather than flipping it.
+        /// Flips the lock and copies it to IsLockCanvasData.
         /// </summary>
         private void LockCanvas()
         {
@@ -198,8 +199,7 @@ namespace CalviVel.ViewModels.Document
                 this.IsJoinMeetingViewOpend = false;
 
             // On opening, the count is set to 2 and the conference number is copied from the
-            // global meeting number. CreateMeetingViewModel must already be assigned or this
-            // throws.
+            // global meeting number. CreateMeetingViewModel is made in the constructor.
             if (!this.IsCreateMeetingViewOpend)
             {
                 this.CreateMeetingViewModel.CenterViewOpendCount = 2;

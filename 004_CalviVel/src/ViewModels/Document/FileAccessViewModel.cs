@@ -5,21 +5,15 @@ using System.Windows.Markup;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.ViewModel;
-using Microsoft.Practices.ServiceLocation;
-using CalviVel.Common.Topic;
+using CommonServiceLocator;
 using CalviVel.Controls.Commands;
 using CalviVel.Events;
-using CalviVel.Framework;
-using CalviVel.Events.Windows;
-using CalviVel.ServiceAgent;
 using CalviVel.Utility;
 using CalviVel.ViewModels.Toolbar;
 using CalviVel.Views.Document;
 using CalviVel.Views.Meeting;
 using InkPad.Common;
-using CalviVel.Model;
 using CalviVel.ViewModels.Video;
-using CalviVel.Views.Defined;
 using System.Windows.Controls;
 
 namespace CalviVel.ViewModels.Document

@@ -2,24 +2,9 @@ using System.Windows;
 using System.Windows.Input;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.Prism.ViewModel;
-using Microsoft.Practices.ServiceLocation;
 using CalviVel.Controls;
-using CalviVel.Utility.NetBoard;
 using CalviVel.Views.Document;
-using CalviVel.Views.MaterialManageView;
-using CalviVel.Views.Upload;
-using VP.Client.Entity;
-using VBoard.Document.Share;
-using VBoard.Externals;
-using VBoard.Document.Encrypt;
-using VBoard.Document;
-using VBoard.R.Strings;
 using CalviVel.Utility;
-using VBoard.Document.Local;
-using VBoard.Document.Baidu;
-using VPCommonTool.MessageBox;
-using CalviVel.Utility.Directory;
-using VBoard.Trace;
 
 namespace CalviVel.ViewModels.Document
 {

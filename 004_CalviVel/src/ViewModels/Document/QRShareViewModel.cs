@@ -6,15 +6,10 @@ using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.ViewModel;
 using CalviVel.Controls.Commands;
 using CalviVel.Data;
-using VBoard.Local;
-using CalviVel.Data.Meeting;
 using VPCommonTool;
-using VBoard.Local.InkUtils;
 using VBoard.Utils;
 using InkPad.Protocol;
-using VPMeetings.Providers;
 using VBoard.Events;
-using VBoard.Events.Document;
 
 namespace CalviVel.ViewModels.Document
 {

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using CalviVel.Controls.Commands;
 using CalviVel.Views.Document;
-using VBoard.Events.Document;
 using VBoard.Utils;
 
 namespace CalviVel.ViewModels.Document

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using CalviVel.Controls.Commands;
 using CalviVel.Views.Document;
-using VBoard.Events.Document;
 using System.Collections.Specialized;
 using CalviVel.Data;
 using VBoard.Utils;

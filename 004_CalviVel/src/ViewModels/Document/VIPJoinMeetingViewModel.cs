@@ -1,4 +1,3 @@
-using InkPad.Protocol.RR;
 using Microsoft.Practices.Prism.ViewModel;
 using System;
 using System.Collections.Generic;
@@ -7,19 +6,12 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Microsoft.Practices.Prism.Regions;
-using VBoard.Commands;
-using VBoard.Control;
-using VBoard.Control.UserControls;
 using CalviVel.Data;
 using VBoard.Models;
-using VBoard.Navigation;
-using VBoard.Properties;
 using CalviVel.ViewModels.Document;
 using CalviVel.Views.Document;
 using CalviVel.Views.Meeting;
 using CalviVel.ViewModels.Meeting;
-using CalviVel.ViewModels.Main;
-using CalviVel.Views.Main;
 
 namespace CalviVel.ViewModels.Document
 {

@@ -3,11 +3,9 @@ using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.Prism.ViewModel;
 using CalviVel.Controls.Commands;
-using VBoard.Interface.MMLogin;
 using Microsoft.Practices.Prism;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using VBoard.Meeting.Common.Event;
 
 namespace CalviVel.ViewModels.Document
 {

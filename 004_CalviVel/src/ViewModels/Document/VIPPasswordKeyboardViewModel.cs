@@ -2,7 +2,6 @@ using System.Windows.Input;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.ViewModel;
 using CalviVel.Controls.Commands;
-using VBoard.Interface.MMLogin;
 using Microsoft.Practices.Prism;
 
 namespace CalviVel.ViewModels.Document

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using VBoard.Events;
-using VBoard.Services;
 using System.Runtime.CompilerServices;
 
 namespace CalviVel.Views.Document

@@ -1,9 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using VBoard.Events;
-using VBoard.Services;
 using System.Runtime.CompilerServices;
-using VBoard.Controllers;
 using CalviVel.Controls;
 using CalviVel.ViewModels.Document;
 
@@ -17,6 +15,7 @@ namespace CalviVel.Views.Document
         public FileAccessToolView(CalviVel.ViewModels.Document.FileAccessToolViewModel model)
         {
             this.InitializeComponent();
+            this.DataContext = model;
         }
     }
 }

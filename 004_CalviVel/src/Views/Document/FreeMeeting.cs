@@ -15,14 +15,11 @@ using RestSharp;
 using CalviVel.ViewModels;
 using CalviVel.Controls.Commands;
 using System.Threading;
-using VBoard.Services;
-using VBoard.Controllers;
 using System.Configuration;
 using VBoard.Models;
 using CalviVel.ViewModels.Meeting;
 using CalviVel.Controls;
 using VBoard.Events;
-using VBoard.Properties;
 using Newtonsoft.Json;
 using System.Runtime.CompilerServices;
 
