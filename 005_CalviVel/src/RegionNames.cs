@@ -7,6 +7,8 @@ namespace CalviVel {
         /// </summary>
         public static string MainRegion;
         public const string VideoLayoutRegion = "VideoLayoutRegion";
+        /// <summary>The region of a document tab that shows its panels (save, open, recent, share).</summary>
+        public const string TabContentRegion = "TabContentRegion";
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         static RegionNames() {

@@ -8,13 +8,16 @@ using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.Prism.ViewModel;
 using CalviVel.Data;
 using VBoard.Events;
+using VBoard.Events.Document;
 using CalviVel.ViewModels.Document;
 using VPCommonTool;
+using CalviVel.Controls;
 using CalviVel.Controls.Commands;
 using System.Windows.Controls.Primitives;
 using System.Windows.Interop;
 using System.Net.Sockets;
 using CalviVel.Views;
+using VBoard.Local;
 using CalviVel.Views.Document;
 using VBoard.Utils;
 

@@ -6,10 +6,12 @@ using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.ViewModel;
 using CalviVel.Controls.Commands;
 using CalviVel.Data;
+using VBoard.Local;
 using VPCommonTool;
 using VBoard.Utils;
 using InkPad.Protocol;
 using VBoard.Events;
+using VBoard.Events.Document;
 
 namespace CalviVel.ViewModels.Document
 {

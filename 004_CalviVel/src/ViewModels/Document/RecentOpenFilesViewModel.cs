@@ -3,8 +3,10 @@ using System;
 using System.Windows;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using CalviVel.Controls;
 using CalviVel.Controls.Commands;
 using CalviVel.Views.Document;
+using VBoard.Events.Document;
 using VBoard.Utils;
 
 namespace CalviVel.ViewModels.Document
@@ -54,17 +56,16 @@ namespace CalviVel.ViewModels.Document
                 Constant c = new Constant(recentFile);
                 if (c.ReadRecentFiles().Find(f => f.Name == fileName) == null)
                 {
-                    // With items already shown, the list reloads right away. When it is empty, the
-                    // reload is handed to RecentFileChanged subscribers instead. In both cases the
-                    // reload runs before UPDateRecentFiles, so the entry written below may not
-                    // appear until the next reload.
-                    if (HasData) reset();
-                    else EventAggregatorWrap.GetEvent<RecentFileChanged>().Publish(reset);
                     c.UPDateRecentFiles(new RecentFile()
                     {
                         Name = fileName,
                         Time = DateTime.Now.ToString("yyyy-MM-dd")
                     });
+                    // With items already shown, the list reloads right away. When it is empty, the
+                    // reload is handed to RecentFileChanged subscribers instead. Both run after
+                    // UPDateRecentFiles, so the new entry shows.
+                    if (HasData) reset();
+                    else EventAggregatorWrap.GetEvent<RecentFileChanged>().Publish(reset);
                 }
             }
         }

@@ -2,8 +2,10 @@ using Microsoft.Practices.Prism.ViewModel;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using CalviVel.Controls;
 using CalviVel.Controls.Commands;
 using CalviVel.Views.Document;
+using VBoard.Events.Document;
 using System.Collections.Specialized;
 using CalviVel.Data;
 using VBoard.Utils;
@@ -40,7 +42,7 @@ namespace CalviVel.ViewModels.Document
         #region 直接操作UI本身的函数实现
 
         /// <summary>
-        /// Adds dir only when no stored entry has that exact Name. The reload runs before the
+        /// Adds dir only when no stored entry has that exact Name. The reload runs after the
         /// write, through the same HasData split as the recent-files list.
         /// </summary>
         private void SaveRecentDirectory(string dir)
@@ -53,13 +55,13 @@ namespace CalviVel.ViewModels.Document
                 Constant c = new Constant(databasefile);
                 if (c.ReadRecentDirectors().Find(f => f.Name == dir) == null)
                 {
-                    if (HasData) reset();
-                    else EventAggregatorWrap.GetEvent<RecentFileChanged>().Publish(reset);
                     c.UPDateRecentDirectors(new RecentFile()
                     {
                         Name = dir,
                         Time = DateTime.Now.ToString("yyyy-MM-dd")
                     });
+                    if (HasData) reset();
+                    else EventAggregatorWrap.GetEvent<RecentFileChanged>().Publish(reset);
                 }
             }
         }

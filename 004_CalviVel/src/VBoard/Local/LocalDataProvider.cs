@@ -1,0 +1,38 @@
+// Stands in for the document host's local data (gaps/004-docs.md G4, G6: LocalDataProvider), written
+// from the calls of the save, share and cloud-meeting panels: the cloud-meeting page (a local HTML
+// file in place of the web page), the share plug-in, and the meeting shared by QR code.
+namespace VBoard.Local
+{
+    using System;
+    using System.IO;
+    using CalviVel.Data;
+
+    public class LocalDataProvider
+    {
+        private static readonly LocalDataProvider instance = new LocalDataProvider();
+
+        /// <summary>The one provider; the caller's name is only for the log.</summary>
+        public static LocalDataProvider CreateInstance(string caller)
+        {
+            CalviVel.Utility.LogFactory.Log.Debug("LocalDataProvider: " + caller);
+            return instance;
+        }
+
+        public static LocalDataProvider CreateInstance()
+        {
+            return instance;
+        }
+
+        /// <summary>
+        /// The page of a document kind. The cloud meeting's page is a local HTML file (its stand-in),
+        /// written to the temp folder and opened with the data as its fragment (#VIP, #Free).
+        /// </summary>
+        public string UrlByDocumentType(DocumentType type, string[] data, bool isMapRead)
+        {
+            string file = Path.Combine(Path.GetTempPath(), "CalviVel." + type + ".html");
+            File.WriteAllText(file, "<!DOCTYPE html><html><head><meta charset=\"utf-8\"><title>" + type + "</title></head>"
+                + "<body><script>document.write(location.hash.substring(1));</script></body></html>");
+            return new Uri(file).AbsoluteUri + "#" + string.Join(",", data) + (isMapRead ? ",MapRead" : "");
+        }
+    }
+}

@@ -1,0 +1,26 @@
+// Helpers the recent-file panels call (gaps/004-docs.md G5), written from their calls.
+namespace VBoard.Utils
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Linq;
+    using CalviVel.Utility;
+
+    /// <summary>Debug.Error(sender, category, message): an error line in the program's log.</summary>
+    public static class Debug
+    {
+        public static void Error(object sender, string category, string message)
+        {
+            LogFactory.Log.Error(string.Format("{0} [{1}] {2}", sender == null ? "" : sender.GetType().Name, category, message));
+        }
+    }
+
+    public static class ListExtensions
+    {
+        /// <summary>The list's items converted one by one, in order.</summary>
+        public static TResult[] ToArray<T, TResult>(this List<T> list, Func<T, TResult> convert)
+        {
+            return list.Select(convert).ToArray();
+        }
+    }
+}
