@@ -2,10 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using RestSharp;
+using VPMeetings.Utils;
 
 namespace CalviVel.ViewModels.Document
 {
-    public class BaiduFilesService
+    public partial class BaiduFilesService
     {
         private static string appCallbackUrl = string.Empty;
         private static string url_template =
@@ -29,6 +30,8 @@ namespace CalviVel.ViewModels.Document
             {
                 appCallbackUrl = callbackUrl;
             }
+            // The sign-in page is the Netdisk stand-in's (FilesService) unless the configuration names one.
+            url_template = System.Configuration.ConfigurationManager.AppSettings["BaiduAuthorizeUrl"] ?? FilesService.SignInPageUrl;
         }
 
         public static string Url { get { return url_template; } }
@@ -65,9 +68,18 @@ namespace CalviVel.ViewModels.Document
             token = String.Empty;
         }
 
+        /// <summary>The signed-in user's name and picture (also kept in DisplayName and HeadImage).</summary>
         public UserInfo GetUserInfo(string token)
         {
-            return null;
+            var request = new RestRequest(ApiHelper.UrlUserInfo);
+            request.AddQueryParameter(ApiHelper.ArAccessToken, token);
+            var info = client.Execute<UserInfo>(request).Data;
+            if (info != null && info.errno == 0)
+            {
+                HeadImage = info.avatar_url;
+                DisplayName = info.baidu_name;
+            }
+            return info;
         }
 
         public class CreateInfo
@@ -126,14 +138,9 @@ namespace CalviVel.ViewModels.Document
                 md5List.Add(md5);
             }
 
-            var preCreateRequest = new RestRequest(ApiHelper.UrlFilePrecreate);
-
-            var url = ApiHelper.UrlFileList;
-            var localfile = localfileName;
-            url = new Uri(new Uri(url), localfile).ToString();
-
-
-            preCreateRequest.AddQueryParameter(ApiHelper.ArPath, url);
+            // localfileName is the file's Netdisk path; precreate, the parts and create are POSTs.
+            var preCreateRequest = new RestRequest(ApiHelper.UrlFilePrecreate, Method.POST);
+            preCreateRequest.AddParameter(ApiHelper.ArPath, localfileName);
             preCreateRequest.AddParameter(ApiHelper.ArAutoinit, "1");
             preCreateRequest.AddParameter(ApiHelper.ArIsdir, "0");
             preCreateRequest.AddParameter(ApiHelper.ArRtype, "1");
@@ -167,13 +174,15 @@ namespace CalviVel.ViewModels.Document
                     var part = new byte[read];
                     Array.Copy(buffer, part, read);
 
-                    var request = new RestRequest(ApiHelper.UrlPcsRest1);
-                    request.AddHeader(ApiHelper.HtContentType, "application/x-www-form-urlencoded");
+                    var request = new RestRequest(ApiHelper.UrlPcsRest1, Method.POST);
                     request.AddQueryParameter(ApiHelper.ArMethod, ApiHelper.MdUpload);
+                    request.AddQueryParameter(ApiHelper.ArType, "tmpfile");
+                    request.AddQueryParameter(ApiHelper.ArPath, localfileName);
+                    request.AddQueryParameter(ApiHelper.ArUploadid, info.uploadid);
                     // The part sequence number starts at zero and indexes into md5List, which ties
                     // each uploaded part to its precomputed hash.
                     request.AddQueryParameter(ApiHelper.ArPartseq, offset.ToString());
-                    request.AddBody(part);
+                    request.AddFile("file", part, Path.GetFileName(fileName));
 
                     // Parts are sent one at a time, each waiting for its reply, and the first
                     // failing part stops the upload with the rest unsent.
@@ -194,7 +203,21 @@ namespace CalviVel.ViewModels.Document
                     }
                 }
 
+                // The parts become the file once create names the upload and its block list.
+                var createRequest = new RestRequest(ApiHelper.UrlFileCreate, Method.POST);
+                createRequest.AddParameter(ApiHelper.ArPath, localfileName);
+                createRequest.AddParameter(ApiHelper.ArSize, fs.Length);
+                createRequest.AddParameter(ApiHelper.ArIsdir, "0");
+                createRequest.AddParameter(ApiHelper.ArRtype, "1");
+                createRequest.AddParameter(ApiHelper.ArUploadid, info.uploadid);
+                createRequest.AddParameter(ApiHelper.ArBlockList, Json.Serialize(md5List));
                 fs.Close();
+                var created = client.Execute<CreateInfo>(createRequest).Data;
+                if (created == null || created.errno != 0)
+                {
+                    error(ApiHelper.ErrorCode(created == null ? -2 : created.errno));
+                    return;
+                }
                 success();
             });
         }
@@ -234,9 +257,36 @@ namespace CalviVel.ViewModels.Document
             client.ExecuteAsync<FileInfo>(request, callback);
         }
 
+        /// <summary>
+        /// Downloads the link (with the token) into the file, telling (bytes so far, total) as it
+        /// goes; false, after error, when it fails.
+        /// </summary>
         public bool download(string dlink, string fileName, System.Action<int, int> progress = null, System.Action<string> error = null)
         {
-            return true;
+            try
+            {
+                var request = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(dlink + (dlink.Contains("?") ? "&" : "?") + ApiHelper.ArAccessToken + "=" + token);
+                request.UserAgent = "pan.baidu.com";
+                using (var response = request.GetResponse())
+                using (var input = response.GetResponseStream())
+                using (var output = File.Create(fileName))
+                {
+                    var buffer = new byte[81920];
+                    int total = (int)response.ContentLength, done = 0, read;
+                    while ((read = input.Read(buffer, 0, buffer.Length)) > 0)
+                    {
+                        output.Write(buffer, 0, read);
+                        done += read;
+                        progress?.Invoke(done, total);
+                    }
+                }
+                return true;
+            }
+            catch (Exception ex)
+            {
+                error?.Invoke(ex.Message);
+                return false;
+            }
         }
 
         public class FileInfo
@@ -251,7 +301,9 @@ namespace CalviVel.ViewModels.Document
 
                 public long server_mtime { get; set; }
 
-                public bool isdir { get; set; }
+                public int isdir { get; set; }
+
+                public string md5 { get; set; }
 
                 public long size { get; set; }
 

@@ -6,13 +6,19 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Input;
 using log4net;
+using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.ViewModel;
 using RestSharp;
 using CalviVel.Controls.Commands;
+using CalviVel.Properties;
 using VBoard.Models;
+using VBoard.Config;
 
 using CalviVel.Views.Document;
+using ZenveDex;
 using CalviVel.Controls;
+using static CalviVel.ViewModels.Document.BaiduFilesService;
+using VPCommonTool.RestApi;
 
 
 namespace CalviVel.ViewModels.Document
@@ -130,7 +136,7 @@ namespace CalviVel.ViewModels.Document
         {
             get
             {
-                return true;
+                return BaiduFilesService.Instance.HasLogin();
             }
         }
         public ICommand BackCommand
@@ -233,9 +239,9 @@ namespace CalviVel.ViewModels.Document
                         {
                             if (errorCode == 0)
                             {
-                                // The completion callback builds its lists from info.list, the
-                                // first page, not from entries returned by GetFilesListAll.
-                                foreach (var f in info.list)
+                                // The completion callback builds its lists from every entry
+                                // (TotalCount of them), not only the first page.
+                                foreach (var f in ((BaiduFilesService.FilesService)fs).GetFilesList("", shoulNav, "time", "desc", 1, 0, info.TotalCount, null).First().list)
                                 {
                                     Application.Current.Dispatcher.Invoke(new Action(() =>
                                     {

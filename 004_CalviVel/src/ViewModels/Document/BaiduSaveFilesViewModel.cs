@@ -6,13 +6,23 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Input;
 using log4net;
+using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.ViewModel;
 using RestSharp;
 using CalviVel.Controls.Commands;
+using CalviVel.Properties;
+using VBoard.Helpers;
 using VBoard.Models;
+using VBoard.Config;
 
 using CalviVel.Views.Document;
+using ZenveDex;
+using VBoard.Mediators;
+using CalviVel.ViewModels.UserControls;
 using CalviVel.Controls;
+using VBoard.Common;
+using static CalviVel.ViewModels.Document.BaiduFilesService;
+using VPCommonTool.RestApi;
 
 
 namespace CalviVel.ViewModels.Document
@@ -165,7 +175,7 @@ namespace CalviVel.ViewModels.Document
         {
             get
             {
-                return true;
+                return BaiduFilesService.Instance.HasLogin();
             }
         }
         public ICommand BackCommand
@@ -200,15 +210,14 @@ namespace CalviVel.ViewModels.Document
         }
 
         /// <summary>
-        /// The folder path is built by joining every difDir entry without a separator, so the
-        /// entries must carry their own slashes.
+        /// The folder listed is the last difDir entry (a full path).
         /// </summary>
         protected override void GetFiles(string searchText)
         {
             var path = "";
             foreach(var item in difDir)
             {
-                path += item;
+                path = item;
             }
             ((BaiduFilesService.FilesService)fs).CreateFile((response, state) => 
             {

@@ -1,11 +1,15 @@
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using log4net;
+using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.ViewModel;
+using CalviVel.Controls;
 using CalviVel.Controls.Commands;
+using CalviVel.Properties;
 using VBoard.Models;
 
 namespace CalviVel.ViewModels.Document
@@ -112,7 +116,8 @@ namespace CalviVel.ViewModels.Document
         }
         /// <summary>
         /// Current is set before the null check, so navigating to null leaves no selection and an
-        /// empty list, and nothing is fetched.
+        /// empty list, and nothing is fetched. A Netdisk file is opened (OpenFile) rather than
+        /// listed; a folder's path is pushed onto difDir, whose last entry GetFiles lists.
         /// </summary>
         private void Navigate(FileModel dir, string searchText)
         {
@@ -124,8 +129,67 @@ namespace CalviVel.ViewModels.Document
             {
                 return;
             }
+            if (IsBaidu && !dir.IsPath && dir.Path != "/")
+            {
+                OpenFile(dir);
+                return;
+            }
+            difDir.Add(dir.Path);
             GetFiles(searchText);
         }
+
+        #region What the Netdisk panels share (gaps/004-docs.md G3)
+
+        /// <summary>The Netdisk service (a BaiduFilesService.FilesService) once signed in.</summary>
+        protected object fs;
+
+        protected bool IsBaidu;
+
+        /// <summary>The folders navigated into, by full path; the last is the one shown.</summary>
+        protected List<string> difDir = new List<string>();
+
+        private double _ProgressTotal;
+        private double _ProgressCurrent;
+
+        public double ProgressTotal
+        {
+            get { return _ProgressTotal; }
+        }
+
+        public double ProgressCurrent
+        {
+            get { return _ProgressCurrent; }
+        }
+
+        /// <summary>A long listing's progress; (0, 0) when it is over.</summary>
+        protected void SetProgressInfo(double total, double current)
+        {
+            _ProgressTotal = total;
+            _ProgressCurrent = current;
+            RaisePropertyChanged("ProgressTotal");
+            RaisePropertyChanged("ProgressCurrent");
+        }
+
+        protected void ShowMessage(string message)
+        {
+            Application.Current.Dispatcher.Invoke(new System.Action(() => PopupMessage.Popup(message)));
+        }
+
+        /// <summary>Opens a chosen Netdisk file; the panels that open files override it.</summary>
+        protected virtual void OpenFile(FileModel file)
+        {
+        }
+
+        protected static class file_type
+        {
+            /// <summary>True for a path without a file suffix (a folder).</summary>
+            public static bool IsNotPathType(string path)
+            {
+                return string.IsNullOrEmpty(System.IO.Path.GetExtension(path));
+            }
+        }
+
+        #endregion
 
         protected abstract void GetFiles(string searchText);
 

@@ -1,8 +1,11 @@
+using System;
 using System.Windows;
 using System.Windows.Input;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.Prism.ViewModel;
 using CalviVel.Controls;
+using CalviVel.Controls.Commands;
+using VBoard.Events.Document;
 using CalviVel.Views.Document;
 using CalviVel.Utility;
 
@@ -36,6 +39,25 @@ namespace CalviVel.ViewModels.Document
         /// <param name="e"></param>
         private void OnViewLoaded(object sender, RoutedEventArgs e)
         {
+            GlobalValues.CurrentTab.ViewContainer.ChangeContentHeightToTabHeight();
+        }
+
+        private Window _Wnd;
+
+        /// <summary>
+        /// The window that shows the Netdisk panels; a new one is made after it closed.
+        /// </summary>
+        public Window Wnd
+        {
+            get
+            {
+                if (_Wnd == null)
+                {
+                    _Wnd = new Window { Width = 800, Height = 600, Title = "百度网盘", WindowStartupLocation = WindowStartupLocation.CenterScreen };
+                    _Wnd.Closed += (s, e) => _Wnd = null;
+                }
+                return _Wnd;
+            }
         }
 
         #endregion
@@ -57,6 +79,34 @@ namespace CalviVel.ViewModels.Document
         /// </summary>
         private void InitCommands()
         {
+            //最近打开的文件
+            RecentCommand = new DefaultCommand(o =>
+            {
+                ((DefaultTabViewModel)GlobalValues.CurrentTab.TabViewModel).TabViewView.RegionManager.RequestNavigate(RegionNames.TabContentRegion,
+                                                                                                     NavigateURI.RECENT_OPEN_FILES);
+                if (o is TabItemEx)
+                    GlobalValues.CurrentTab = (TabItemEx)o;
+            });
+            //网盘文件
+            BaiduCommand = new DefaultCommand(o =>
+            {
+                if (o is TabItemEx)
+                    GlobalValues.CurrentTab = (TabItemEx)o;
+                Wnd.Content = new BaiduOpenFilesViewModel().View;
+                Wnd.Show();
+            });
+            //本地文件
+            LocalCommand = new DefaultCommand(o =>
+            {
+                if (o is TabItemEx)
+                    GlobalValues.CurrentTab = (TabItemEx)o;
+                Microsoft.Win32.OpenFileDialog dlg = new Microsoft.Win32.OpenFileDialog { Filter = FileFilters.SAVE_FILTER };
+                if (dlg.ShowDialog(Window.GetWindow(View)) == true)
+                {
+                    GlobalValues.CurrentTab.BoardView.OpenFile(dlg.FileName);
+                    SaveRecentFile(dlg.FileName);
+                }
+            });
         }
 
         /// <summary>
@@ -85,6 +135,21 @@ namespace CalviVel.ViewModels.Document
         /// <param name="fileName"></param>
         private void SaveRecentFile(string fileName)
         {
+            string recentFile = GlobalValues.ConstantXmlPath;
+            if (recentFile == null) PopupMessage.Popup("", "无效的文件路径: " + fileName);
+            else
+            {
+                Constant c = new Constant(recentFile);
+                if (c.ReadRecentFiles().Find(f => f.Name == fileName) == null)
+                {
+                    c.UPDateRecentFiles(new RecentFile()
+                    {
+                        Name = fileName,
+                        Time = DateTime.Now.ToString("yyyy-MM-dd")
+                    });
+                    EventAggregatorWrap.GetEvent<RecentFileChanged>().Publish(null);
+                }
+            }
         }
 
         #endregion

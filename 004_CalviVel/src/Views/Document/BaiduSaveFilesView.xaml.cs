@@ -2,6 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using VBoard.Events;
+using VBoard.Services;
 using System.Runtime.CompilerServices;
 
 namespace CalviVel.Views.Document
@@ -18,6 +19,16 @@ namespace CalviVel.Views.Document
         {
             this.viewModel = viewModel;
             this.InitializeComponent();
+            this.DataContext = viewModel;
+            // The Netdisk's sign-in page; it comes back with the token (WebView_Navigated).
+            this.Loaded += (s, e) => webView.Navigate(string.Format(ViewModels.Document.BaiduFilesService.Url, VBoard.Config.ClientSetting.BaiduAppKey));
+        }
+
+        /// <summary>Choosing a folder in the list of save folders lists it.</summary>
+        private void Directories_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (directories.SelectedItem != null)
+                viewModel.SelectCommand.Execute(directories.SelectedItem);
         }
 
         private void WebView_DocumentCompleted(object sender, System.Windows.Forms.WebBrowserDocumentCompletedEventArgs e)

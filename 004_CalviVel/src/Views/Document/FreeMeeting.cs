@@ -15,6 +15,7 @@ using RestSharp;
 using CalviVel.ViewModels;
 using CalviVel.Controls.Commands;
 using System.Threading;
+using VBoard.Services;
 using System.Configuration;
 using VBoard.Models;
 using CalviVel.ViewModels.Meeting;

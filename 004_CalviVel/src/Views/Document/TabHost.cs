@@ -237,4 +237,24 @@ namespace CalviVel.Views.Document
             this.MaxWidth = size;
         }
     }
+
+    /// <summary>
+    /// The Netdisk panels' way back: Back closes the panel's window (App.OpenViewModel.Wnd), Logout
+    /// also signs out of the Netdisk.
+    /// </summary>
+    public class SaveViewContext
+    {
+        public static SaveViewContext CurrentInstance { get; } = new SaveViewContext();
+
+        public void Back()
+        {
+            ZenveDex.App.OpenViewModel.Wnd.Hide();
+        }
+
+        public void Logout()
+        {
+            CalviVel.ViewModels.Document.BaiduFilesService.Instance.Logout();
+            this.Back();
+        }
+    }
 }

@@ -1,0 +1,42 @@
+// The log and browser helpers the Netdisk views and the free meeting call (gaps/004-docs.md G3:
+// LoggerService, LogType, SuppressScriptErrors), written from their calls; lines go to LogFactory.Log.
+namespace VBoard.Services
+{
+    using CalviVel.Utility;
+
+    public enum LogType
+    {
+        Debug,
+        Info,
+        Error,
+    }
+
+    public class LoggerService
+    {
+        public static LoggerService Instance { get; } = new LoggerService();
+
+        public void WriteLine(string message, LogType type)
+        {
+            switch (type)
+            {
+                case LogType.Error:
+                    LogFactory.Log.Error(message);
+                    break;
+                case LogType.Info:
+                    LogFactory.Log.Info(message);
+                    break;
+                default:
+                    LogFactory.Log.Debug(message);
+                    break;
+            }
+        }
+    }
+
+    public static class WebBrowserExtensions
+    {
+        public static void SuppressScriptErrors(this System.Windows.Forms.WebBrowser browser, bool suppress)
+        {
+            browser.ScriptErrorsSuppressed = suppress;
+        }
+    }
+}

@@ -1,0 +1,19 @@
+// A WebClient with a timeout (gaps/004-docs.md G3: TimedWebClient), written from the Netdisk panels' calls.
+namespace VPCommonTool.RestApi
+{
+    using System;
+    using System.Net;
+
+    public class TimedWebClient : WebClient
+    {
+        /// <summary>Milliseconds a request may take.</summary>
+        public int Timeout { get; set; } = 100000;
+
+        protected override WebRequest GetWebRequest(Uri address)
+        {
+            var request = base.GetWebRequest(address);
+            request.Timeout = this.Timeout;
+            return request;
+        }
+    }
+}
