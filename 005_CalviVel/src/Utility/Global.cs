@@ -347,6 +347,21 @@ namespace CalviVel.Utility
                 ?? CalviVel.Properties.Resources.ResourceManager.GetString(key, CalviVel.Properties.Resources.Culture);
         }
         #endregion
+
+        #region 文档 (what the save and share panels ask; gaps/004-docs.md G4, G6)
+
+        /// <summary>The signed-in member; an empty one before sign-in.</summary>
+        public static MemberInfo GetCurrentUser()
+        {
+            return MemberInfo ?? new MemberInfo();
+        }
+
+        /// <summary>Whether the meeting service still holds the group (meeting) of that id.</summary>
+        public static bool GroupIsExits(string groupId)
+        {
+            return groupId != null && MeetingService.MeetingServer.Instance.Find(groupId) != null;
+        }
+        #endregion
     }
 
     /// <summary>
@@ -357,5 +372,8 @@ namespace CalviVel.Utility
         public string UserID { get; set; }
 
         public string Name { get; set; }
+
+        /// <summary>Whether the member may save boards on this computer's disks.</summary>
+        public bool HasLocalDriver { get; set; } = true;
     }
 }

@@ -7,7 +7,7 @@ namespace VBoard.Local
     using System.IO;
     using CalviVel.Data;
 
-    public class LocalDataProvider
+    public partial class LocalDataProvider
     {
         private static readonly LocalDataProvider instance = new LocalDataProvider();
 
@@ -34,5 +34,33 @@ namespace VBoard.Local
                 + "<body><script>document.write(location.hash.substring(1));</script></body></html>");
             return new Uri(file).AbsoluteUri + "#" + string.Join(",", data) + (isMapRead ? ",MapRead" : "");
         }
+
+        /// <summary>The meeting this client is in (ID null when it is in none).</summary>
+        public LocalMeetingInfo GetMeetingInfo()
+        {
+            return new LocalMeetingInfo { ID = CalviVel.Toolbar.FunctionControler.Current?.MeetingID };
+        }
+    }
+
+    public class LocalMeetingInfo
+    {
+        public string ID { get; set; }
+    }
+
+    /// <summary>A plug-in of the document host: its view (whose DataContext is its model).</summary>
+    public class AddOnBrowser
+    {
+        public AddOnBrowser(System.Windows.FrameworkElement view)
+        {
+            this.View = view;
+        }
+
+        public System.Windows.FrameworkElement View { get; private set; }
+    }
+
+    /// <summary>The plug-ins' names.</summary>
+    public static class Constants
+    {
+        public const string CNT_NAME_QRCODE = "QRCode";
     }
 }

@@ -24,3 +24,29 @@ namespace VBoard.Utils
         }
     }
 }
+
+namespace VBoard.Utils
+{
+    using CalviVel.Toolbar;
+
+    /// <summary>Debug1.LockVboardFile: whether a shared board is locked with a password.</summary>
+    public static class Debug1
+    {
+        public static bool LockVboardFile { get; set; }
+    }
+
+    /// <summary>The signed-in user as the QR share names it (TokenRefreshHelper.CurrentUserToken.Username).</summary>
+    public static class TokenRefreshHelper
+    {
+        public static UserToken CurrentUserToken { get; } = new UserToken();
+
+        public class UserToken
+        {
+            /// <summary>The account this client acts for with the meeting service.</summary>
+            public string Username
+            {
+                get { return FunctionControler.UserID; }
+            }
+        }
+    }
+}

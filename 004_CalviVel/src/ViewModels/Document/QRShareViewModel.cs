@@ -2,10 +2,13 @@ using System;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
+using System.Windows.Media.Imaging;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.ViewModel;
+using CalviVel.Controls;
 using CalviVel.Controls.Commands;
 using CalviVel.Data;
+using CalviVel.Utility;
 using VBoard.Local;
 using VPCommonTool;
 using VBoard.Utils;
@@ -119,7 +122,7 @@ namespace CalviVel.ViewModels.Document
         public ImageSource QRImageSource
         {
             get { return _QRImageSource; }
-            set { _QRImageSource = value; }
+            set { _QRImageSource = value; RaisePropertyChanged("QRImageSource"); }
         }
 
 
@@ -281,8 +284,22 @@ namespace CalviVel.ViewModels.Document
                 }
             }
 
+            //显示二维码
+            QRImageSource = ImageFromCode(responseNew.description);
+
             //显示锁定部分
             if (LockFileCommand != null) LockFileCommand.Execute(null);
+        }
+
+        /// <summary>The QR code's PNG (Base64 text) as an image.</summary>
+        private static ImageSource ImageFromCode(string code)
+        {
+            var image = new BitmapImage();
+            image.BeginInit();
+            image.StreamSource = new System.IO.MemoryStream(Convert.FromBase64String(code));
+            image.CacheOption = BitmapCacheOption.OnLoad;
+            image.EndInit();
+            return image;
         }
         #endregion
     }

@@ -7,11 +7,13 @@ using Microsoft.Practices.Prism.Regions;
 using CalviVel.Controls;
 using CalviVel.Controls.Commands;
 using CalviVel.Data;
+using CalviVel.Utility;
 using VBoard.Events;
 using VBoard.Local;
 using CalviVel.Views;
 using VBoard.Events.Document;
 using CalviVel.Views.Document;
+using ZenveDex;
 using System.Drawing.Imaging;
 using System.Drawing;
 
@@ -64,7 +66,7 @@ namespace CalviVel.ViewModels.Document
             RecentCommand = new DefaultCommand(o =>
             {
                 ((DefaultTabViewModel)GlobalValues.CurrentTab.TabViewModel).TabViewView.RegionManager.RequestNavigate(RegionNames.TabContentRegion,
-                                                                                                     NavigateURI.RECENT_OPEN_FILES);
+                                                                                                     NavigateURI.RECENT_SAVE_FILES);
                 // The navigation above uses the tab that was current before this switch. Only
                 // later statements see the tab passed in o.
                 if (o is TabItemEx)
@@ -127,9 +129,9 @@ namespace CalviVel.ViewModels.Document
                     }
                     else
                     {
-                        // Records the full chosen file path, not its folder, in the recent
-                        // directories list. This happens before the board is written.
-                        SaveRecentDirectory(dlg.FileName);
+                        // Records the chosen file's folder in the recent directories list.
+                        // This happens before the board is written.
+                        SaveRecentDirectory(System.IO.Path.GetDirectoryName(dlg.FileName));
                         GlobalValues.CurrentTab.BoardView.SaveToFile(dlg.FileName, CalviVel.Data.BoardType.Default
                             , isExportFormatFile =>
                             {

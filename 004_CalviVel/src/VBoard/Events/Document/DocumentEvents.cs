@@ -42,3 +42,35 @@ namespace VBoard.Events.Document
     {
     }
 }
+
+namespace VBoard.Events.Document
+{
+    using System;
+    using System.Windows.Media;
+    using Microsoft.Practices.Prism.Events;
+
+    /// <summary>Shows the QR code large, with the password that locks the shared board.</summary>
+    public class ShowQRImageContent : CompositePresentationEvent<QRImageContent>
+    {
+    }
+
+    public class QRImageContent
+    {
+        public ImageSource QRImageSource { get; set; }
+
+        public string LockFilePassword { get; set; }
+    }
+
+    /// <summary>Asks the board window to show the share (the data channel has no room for it yet).</summary>
+    public class DisplayBoardWin : CompositePresentationEvent<DisplayBoardWinArgs>
+    {
+    }
+
+    public class DisplayBoardWinArgs
+    {
+        public VBoard.Local.Response Response { get; set; }
+
+        /// <summary>What runs once the server side was created.</summary>
+        public Action ExeCommandAfterSerCreated { get; set; }
+    }
+}

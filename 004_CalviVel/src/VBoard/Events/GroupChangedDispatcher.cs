@@ -1,0 +1,13 @@
+// The QR share's group notice (gaps/004-docs.md G6: GroupChangedDispatcher.QRCodeGroupChanged), written
+// from its subscription (the group's system id and password when the shared group changes).
+namespace VBoard.Events
+{
+    using System;
+
+    public static class GroupChangedDispatcher
+    {
+#pragma warning disable CS0067 // raised by the group management, which is not in this program
+        public static event Action<string, string> QRCodeGroupChanged;
+#pragma warning restore CS0067
+    }
+}
