@@ -9,6 +9,8 @@ namespace CalviVel {
         public const string VideoLayoutRegion = "VideoLayoutRegion";
         /// <summary>The region of a document tab that shows its panels (save, open, recent, share).</summary>
         public const string TabContentRegion = "TabContentRegion";
+        /// <summary>The region of the VIP join dialog (its progress bar).</summary>
+        public const string ContentRegion = "ContentRegion";
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         static RegionNames() {

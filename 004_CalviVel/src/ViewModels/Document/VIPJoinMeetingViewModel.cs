@@ -6,12 +6,18 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Microsoft.Practices.Prism.Regions;
+using VBoard.Control;
+using VBoard.Control.UserControls;
 using CalviVel.Data;
+using VBoard.Model;
 using VBoard.Models;
+using VBoard.Navigation;
+using VBoard.Properties;
 using CalviVel.ViewModels.Document;
 using CalviVel.Views.Document;
 using CalviVel.Views.Meeting;
 using CalviVel.ViewModels.Meeting;
+using CalviVel.Views.Main;
 
 namespace CalviVel.ViewModels.Document
 {
@@ -49,11 +55,20 @@ namespace CalviVel.ViewModels.Document
 
         #region Step1Command
 
+        /// <summary>
+        /// Takes the meeting id typed (kept as a recent id) and goes on to the password step.
+        /// </summary>
         public ICommand Step1Command
         {
             get
             {
-                return null;
+                return new Microsoft.Practices.Prism.Commands.DelegateCommand(() =>
+                {
+                    meetingId = MeetingIdKeyboardViewModel.Text;
+                    SaveRecentMeetingId(meetingId);
+                    Step1 = false;
+                    PasswordKeyboardViewModel.Vis = true;
+                });
             }
         }
 
@@ -95,6 +110,10 @@ namespace CalviVel.ViewModels.Document
             PasswordKeyboardViewModel = new VIPPasswordKeyboardViewModel();
 
             PasswordKeyboardViewModel.InitializeKeyboard();
+
+            // The id pad's confirm is step 1; the password pad's confirm joins with both.
+            MeetingIdKeyboardViewModel.Confirm.DataExecuted = p => Step1Command.Execute(null);
+            PasswordKeyboardViewModel.Confirm.DataExecuted = p => VIPJoinMeeting(meetingId, PasswordKeyboardViewModel.Text);
 
         }
 

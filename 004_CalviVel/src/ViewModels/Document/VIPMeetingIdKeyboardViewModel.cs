@@ -92,7 +92,8 @@ namespace CalviVel.ViewModels.Document
             this.InnerConfirm = new DefaultCommand<string>(p =>
                 { 
                     //会议封面界面将函数直接传入
-
+                    if (Confirm != null && Confirm.CanExecute(Text))
+                        Confirm.Execute(Text);
                 });
             // A digit is appended only while fewer than MaxLength characters are held and the
             // parameter is exactly one character long, so a multi-character parameter is refused
@@ -144,35 +145,34 @@ namespace CalviVel.ViewModels.Document
                             p.Value = "2";
                             break;
                         case "D3":
-                        // Keys 3 to 9 set ReturnValue to false instead of a digit, unlike 0 to 2,
-                        // so the two pads map the keyboard differently; keys not listed leave the
-                        // parameter untouched.
+                        // Every digit key maps to its own character, as on the password pad; keys
+                        // not listed leave the parameter untouched.
                         case "NumPad3":
-                            p.ReturnValue = false;
+                            p.Value = "3";
                             break;
                         case "D4":
                         case "NumPad4":
-                            p.ReturnValue = false;
+                            p.Value = "4";
                             break;
                         case "D5":
                         case "NumPad5":
-                            p.ReturnValue = false;
+                            p.Value = "5";
                             break;
                         case "D6":
                         case "NumPad6":
-                            p.ReturnValue = false;
+                            p.Value = "6";
                             break;
                         case "D7":
                         case "NumPad7":
-                            p.ReturnValue = false;
+                            p.Value = "7";
                             break;
                         case "D8":
                         case "NumPad8":
-                            p.ReturnValue = false;
+                            p.Value = "8";
                             break;
                         case "D9":
                         case "NumPad9":
-                            p.ReturnValue = false;
+                            p.Value = "9";
                             break;
                     }
                 });
@@ -186,6 +186,16 @@ namespace CalviVel.ViewModels.Document
         /// <param name="e"></param>
         private void MeetingIds_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
+            CalviVel.Data.AppData.Current.Constants.MeetingIds = new ObservableCollection<string>(Items);
+            CalviVel.Data.AppData.Current.Save();
+        }
+
+        /// <summary>
+        /// Confirm takes the typed id (KeyboardConfirm), once there is one (CanKeyboardConfirm).
+        /// </summary>
+        public void InitializeKeyboard()
+        {
+            this.Confirm = new DefaultCommand<string>(KeyboardConfirm, CanKeyboardConfirm);
         }
 
         /// <summary>
@@ -203,6 +213,8 @@ namespace CalviVel.ViewModels.Document
         /// <param name="value"></param>
         private void KeyboardConfirm(string value)
         {
+            // The id is taken: the pad closes, and the owner's DataExecuted goes on with it.
+            this.Vis = false;
         }
 
         /// <summary>

@@ -142,6 +142,16 @@ namespace CalviVel.ViewModels.Document
         /// <param name="value"></param>
         private void KeyboardConfirm(string value)
         {
+            // The password is taken: the pad closes, and the owner's DataExecuted goes on with it.
+            this.Vis = false;
+        }
+
+        /// <summary>
+        /// Confirm takes the typed password (KeyboardConfirm), once there is one (CanKeyboardConfirm).
+        /// </summary>
+        public void InitializeKeyboard()
+        {
+            this.Confirm = new DefaultCommand<string>(KeyboardConfirm, CanKeyboardConfirm);
         }
 
         /// <summary>
@@ -184,6 +194,8 @@ namespace CalviVel.ViewModels.Document
 
         private void InnerCommandConfirm(string key) 
         {
+            if (Confirm != null && Confirm.CanExecute(Text))
+                Confirm.Execute(Text);
         }
 
         /// <summary>

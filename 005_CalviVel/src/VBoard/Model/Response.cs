@@ -72,7 +72,7 @@ namespace VBoard.Model
     }
 
     /// <summary>Sends requests to the meeting service's REST side (ActionInvoker's ops server).</summary>
-    public class VBoardClient
+    public partial class VBoardClient
     {
         /// <summary>Sends on a worker thread; the callback gets the reply and the request.</summary>
         public void OPSInvokeAsync(RestSharp.IRestRequest request, System.Action<Response, object> callback)
