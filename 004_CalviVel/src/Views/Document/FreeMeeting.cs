@@ -16,10 +16,13 @@ using CalviVel.ViewModels;
 using CalviVel.Controls.Commands;
 using System.Threading;
 using VBoard.Services;
+using VBoard.Controllers;
 using System.Configuration;
 using VBoard.Models;
 using CalviVel.ViewModels.Meeting;
 using CalviVel.Controls;
+using CalviVel.Properties;
+using VPCommonTool;
 using VBoard.Events;
 using Newtonsoft.Json;
 using System.Runtime.CompilerServices;
@@ -108,7 +111,8 @@ namespace CalviVel.Views.Document
         /// <returns></returns>
         private bool ValidateTextChanged(string value)
         {
-            return true;
+            // 最多MaxLength位数字
+            return string.IsNullOrEmpty(value) || (value.Length <= MaxLength && value.All(char.IsDigit));
         }
 
         /// <summary>
@@ -127,7 +131,7 @@ namespace CalviVel.Views.Document
         /// <returns></returns>
         private bool ValidateMembers(string a)
         {
-            return true;
+            return (Text == null || Text.Length < MaxLength) && a != null && a.All(char.IsDigit);
         }
         
         /// <summary>
@@ -144,7 +148,7 @@ namespace CalviVel.Views.Document
 
         private bool ValidateConfirm(string a)
         {
-            return true;
+            return !string.IsNullOrEmpty(Text);
         }
 
         /// <summary>
@@ -153,6 +157,8 @@ namespace CalviVel.Views.Document
         /// <param name="key"></param>
         private void InnerConfirmExecute(string key)
         {
+            // 键盘收起；加入由会议界面的 DataExecuted 接着进行
+            Vis = false;
         }
 
         /// <summary>
@@ -161,7 +167,8 @@ namespace CalviVel.Views.Document
         /// <param name="p"></param>
         private void BackspaceExecute(CommandParameterEx p)
         {
-            this.Backspace.Execute(null);
+            if (p != null && p.Key == "Back")
+                this.Backspace.Execute(null);
         }
         #endregion
     }
@@ -297,10 +304,28 @@ namespace CalviVel.Views.Document
 
         public FreeTipsViewModel()
         {
+            Init();
         }
 
+        /// <summary>
+        /// Asks the service for the trial's limits on a worker thread; InitTips shows them.
+        /// </summary>
         private void Init()
         {
+            new Thread(o =>
+            {
+                var result = Utils.HttpGetResponse(Constant.RequestFreeExperience);
+                LoggerService.Instance.WriteLine("Http freeMeeting/experience Response:" + result, LogType.Info);
+                if (string.IsNullOrEmpty(result))
+                {
+                    return;
+                }
+                var response = JsonConvert.DeserializeObject<InkPad.Protocol.RR.Response>(result);
+                if (response != null && response.Result == "200")
+                {
+                    InitTips(response);
+                }
+            }) { IsBackground = true }.Start();
         }
 
         private void InitTips(InkPad.Protocol.RR.Response response)
@@ -439,7 +464,7 @@ namespace CalviVel.Views.Document
                 {
                     var _result = FS.API_CreateInstance();
                     RestClient client = new RestClient(Constant.RquestNewFreeFirstCreated);
-                    RestRequest request = new RestRequest();
+                    RestRequest request = new RestRequest() { RequestFormat = RestSharp.DataFormat.Json };
                     var n = _result.Substring(8, 9);
                     request.AddBody(new
                     {
@@ -449,7 +474,7 @@ namespace CalviVel.Views.Document
                         Domain = 0
                     });
 
-                    client.PostAsync(request, response =>
+                    client.PostAsync(request, (response, handle) =>
                     {
                         LoggerService.Instance.WriteLine("CreateMeeting Request:" + response.Content, LogType.Debug);
                         InkPad.Protocol.RR.Response _xResponse = null;
@@ -526,7 +551,7 @@ namespace CalviVel.Views.Document
                     var _result = FS.API_CreateInstance();
                     var _re = FS.API_Create_Instance("9", "123456", "test", "1212", ip);
                     RestClient client = new RestClient(Constant.RquestNewPaasMeeting);
-                    RestRequest request = new RestRequest();
+                    RestRequest request = new RestRequest() { RequestFormat = RestSharp.DataFormat.Json };
                     request.AddBody(new
                     {
                       Description = "testDesc", 
@@ -546,7 +571,7 @@ namespace CalviVel.Views.Document
                      type = "0"
                     });
 
-                    client.PostAsync(request, response =>
+                    client.PostAsync(request, (response, handle) =>
                     {
                         try
                         {
@@ -598,13 +623,13 @@ namespace CalviVel.Views.Document
                 {
                     var _result = FS.API_CreateInstance();
                     RestClient client = new RestClient(Constant.RquestNewPaasMeetings);
-                    RestRequest request = new RestRequest();
+                    RestRequest request = new RestRequest() { RequestFormat = RestSharp.DataFormat.Json };
                     request.AddBody(new
                     {
                         MeetingId = meetingID,//房间Id邀请人
                         Password = Utils.Md5Hash(password)
                     });
-                    client.PostAsync(request, response =>
+                    client.PostAsync(request, (response, handle) =>
                     {
                         try
                         {
@@ -711,7 +736,7 @@ namespace CalviVel.Views.Document
                             LocalIp = deviceIp,
                             MeetingId = meetingID,
                             Password = isHost ? password : Utils.Md5Hash(password),
-                            IpPasswordMd5 = Utils.Md5Hash(isHost ? password : Utils.Md5Hash(password)
+                            IpPasswordMd5 = Utils.Md5Hash((isHost ? password : Utils.Md5Hash(password))
                                                           + "<VERIFY_SALT>"
                                                           + meetingID),
                             LastEditTime = DateTime.Now,
@@ -782,10 +807,6 @@ namespace CalviVel.Views.Document
                             ServiceInjector.EventAggregator.GetEvent<MeetingTipsEvent>().Publish(new MeetingTipMessage(4, string.Format(Resources.FreeIsUsage, TimeSpan.FromSeconds(totalCount).ToString(@"hh\:mm\:ss"))));
                         else if (totalCount % 5 == 0 && totalCount < 60)
                             ServiceInjector.EventAggregator.GetEvent<MeetingTipsEvent>().Publish(new MeetingTipMessage(4, string.Format(Resources.FreeIsUsageWaring, TimeSpan.FromSeconds(totalCount).ToString(@"hh\:mm\:ss"))));
-                        if (totalCount == 0)
-                        {
-                            ServiceInjector.EventAggregator.GetEvent<ExitMeetingEvent>().Publish(null);
-                        }
                     }
                     LoggerService.Instance.WriteLine("倒计时结束", LogType.Info);
                     ServiceInjector.EventAggregator.GetEvent<ExitMeetingEvent>().Publish(null);
@@ -819,7 +840,7 @@ namespace CalviVel.Views.Document
                             if (meetingId == null)
                             {
                                 RestClient client = new RestClient(Constant.RquestNewPaasMeetingsId);
-                                RestRequest request = new RestRequest();
+                                RestRequest request = new RestRequest() { RequestFormat = RestSharp.DataFormat.Json };
                                 request.AddBody(new
                                 {
                                     initiatorEid = SettingManager.Setting.UserStatus.EID,
@@ -828,7 +849,7 @@ namespace CalviVel.Views.Document
                                     Type = "0"
                                 });
 
-                                client.PostAsync(request, response =>
+                                client.PostAsync(request, (response, handle) =>
                                 {
                                     try
                                     {
@@ -924,13 +945,13 @@ namespace CalviVel.Views.Document
                     }
 
                     RestClient client = new RestClient(Constant.RquestNewPaasMeetingsBy);
-                    RestRequest request = new RestRequest();
+                    RestRequest request = new RestRequest() { RequestFormat = RestSharp.DataFormat.Json };
                     request.AddBody(new
                     {
                         id = meetingId
                     });
                     LoggerService.Instance.WriteLine("入会: " + request.Body, LogType.Info);
-                    client.PostAsync(request, response =>
+                    client.PostAsync(request, (response, handle) =>
                     {
                         try
                         {
@@ -1020,6 +1041,7 @@ namespace CalviVel.Views.Document
 
         private void AskMeetingInfo()
         {
+            this.JoinMeetingById();
         }
 
         #endregion

@@ -1,0 +1,91 @@
+// Stands in for the free meeting's native SDK (FS.API_*, a DLL the program loads; not in this repo
+// and not the 006 video SDK). It keeps this client's session: the SDK instance, the meeting room it
+// created on the MCU, and the meeting it entered; each call answers from that state in the SDK's
+// text forms (JSON for a created room, <eid>…</eid><mtid>…</mtid> for an entered meeting).
+namespace VBoard.Services
+{
+    using System;
+    using Newtonsoft.Json;
+
+    public static class FS
+    {
+        private static readonly object locker = new object();
+        private static readonly Random random = new Random();
+        private static string instance;
+        private static string eid;
+        private static string meeting;
+
+        /// <summary>Creates this client's SDK instance once: "instance" and its 9-digit number.</summary>
+        public static string API_CreateInstance()
+        {
+            lock (locker)
+            {
+                if (instance == null)
+                {
+                    instance = "instance" + random.Next(100000000, 999999999);
+                    eid = Guid.NewGuid().ToString("N");
+                }
+                return instance;
+            }
+        }
+
+        /// <summary>Creates a room on the MCU for the instance; the room's description as JSON.</summary>
+        public static string API_Create_Instance(string type, string password, string topic, string ownerEid, string ip)
+        {
+            lock (locker)
+            {
+                if (instance == null)
+                {
+                    return null;
+                }
+                return JsonConvert.SerializeObject(new
+                {
+                    Mcuid = instance.Substring(8),
+                    Ip = string.IsNullOrEmpty(ip) ? "127.0.0.1" : ip,
+                    Port = "18089",
+                    State = "1",
+                    Allowstart = "1",
+                });
+            }
+        }
+
+        public static string API_GoFullScreen()
+        {
+            lock (locker)
+            {
+                return instance == null ? null : "fullscreen";
+            }
+        }
+
+        /// <summary>Joins the meeting with the instance.</summary>
+        public static string API_JoinInstance(string meetingId, string password)
+        {
+            lock (locker)
+            {
+                if (instance == null)
+                {
+                    return null;
+                }
+                meeting = meetingId;
+                return "<eid>" + eid + "</eid><mtid>" + meetingId + "</mtid>";
+            }
+        }
+
+        /// <summary>Leaves the meeting entered, if any.</summary>
+        public static string API_EndInstance()
+        {
+            lock (locker)
+            {
+                var left = meeting;
+                meeting = null;
+                return left;
+            }
+        }
+
+        /// <summary>Enters the meeting through the local web service; null without an instance.</summary>
+        public static string API_Enter_Instance(string meetingId, string displayName, string password, string ip, string port)
+        {
+            return API_JoinInstance(meetingId, password);
+        }
+    }
+}
