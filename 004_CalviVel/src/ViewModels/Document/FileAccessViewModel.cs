@@ -8,12 +8,16 @@ using Microsoft.Practices.Prism.ViewModel;
 using CommonServiceLocator;
 using CalviVel.Controls.Commands;
 using CalviVel.Events;
+using CalviVel.Framework;
+using CalviVel.ServiceAgent;
 using CalviVel.Utility;
 using CalviVel.ViewModels.Toolbar;
 using CalviVel.Views.Document;
 using CalviVel.Views.Meeting;
 using InkPad.Common;
+using CalviVel.Model;
 using CalviVel.ViewModels.Video;
+using CalviVel.Views.Defined;
 using System.Windows.Controls;
 
 namespace CalviVel.ViewModels.Document
@@ -90,10 +94,13 @@ namespace CalviVel.ViewModels.Document
         }
         /// <summary>
         /// View is still null during construction, so the SetIViewModel call below is skipped
-        /// unless a subclass supplies it.
+        /// unless a subclass supplies it. The function flags live in FunctionViewModel, made here;
+        /// its lock-meeting command locks or unlocks the selected meeting.
         /// </summary>
         public FileAccessViewModel()
         {
+            FunctionViewModel = new FunctionViewModel();
+            FunctionViewModel.LockMeetingCommand = new DelegateCommand(RaiseFunctionLockCommand);
             RegisterUIEvent();
 
             var fileAccessView = View as IFileAccessView;
@@ -160,11 +167,12 @@ namespace CalviVel.ViewModels.Document
 
         }
         /// <summary>
-        /// Returns an empty MeetingInfoViewModel when there is no meeting list, and null when
-        /// meetings exist but none is selected.
+        /// Reads the conference list first. Returns an empty MeetingInfoViewModel when there is no
+        /// meeting list, and null when meetings exist but none is selected.
         /// </summary>
         private MeetingInfoViewModel SearchMeetingInfo()
         {
+            CalviVelAppMessageService.Instance.QueryConference(out Meetinginfo);
             if (Meetinginfo == null || Meetinginfo.MeetingList == null || Meetinginfo.MeetingList.Count == 0)
                 return new MeetingInfoViewModel();
             return Meetinginfo.MeetingList.Where(p => p.IsSelect == true).FirstOrDefault();

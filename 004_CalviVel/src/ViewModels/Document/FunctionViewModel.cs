@@ -154,6 +154,18 @@ namespace CalviVel.ViewModels.Document
 
 
 
+        #region The flags the meeting "more" menu sets (gaps/004-docs.md G9)
+
+        public bool IsShareDisable { get; set; }
+
+        public bool IsLogin { get; set; }
+
+        public bool IsCreateMeetingDisable { get; set; }
+
+        public bool IsJoinMeetingDisable { get; set; }
+
+        #endregion
+
         /// <summary>
         /// Holds whatever code the caller assigns; nothing here checks or formats it.
         /// </summary>

@@ -201,5 +201,20 @@ namespace CalviVel.ViewModels.Video
 
         #endregion
 
+        #region 会议列表 (a conference as the meeting "more" menu lists it; gaps/004-docs.md G9)
+
+        public bool IsSelect { get; set; }
+
+        /// <summary>"2": running and unlocked.</summary>
+        public string ConferenceState { get; set; }
+
+        public string Station { get; set; }
+
+        public string ConferenceNum { get; set; }
+
+        public string Level { get; set; }
+
+        #endregion
+
     }
 }
