@@ -1,12 +1,10 @@
 // The VIP join the document area calls on VBoardClient (gaps/004-docs.md G7), written from its calls
-// over the meeting service stand-in's client (FunctionControler): the meeting is entered there, which
-// hands it over to the video screen.
+// over the meeting service stand-in (MeetingServer): a number and password it holds let the user in.
 namespace VBoard.Model
 {
     using System;
     using System.Configuration;
     using System.Linq;
-    using System.Threading;
     using CalviVel.Toolbar;
     using MeetingService;
 
@@ -18,32 +16,22 @@ namespace VBoard.Model
         /// <summary>Joins the meeting with its number and password; the answer says why when it fails.</summary>
         public static VipJoinResult JoinMeeting(string meetingId, string password)
         {
-            Responsor answer = null;
-            using (var answered = new ManualResetEventSlim())
+            Meeting meeting;
+            var code = MeetingServer.Instance.Join(meetingId, password, FunctionControler.UserID, out meeting);
+            if (code != ResponseCode.RES_SUCCESS)
             {
-                FunctionControler.JoinMeeting(meetingId, password).RequestCallback = r =>
-                {
-                    answer = r;
-                    answered.Set();
-                };
-                if (!answered.Wait(TimeSpan.FromSeconds(30)))
-                {
-                    return new VipJoinResult { Message = "连接会议服务器超时" };
-                }
+                return new VipJoinResult { Message = code == ResponseCode.RES_COMMON_CODE_ERR ? "会议号或密码错误" : "加入会议失败：" + code };
             }
-            if (answer.ResponseCode != (uint)ResponseCode.RES_SUCCESS)
-            {
-                return new VipJoinResult { Message = "会议号或密码错误" };
-            }
-            var meeting = MeetingServer.Instance.Find(answer.Ticket.MeetingID);
             return new VipJoinResult
             {
                 ActionSucceeded = true,
-                MeetingId = answer.Ticket.MeetingID,
-                MeetingSysId = answer.Ticket.MeetingSysID,
+                MeetingId = meeting.ID,
+                MeetingSysId = meeting.SysID,
+                Host = meeting.Host,
+                RemainingSeconds = Math.Max(0, (meeting.EndsUtc - DateTime.UtcNow).TotalSeconds),
                 MeetingAppServer = ConfigurationManager.AppSettings["MeetingAppServer"] ?? "127.0.0.1",
                 MeetingAppPort = ConfigurationManager.AppSettings["MeetingAppPort"] ?? "9300",
-                hostCount = meeting == null ? 0 : meeting.Members.Count(m => m.UserID == meeting.Host),
+                hostCount = meeting.Members.Count(m => m.UserID == meeting.Host),
             };
         }
     }
@@ -62,6 +50,10 @@ namespace VBoard.Model
         public string MeetingId { get; set; }
 
         public string MeetingSysId { get; set; }
+
+        public string Host { get; set; }
+
+        public double RemainingSeconds { get; set; }
 
         public int hostCount { get; set; }
     }

@@ -10,6 +10,9 @@ namespace VBoard.Navigation
     using System.Linq;
     using System.Windows.Controls;
     using CalviVel;
+    using CalviVel.Toolbar;
+    using CalviVel.Utility;
+    using CalviVel.ViewModels.Meeting;
     using CommonServiceLocator;
     using Microsoft.Practices.Prism.Regions;
     using Newtonsoft.Json;
@@ -88,10 +91,25 @@ namespace VBoard.Navigation
 
         public VipJoinResult CurrentMeeting { get; private set; }
 
-        /// <summary>The joined meeting becomes the current one (its screen is the video screen it was handed to).</summary>
+        /// <summary>
+        /// The joined meeting becomes the current one and goes to the video meeting screen
+        /// (UIEventType.ShowVideoView, as every entered meeting does).
+        /// </summary>
         public void Start(VipJoinResult meeting)
         {
             this.CurrentMeeting = meeting;
+            EventBus.UIEvent.Publish(new UIEventArgs(UIEventType.ShowVideoView, new JoinMeetingResultEx
+            {
+                Identity = FunctionControler.UserID,
+                MeetingId = meeting.MeetingId,
+                MeetingSysId = meeting.MeetingSysId,
+                MeetingServerIP = meeting.MeetingAppServer,
+                MeetingServerPort = meeting.MeetingAppPort,
+                MirivanRoomID = meeting.MeetingId,
+                isFree = true,
+                remainingSeconds = meeting.RemainingSeconds,
+                host = meeting.Host,
+            }));
         }
     }
 
