@@ -7,9 +7,11 @@ namespace CalviVel.Views.Document
     /// </summary>
     public partial class RecentOpenFilesView : UserControl
     {
+        /// <summary>The region makes the view; the view makes its model.</summary>
         public RecentOpenFilesView()
         {
             this.InitializeComponent();
+            this.DataContext = new CalviVel.ViewModels.Document.RecentOpenFilesViewModel { View = this };
         }
     }
 }

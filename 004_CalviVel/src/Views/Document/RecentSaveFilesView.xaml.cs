@@ -7,9 +7,11 @@ namespace CalviVel.Views.Document
     /// </summary>
     public partial class RecentSaveFilesView : UserControl
     {
+        /// <summary>The region makes the view; the view makes its model.</summary>
         public RecentSaveFilesView()
         {
             this.InitializeComponent();
+            this.DataContext = new CalviVel.ViewModels.Document.RecentSaveFilesViewModel { View = this };
         }
     }
 }

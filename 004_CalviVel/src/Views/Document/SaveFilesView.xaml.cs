@@ -7,9 +7,11 @@ namespace CalviVel.Views.Document
     /// </summary>
     public partial class SaveFilesView : UserControl
     {
+        /// <summary>The region makes the view; the view makes its model.</summary>
         public SaveFilesView()
         {
             this.InitializeComponent();
+            this.DataContext = new CalviVel.ViewModels.Document.SaveFilesViewModel { View = this };
         }
     }
 }
