@@ -5,12 +5,10 @@ using System.Windows.Markup;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.ViewModel;
-using Microsoft.Practices.ServiceLocation;
-using CalviVel.Common.Topic;
+using CommonServiceLocator;
 using CalviVel.Controls.Commands;
 using CalviVel.Events;
 using CalviVel.Framework;
-using CalviVel.Events.Windows;
 using CalviVel.ServiceAgent;
 using CalviVel.Utility;
 using CalviVel.ViewModels.Toolbar;
@@ -96,10 +94,13 @@ namespace CalviVel.ViewModels.Document
         }
         /// <summary>
         /// View is still null during construction, so the SetIViewModel call below is skipped
-        /// unless a subclass supplies it.
+        /// unless a subclass supplies it. The function flags live in FunctionViewModel, made here;
+        /// its lock-meeting command locks or unlocks the selected meeting.
         /// </summary>
         public FileAccessViewModel()
         {
+            FunctionViewModel = new FunctionViewModel();
+            FunctionViewModel.LockMeetingCommand = new DelegateCommand(RaiseFunctionLockCommand);
             RegisterUIEvent();
 
             var fileAccessView = View as IFileAccessView;
@@ -166,11 +167,12 @@ namespace CalviVel.ViewModels.Document
 
         }
         /// <summary>
-        /// Returns an empty MeetingInfoViewModel when there is no meeting list, and null when
-        /// meetings exist but none is selected.
+        /// Reads the conference list first. Returns an empty MeetingInfoViewModel when there is no
+        /// meeting list, and null when meetings exist but none is selected.
         /// </summary>
         private MeetingInfoViewModel SearchMeetingInfo()
         {
+            CalviVelAppMessageService.Instance.QueryConference(out Meetinginfo);
             if (Meetinginfo == null || Meetinginfo.MeetingList == null || Meetinginfo.MeetingList.Count == 0)
                 return new MeetingInfoViewModel();
             return Meetinginfo.MeetingList.Where(p => p.IsSelect == true).FirstOrDefault();

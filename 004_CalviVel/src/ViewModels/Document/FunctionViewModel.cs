@@ -2,61 +2,15 @@ using System.Windows;
 using System.Windows.Input;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.Prism.ViewModel;
-using VBoard.Meeting.Common;
 using VBoard.Models;
-using OpenSiteLib.Commands;
 
 using CalviVel.Views.Document;
-using CalviVel.Views.MaterialManageView;
-using OpenHardware.QRCode;
 using CalviVel.Controls;
 using System.Windows.Media.Animation;
 using CalviVel.Views;
-using VBoard.Procedure.ScreenCapture;
-using CalviVel.Controls.Converter;
-using VPCommonTool.ProcessStart;
-using OSS.Provider;
-using VPCommonTool.Config;
-using CalviVel.Utility.Update;
-using VPCommonTool.Device;
-using CalviVel.ViewModels.RemoteControl;
-using CalviVel.Utility.Log;
-using VPCommonTool.MessageBox;
 using System.Windows.Interop;
-using VBoard.Trace;
-using CalviVel.Utility.ProcessUtils;
-using CalviVel.Utility.Message;
-using VBoard.Meeting.Common.Message;
-using VBoard.InkPad.Interface;
-using CalviVel.Views.Canvas.CanvasBoxView;
-using CalviVel.ViewModels.Canvas.CanvasBoxViewModel;
-using CalviVel.Views.PersonalBoard;
-using VBoard.Meeting.Common.Setting;
-using VBoard.Meeting.Common.Setting.Info;
-using VBoard.Meeting.Common.SM;
-using VBoard.Interface;
-using VBoard.InkPad.Interface.Setting;
 using CalviVel.Utility;
-using CalviVel.Views.Meeting.MeetingIdKeyboard;
-using VBoard.InkPad.Unit.FilePathHelper;
-using VBoard.Interface.MMLogin;
-using VBoard.Common.HttpRestsharp;
-using VBoard.Document;
-using VP.Client.Entity;
-using VBoard.Document.Local;
-using VBoard.Document.Baidu;
-using VBoard.Externals;
-using VBoard.Document.Encrypt;
-using VBoard.Document.Share;
-using VBoard.Document.Factory;
-using VBoard.ScreenCapture;
 using Microsoft.Practices.Prism;
-using VBoard.ModuleLoadProxy.Procedure.Document.Recent;
-using VBoard.ModuleLoadProxy.Procedure.Document.Local;
-using VBoard.R.Utility;
-using CalviVel.Utility.Directory;
-using VBoard.ModuleLoadProxy.Procedure.ProducedAndSharing;
-using VBoard.ModuleLoadProxy.Public;
 using VBoard.Model;
 
 namespace CalviVel.ViewModels.Document
@@ -199,6 +153,18 @@ namespace CalviVel.ViewModels.Document
         }
 
 
+
+        #region The flags the meeting "more" menu sets (gaps/004-docs.md G9)
+
+        public bool IsShareDisable { get; set; }
+
+        public bool IsLogin { get; set; }
+
+        public bool IsCreateMeetingDisable { get; set; }
+
+        public bool IsJoinMeetingDisable { get; set; }
+
+        #endregion
 
         /// <summary>
         /// Holds whatever code the caller assigns; nothing here checks or formats it.

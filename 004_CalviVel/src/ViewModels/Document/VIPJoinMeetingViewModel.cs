@@ -1,4 +1,3 @@
-using InkPad.Protocol.RR;
 using Microsoft.Practices.Prism.ViewModel;
 using System;
 using System.Collections.Generic;
@@ -7,10 +6,10 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Microsoft.Practices.Prism.Regions;
-using VBoard.Commands;
 using VBoard.Control;
 using VBoard.Control.UserControls;
 using CalviVel.Data;
+using VBoard.Model;
 using VBoard.Models;
 using VBoard.Navigation;
 using VBoard.Properties;
@@ -18,7 +17,6 @@ using CalviVel.ViewModels.Document;
 using CalviVel.Views.Document;
 using CalviVel.Views.Meeting;
 using CalviVel.ViewModels.Meeting;
-using CalviVel.ViewModels.Main;
 using CalviVel.Views.Main;
 
 namespace CalviVel.ViewModels.Document
@@ -57,11 +55,20 @@ namespace CalviVel.ViewModels.Document
 
         #region Step1Command
 
+        /// <summary>
+        /// Takes the meeting id typed (kept as a recent id) and goes on to the password step.
+        /// </summary>
         public ICommand Step1Command
         {
             get
             {
-                return null;
+                return new Microsoft.Practices.Prism.Commands.DelegateCommand(() =>
+                {
+                    meetingId = MeetingIdKeyboardViewModel.Text;
+                    SaveRecentMeetingId(meetingId);
+                    Step1 = false;
+                    PasswordKeyboardViewModel.Vis = true;
+                });
             }
         }
 
@@ -103,6 +110,10 @@ namespace CalviVel.ViewModels.Document
             PasswordKeyboardViewModel = new VIPPasswordKeyboardViewModel();
 
             PasswordKeyboardViewModel.InitializeKeyboard();
+
+            // The id pad's confirm is step 1; the password pad's confirm joins with both.
+            MeetingIdKeyboardViewModel.Confirm.DataExecuted = p => Step1Command.Execute(null);
+            PasswordKeyboardViewModel.Confirm.DataExecuted = p => VIPJoinMeeting(meetingId, PasswordKeyboardViewModel.Text);
 
         }
 

@@ -18,6 +18,9 @@ namespace CalviVel.Views.Document
         {
             this.viewModel = viewModel;
             this.InitializeComponent();
+            this.DataContext = viewModel;
+            // The Netdisk's sign-in page; it comes back with the token (WebView_Navigated).
+            this.Loaded += (s, e) => webView.Navigate(string.Format(ViewModels.Document.BaiduFilesService.Url, VBoard.Config.ClientSetting.BaiduAppKey));
         }
 
         private void WebView_DocumentCompleted(object sender, System.Windows.Forms.WebBrowserDocumentCompletedEventArgs e)
