@@ -1,10 +1,12 @@
 using InkPad.Common;
 using InkPad.Protocol.WP;
 using InkPad.Protocol.WP.Command;
+using InkPad.Protocol.WP.Meta;
 using log4net;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows;
 using System.Windows.Ink;
@@ -386,6 +388,50 @@ namespace CalviVel.Data
         {
             get { return _Sync2Host; }
             set { _Sync2Host = value; }
+        }
+
+        /// <summary>
+        /// The page's content for the server (Host2LocalSynchronizer): while Sync2Host allows it,
+        /// one ClipMetaData whose items are an XML document per stroke and per element; else none.
+        /// Read on the UI thread, which changes the page.
+        /// </summary>
+        public Queue<ClipMetaData> NeedSynsClipData()
+        {
+            System.Windows.Threading.Dispatcher dispatcher = Application.Current == null ? null : Application.Current.Dispatcher;
+            if (dispatcher != null && !dispatcher.CheckAccess())
+                return dispatcher.Invoke(new Func<Queue<ClipMetaData>>(NeedSynsClipData));
+
+            Queue<ClipMetaData> list = new Queue<ClipMetaData>();
+            if (!_Sync2Host)
+                return list;
+            List<string> items = new List<string>();
+            XmlSerializer strokeSerializer = new XmlSerializer(typeof(StrokeData));
+            foreach (Stroke stroke in _Strokes)
+                items.Add(ToXml(strokeSerializer, RemoteClipManager.ToStrokeData(stroke)));
+            XmlSerializer elementSerializer = new XmlSerializer(typeof(ElementData), new Type[] { typeof(ImageElementData) });
+            foreach (ElementEx element in _Elements.OfType<ElementEx>())
+                items.Add(ToXml(elementSerializer, RemoteClipManager.ToElementData(element)));
+            list.Enqueue(new ClipMetaData(_ID, items));
+            return list;
+        }
+
+        private static string ToXml(XmlSerializer serializer, object value)
+        {
+            using (System.IO.StringWriter writer = new System.IO.StringWriter())
+            {
+                serializer.Serialize(writer, value);
+                return writer.ToString();
+            }
+        }
+
+        /// <summary>
+        /// The page's content has come (from the host): it is ready to show.
+        /// </summary>
+        internal void OnPrepared()
+        {
+            _IsPrepared = true;
+            if (Prepared != null)
+                Prepared(this, EventArgs.Empty);
         }
         #endregion
 

@@ -361,10 +361,28 @@ namespace CalviVel.Data
             get { return ActiveClip; }
         }
 
+        private InkPadCanvas _RenderContainer;
+
         /// <summary>
         /// The pad that shows the active page.
         /// </summary>
-        public InkPadCanvas RenderContainer { get; set; }
+        public InkPadCanvas RenderContainer
+        {
+            get { return _RenderContainer; }
+            set
+            {
+                InkPadCanvas oldValue = _RenderContainer;
+                _RenderContainer = value;
+                OnRenderContainerChanged(oldValue, value);
+            }
+        }
+
+        /// <summary>
+        /// Another pad shows the pages (a remote manager sends that pad's edits).
+        /// </summary>
+        protected virtual void OnRenderContainerChanged(InkPadCanvas oldValue, InkPadCanvas newValue)
+        {
+        }
 
         /// <summary>
         /// The active page's background changed (Clip.BackgroundChanged), or another page became
@@ -492,6 +510,57 @@ namespace CalviVel.Data
         {
             if (ClipPrepared != null)
                 ClipPrepared(sender, e);
+        }
+        #endregion
+
+        #region 他处（主机）的编辑：交给画板显示
+
+        // A remote manager raises these for an edit of the active page; each returns false when
+        // nothing shows the page (no handler), and the manager then changes the page itself.
+
+        protected bool OnStrokesAddingOrRemoving(StrokeAddingOrRemovingEventArgs e)
+        {
+            StrokeAddingOrRemovingEventHandler handler = StrokesAddingOrRemoving;
+            if (handler == null)
+                return false;
+            handler(this, e);
+            return true;
+        }
+
+        protected bool OnStrokesMovingOrResizing(StrokeMovingOrResizingEventArgs e)
+        {
+            StrokeMovingOrResizingEventHandler handler = StrokesMovingOrResizing;
+            if (handler == null)
+                return false;
+            handler(this, e);
+            return true;
+        }
+
+        protected bool OnElementAddingOrRemoving(ElementAddingOrRemovingEventArgs e)
+        {
+            ElementAddingOrRemovingEventHandler handler = ElementAddingOrRemoving;
+            if (handler == null)
+                return false;
+            handler(this, e);
+            return true;
+        }
+
+        /// <summary>
+        /// The sender is the element (the view model reads it so).
+        /// </summary>
+        protected bool OnElementTransforming(ElementEx element, ElementTransformEventArgs e)
+        {
+            ElementTransformingEventHandler handler = ElementTransforming;
+            if (handler == null)
+                return false;
+            handler(element, e);
+            return true;
+        }
+
+        protected void OnClipCreatedForSync()
+        {
+            if (ClipCreatedForSync != null)
+                ClipCreatedForSync(this, EventArgs.Empty);
         }
         #endregion
 

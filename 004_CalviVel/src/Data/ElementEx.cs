@@ -29,6 +29,11 @@ namespace CalviVel.Data
 
         public Matrix Matrix { get; set; }
 
+        /// <summary>
+        /// An image element's address (ImageElementData.Url; the host sends it once uploaded).
+        /// </summary>
+        public string Url { get; set; }
+
         public void Tranform(Matrix matrix)
         {
             Matrix = Matrix * matrix;

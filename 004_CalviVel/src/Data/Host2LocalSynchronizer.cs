@@ -1,3 +1,4 @@
+using InkPad.Protocol.WP.Data;
 using InkPad.Protocol.WP.Meta;
 using Newtonsoft.Json;
 using System;
@@ -96,11 +97,11 @@ namespace CalviVel.Data
                         doc.LoadXml(data);
                         // Each content item waits, with no timeout, for a reply before the next is
                         // sent. The metadata is sent last.
-                        _RemoteClipManager.Client.SendProtocol(doc); _AutoResetEvent.WaitOne();
+                        _RemoteClipManager.SendProtocol(new XmlDataProtocol { Xml = doc.OuterXml }); _AutoResetEvent.WaitOne();
                     }
                     md.AddClipMetaDataToStatus();
 
-                    _RemoteClipManager.Client.SendProtocol(md.GetMetaData()); _AutoResetEvent.WaitOne();
+                    _RemoteClipManager.SendProtocol(new XmlDataProtocol { Xml = md.GetMetaData().OuterXml }); _AutoResetEvent.WaitOne();
                 }
 
             } while ((list.Count) > 0);

@@ -1,27 +1,18 @@
 namespace CalviVel.Data
 {
     using InkPad.Common;
-    using VBoard.Library;
-    using TalroDor;
-    using TalroDor.Data;
     using InkPad.Common.Net;
     using InkPad.Protocol.WP;
     using InkPad.Protocol.WP.Control;
-    using Microsoft.Practices.Unity;
+    using Unity;
     using Microsoft.Practices.Prism;
-    using VBoard.Message;
     using InkPad.Protocol.WP.Notify;
     using System.Windows;
     using InkPad.Protocol.WP.Data;
     using System.Windows.Ink;
     using InkPad.Protocol.WP.Meta;
-    using VBoard.Module;
-    using TalroDor.Extensions;
-    using VBoard.Service;
-    using Microsoft.Practices.ServiceLocation;
+    using CommonServiceLocator;
     using CalviVel.Utility;
-    using TalroDor.Presentation;
-    using GL;
     using System.Runtime.Remoting.Messaging;
     using Calvivel.OSS.Provider;
 
@@ -29,12 +20,17 @@ namespace CalviVel.Data
     {
         public bool IsConnected
         {
-            get { return true; }
+            get { return this._Client != null && this._Client.IsConnected; }
         }
+
+        /// <summary>
+        /// The session the server gave this client (InitializeProtocol); null before.
+        /// </summary>
+        private string _SessionID;
 
         private string SessionID
         {
-            get { return null; }
+            get { return this._SessionID; }
         }
 
         /// <summary>

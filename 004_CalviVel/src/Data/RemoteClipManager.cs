@@ -1,6 +1,5 @@
 namespace CalviVel.Data
 {
-    using GL;
     using InkPad.Common;
     using InkPad.Common.Net;
     using InkPad.Protocol.WP;
@@ -10,8 +9,8 @@ namespace CalviVel.Data
     using InkPad.Protocol.WP.Meta;
     using InkPad.Protocol.WP.Notify;
     using Microsoft.Practices.Prism;
-    using Microsoft.Practices.ServiceLocation;
-    using Microsoft.Practices.Unity;
+    using CommonServiceLocator;
+    using Unity;
     using System;
     using System.Collections.Generic;
     using System.Net;
@@ -19,13 +18,8 @@ namespace CalviVel.Data
     using System.Threading;
     using System.Windows;
     using System.Windows.Ink;
-    using VBoard.Library;
-    using VBoard.Message;
-    using VBoard.Module;
-    using VBoard.Service;
     using CalviVel.Utility;
-    using TalroDor;
-    using TalroDor.Extensions;
+    using CalviVel.ViewModel;
     using Calvivel.OSS.Provider;
 
     public partial class RemoteClipManager : ClipManager, IProtocolProcessor
@@ -72,6 +66,18 @@ namespace CalviVel.Data
         public RemoteClipManager(int limit) : base(limit)
         {
             this._ProtocolFactory = new BinaryFormatFactory<ProtocolBase>();
+            // Each page's background set here goes to the other clients (OnClipBackgroundChanged).
+            this.CollectionChanged += OnClipsChanged;
+        }
+
+        /// <summary>
+        /// The meeting's whiteboard server at ip:port (read from the settings by the caller);
+        /// Connect() connects to it. No ip: there is no server, and the board stays unconnected.
+        /// </summary>
+        public RemoteClipManager(string ip, int port) : this(Global.ClipCountLimit)
+        {
+            if (!string.IsNullOrEmpty(ip))
+                this.remoteEndPoint = Global.PraseIPEndPoint(ip, port);
         }
 
         public event EventHandler<CloseEventArgs> Closed
@@ -102,14 +108,38 @@ namespace CalviVel.Data
             remove { this._Sent -= value; }
         }
 
+        /// <summary>
+        /// One message from the server, on the client's receive thread, in arrival order: it is
+        /// scaled from the host's canvas to ours and queued for the receive thread.
+        /// </summary>
         private void OnP2PDataReceived(object sender, DataEventArgs e)
         {
+            if (sender != this._Client)
+                return;
+            ProtocolBase protocol = this._ProtocolFactory.Deserialize(e.Data, e.Offset, e.Length);
+            this.lastReceiveDate = DateTime.Now;
+            Fit2(protocol, this.RemoteSize, this.Size);
+            this.ReceiveBuffer.Enqueue(new ReceiveProtocolContext { Data = protocol });
         }
 
+        /// <summary>
+        /// The connection ended. Closed is raised when it was ended on purpose (Close, the
+        /// server's CloseProtocol, a timeout: Reason is set); a dropped link is connected again by
+        /// the keep-alive timer (Reconnect).
+        /// </summary>
         private void OnClosed()
         {
+            if (this.Reason == CloseReason.None)
+                return;
+            EventHandler<CloseEventArgs> closed = this._Closed;
+            if (closed != null)
+                closed(this, new CloseEventArgs(this.Reason));
         }
 
+        /// <summary>
+        /// The whiteboard server sends no peer endpoint (no peer-to-peer link), so nothing raises
+        /// this.
+        /// </summary>
         private void OnP2PEndPointReceived(object sender, EventArgs e)
         {
         }

@@ -918,7 +918,7 @@ namespace CalviVel.Controls.InkPad
         /// maps to (230,65), dst's bottom-right. Neither rect may be Rect.Empty, whose infinite
         /// coordinates would make the matrix infinite or NaN.
         /// </summary>
-        private Matrix GetTransformFromRectToRect(Rect src, Rect dst)
+        internal static Matrix GetTransformFromRectToRect(Rect src, Rect dst)
         {
             Matrix matrix = Matrix.Identity;
             // When a side of src is zero, for example a straight vertical stroke, that axis keeps

@@ -1,9 +1,10 @@
 // Stand-in for the shared session state of another version of the whiteboard view model
 // (InkViewModel): the sign-in role, the clip group settings, the meeting members and the
 // whiteboard server. Nothing in this program fills it yet, so it holds what a board outside a
-// meeting has: this user holds the board, everyone may switch and move pages, no members, no
-// whiteboard server.
+// meeting has: this user holds the board, everyone may switch and move pages, no members. The
+// meeting's whiteboard server is the one the settings name (WhiteboardServerIP/Port).
 using System.Collections.Generic;
+using System.Configuration;
 using System.Windows;
 
 namespace VBoard.VPCommon
@@ -18,9 +19,13 @@ namespace VBoard.VPCommon
 
         public List<MeetingMemberData> MeetingMemberDataShell { get; } = new List<MeetingMemberData>();
 
-        public string distDispatchedServerIP { get; set; }
+        /// <summary>
+        /// The meeting's whiteboard server (stubs/whiteboard-relay stands in for it); no address:
+        /// there is none, and the board stays a local one.
+        /// </summary>
+        public string distDispatchedServerIP { get; set; } = ConfigurationManager.AppSettings["WhiteboardServerIP"];
 
-        public int distDispatchedPort { get; set; }
+        public int distDispatchedPort { get; set; } = int.TryParse(ConfigurationManager.AppSettings["WhiteboardServerPort"], out int port) ? port : 0;
 
         /// <summary>"-1": no clip group or clip is current.</summary>
         public string crrentClipGroupID { get; set; } = "-1";

@@ -71,9 +71,7 @@ namespace CalviVel.ViewModels.Ink
 
         private ClipManager _LocalClipManager;
 
-#if MEETING_SYNC
         private RemoteClipManager _RemoteClipManager;
-#endif
 
         private ClipManager _ActiveClipManager;
 
@@ -191,7 +189,6 @@ namespace CalviVel.ViewModels.Ink
 
             _DrawingAttributes = new DrawingAttributes();
             SetPenAttribute(Matrix.Identity);
-#if MEETING_SYNC
             // The remote manager is configured and connected before its Closed, Reconnect and
             // Received handlers are attached. It becomes the active manager that every later call
             // goes through.
@@ -208,11 +205,9 @@ namespace CalviVel.ViewModels.Ink
             _RemoteClipManager.Reconnect += _RemoteClipManager_Reconnect;
             _RemoteClipManager.Received += OnRemoteClipManagerReceived;
             _ActiveClipManager = _RemoteClipManager;
-#else
-            // Until the meeting sync (RemoteClipManager, issue 10) is built, the board is the
-            // local one.
-            _ActiveClipManager = _LocalClipManager;
-#endif
+            // No meeting runs (no whiteboard server answered): the local board stays the active one.
+            if (!_RemoteClipManager.IsConnected)
+                _ActiveClipManager = _LocalClipManager;
             // The commands, the menus and the undo messages reach the board through the process's
             // current manager.
             ClipManager.Current = _ActiveClipManager;
@@ -231,13 +226,11 @@ namespace CalviVel.ViewModels.Ink
 
         private void MainWindow_Closed(object sender, EventArgs e)
         {
-#if MEETING_SYNC
             // Close is called before Dispose, and the field is then cleared. Any handler that runs
             // later must not rely on _RemoteClipManager.
             _RemoteClipManager.Close();
             _RemoteClipManager.Dispose();
             _RemoteClipManager = null;
-#endif
             // Clip group and clip ids return to the "-1" value stored here, so no stale clip stays
             // current after shutdown.
             SharedInfo.Instance.crrentClipGroupID = "-1";
@@ -648,7 +641,10 @@ namespace CalviVel.ViewModels.Ink
 
         private void OnRemoteClipManagerReceived(object sender, ValueEventArgs<ProtocolBase> e)
         {
-
+            // The whiteboard server says whether this client holds the board.
+            var initialize = e.Value as global::InkPad.Protocol.WP.Control.InitializeProtocol;
+            if (initialize != null)
+                isHostMeeting = initialize.IsHost;
         }
 
         /// <summary>
