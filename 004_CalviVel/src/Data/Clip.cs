@@ -405,15 +405,25 @@ namespace CalviVel.Data
             if (!_Sync2Host)
                 return list;
             List<string> items = new List<string>();
-            XmlSerializer strokeSerializer = new XmlSerializer(typeof(StrokeData));
+            if (_StrokeSerializer == null)
+            {
+                _StrokeSerializer = new XmlSerializer(typeof(StrokeData));
+                _ElementSerializer = new XmlSerializer(typeof(ElementData), new Type[] { typeof(ImageElementData) });
+            }
             foreach (Stroke stroke in _Strokes)
-                items.Add(ToXml(strokeSerializer, RemoteClipManager.ToStrokeData(stroke)));
-            XmlSerializer elementSerializer = new XmlSerializer(typeof(ElementData), new Type[] { typeof(ImageElementData) });
+                items.Add(ToXml(_StrokeSerializer, RemoteClipManager.ToStrokeData(stroke)));
             foreach (ElementEx element in _Elements.OfType<ElementEx>())
-                items.Add(ToXml(elementSerializer, RemoteClipManager.ToElementData(element)));
+                items.Add(ToXml(_ElementSerializer, RemoteClipManager.ToElementData(element)));
             list.Enqueue(new ClipMetaData(_ID, items));
             return list;
         }
+
+        /// <summary>
+        /// Made once (a serializer with extra types is not cached by the framework).
+        /// </summary>
+        private static XmlSerializer _StrokeSerializer;
+
+        private static XmlSerializer _ElementSerializer;
 
         private static string ToXml(XmlSerializer serializer, object value)
         {

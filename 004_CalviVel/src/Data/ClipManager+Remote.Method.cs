@@ -283,13 +283,13 @@ namespace CalviVel.Data
 
         /// <summary>
         /// The host tells the server, and so the others, which page it shows
-        /// (UpdateMeetingStatusProtocol with the meeting's state); the server keeps it for those
-        /// who join later.
+        /// (UpdateMeetingStatusProtocol with the meeting's state; again when the navigation is
+        /// forced); the server keeps it for those who join later.
         /// </summary>
         protected override void OnActiveClipChanged(object sender, Clip newValue, Clip oldValue)
         {
             base.OnActiveClipChanged(sender, newValue, oldValue);
-            if (!this.IsHost || newValue == null || newValue == oldValue || !this.IsConnected)
+            if (!this.IsHost || newValue == null || !this.IsConnected)
                 return;
             MeetingSessionManager meeting = MeetingSessionManager.Current;
             SendProtocol(new UpdateMeetingStatusProtocol
