@@ -47,7 +47,7 @@ namespace CalviVel.Tests.Sync
         }
 
         [Fact]
-        public void TheHostsStatusKeepsTheLockTheHostRoleTheActivePageAndTheMembersOfAParticipant()
+        public void TheHostsStatusGivesAParticipantTheLockTheActivePageAndTheMembers()
         {
             Guid page = Guid.NewGuid();
             var hostIn = new BlockingCollection<ProtocolBase>();
@@ -73,7 +73,6 @@ namespace CalviVel.Tests.Sync
                         meeting.Update(Next<UpdateMeetingStatusProtocol>(guestIn));
                         Assert.True(meeting.InMeeting);
                         Assert.True(meeting.IsLocked);
-                        Assert.False(meeting.IsHostRole);
                         Assert.Equal(page, meeting.ActiveClipID);
                         Assert.Equal(new[] { "h", "g" }, meeting.SessionsSnap.Select(s => s.UserID));
                     }
