@@ -19,7 +19,7 @@ namespace CalviVel.Data
     /// A page: strokes, elements, background and transform, plus an undo/redo stack.
     /// _commandStack.Next is the undo head and _commandStack.Prev is the redo head.
     /// </summary>
-    public class Clip
+    public partial class Clip
     {
         #region Field
         private CommandStack _commandStack;
@@ -191,6 +191,7 @@ namespace CalviVel.Data
                 // undone item becomes the redo head, so redo takes the items back in the reverse
                 // order of their undo.
                 _commandStack.Undo();
+                OnDataChanged();
             }
 
             return item;
@@ -207,6 +208,7 @@ namespace CalviVel.Data
                 // The stack redoes the item: the redo head steps forward to the newer item, and the
                 // redone item becomes the undo head.
                 _commandStack.Redo();
+                OnDataChanged();
             }
             else
             {

@@ -57,13 +57,36 @@ namespace VBoard.Services
     }
 
     /// <summary>
-    /// Where the saved boards' images are kept. Saving is refused while the board is not
-    /// activated (JudgeActivationStatusCtrl), so no image is kept yet; saving boards is issue 9's.
+    /// Where the saved boards' page pictures are kept: a PNG per page, named by the page's id, in
+    /// Boards\Images beside the program.
     /// </summary>
     public class ClipPath
     {
+        public string Folder
+        {
+            get { return System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Boards", "Images"); }
+        }
+
+        public string GetImageFile(Guid clipID)
+        {
+            return System.IO.Path.Combine(Folder, clipID + ".png");
+        }
+
+        /// <summary>
+        /// Saves the picture of the board's page clipID (ClipManager.Current), at the pad's size.
+        /// </summary>
         public void SaveStaticImage(Guid clipID)
         {
+            CalviVel.Data.ClipManager manager = CalviVel.Data.ClipManager.Current;
+            CalviVel.Data.Clip clip = manager == null ? null : manager[clipID];
+            if (clip == null)
+                return;
+            System.Windows.Media.Imaging.BitmapSource image = clip.Render(manager.RenderContainer != null && manager.RenderContainer.ActualWidth > 0 ? manager.RenderContainer.ActualWidth : 1280);
+            System.Windows.Media.Imaging.PngBitmapEncoder encoder = new System.Windows.Media.Imaging.PngBitmapEncoder();
+            encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(image));
+            System.IO.Directory.CreateDirectory(Folder);
+            using (System.IO.FileStream stream = System.IO.File.Create(GetImageFile(clipID)))
+                encoder.Save(stream);
         }
     }
 

@@ -22,7 +22,7 @@ namespace CalviVel.ViewModels.Thumbnail
         private Size _Size;
         private Size _TileSize;
         private bool _IsTileMode;
-        private System.Windows.Controls.InkCanvas _TileInkCanvas;
+        private TileInkCanvas _TileInkCanvas;
         private bool _ThumbVisible;
         private bool _NeedShow = false;
         private bool _TileIsChecked = false;
@@ -68,9 +68,9 @@ namespace CalviVel.ViewModels.Thumbnail
             get { return Clip.ImageLoaded; }
         }
 
-        public string Index
+        public int Index
         {
-            get { return (Clip.Index + 1).ToString(); }
+            get { return Clip.Index + 1; }
         }
 
         public Clip Clip
@@ -81,8 +81,8 @@ namespace CalviVel.ViewModels.Thumbnail
 
         public bool IsChecked
         {
-            // Compares the one-based display string with SelectedClipID, so IsChecked is true only
-            // when that ID holds the same one-based text.
+            // Compares the one-based page number with the board's SelectedClipID (the active page's
+            // one-based number).
             get { return Index == Clip.Board.SelectedClipID; }
         }
 
@@ -179,7 +179,7 @@ namespace CalviVel.ViewModels.Thumbnail
             }
         }
 
-        public System.Windows.Controls.InkCanvas TileInkCanvas
+        public TileInkCanvas TileInkCanvas
         {
             get
             {
@@ -395,7 +395,7 @@ namespace CalviVel.ViewModels.Thumbnail
             if (this._TileInkCanvas == null)
             {
                 this.TileSize = new Size(380, 380);
-                _TileInkCanvas = new System.Windows.Controls.InkCanvas();
+                _TileInkCanvas = new TileInkCanvas();
                 _TileInkCanvas.MinWidth = 380;
                 _TileInkCanvas.MinHeight = 380;
                 _TileInkCanvas.UseAnimations = false;
@@ -408,14 +408,55 @@ namespace CalviVel.ViewModels.Thumbnail
             return true;
         }
 
+        /// <summary>
+        /// Draws the tile's picture again, when the tile is in the loaded window (NeedShow); true
+        /// when it did.
+        /// </summary>
         internal bool ResetTileImage()
         {
-            return false;
+            if (!_NeedShow)
+                return false;
+            _TileImage = ResetTileImageSource();
+            OnPropertyChanged(() => TileImage);
+            return true;
         }
 
+        /// <summary>
+        /// The page's picture, drawn now.
+        /// </summary>
         internal BitmapSource ResetTileImageSource()
         {
-            return null;
+            BitmapSource image = null;
+            Clip.Load(() => image = Clip.ClientImageSource);
+            return image;
+        }
+
+        /// <summary>
+        /// Makes the tile ready for the tile view: its canvas with the page's strokes, and its
+        /// picture.
+        /// </summary>
+        internal void Initialize()
+        {
+            SetInkCanvas();
+            TileInkCanvas.Strokes = Clip.Strokes.Clone();
+            ResetTileImage();
+        }
+
+        /// <summary>
+        /// Whether the page has strokes or elements on it.
+        /// </summary>
+        public bool HasContent
+        {
+            get { return Clip.Strokes.Count > 0 || Clip.Elements.Count > 0; }
+        }
+
+        /// <summary>
+        /// The tile scrolled into view: it loads its picture.
+        /// </summary>
+        internal void emitToScroll()
+        {
+            SetInkCanvas();
+            ResetTileImage();
         }
 
         public void Dispose()
@@ -457,5 +498,16 @@ namespace CalviVel.ViewModels.Thumbnail
         {
             OnPropertyChanged(() => Index);
         }
+    }
+}
+
+namespace CalviVel.ViewModels.Thumbnail
+{
+    /// <summary>
+    /// A tile's canvas; UseAnimations is whether it animates its strokes (it draws them at once).
+    /// </summary>
+    public class TileInkCanvas : System.Windows.Controls.InkCanvas
+    {
+        public bool UseAnimations { get; set; }
     }
 }

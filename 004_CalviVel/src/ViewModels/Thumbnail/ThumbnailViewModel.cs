@@ -100,6 +100,8 @@ namespace CalviVel.ViewModels.Thumbnail
             set
             {
                 this._ClipManager = value;
+                if (value != null)
+                    RegisterEvent();
             }
         }
 
@@ -147,7 +149,7 @@ namespace CalviVel.ViewModels.Thumbnail
                     if (value)
                     {
                         // Needs an active clip; ActiveClip.ID is read with no null check here.
-                        this.RefreshThumbnail(this.ClipManager.ActiveClip.ID);
+                        this.RefreshThumbnail(this.ClipManager.ActiveClip.ID.ToString());
                         if (this.offset > 0)
                         {
                             // When the strip was scrolled, the first plusArea tile items are
@@ -273,7 +275,7 @@ namespace CalviVel.ViewModels.Thumbnail
             {
                 if (!string.IsNullOrEmpty(clipId))
                 {
-                    var thumbnail = this.Thumbnails.FirstOrDefault<ThumbnailDataModel>(x => x.Clip.ID == clipId);
+                    var thumbnail = this.Thumbnails.FirstOrDefault<ThumbnailDataModel>(x => x.Clip.ID.ToString() == clipId);
                     if (thumbnail != null)
                     {
                         if (!IsTileMode)
@@ -395,7 +397,7 @@ namespace CalviVel.ViewModels.Thumbnail
             if (index < Thumbnails.Count)
             {
                 var item = Thumbnails[index];
-                ClipManager.ActiveClip = item.Clip;
+                ClipManager.NavigateTo(item.Clip);
                 IncreaseTileArea();
 
             }
@@ -404,9 +406,22 @@ namespace CalviVel.ViewModels.Thumbnail
             this.offset = 0;
         }
 
+        /// <summary>
+        /// Called when the board is set: the thumbnails follow its pages (one each, in order) and
+        /// its active page; the commands go to the next, the previous and a new page (the pad's
+        /// New command, which InkView runs as NewClipCommand); named UI events refresh pictures.
+        /// </summary>
         private void RegisterEvent()
         {
-
+            this.Thumbnails = new ObservableCollection<ThumbnailDataModel>();
+            _ThumbnailItems = this.Thumbnails;
+            ClipManager.CollectionChanged += OnCollectionChanged;
+            ClipManager.ActiveClipChanged += OnActiveClipChanged;
+            UpdateClipNoIndex();
+            NewClip = new Microsoft.Practices.Prism.Commands.DelegateCommand(() => ApplicationCommands.New.Execute(null, ClipManager.RenderContainer));
+            NextClip = new Microsoft.Practices.Prism.Commands.DelegateCommand(() => ClipManager.NavigateTo(ClipManager[ClipManager.ActiveClipIndex + 1]));
+            PreviousClip = new Microsoft.Practices.Prism.Commands.DelegateCommand(() => ClipManager.NavigateTo(ClipManager[ClipManager.ActiveClipIndex - 1]));
+            EventBus.UIEvent.Subscribe(ProcessUIEvent, e => e.EventName != null);
         }
 
         private void ProcessUIEvent(UIEventArgs e)

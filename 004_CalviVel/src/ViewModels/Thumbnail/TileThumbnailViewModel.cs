@@ -8,19 +8,8 @@ using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Controls;
-using CalviVel.Controls.Ribbon.Model;
-using CalviVel.Languages;
-using CalviVel.Models;
 using CalviVel.ViewModels.Menu;
-using CalviVel.VideoWindow;
-using CalviVel.ViewModels.Common;
-using CalviVel.ViewModels.Menu.Draw;
-using CalviVel.Controls.Ribbon.Views.ThumbnailTab;
-using CalviVel.Controls.Ribbon.Views;
 using CalviVel.Utility;
-using CalviVel.ViewModels.Menu.General;
-using CalviVel.Args;
-using CalviVel.Controls.ThumbnailComparisonChart;
 
 namespace CalviVel.ViewModels.Thumbnail
 {
@@ -74,6 +63,10 @@ namespace CalviVel.ViewModels.Thumbnail
         private readonly object _lock = new object();
         private object lockobj = new object();//锁定
         private bool isAllowChange = true;//是否允许改变排序
+        /// <summary>
+        /// 宕机数组：1 marks a page (by its number) whose picture the board device lost.
+        /// </summary>
+        private int[] lostClips = new int[Global.ClipCountLimit + 1];
         #endregion
 
         #region 属性
@@ -453,6 +446,7 @@ namespace CalviVel.ViewModels.Thumbnail
             }
 
             TileThumbnails = SourceMoveViewModel;
+            TileDragViewModel.Items = TileThumbnails;
 
             TileThumbnailVisible = Visibility.Visible;
             // The handler is added on every call and never removed here, so calling this more than
@@ -493,8 +487,15 @@ namespace CalviVel.ViewModels.Thumbnail
             }
         }
 
+        /// <summary>
+        /// The picture of page obj (its number; null: every page) is ready: its tile draws it.
+        /// </summary>
         private void UpdateTileImage(object obj)
         {
+            if (TileThumbnails == null)
+                return;
+            foreach (var item in TileThumbnails.Where(t => obj == null || t.Index == Convert.ToInt32(obj)))
+                item.ResetTileImage();
         }
 
         /// <summary>
@@ -514,6 +515,7 @@ namespace CalviVel.ViewModels.Thumbnail
         {
             #region 命令绑定
             _ShowSelectCommand = new DelegateCommand(ShowSelectMethod);
+            _TileDragViewModel = new TileThumbnailViewModelDrag();
             // A null offset from the binding is ignored instead of being passed to the scroll
             // handler.
             _ScrollChangedCommand = new DelegateCommand<double?>(offset =>
@@ -559,6 +561,9 @@ namespace CalviVel.ViewModels.Thumbnail
         /// <param name="e"></param>
         private void TempTileThumbnails_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
+            // A tile moved: each tile shows its page's number in the board again.
+            foreach (var item in TileThumbnails)
+                item.ResetIndex();
         }
         #endregion
 

@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using CalviVel.ViewModels;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace CalviVel.Views.Thumbnail
 {

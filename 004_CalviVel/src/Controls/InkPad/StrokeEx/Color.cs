@@ -57,5 +57,13 @@ namespace CalviVel.Controls.InkPad.StrokeEx
                 stroke.AddPropertyData(StrokeIdKey, Guid.NewGuid());
             return (Guid)stroke.GetPropertyData(StrokeIdKey);
         }
+
+        /// <summary>
+        /// Gives the stroke the id (a stroke read back from a board file keeps its id).
+        /// </summary>
+        public static void SetOID(this Stroke stroke, Guid id)
+        {
+            stroke.AddPropertyData(StrokeIdKey, id);
+        }
     }
 }
