@@ -2,8 +2,9 @@
 // place in this program's whiteboard: the lesson layers and their media (InkViewModel's lock
 // handling walks a page's layers, and a whiteboard page has none), and the saved-board service of
 // the save/open commands. Stand-ins: the layer managers hold empty layers, media calls change
-// nothing, and the saved-board service is not in the repo.
+// nothing, and the saved-board service is the local store of VBoard.Services.ClipPath.
 using System.Collections.Generic;
+using System.Linq;
 using InkPad.Protocol.WP;
 
 namespace CalviVel.Data
@@ -63,12 +64,12 @@ namespace CalviVel.Data
         }
 
         /// <summary>
-        /// The save times of a team's saved boards; null: the saved-board service is not in the
-        /// repo, so there are none.
+        /// The save times of the saved boards, newest first: the local store (ClipPath) keeps the
+        /// boards of one team, this program's.
         /// </summary>
         public ClipGroupTimeResult GetClipGroupTime(string teamId)
         {
-            return null;
+            return new ClipGroupTimeResult { clipGroupTimes = VBoard.Services.GlobalItemEventHandle._clipPath.BoardFiles().Select(System.IO.Path.GetFileNameWithoutExtension).ToList() };
         }
 
         public class ClipGroupTimeResult

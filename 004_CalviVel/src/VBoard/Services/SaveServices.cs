@@ -1,7 +1,9 @@
 // What the save and open commands call around the saved-board service (another version's names,
 // gaps/004-ink.md 3.4). The board's activation check is a licence check: its stand-in always
-// answers "not activated", so saving and opening boards are refused.
+// answers "not activated", so saving and opening boards are refused; behind the check, boards are
+// saved to and opened from a local store (ClipPath).
 using System;
+using System.Linq;
 using CalviVel.Utility;
 
 namespace VBoard.Services
@@ -57,11 +59,36 @@ namespace VBoard.Services
     }
 
     /// <summary>
-    /// Where the saved boards' page pictures are kept: a PNG per page, named by the page's id, in
-    /// Boards\Images beside the program.
+    /// The local store of saved boards (the saved-board service is not in the repo): each save is a
+    /// board file (ClipManager.Save) named by its time (Unix seconds) in Boards beside the program,
+    /// and the page pictures are PNGs named by the page's id in Boards\Images.
     /// </summary>
     public class ClipPath
     {
+        public string BoardsFolder
+        {
+            get { return System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Boards"); }
+        }
+
+        /// <summary>
+        /// The file of a save made now.
+        /// </summary>
+        public string NewBoardFile()
+        {
+            System.IO.Directory.CreateDirectory(BoardsFolder);
+            return System.IO.Path.Combine(BoardsFolder, DateTime.Now.ToUnixTime() + ".vbc");
+        }
+
+        /// <summary>
+        /// The saved boards' files, newest first.
+        /// </summary>
+        public System.Collections.Generic.List<string> BoardFiles()
+        {
+            if (!System.IO.Directory.Exists(BoardsFolder))
+                return new System.Collections.Generic.List<string>();
+            return System.IO.Directory.GetFiles(BoardsFolder, "*.vbc").OrderByDescending(f => System.IO.File.GetLastWriteTimeUtc(f)).ToList();
+        }
+
         public string Folder
         {
             get { return System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Boards", "Images"); }

@@ -3,6 +3,7 @@
 // the pad (InkPadCanvas) and the page's undo list (Clip).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Windows.Ink;
 using System.Windows.Input;
@@ -251,21 +252,32 @@ namespace CalviVel.ViewModels.Ink
         }
 
         /// <summary>
-        /// Saves the board; false when the board is not activated (the licence check refuses).
-        /// Keeping the saved board is issue 9's.
+        /// Saves the board as a new saved board (a board file in the local store, ClipPath); false
+        /// when the board is not activated (the licence check refuses).
         /// </summary>
         public bool SaveClip()
         {
-            return Global.UnityContainer.Resolve<VBoard.Services.JudgeActivationStatusCtrl>().JudgeActivationStatus() > 1;
+            if (Global.UnityContainer.Resolve<VBoard.Services.JudgeActivationStatusCtrl>().JudgeActivationStatus() <= 1)
+                return false;
+            using (System.IO.FileStream stream = new System.IO.FileStream(VBoard.Services.GlobalItemEventHandle._clipPath.NewBoardFile(), System.IO.FileMode.Create))
+                ActiveClipManager.Save(stream);
+            return true;
         }
 
         /// <summary>
-        /// Opens the saved boards (with the password when given); nothing is saved in this build
-        /// (issue 9), so nothing opens.
+        /// Opens the newest saved board: its pages take the board's place and are ClipsList; false
+        /// when none is saved. The local store keeps no passwords, so a password opens it alike.
         /// </summary>
         public bool OpenClip(bool withPassword, string password)
         {
-            return false;
+            string file = VBoard.Services.GlobalItemEventHandle._clipPath.BoardFiles().FirstOrDefault();
+            if (file == null)
+                return false;
+            using (System.IO.FileStream stream = System.IO.File.OpenRead(file))
+                ActiveClipManager.Load(stream);
+            ClipsList.Clear();
+            ClipsList.AddRange(ActiveClipManager.ToArray());
+            return true;
         }
 
         /// <summary>

@@ -50,6 +50,7 @@ namespace CalviVel.ViewModels.Ink.Commands
                     if (team == null)
                     {
                         Global.CreateNewTeam(string.Empty);
+                        team = Global.CurrentTeam;
                     }
                     SaveRecord sr = new SaveRecord();
                     sr.TeamID = team.TeamID;
