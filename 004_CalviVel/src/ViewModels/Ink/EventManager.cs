@@ -37,11 +37,18 @@ namespace CalviVel.ViewModels.Ink
     }
 
     /// <summary>
-    /// The data of a CopyResult event; Null: nothing was copied.
+    /// The data of a CopyResult event: the strokes copied; Null: nothing was copied.
     /// </summary>
     public class StrokeCollectEventArgs : EventArgs
     {
-        public static readonly StrokeCollectEventArgs Null = new StrokeCollectEventArgs();
+        public static readonly StrokeCollectEventArgs Null = new StrokeCollectEventArgs(null);
+
+        public StrokeCollectEventArgs(System.Windows.Ink.StrokeCollection strokes)
+        {
+            Strokes = strokes;
+        }
+
+        public System.Windows.Ink.StrokeCollection Strokes { get; private set; }
     }
 
     public class EventManager

@@ -20,9 +20,10 @@ namespace CalviVel.Views.Ink
         /// <summary>
         /// The toolbar's commands, for the buttons within this view: a routed command that names a
         /// shared command (InkPadCommands.Ink runs InkCommand; ApplicationCommands.Undo, Redo,
-        /// Save and Open run UndoCommand..., New runs NewClipCommand) runs it through
+        /// Save, Open and Paste run UndoCommand..., New runs NewClipCommand) runs it through
         /// CommandInvoker with the button's parameter; Shape (a ShapeMode) draws shapes; ZoomIn and
-        /// ZoomOut (a scale) zoom the page, or resize the strokes the lasso selected.
+        /// ZoomOut (a scale) zoom the page, or resize the strokes the lasso selected; Copy copies
+        /// the strokes the lasso selected.
         /// </summary>
         private void BindCommands(InkViewModel model)
         {
@@ -31,12 +32,13 @@ namespace CalviVel.Views.Ink
                 InkPadCommands.Ink, InkPadCommands.Pen, InkPadCommands.Highlighter, InkPadCommands.PointEraser,
                 InkPadCommands.RectEraser, InkPadCommands.Color, InkPadCommands.Thickness, InkPadCommands.Clear,
                 InkPadCommands.Lasso, ApplicationCommands.Undo, ApplicationCommands.Redo, ApplicationCommands.New,
-                ApplicationCommands.Save, ApplicationCommands.Open,
+                ApplicationCommands.Save, ApplicationCommands.Open, ApplicationCommands.Paste,
             };
             foreach (RoutedCommand command in shared)
                 CommandBindings.Add(new CommandBinding(command, CommandInvoker.Execute, (s, e) => CommandInvoker.CanExecute(s, e)));
 
             CommandBindings.Add(new CommandBinding(InkPadCommands.Shape, (s, e) => inkCanvas.SetShapeMode((ShapeMode)e.Parameter)));
+            CommandBindings.Add(new CommandBinding(ApplicationCommands.Copy, (s, e) => inkCanvas.CopySelectedStroke()));
             CommandBindings.Add(new CommandBinding(InkPadCommands.ZoomIn, (s, e) =>
             {
                 double rate = Convert.ToDouble(e.Parameter, CultureInfo.InvariantCulture);

@@ -386,6 +386,28 @@ namespace InkPad.Controls.Adorners
             SyncLasso();
         }
 
+        /// <summary>
+        /// The strokes selected.
+        /// </summary>
+        internal StrokeCollection Selection
+        {
+            get { return _selection; }
+        }
+
+        /// <summary>
+        /// Selects the strokes (pasted ones) as a lasso around them would, with the move handle.
+        /// </summary>
+        internal void Select(StrokeCollection strokes)
+        {
+            Hide();
+            _selection = strokes;
+            foreach (ShapeStroke shape in _selection.OfType<ShapeStroke>())
+                shape.IsSelected = true;
+            moveHandle.Visibility = Visibility.Visible;
+            OpenManipulationEvent();
+            SyncLasso();
+        }
+
         public void InitBack()
         {
         }

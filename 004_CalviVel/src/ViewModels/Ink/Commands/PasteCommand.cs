@@ -14,18 +14,19 @@ namespace CalviVel.ViewModels.Ink.Commands
         }
 
         /// <summary>
-        /// The parameter must be a bool, and null or another type throws. True only switches back
-        /// to ink through HandleInkCommand.
+        /// True only switches back to ink through HandleInkCommand; false or none (Ctrl+V gives no
+        /// parameter) pastes the strokes copied last (InkPadCanvas.DragSelectedStroke).
         /// </summary>
         public override void Execute(object parameter)
         {
             //粘贴会进入DragSelectedStroke(),在那里面粘贴了操作
-            bool posType = (bool)parameter;
+            bool posType = parameter is bool && (bool)parameter;
             if (posType == true)
             {
                 EventManager.GetInstance().Publish((int)EventIDs.HandleInkCommand, "Ink", this);
                 return;
             }
+            this.ViewModel.InkPad.DragSelectedStroke();
             EventManager.GetInstance().Publish((int)EventIDs.ToolbarControlsUpdate, null, this);
             CommandInvoker.Initialize(this.ViewModel);
         }
