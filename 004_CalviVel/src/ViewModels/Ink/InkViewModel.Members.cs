@@ -240,15 +240,17 @@ namespace CalviVel.ViewModels.Ink
         #region 保存与打开（保存的画板服务；激活检查）
 
         /// <summary>
-        /// The overlay pad (issue 9) is open to the right of the board.
+        /// The overlay pad (NagativeInkView) is open to the right of the board.
         /// </summary>
         public bool IsOpenRight { get; set; }
 
         /// <summary>
-        /// Opens a new page in the overlay pad (issue 9); the overlay is not open in this build.
+        /// Shows the page just made on the overlay pad (NagativeInkViewModel takes the page of
+        /// ClipBackgroundChanged).
         /// </summary>
         public void OpenRightNagaClip()
         {
+            EventManager.GetInstance().Publish((int)EventIDs.ClipBackgroundChanged, null, CurrentClip);
         }
 
         /// <summary>

@@ -5,10 +5,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using CalviVel.Controls.InkPad;
 using CalviVel.Data;
-using VBoard.EventAggregatorLib;
 using CalviVel.Utility;
-using Vxutility;
-using VPMeetings;
 using System.Windows.Ink;
 using System.Timers;
 
@@ -54,10 +51,27 @@ namespace CalviVel.ViewModels.Ink
         }
         private InkCanvas inkCanvas;
 
+        /// <summary>
+        /// The view's canvas; the overlay pad is put on it, at its size.
+        /// </summary>
         public InkCanvas Canvas
         {
             get { return inkCanvas; }
-            set { inkCanvas = value; }
+            set
+            {
+                inkCanvas = value;
+                InkPad.SetBinding(FrameworkElement.WidthProperty, new System.Windows.Data.Binding("ActualWidth") { Source = value });
+                InkPad.SetBinding(FrameworkElement.HeightProperty, new System.Windows.Data.Binding("ActualHeight") { Source = value });
+                value.Children.Add(InkPad);
+            }
+        }
+
+        /// <summary>
+        /// The board's pad (the active board's).
+        /// </summary>
+        private static InkPadCanvas _InkPad
+        {
+            get { return ClipManager.Current.RenderContainer; }
         }
 
         private InkPadCanvas inkPad;
@@ -207,12 +221,15 @@ namespace CalviVel.ViewModels.Ink
 
                     break;
                 case (int)EventIDs.NagativeInkViewColorChanged:
-                    Color data = (Color)e.Data;
+                    // The new-page command sends the pen's palette colour, a colour otherwise.
+                    Color data = (Color)ColorConverter.ConvertFromString(e.Data.ToString());
 
                     InkPad.ColorProcessor.ChangeColor(data);
                     break;
                 case (int)EventIDs.NagativeInkViewPercentChanged:
                     int percent = (int)e.Data;
+                    ActiveClip.Percent = percent;
+                    ZoomToPercent(percent);
                     break;
                 case (int)EventIDs.TransparentInkViewColorChanged:
                     break;
@@ -254,6 +271,7 @@ namespace CalviVel.ViewModels.Ink
             InkPad.NewClipPlay(clip, false, false);
 
             int percent = clip.Percent;
+            ZoomToPercent(percent);
 
             // This scales the mask so that 150 units of area match 80% of it. For example, 500x300
             // gives sqrt(150 / 120000) ≈ 0.035. A zero width or height makes the divisor 0, so the
@@ -266,6 +284,14 @@ namespace CalviVel.ViewModels.Ink
             // sets the real interval for round 0.
             timer.Interval = 1;
             timer.Start();
+        }
+
+        /// <summary>
+        /// The overlay pad shows the page at percent of its size.
+        /// </summary>
+        private void ZoomToPercent(int percent)
+        {
+            InkPad.LayoutTransform = new ScaleTransform(percent / 100.0, percent / 100.0);
         }
 
         /// <summary>

@@ -17,6 +17,10 @@ namespace CalviVel.Views.Ink
             this.DataContext = viewModel;
             
             InitializeComponent();
+            // The view model shows its pad on the canvas and the mask on the mask canvas.
+            viewModel.Canvas = nagativeCanvas;
+            viewModel.MaskCanvas = MaskCanvas;
+            viewModel.View = this;
         }
 
         /// <summary>
@@ -25,6 +29,10 @@ namespace CalviVel.Views.Ink
         /// </summary>
         private void MaskCanvas_MouseDown(object sender, MouseButtonEventArgs e)
         {
+            // A press hides the mask: without a background the canvas lets presses through to the
+            // pad.
+            MaskCanvas.Background = null;
+            e.Handled = true;
         }
     }
 }
