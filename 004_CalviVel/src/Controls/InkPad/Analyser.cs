@@ -14,56 +14,14 @@ namespace CalviVel.Controls.InkPad
     public class Analyser
     {
         /// <summary>
-        /// Entries are matched exactly and case-sensitively against a stroke's runtime type name.
-        /// Type.Name excludes the namespace, so only the short class name counts.
+        /// The recognised shapes: their stroke classes (Controls/*Stroke.cs). Entries are matched
+        /// exactly and case-sensitively against a stroke's runtime type name. Type.Name excludes
+        /// the namespace, so only the short class name counts.
         /// </summary>
-        private static List<string> AnalyserDictionary = new List<string>() { "sqlite_master",
-                                                                                "sqlite_temp_master",
-                                                                                "sqlite_sequence",
-                                                                                "sqlite_stat1",
-                                                                                "versionInfo",
-                                                                                "cameraRecordInfo",
-                                                                                "cameraMaxRecTimeInfo",
-                                                                                "hSDiskSpaceInfo",
-                                                                                "inInteractiveDataSpaceSize",
-                                                                                "cameraUsedTimeInfo",
-                                                                                "currentStudentSings",
-                                                                                "deleteSignInt",
-                                                                                "determinedBigStrokes",
-                                                                                "peakLC_R",
-                                                                                "peakLC_G",
-                                                                                "peakLC_B",
-                                                                                "pstnName",
-                                                                                "speechName",
-                                                                                "temporaryMediaList",
-                                                                                "trainingSchoolInfo",
-                                                                                "trainingSchoolInspectInfo",
-                                                                                "videoInputInfo",
-                                                                                "videoOutPutInfo",
-                                                                                "point2PointPath",
-                                                                                "cameraPTZPosition",
-                                                                                "RosterSignInInfo",
-                                                                                "selectIdentifier",
-                                                                                "uploadParameters",
-                                                                                "visualizerIsNowEnabled",
-                                                                                "anxinNumber",
-                                                                                "anxinCheckTime",
-                                                                                "anxinBindAccountId",
-                                                                                "cubeType",
-                                                                                "cubeId",
-                                                                                "licenseExpireDate",
-                                                                                "currentRoleType",
-                                                                                "currentServerUrl",
-                                                                                "currentCustomerInfo",
-                                                                                "currentMeetingInfo",
-                                                                                "profileJson",
-                                                                                "mePeopleInfo",
-                                                                                "studentAccountId",
-                                                                                "attendedClassInfo",
-                                                                                "currentSignInType",
-                                                                                "currentInspectLocInfo",
-                                                                                "colloctCurrentMeetingInfo",
-                                                                                "meetingUserInfo"};
+        private static List<string> AnalyserDictionary = new List<string>() { "LineStroke",
+                                                                                "RectangleStroke",
+                                                                                "EllipseStroke",
+                                                                                "TriangleStroke" };
 
         /// <param name="strokesCollection"></param>
         /// <returns></returns>
@@ -89,7 +47,7 @@ namespace CalviVel.Controls.InkPad
             {
                 // Guid.Parse runs for every stroke and throws FormatException if the constant is
                 // not a valid GUID string.
-                if (stroke.GetPropertyData(Guid.Parse(ClassroomConstant.STROKE_ANALYSER)) != null)
+                if (stroke.ContainsPropertyData(Guid.Parse(ClassroomConstant.STROKE_ANALYSER)))
                     return false;
                 stroke.AddPropertyData(Guid.Parse(ClassroomConstant.STROKE_ANALYSER), isClick);
             }

@@ -127,8 +127,14 @@ namespace CalviVel.Views.Ink
             }
         }
 
+        /// <summary>
+        /// A picture, or the path or URI of one, may be dropped on the pad (inkCanvas_PreviewDrop
+        /// shows it behind the ink); anything else may not.
+        /// </summary>
         private void inkCanvas_PreviewDragEnter(object sender, DragEventArgs e)
         {
+            e.Effects = e.Data.GetDataPresent(DataFormats.Bitmap) || e.Data.GetDataPresent(DataFormats.Text) ? DragDropEffects.Copy : DragDropEffects.None;
+            e.Handled = true;
         }
     }
 }
