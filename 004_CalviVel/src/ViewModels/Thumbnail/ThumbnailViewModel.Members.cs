@@ -29,8 +29,9 @@ namespace CalviVel.ViewModels.Thumbnail
                 if (_IsTileMode != value)
                 {
                     _IsTileMode = value;
-                    foreach (var item in Thumbnails)
-                        item.IsTileMode = value;
+                    if (Thumbnails != null)
+                        foreach (var item in Thumbnails)
+                            item.IsTileMode = value;
                     OnPropertyChanged(() => IsTileMode);
                 }
             }

@@ -45,8 +45,9 @@ namespace CalviVel.ViewModels.Thumbnail
             int to = NewIndex(from, dropInfo.InsertIndex, Items.Count);
             if (to < 0 || to == from || source.Clip.Manager == null)
                 return;
-            Items.Move(from, to);
+            // The board first, so that the tiles read their new page numbers when the grid moves.
             source.Clip.Manager.Move(source.Clip, to);
+            Items.Move(from, to);
         }
 
         /// <summary>

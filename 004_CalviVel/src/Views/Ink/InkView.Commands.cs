@@ -32,13 +32,16 @@ namespace CalviVel.Views.Ink
                 InkPadCommands.Ink, InkPadCommands.Pen, InkPadCommands.Highlighter, InkPadCommands.PointEraser,
                 InkPadCommands.RectEraser, InkPadCommands.Color, InkPadCommands.Thickness, InkPadCommands.Clear,
                 InkPadCommands.Lasso, ApplicationCommands.Undo, ApplicationCommands.Redo, ApplicationCommands.New,
-                ApplicationCommands.Save, ApplicationCommands.Open, ApplicationCommands.Paste,
+                ApplicationCommands.Save, ApplicationCommands.Open,
             };
             foreach (RoutedCommand command in shared)
                 CommandBindings.Add(new CommandBinding(command, CommandInvoker.Execute, (s, e) => CommandInvoker.CanExecute(s, e)));
 
             CommandBindings.Add(new CommandBinding(InkPadCommands.Shape, (s, e) => inkCanvas.SetShapeMode((ShapeMode)e.Parameter)));
-            CommandBindings.Add(new CommandBinding(ApplicationCommands.Copy, (s, e) => inkCanvas.CopySelectedStroke()));
+            // The pad (an InkCanvas) takes Copy and Paste for the system clipboard and stops them
+            // there, so this view takes them first, as they tunnel down to the pad.
+            CommandBindings.Add(Preview(ApplicationCommands.Copy, (s, e) => inkCanvas.CopySelectedStroke()));
+            CommandBindings.Add(Preview(ApplicationCommands.Paste, CommandInvoker.Execute));
             CommandBindings.Add(new CommandBinding(InkPadCommands.ZoomIn, (s, e) =>
             {
                 double rate = Convert.ToDouble(e.Parameter, CultureInfo.InvariantCulture);
@@ -55,6 +58,14 @@ namespace CalviVel.Views.Ink
                 else
                     model.ZoomOut(rate);
             }));
+        }
+
+        private static CommandBinding Preview(ICommand command, ExecutedRoutedEventHandler executed)
+        {
+            CommandBinding binding = new CommandBinding(command, null, (s, e) => e.CanExecute = true);
+            binding.PreviewCanExecute += (s, e) => e.CanExecute = true;
+            binding.PreviewExecuted += executed;
+            return binding;
         }
 
         /// <summary>
