@@ -20,9 +20,10 @@ namespace CalviVel.Views.Ink
         /// <summary>
         /// The toolbar's commands, for the buttons within this view: a routed command that names a
         /// shared command (InkPadCommands.Ink runs InkCommand; ApplicationCommands.Undo, Redo,
-        /// Save and Open run UndoCommand..., New runs NewClipCommand) runs it through
+        /// Save, Open and Paste run UndoCommand..., New runs NewClipCommand) runs it through
         /// CommandInvoker with the button's parameter; Shape (a ShapeMode) draws shapes; ZoomIn and
-        /// ZoomOut (a scale) zoom the page, or resize the strokes the lasso selected.
+        /// ZoomOut (a scale) zoom the page, or resize the strokes the lasso selected; Copy copies
+        /// the strokes the lasso selected.
         /// </summary>
         private void BindCommands(InkViewModel model)
         {
@@ -37,6 +38,10 @@ namespace CalviVel.Views.Ink
                 CommandBindings.Add(new CommandBinding(command, CommandInvoker.Execute, (s, e) => CommandInvoker.CanExecute(s, e)));
 
             CommandBindings.Add(new CommandBinding(InkPadCommands.Shape, (s, e) => inkCanvas.SetShapeMode((ShapeMode)e.Parameter)));
+            // The pad (an InkCanvas) takes Copy and Paste for the system clipboard and stops them
+            // there, so this view takes them first, as they tunnel down to the pad.
+            CommandBindings.Add(Preview(ApplicationCommands.Copy, (s, e) => inkCanvas.CopySelectedStroke()));
+            CommandBindings.Add(Preview(ApplicationCommands.Paste, CommandInvoker.Execute));
             CommandBindings.Add(new CommandBinding(InkPadCommands.ZoomIn, (s, e) =>
             {
                 double rate = Convert.ToDouble(e.Parameter, CultureInfo.InvariantCulture);
@@ -53,6 +58,14 @@ namespace CalviVel.Views.Ink
                 else
                     model.ZoomOut(rate);
             }));
+        }
+
+        private static CommandBinding Preview(ICommand command, ExecutedRoutedEventHandler executed)
+        {
+            CommandBinding binding = new CommandBinding(command, null, (s, e) => e.CanExecute = true);
+            binding.PreviewCanExecute += (s, e) => e.CanExecute = true;
+            binding.PreviewExecuted += executed;
+            return binding;
         }
 
         /// <summary>

@@ -59,7 +59,8 @@ namespace CalviVel.Controls.InkPad.StrokeEx
         }
 
         /// <summary>
-        /// Gives the stroke the id it has elsewhere (a stroke another client sent).
+        /// Gives the stroke the id it has elsewhere (a stroke another client sent, or one read back
+        /// from a board file).
         /// </summary>
         public static void SetOID(this Stroke stroke, Guid id)
         {
