@@ -57,8 +57,8 @@ namespace CalviVel.Data
             {
                 Id = clip.ID,
                 Background = (int)clip.Background,
-                RenderTransform = new MatrixData { M11 = clip.Matrix.M11, M12 = clip.Matrix.M12, M21 = clip.Matrix.M21, M22 = clip.Matrix.M22, OffsetX = clip.Matrix.OffsetX, OffsetY = clip.Matrix.OffsetY },
-                Strokes = clip.Strokes.Select(ToData).ToList(),
+                RenderTransform = ToData(clip.Matrix),
+                Strokes = clip.Strokes.Select(ToStrokeData).ToList(),
                 Elements = clip.Elements.OfType<ElementEx>().Select(e => new ElementData
                 {
                     Id = e.Id,
@@ -66,7 +66,7 @@ namespace CalviVel.Data
                     IsMask = e.IsMask,
                     Width = e.Width,
                     Height = e.Height,
-                    Matrix = new MatrixData { M11 = e.Matrix.M11, M12 = e.Matrix.M12, M21 = e.Matrix.M21, M22 = e.Matrix.M22, OffsetX = e.Matrix.OffsetX, OffsetY = e.Matrix.OffsetY }
+                    Matrix = ToData(e.Matrix)
                 }).ToList()
             };
         }
@@ -85,16 +85,22 @@ namespace CalviVel.Data
             return clip;
         }
 
-        private static Matrix ToMatrix(MatrixData data)
+        protected static Matrix ToMatrix(MatrixData data)
         {
             return new Matrix(data.M11, data.M12, data.M21, data.M22, data.OffsetX, data.OffsetY);
         }
 
+        protected static MatrixData ToData(Matrix matrix)
+        {
+            return new MatrixData { M11 = matrix.M11, M12 = matrix.M12, M21 = matrix.M21, M22 = matrix.M22, OffsetX = matrix.OffsetX, OffsetY = matrix.OffsetY };
+        }
+
         /// <summary>
         /// A stroke: its first point in PointFirst, the others in Points; a shape stroke also gives
-        /// its kind (ShapeMode) and its box and fill (ShapeTag).
+        /// its kind (ShapeMode) and its box and fill (ShapeTag). The board file and the meeting
+        /// sync (RemoteClipManager) use the same forms.
         /// </summary>
-        private static StrokeData ToData(Stroke stroke)
+        internal static StrokeData ToStrokeData(Stroke stroke)
         {
             StylusPointCollection points = stroke.StylusPoints;
             DrawingAttributes attributes = stroke.DrawingAttributes;
@@ -129,7 +135,7 @@ namespace CalviVel.Data
             return data;
         }
 
-        private static Stroke ToStroke(StrokeData data)
+        internal static Stroke ToStroke(StrokeData data)
         {
             StylusPointCollection points = new StylusPointCollection { ToPoint(data.PointFirst) };
             if (data.Points != null)

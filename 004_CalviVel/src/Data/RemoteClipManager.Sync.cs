@@ -1,6 +1,6 @@
 // What the remote board sends of this client's own edits (the pad's events, page backgrounds,
-// undo and redo) and the wire forms of strokes, elements and matrices (StrokeData, ElementData,
-// MatrixData of InkPad.Protocol.WP.Meta). Written for the meeting sync (gaps/004-ink.md 3.6).
+// undo and redo) and the wire form of elements (ElementData of InkPad.Protocol.WP.Meta; strokes and
+// matrices take ClipManager's forms, as the board file does). Written for the meeting sync (gaps/004-ink.md 3.6).
 namespace CalviVel.Data
 {
     using System;
@@ -184,98 +184,6 @@ namespace CalviVel.Data
 
         #region 传输形式
 
-        internal static StrokeData ToStrokeData(Stroke stroke)
-        {
-            DrawingAttributes attributes = stroke.DrawingAttributes;
-            StrokeData data = new StrokeData
-            {
-                Id = StrokeExtensions.GetOID(stroke),
-                Color = ToArgb(attributes.Color),
-                Width = (float)attributes.Width,
-                Height = (float)attributes.Height,
-                IgnorePressure = attributes.IgnorePressure,
-                Shape = attributes.StylusTip == StylusTip.Rectangle,
-                PointFirst = ToData(stroke.StylusPoints[0]),
-                Points = stroke.StylusPoints.Skip(1).Select(ToData).ToList(),
-                ShapeMode = (int)ShapeModeOf(stroke),
-            };
-            ShapeStroke shape = stroke as ShapeStroke;
-            if (shape != null)
-            {
-                // The shape's box: its centre and half sizes, and the fill.
-                double left = shape.StylusPoints.Min(p => p.X), right = shape.StylusPoints.Max(p => p.X);
-                double top = shape.StylusPoints.Min(p => p.Y), bottom = shape.StylusPoints.Max(p => p.Y);
-                data.ShapeTag = new StrokeData.ShapeData
-                {
-                    Center = new Point<double>((left + right) / 2, (top + bottom) / 2),
-                    RX = (right - left) / 2,
-                    RY = (bottom - top) / 2,
-                    Fill = ToArgb(shape.FillColor),
-                };
-            }
-            return data;
-        }
-
-        internal static Stroke ToStroke(StrokeData data)
-        {
-            System.Windows.Input.StylusPointCollection points = new System.Windows.Input.StylusPointCollection();
-            points.Add(ToStylusPoint(data.PointFirst));
-            if (data.Points != null)
-                foreach (InkPad.Protocol.WP.Meta.StylusPoint point in data.Points)
-                    points.Add(ToStylusPoint(point));
-            DrawingAttributes attributes = new DrawingAttributes
-            {
-                Color = ToColor(data.Color),
-                Width = data.Width,
-                Height = data.Height,
-                IgnorePressure = data.IgnorePressure,
-                StylusTip = data.Shape ? StylusTip.Rectangle : StylusTip.Ellipse,
-            };
-            Stroke stroke;
-            switch ((ShapeMode)data.ShapeMode)
-            {
-                case ShapeMode.Line:
-                    stroke = new LineStroke(points, attributes);
-                    break;
-                case ShapeMode.Rect:
-                    stroke = new RectangleStroke(points, attributes);
-                    break;
-                case ShapeMode.Ellipse:
-                    stroke = new EllipseStroke(points, attributes);
-                    break;
-                case ShapeMode.Triangle:
-                    stroke = new TriangleStroke(points, attributes);
-                    break;
-                default:
-                    stroke = new Stroke(points, attributes);
-                    break;
-            }
-            ShapeStroke shape = stroke as ShapeStroke;
-            if (shape != null && data.ShapeTag != null)
-                shape.FillColor = ToColor(data.ShapeTag.Fill);
-            StrokeExtensions.SetOID(stroke, data.Id);
-            return stroke;
-        }
-
-        private static ShapeMode ShapeModeOf(Stroke stroke)
-        {
-            return stroke is LineStroke ? ShapeMode.Line
-                : stroke is RectangleStroke ? ShapeMode.Rect
-                : stroke is EllipseStroke ? ShapeMode.Ellipse
-                : stroke is TriangleStroke ? ShapeMode.Triangle
-                : ShapeMode.None;
-        }
-
-        private static InkPad.Protocol.WP.Meta.StylusPoint ToData(System.Windows.Input.StylusPoint point)
-        {
-            return new InkPad.Protocol.WP.Meta.StylusPoint { X = (float)point.X, Y = (float)point.Y, Force = point.PressureFactor };
-        }
-
-        private static System.Windows.Input.StylusPoint ToStylusPoint(InkPad.Protocol.WP.Meta.StylusPoint point)
-        {
-            return new System.Windows.Input.StylusPoint(point.X, point.Y, point.Force);
-        }
-
         /// <summary>
         /// An image element (it has an address) goes as ImageElementData.
         /// </summary>
@@ -307,26 +215,6 @@ namespace CalviVel.Data
                 Matrix = data.Matrix == null ? Matrix.Identity : ToMatrix(data.Matrix),
                 Url = image == null ? null : image.Url,
             };
-        }
-
-        private static Matrix ToMatrix(MatrixData matrix)
-        {
-            return new Matrix(matrix.M11, matrix.M12, matrix.M21, matrix.M22, matrix.OffsetX, matrix.OffsetY);
-        }
-
-        private static MatrixData ToData(Matrix matrix)
-        {
-            return new MatrixData { M11 = matrix.M11, M12 = matrix.M12, M21 = matrix.M21, M22 = matrix.M22, OffsetX = matrix.OffsetX, OffsetY = matrix.OffsetY };
-        }
-
-        private static int ToArgb(Color color)
-        {
-            return color.A << 24 | color.R << 16 | color.G << 8 | color.B;
-        }
-
-        private static Color ToColor(int argb)
-        {
-            return Color.FromArgb((byte)(argb >> 24), (byte)(argb >> 16), (byte)(argb >> 8), (byte)argb);
         }
         #endregion
     }
