@@ -26,48 +26,20 @@ namespace CalviVel.Controls.Commands
     }
 
     /// <summary>Runs its action with the parameter when the left mouse button goes down.</summary>
-    public class LeftMouseDownCommand : ICommand
+    public class LeftMouseDownCommand : DefaultCommand
     {
-        private readonly Action<object> execute;
-
         public LeftMouseDownCommand(Action<object> execute)
+            : base(execute)
         {
-            this.execute = execute;
-        }
-
-        public event EventHandler CanExecuteChanged;
-
-        public bool CanExecute(object parameter)
-        {
-            return true;
-        }
-
-        public void Execute(object parameter)
-        {
-            this.execute(parameter);
         }
     }
 
     /// <summary>Runs its action with the parameter when the left mouse button goes up.</summary>
-    public class LeftMouseUpCommand : ICommand
+    public class LeftMouseUpCommand : DefaultCommand
     {
-        private readonly Action<object> execute;
-
         public LeftMouseUpCommand(Action<object> execute)
+            : base(execute)
         {
-            this.execute = execute;
-        }
-
-        public event EventHandler CanExecuteChanged;
-
-        public bool CanExecute(object parameter)
-        {
-            return true;
-        }
-
-        public void Execute(object parameter)
-        {
-            this.execute(parameter);
         }
     }
 }

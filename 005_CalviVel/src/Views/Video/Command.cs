@@ -3,28 +3,14 @@
 namespace CalviVel.Views.Video
 {
     using System;
-    using System.Windows.Input;
+    using CalviVel.Controls.Commands;
 
     /// <summary>Runs its action with the parameter as text (a member's session ID).</summary>
-    public class Command : ICommand
+    public class Command : DefaultCommand
     {
-        private readonly Action<string> execute;
-
         public Command(Action<string> execute)
+            : base(parameter => execute(parameter as string))
         {
-            this.execute = execute;
-        }
-
-        public event EventHandler CanExecuteChanged;
-
-        public bool CanExecute(object parameter)
-        {
-            return true;
-        }
-
-        public void Execute(object parameter)
-        {
-            this.execute(parameter as string);
         }
     }
 }
