@@ -12,6 +12,9 @@ namespace CalviVel
 
         public static int AutoLogoffTime { get; set; }
 
+        /// <summary>The program's main window as the toolbar's screen capture uses it (gaps/004-menu.md 3.3).</summary>
+        public static CurrentMainWindow Current { get; } = new CurrentMainWindow();
+
         /// <summary>The program's main window (the shell).</summary>
         public static Window Instance
         {
@@ -28,6 +31,47 @@ namespace CalviVel
         public static Window HostExitVideoWindow
         {
             get { return Views.Video.MiniWindow.Instance; }
+        }
+    }
+
+    /// <summary>
+    /// The shell seen as the other version's main window: it shows no rabbit element, and its
+    /// services are the notice toast and the whiteboard windows.
+    /// </summary>
+    public class CurrentMainWindow
+    {
+        public Visibility IsShowRabbit
+        {
+            get { return Visibility.Collapsed; }
+        }
+
+        public System.Windows.Controls.Primitives.ToggleButton RabbitTopBtn { get; } = new System.Windows.Controls.Primitives.ToggleButton();
+
+        public MainWindowServices Services { get; } = new MainWindowServices();
+
+        public WindowState WindowState
+        {
+            get { return Application.Current.MainWindow.WindowState; }
+            set { Application.Current.MainWindow.WindowState = value; }
+        }
+
+        public void Show()
+        {
+            Application.Current.MainWindow.Show();
+        }
+    }
+
+    public class MainWindowServices
+    {
+        private readonly System.Collections.Generic.Dictionary<System.Type, object> services = new System.Collections.Generic.Dictionary<System.Type, object>
+        {
+            { typeof(Events.Notification.ICommonNoticeManager), new Events.Notification.CommonNoticeManager() },
+            { typeof(VPSDK.WhiteboardManager), new VPSDK.WhiteboardManager() },
+        };
+
+        public T GetService<T>()
+        {
+            return (T)this.services[typeof(T)];
         }
     }
 }

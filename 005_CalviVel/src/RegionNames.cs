@@ -11,6 +11,9 @@ namespace CalviVel {
         public const string TabContentRegion = "TabContentRegion";
         /// <summary>The region of the VIP join dialog (its progress bar).</summary>
         public const string ContentRegion = "ContentRegion";
+        /// <summary>The meeting board's regions (the 005 tips panel names them; no view hosts them).</summary>
+        public const string MeetingBoardRegion = "MeetingBoardRegion";
+        public const string MeetingBoardExtendRegion = "MeetingBoardExtendRegion";
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         static RegionNames() {

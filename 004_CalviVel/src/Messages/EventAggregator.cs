@@ -20,4 +20,9 @@ namespace CalviVel.Messages
             this.GetEvent<TEventType>().Publish(null);
         }
     }
+
+    /// <summary>Esc pressed in the toolbar's "more" panel.</summary>
+    public class ESCEvent : CompositePresentationEvent<object>
+    {
+    }
 }

@@ -202,4 +202,13 @@ namespace CalviVel.Utility
         None,
         BackgroundSelected,
     }
+
+    /// <summary>The application's services as the toolbar's "more" panel names them: the one aggregator.</summary>
+    public static class ApplicationServices
+    {
+        public static EventAggregator EventAggregator
+        {
+            get { return (EventAggregator)OneAggregator.Current; }
+        }
+    }
 }

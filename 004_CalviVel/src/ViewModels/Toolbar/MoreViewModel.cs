@@ -8,30 +8,21 @@ using CalviVel.Events.Toolbar;
 using Microsoft.Practices.Prism.Events;
 using CalviVel.Events;
 using Microsoft.Practices.Prism.Commands;
-using CalviVel.Events.Toolbar.Meeting.Events;
-using CalviVel.ViewModels.Dialog;
 using System.Diagnostics;
 using System.Windows;
-using CalviVel.Events.Common;
 using VPSDK;
 using CalviVel.Utility;
 using Calvivel.Log.dymaicLog;
 using CalviVel.Configuration;
 using Microsoft.Practices.Prism.Regions;
-using CalviVel.Views.Dialog;
-using VPSDK.SA;
 using Newtonsoft.Json.Linq;
 using CalviVel.Controls;
 using System.IO;
 using System.Windows.Interop;
 using VPCommonTool;
 using VPSDK.RR;
-using CalviVel.ViewModels.Toolbar.My;
 using System.Windows.Threading;
 using Calvivel.Log;
-using CalviVel.Events.Message;
-using CalviVel.Events.Notification.User;
-using CalviVel.ViewModels.Notification;
 using CalviVel.Controls.Commands;
 
 namespace CalviVel.ViewModels.Toolbar
@@ -210,7 +201,7 @@ namespace CalviVel.ViewModels.Toolbar
                 if (whiteboard == null)
                     return;
                 CalviVel.ViewModels.ViewModelLocator.Board.PageCCHandler(null);
-                CalviVel.Tools.IO.Directory.CreateDirectory(CalviVel.Configuration.UserPath.TempPath);
+                System.IO.Directory.CreateDirectory(CalviVel.Configuration.UserPath.TempPath);
 
                 // The file name is a timestamp down to microsecond-style digits, e.g.
                 // 20240101120000123456.png, so captures taken close together get different names.

@@ -28,4 +28,11 @@ namespace CalviVel.ViewModels.Toolbar
 
         public string Password { get; private set; }
     }
+
+    /// <summary>The "more" panel's state (MoreViewModel.State).</summary>
+    public enum UIState
+    {
+        Undefined,
+        Hide,
+    }
 }

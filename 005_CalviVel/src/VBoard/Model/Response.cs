@@ -52,6 +52,12 @@ namespace VBoard.Model
             get { return CalviVel.Utility.Global.MemberInfo?.UserID; }
         }
 
+        /// <summary>The ID of the meeting this user is in; null outside a meeting.</summary>
+        public string SysMeetingID
+        {
+            get { return CalviVel.Utility.Global.CurrentMeeting?.MeetingID; }
+        }
+
         /// <summary>The program's REST invoker, which holds the access token.</summary>
         public CalviVel.Utility.ActionInvoker ActionInvoker
         {

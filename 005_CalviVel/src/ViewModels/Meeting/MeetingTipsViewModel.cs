@@ -32,7 +32,7 @@ namespace CalviVel.ViewModels.Meeting
             ShowMeetingTips = true;
             TileThickness = new Thickness(6, 0, 0, 32);
             RegisterEvent();
-            TileCommand = DelegateCommand.From(BeginMeeting);
+            TileCommand = new RelayCommand(BeginMeeting);
         }
 
         /// <summary>
@@ -86,20 +86,20 @@ namespace CalviVel.ViewModels.Meeting
 
         private void RegisterEvent()
         {
-            EventManager.UIEvent += ProcessUIEvent;
+            VBoard.View.Meeting.EventManager.UIEvent += ProcessUIEvent;
         }
 
         private void ProcessUIEvent(UIEventArgs e)
         {
             // Event types are matched by substring, and GetMeetingTips is tested first. A type
             // containing both substrings is handled as GetMeetingTips.
-            if (e.UIEventType.Contains("GetMeetingTips"))
+            if (e.Type.ToString().Contains("GetMeetingTips"))
             {
                 // For example, a message of "1234" gives "会议密码：1234".
                 MeetingTipsInfo = "会议密码：" + e.Message;
                 ShowMeetingTips = true;
             }
-            else if (e.UIEventType.Contains("DisableTip"))
+            else if (e.Type.ToString().Contains("DisableTip"))
             {
                 ShowMeetingTips = false;
             }

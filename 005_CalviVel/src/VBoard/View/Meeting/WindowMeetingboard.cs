@@ -31,6 +31,9 @@ namespace VBoard.View.Meeting
 
         public static event Action<string, object, string> UIEventTriggered;
 
+        /// <summary>UI events for the tips panel (MeetingTipsViewModel).</summary>
+        public static event Action<CalviVel.Utility.UIEventArgs> UIEvent;
+
         public static void TriggerUIEvent(string target, object sender, string command)
         {
             UIEventTriggered?.Invoke(target, sender, command);
