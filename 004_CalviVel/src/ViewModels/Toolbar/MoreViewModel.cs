@@ -56,7 +56,11 @@ namespace CalviVel.ViewModels.Toolbar
                 this.ViewHeight = this.View.Height;
             }, ThreadOption.PublisherThread, true);
 
-            this.FunctionViewModel = new FunctionViewModel();
+            this.FunctionViewModel = new FunctionViewModel
+            {
+                ScreenSnap = new DelegateCommand(OnScreenSnapCommandExecuted),
+                CreateMeetingPermissionCode = CreateMeetingPermissionCode,
+            };
 
             RegisterUIEvent();
         }

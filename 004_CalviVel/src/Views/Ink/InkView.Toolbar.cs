@@ -17,12 +17,15 @@ namespace CalviVel.Views.Ink
 
         /// <summary>
         /// The toolbar's undo and redo are the routed commands this view binds (BindCommands), as
-        /// are its pen, eraser and lasso commands.
+        /// are its pen, eraser and lasso commands; its "more" popup holds the MoreView.
         /// </summary>
         private void AddToolbar()
         {
             ToolbarViewModel toolbar = new ToolbarViewModel { UndoCommand = ApplicationCommands.Undo, RedoCommand = ApplicationCommands.Redo };
             toolbar.View = new ToolbarView(toolbar);
+            MoreViewModel more = new MoreViewModel();
+            more.View = new MoreView(more);
+            toolbar.View.morePopup.Child = more.View;
             toolbarHost.Content = toolbar.View;
         }
 
