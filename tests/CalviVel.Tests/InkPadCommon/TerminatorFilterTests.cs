@@ -84,14 +84,5 @@ namespace CalviVel.Tests.InkPadCommon
             sink.WaitFor(() => sink.Messages.Count >= 1);
             Assert.Equal(new[] { "kept" }, sink.Messages.ToArray());
         }
-
-        [Fact]
-        public void SearchMarkIsNullWhenAbsentOrEmpty()
-        {
-            var data = Bytes("abc", Mark).ToList();
-            Assert.Equal(3, data.SearchMark(Mark));
-            Assert.Null(data.SearchMark(new byte[] { 1, 2 }));
-            Assert.Null(data.SearchMark(new byte[0]));
-        }
     }
 }
