@@ -300,8 +300,7 @@ namespace CalviVel.ViewModels.Ink
         public Guid DesignationId { get; set; }
 
         /// <summary>
-        /// Shares the saved board with the meeting (meeting sync, issue 10); a local board shares
-        /// nothing.
+        /// Sends nothing: the meeting sync has no message for a saved board.
         /// </summary>
         public void P2PSave(bool drop)
         {
