@@ -400,7 +400,14 @@ namespace Updater
             }
             Task.Factory.StartNew(delegate
             {
-                this.Download(this._Monitor);
+                try
+                {
+                    this.Download(this._Monitor);
+                }
+                catch (Exception ex)
+                {
+                    Program.HandleException(ex);
+                }
             });
         }
 
