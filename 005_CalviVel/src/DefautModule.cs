@@ -35,10 +35,10 @@ namespace CalviVel {
             this.regionViewRegistry.RegisterViewWithRegion(RegionNames.MenuRegion, typeof(CalviVel.Views.Menu.MenuView));
             // The pipe to the meeting process: PipeClient's static constructor starts it.
             System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(CalviVel.Pipe.PipeClient).TypeHandle);
-            // The main form the create and join screens show a meeting in (issue 12).
+            // The main form the create and join screens show a meeting in.
             this.container.RegisterInstance<ViewModels.Toolbar.IMainForm>(new ViewModels.Toolbar.MainForm());
 
-            // The video meeting (issue 13): the live service the layouts play through and their
+            // The video meeting: the live service the layouts play through and their
             // event hub; the main video view as the main region's first view, so the shell shows
             // it at start; the layouts its layout region navigates between.
             this.container.RegisterInstance<VBoard.LiveService.ILiveService>(new VBoard.LiveService.LiveService());

@@ -12,7 +12,7 @@ namespace CalviVel
 
         public static int AutoLogoffTime { get; set; }
 
-        /// <summary>The program's main window as the toolbar's screen capture uses it (gaps/004-menu.md 3.3).</summary>
+        /// <summary>The program's main window as the toolbar's screen capture uses it.</summary>
         public static CurrentMainWindow Current { get; } = new CurrentMainWindow();
 
         /// <summary>The program's main window (the shell).</summary>

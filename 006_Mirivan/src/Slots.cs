@@ -1,5 +1,3 @@
-// Four-byte slots in the native callback blocks, each holding a GCHandle value (see Module1).
-// The comment names what the handle roots.
 internal struct d { }    // Mirivan.AudioAux.IMirivanAuxCallback
 internal struct s { }    // Mirivan.AudioCrypt.IMirivanAudioCryptCallback
 internal struct w { }    // Mirivan.AudioDevice.MirivanAudioDataImpletion

@@ -1,4 +1,3 @@
-// The user's folders that the toolbar's screen capture names (gaps/004-menu.md 3.3).
 namespace CalviVel.Configuration
 {
     using System.IO;

@@ -1,6 +1,3 @@
-// The full-screen window of the screen capture (gaps/004-menu.md 3.3), written from
-// MoreViewModel's calls: it shows the frame PCHelper.oSC grabbed last; a click takes the frame,
-// Esc cancels. Screen capture itself is a stand-in (a GDI grab of the whole screen).
 using System;
 using System.Drawing;
 using System.Windows;

@@ -1,4 +1,3 @@
-// Written from its caller, TextBoxCharacterHelper (gaps/004-docs.md G10).
 namespace CalviVel.Controls
 {
     using System;

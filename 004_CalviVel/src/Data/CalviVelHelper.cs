@@ -1,4 +1,3 @@
-// Written from its caller, Controls/Converters/PhoneNumberConverter.cs (gaps/004-docs.md G10).
 namespace CalviVel.Data
 {
     using System.Text;

@@ -1,5 +1,3 @@
-// The members of a page that the page panel (thumbnails and tiles) and the overlay pad read
-// (gaps/004-ink.md 3.3): its number in the board, its picture, and the overlay's tint and zoom.
 using System;
 using System.Windows;
 using System.Windows.Controls;

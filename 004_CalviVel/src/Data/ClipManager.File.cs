@@ -1,6 +1,3 @@
-// The board as a file (Extensions.Save(this ClipManager, fileName) calls Save(Stream)): each page in
-// its wire form (ClipData: background, transform, strokes as StrokeData, elements as ElementData),
-// written and read by BoardFile. The same form tells the other clients about a moved page.
 using System;
 using System.Collections.Generic;
 using System.IO;

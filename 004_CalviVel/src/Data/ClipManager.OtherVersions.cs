@@ -1,8 +1,3 @@
-// Members that other versions' view model and commands call on the clip manager and that have no
-// place in this program's whiteboard: the lesson layers and their media (InkViewModel's lock
-// handling walks a page's layers, and a whiteboard page has none), and the saved-board service of
-// the save/open commands. Stand-ins: the layer managers hold empty layers, media calls change
-// nothing, and the saved-board service is the local store of VBoard.Services.ClipPath.
 using System.Collections.Generic;
 using System.Linq;
 using InkPad.Protocol.WP;

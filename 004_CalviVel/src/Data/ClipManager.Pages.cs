@@ -1,4 +1,3 @@
-// The board as the page panel reads it (gaps/004-ink.md 3.3, thumbnails).
 namespace CalviVel.Data
 {
     public partial class ClipManager

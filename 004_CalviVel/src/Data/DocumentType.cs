@@ -1,5 +1,3 @@
-// The document kinds of the tabbed-document host (gaps/004-docs.md G4), written from the calls of
-// the save and cloud-meeting panels.
 namespace CalviVel.Data
 {
     using System;

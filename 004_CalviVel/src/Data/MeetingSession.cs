@@ -1,5 +1,3 @@
-// The meeting's members as the video views and MeetingSessionManager read them (gaps/005.md G9),
-// written from those callers.
 namespace CalviVel.Data
 {
     using System.Collections.Generic;

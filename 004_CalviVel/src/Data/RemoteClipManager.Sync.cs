@@ -1,6 +1,3 @@
-// What the remote board sends of this client's own edits (the pad's events, page backgrounds,
-// undo and redo) and the wire form of elements (ElementData of InkPad.Protocol.WP.Meta; strokes and
-// matrices take ClipManager's forms, as the board file does). Written for the meeting sync (gaps/004-ink.md 3.6).
 namespace CalviVel.Data
 {
     using System;

@@ -1,6 +1,3 @@
-// The member list's requests to unmute (gaps/004-menu.md 3.3), written from
-// ViewModels/Video/MeetingMemberDataModel.cs: UiRouter.RouteEvent passes a request on the one
-// aggregator to whoever handles it.
 namespace CalviVel.Events
 {
     using CalviVel.Utility;

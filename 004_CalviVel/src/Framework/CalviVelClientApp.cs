@@ -1,6 +1,3 @@
-// The client application the meeting "more" menu calls (gaps/004-docs.md G9: CalviVelClientApp,
-// PopContentWindow, LogLevels), written from FileAccessViewModel's calls: the sign-in state, the
-// popup window that shows the menu's screens, and guarded actions.
 namespace CalviVel.Framework
 {
     using System;

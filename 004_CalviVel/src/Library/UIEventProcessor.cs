@@ -1,6 +1,3 @@
-// The background menu's UI event processor (gaps/004-menu.md 3.2): a thin wrapper over the
-// program's one aggregator; FireUIEvent publishes CalviVel.UIEvent and the UIEvent event of this
-// object passes every published one on.
 namespace CalviVel.Library
 {
     using System;

@@ -1,5 +1,3 @@
-// EventAggregator.Default of the toolbar views (gaps/004-menu.md 3.1): a thin wrapper over the
-// program's one aggregator (the container's, which Global.EventAggregator resolves too).
 namespace CalviVel.Messages
 {
     using CalviVel.Utility;

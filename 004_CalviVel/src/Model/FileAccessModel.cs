@@ -1,5 +1,3 @@
-// What the meeting "more" menu's model names (gaps/004-docs.md G9: UIState, IFileAccessView), written
-// from its calls.
 namespace CalviVel.Model
 {
     using CalviVel.ViewModels.Document;

@@ -1,5 +1,3 @@
-// Stand-ins for the other version's OS helpers that the toolbar's screen capture calls
-// (gaps/004-menu.md 3.3): the bounds of all screens, and the window kept pinned on top.
 namespace CalviVel.OSToolkit
 {
     using System;

@@ -1,6 +1,3 @@
-// The program's strings (gaps/004-menu.md 3.6, gaps/005.md G15): a strongly typed class over
-// Resources.resx, written for the names the program's files read. The device icons are the
-// ZenveDex images (G15); an unknown device gets a blank placeholder.
 namespace CalviVel.Properties
 {
     using System.Drawing;

@@ -1,5 +1,3 @@
-// The brushes the meeting views paint with (gaps/004-menu.md 3.4), written from those views: the
-// lit rating star is the colour Rating's click paints (#d9dca7).
 namespace CalviVel.Resource
 {
     using System.Windows.Media;

@@ -1,7 +1,3 @@
-// Stands in for the conference-control service the meeting "more" menu calls (gaps/004-docs.md G9:
-// CalviVelAppMessageService), in-process: the conference list is the meeting this client is in (from
-// the meeting service stand-in); locking (action 9) and unlocking (action 8) are kept here; answers
-// carry Code "0000" on success.
 namespace CalviVel.ServiceAgent
 {
     using System.Collections.Generic;

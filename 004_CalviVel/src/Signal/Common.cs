@@ -1,4 +1,3 @@
-// The text helpers the VIP keypads call (gaps/004-docs.md G7: Signal.Common), written from their calls.
 namespace Signal
 {
     public static class Common

@@ -1,5 +1,3 @@
-// Stand-in for the other version's screen-capture helper (PCHelper.oSC) that the toolbar's
-// screen capture calls (gaps/004-menu.md 3.3): grabs the whole screen with GDI.
 namespace CalviVel.ThirdParty
 {
     using System.Drawing;

@@ -1,5 +1,3 @@
-// The action log the document view models write to (gaps/004-docs.md G9), written from their calls:
-// a line per action, and a scope that logs when a member starts and ends. It writes to LogFactory.Log.
 namespace CalviVel.Utility
 {
     using System;

@@ -1,5 +1,3 @@
-// The countdown text of the free-meeting windows (gaps/004-menu.md 3.4), written from those windows:
-// "[minitues]分[seconds]秒" gets the two numbers of a count of seconds.
 namespace CalviVel.Utility
 {
     public static class FormatHelper

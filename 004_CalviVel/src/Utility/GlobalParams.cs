@@ -1,5 +1,3 @@
-// The meeting values the document view models read (gaps/004-docs.md G9: GlobalParams), written from
-// their calls over the meeting service's client state (FunctionControler).
 namespace CalviVel.Utility
 {
     using CalviVel.Toolbar;

@@ -1,6 +1,3 @@
-// The UI event hubs the program's files name (gaps/004-menu.md 3.2, 004-docs.md G10, 004-ink.md
-// 3.4), each a thin wrapper over the one aggregator (OneAggregator): UI events travel as
-// CalviVel.UIEvent, named events as NamedUIEvent.
 namespace CalviVel.Utility
 {
     using System;

@@ -1,5 +1,3 @@
-// This computer's address as the document and meeting screens name it (gaps/004-docs.md G6, G8:
-// IPHelper.GetLocalIP, SystemInfoEx.GetLocalAddrOfNetCard), written from their calls.
 namespace VPCommonTool
 {
     using System.Linq;

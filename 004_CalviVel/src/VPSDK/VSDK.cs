@@ -1,6 +1,3 @@
-// Stand-ins for the other version's whiteboard SDK and graph-publish library that the toolbar's
-// screen capture (ViewModels/Toolbar/MoreViewModel.cs) calls (gaps/004-menu.md 3.3): plain
-// stand-ins, only the members called there.
 namespace VPSDK
 {
     using System;

@@ -1,6 +1,3 @@
-// The shared view models the older join screen reads (gaps/004-menu.md 3.3: ViewModelLocator),
-// written from JoinMeetingViewModel: the signed-in account's token, and the meeting whose join
-// failed last.
 namespace CalviVel.ViewModels
 {
     public static class ViewModelLocator

@@ -170,7 +170,7 @@ namespace CalviVel.Data
             }
         }
 
-        #region 登录窗口 (what the login view model reads and sets; gaps/004-menu.md 3.2)
+        #region 登录窗口 (what the login view model reads and sets)
 
         /// <summary>
         /// The title the login window shows, what its back button does, and whether it shows a

@@ -1,4 +1,3 @@
-// The video meeting's shared state that Views/Video/HostExitVideo.xaml.cs sets (gaps/005.md G17).
 namespace CalviVel.Models
 {
     using ZenveDex.Models;

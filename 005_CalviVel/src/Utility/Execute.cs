@@ -1,5 +1,3 @@
-// Execute.OnUIThreadAsync of Views/Video/OneLayoutViewModel.cs and the layouts' event names
-// (gaps/005.md G8), written from those calls.
 namespace CalviVel.Utility
 {
     using System;

@@ -253,7 +253,7 @@ namespace CalviVel.Utility
         }
         #endregion
 
-        #region 会议与用户状态 (what the menu, toolbar and whiteboard read; gaps/004-menu.md 3.2, 004-ink.md 3.4)
+        #region 会议与用户状态 (what the menu, toolbar and whiteboard read)
 
         /// <summary>
         /// The meeting that runs (MeetingSessionManager), or null outside a meeting.
@@ -361,7 +361,7 @@ namespace CalviVel.Utility
         }
         #endregion
 
-        #region 设置 (what the menu and its settings read; gaps/004-menu.md 3.2)
+        #region 设置 (what the menu and its settings read)
 
         private static AppSetting _AppSetting;
 
@@ -418,7 +418,7 @@ namespace CalviVel.Utility
         public static List<string> _semaphore { get; } = new List<string>();
         #endregion
 
-        #region 文档 (what the save and share panels ask; gaps/004-docs.md G4, G6)
+        #region 文档 (what the save and share panels ask)
 
         /// <summary>The signed-in member; an empty one before sign-in.</summary>
         public static MemberInfo GetCurrentUser()

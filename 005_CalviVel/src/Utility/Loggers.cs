@@ -1,5 +1,3 @@
-// The logging helpers the program's files call under their several names (gaps/004-menu.md 3.2,
-// gaps/005.md G8, gaps/004-docs.md G10), written from those calls; each writes to LogFactory.Log.
 namespace CalviVel.Utility
 {
     using System.Diagnostics;

@@ -1,4 +1,3 @@
-// Written from its caller, Utility/JsonSerializer.cs (gaps/005.md G8).
 namespace CalviVel.Utility
 {
     using System;

@@ -1,5 +1,3 @@
-// Written from its callers (gaps/005.md G8, gaps/004-menu.md 3.2): the base of the meeting data
-// models and view models that do not use Prism's NotificationObject.
 namespace CalviVel.Utility
 {
     using System.ComponentModel;

@@ -1,4 +1,3 @@
-// Written from their callers (gaps/004-menu.md 3.2): ICommand wrappers of the meeting view models.
 namespace CalviVel.Utility
 {
     using System;

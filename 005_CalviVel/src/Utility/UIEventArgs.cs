@@ -18,7 +18,7 @@ namespace CalviVel.Utility
             this.Parameter = parameter;
         }
 
-        #region The other shapes the program's files use (gaps/004-menu.md 3.2, 004-ink.md 3.4, 004-docs.md G10, 005.md G13)
+        #region The other shapes the program's files use
 
         /// <summary>A toolbar event (UIEventArg), e.g. RegionDirty.</summary>
         public UIEventArgs(ViewModels.Toolbar.UIEvent uiEventArg, object parameter = null)
@@ -121,7 +121,7 @@ namespace CalviVel.Utility
             ChangeButtonState,
         }
 
-        /// <summary>An application event (PubSubEvent) of the video meeting (gaps/005.md G17).</summary>
+        /// <summary>An application event (PubSubEvent) of the video meeting.</summary>
         public UIEventArgs()
         {
         }

@@ -1,5 +1,3 @@
-// UniqueEvent.AddUIEventHandler(PublicEvents.VIDEO, handler) of the screen-share view model
-// (gaps/005.md G8): UI events by channel, over the named events of the one aggregator.
 namespace CalviVel.Utility
 {
     using System;

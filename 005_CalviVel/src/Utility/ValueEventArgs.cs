@@ -1,5 +1,3 @@
-// Written from their callers (gaps/004-ink.md, gaps/004-menu.md 3.2): the event arguments of the
-// clip manager (active clip changed, protocol received or sent, transform changed).
 namespace CalviVel.Utility
 {
     using System;

@@ -1,5 +1,3 @@
-// What the document panels read from the application (gaps/004-docs.md G3, G4: App.OpenViewModel,
-// App.GetResourceObject), written from their calls.
 namespace ZenveDex
 {
     using CalviVel.ViewModels.Document;

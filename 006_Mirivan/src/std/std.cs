@@ -1,4 +1,3 @@
-// MSVC standard-library internals (map trees, nodes, strings) that the native-layout code points at.
 namespace std
 {
     internal struct z { } internal struct ab { } internal struct ad { } internal struct af { }

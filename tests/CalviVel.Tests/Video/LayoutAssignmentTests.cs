@@ -8,7 +8,7 @@ using Xunit;
 namespace CalviVel.Tests.Video
 {
     // Which sessions fill which cells of a layout as members come and go
-    // (BaseLayoutViewModel.OnAssignedSessionChanged, F3).
+    // (BaseLayoutViewModel.OnAssignedSessionChanged).
     public class LayoutAssignmentTests
     {
         readonly MeetingSessionManager meeting = new MeetingSessionManager();

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace CalviVel.Tests.Video
 {
-    // The "other" video settings (F13): the resolution lists are filled, and the chosen entries
+    // The "other" video settings: the resolution lists are filled, and the chosen entries
     // carry over to the next settings view.
     public class OtherSettingTests
     {

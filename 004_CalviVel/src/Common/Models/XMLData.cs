@@ -1,5 +1,3 @@
-// The QR code of a share's link (gaps/004-docs.md G6: CalviVel.Common.Models.XMLData), written from
-// the QR share's calls: the link (Description) drawn by QRCoder as a PNG, given as Base64 text.
 namespace CalviVel.Common.Models
 {
     using System;

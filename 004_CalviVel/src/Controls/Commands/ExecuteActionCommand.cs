@@ -1,4 +1,3 @@
-// Written from its callers, the touch-calibration view models (gaps/004-menu.md 3.2).
 namespace CalviVel.Controls.Commands
 {
     using System;

@@ -1,5 +1,3 @@
-// The whiteboard's ruler (gaps/004-menu.md 3.4: Ruler, InkCanvas.CreateRuler), written from the
-// toolbar, which draws it into the ruler layer over the page and takes it off again.
 namespace CalviVel.Controls.Ink
 {
     using System.Windows;

@@ -1,5 +1,3 @@
-// What the overlay pad (NagativeInkViewModel) takes from the board pad and does with a page
-// (gaps/004-ink.md 3.3, overlay).
 using System;
 using System.Collections.Generic;
 using System.Windows.Controls;

@@ -1,4 +1,3 @@
-// Copy and paste of the strokes the lasso selected (PasteCommand: "粘贴会进入DragSelectedStroke()").
 using System;
 using System.Windows.Ink;
 using System.Windows.Media;

@@ -1,6 +1,3 @@
-// The events of InkPadCanvas (a local edit happened on the pad, for the meeting sync to send) and
-// of ClipManager (an edit from elsewhere for the pad to show). Written from their callers
-// (InkPadCanvas.cs, ManipulationAdorner, InkViewModel).
 using System;
 using System.Windows;
 using System.Windows.Ink;

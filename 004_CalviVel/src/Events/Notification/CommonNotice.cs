@@ -1,5 +1,3 @@
-// The notice service MoreViewModel shows its capture hint through (gaps/004-menu.md 3.3),
-// written from that call: a short toast over the main window.
 namespace CalviVel.Events.Notification
 {
     using System;

@@ -1,5 +1,3 @@
-// The request/response messages of the data channel and of the meeting REST services (gaps/004-docs.md
-// G6, G8: InkPad.Protocol.RR), written from the calls of the QR share and the free meeting.
 namespace InkPad.Protocol
 {
     using System.Collections.Generic;

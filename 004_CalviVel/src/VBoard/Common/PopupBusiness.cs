@@ -1,5 +1,3 @@
-// A popup over a blurred window (gaps/004-docs.md G3: PopupBusiness.Blur), written from the Netdisk
-// save panel's call: the caller fills the popup's list of commands.
 namespace VBoard.Common
 {
     using System;

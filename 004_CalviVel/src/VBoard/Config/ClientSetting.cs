@@ -1,5 +1,3 @@
-// The Netdisk client settings the Netdisk panels read (gaps/004-docs.md G3: ClientSetting), written
-// from their calls: values of the program's configuration, empty when missing.
 namespace VBoard.Config
 {
     using System.Configuration;

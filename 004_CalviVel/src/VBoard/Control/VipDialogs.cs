@@ -1,5 +1,3 @@
-// The notices of the VIP join screen (gaps/004-docs.md G7: UI, NoticeDialogForVIP, AppNoticeWnd,
-// ShowMessageForm, PInvoke.DESKTOP, NLogHelper), written from its calls.
 namespace VBoard.Control
 {
     using System;

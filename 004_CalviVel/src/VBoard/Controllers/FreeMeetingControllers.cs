@@ -1,6 +1,3 @@
-// The free meeting's controllers (gaps/004-docs.md G8: AppUpgradeController, ClientService,
-// InitiativeProxy, UpgradeAuthorization), written from FreeMeeting.cs's calls. The licence check
-// stays in force: no licence is held, so the trial applies.
 namespace VBoard.Controllers
 {
     using System.Configuration;

@@ -1,5 +1,3 @@
-// The QR share's group notice (gaps/004-docs.md G6: GroupChangedDispatcher.QRCodeGroupChanged), written
-// from its subscription (the group's system id and password when the shared group changes).
 namespace VBoard.Events
 {
     using System;

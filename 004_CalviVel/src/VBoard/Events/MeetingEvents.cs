@@ -1,5 +1,3 @@
-// The free meeting's events (gaps/004-docs.md G8), written from FreeMeeting.cs's calls: classes of the
-// program's one event aggregator.
 namespace VBoard.Events
 {
     using Microsoft.Practices.Prism.Events;

@@ -1,8 +1,3 @@
-// Stands in for the sign-in service the login window calls through RequestHelper.Instance (the
-// service is not part of this repository). In-process, beside the local account store: the
-// registered users (account, phone, nickname, password hash) are kept in SignIn.json beside the
-// program. Every phone gets the fixed verification code 1234 once it has asked for one; a WeChat
-// sign-in is always refused (Key.Fail). Callbacks run at once, on the caller's thread.
 namespace VBoard.Helpers
 {
     using System;

@@ -1,5 +1,3 @@
-// Saves what the program shows into a file (gaps/004-docs.md G3: ScreenCaptureHelper), written from
-// the Netdisk save panel's call: the main window rendered as a PNG image.
 namespace VBoard.Helpers
 {
     using System.IO;

@@ -1,6 +1,3 @@
-// Stands in for the document host's local data (gaps/004-docs.md G4, G6: LocalDataProvider), written
-// from the calls of the save, share and cloud-meeting panels: the cloud-meeting page (a local HTML
-// file in place of the web page), the share plug-in, and the meeting shared by QR code.
 namespace VBoard.Local
 {
     using System;

@@ -1,5 +1,3 @@
-// The document host's QR share plug-in (gaps/004-docs.md G4, G6: LocalDataProvider.GetPlugViewModel),
-// written from the save panel's call: one share model, shown by every QRShareView.
 namespace VBoard.Local
 {
     using CalviVel.ViewModels.Document;

@@ -1,6 +1,3 @@
-// Stands in for the data channel (ServerAddr, port 9090) that the QR share asks for a meeting's room
-// (gaps/004-docs.md G6: ServerDataProvider), in-process: a meeting the meeting service holds gets a
-// room (numbered per group, with a token of its own); any other group gets room -1 and an error.
 using RR = InkPad.Protocol.RR;
 
 namespace VBoard.Local

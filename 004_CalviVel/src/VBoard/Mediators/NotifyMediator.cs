@@ -1,5 +1,3 @@
-// Named notifications the Netdisk save panel sends (gaps/004-docs.md G3: NotifyMediator), written
-// from its call over the program's named UI events (UIEventAggregator).
 namespace VBoard.Mediators
 {
     using CalviVel.Utility;

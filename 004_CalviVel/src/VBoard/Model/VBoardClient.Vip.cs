@@ -1,5 +1,3 @@
-// The VIP join the document area calls on VBoardClient (gaps/004-docs.md G7), written from its calls
-// over the meeting service stand-in (MeetingServer): a number and password it holds let the user in.
 namespace VBoard.Model
 {
     using System;

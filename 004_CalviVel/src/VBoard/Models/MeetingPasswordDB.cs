@@ -1,7 +1,3 @@
-// The free meeting's local records (gaps/004-docs.md G8: MeetingPasswordDB, MeetingPasswordModel,
-// HttpCreateMeetingResponse), written from FreeMeeting.cs's calls: the passwords of the meetings
-// entered, kept in a SQLite file (Microsoft.Data.Sqlite; every value goes in as a parameter), and the
-// MCU's answer to a room's creation.
 namespace VBoard.Models
 {
     using System;

@@ -1,6 +1,3 @@
-// The VIP join screen's surroundings (gaps/004-docs.md G7: RecentMeeting, MyBoardContext,
-// MyBoardRegion, MyBoardRecent, VIPMeetingViewModel, ViewNames), written from its calls: the recent
-// meetings (kept in RecentMeetings.json beside the program), the VIP meeting joined, and the regions.
 namespace VBoard.Navigation
 {
     using System;

@@ -1,6 +1,3 @@
-// The VIP join screen's settings and texts (gaps/004-docs.md G7: AppSettings.VipMeetingId,
-// ResourceUtil2.loadString), written from its calls: the meeting ids joined are the program data's
-// meeting ids (AppData), the texts those of the program's string table.
 namespace VBoard.Properties
 {
     using System.Collections.Generic;

@@ -1,5 +1,3 @@
-// What the free meeting reaches through services (gaps/004-docs.md G8: ServiceInjector, SettingManager,
-// Utils), written from FreeMeeting.cs's calls.
 namespace VBoard.Services
 {
     using System;

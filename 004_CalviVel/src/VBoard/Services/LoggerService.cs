@@ -1,5 +1,3 @@
-// The log and browser helpers the Netdisk views and the free meeting call (gaps/004-docs.md G3:
-// LoggerService, LogType, SuppressScriptErrors), written from their calls; lines go to LogFactory.Log.
 namespace VBoard.Services
 {
     using CalviVel.Utility;

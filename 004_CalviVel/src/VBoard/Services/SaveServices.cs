@@ -1,7 +1,3 @@
-// What the save and open commands call around the saved-board service (another version's names,
-// gaps/004-ink.md 3.4). The board's activation check is a licence check: its stand-in always
-// answers "not activated", so saving and opening boards are refused; behind the check, boards are
-// saved to and opened from a local store (ClipPath).
 using System;
 using System.Linq;
 using CalviVel.Utility;

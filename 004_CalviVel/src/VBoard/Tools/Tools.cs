@@ -1,4 +1,3 @@
-// Helpers that another version of the whiteboard view model (InkViewModel) calls.
 using System;
 using CalviVel.Utility;
 using CommonServiceLocator;

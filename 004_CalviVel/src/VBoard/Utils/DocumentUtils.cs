@@ -1,4 +1,3 @@
-// Helpers the recent-file panels call (gaps/004-docs.md G5), written from their calls.
 namespace VBoard.Utils
 {
     using System;

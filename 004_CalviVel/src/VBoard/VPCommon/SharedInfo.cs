@@ -1,8 +1,3 @@
-// Stand-in for the shared session state of another version of the whiteboard view model
-// (InkViewModel): the sign-in role, the clip group settings, the meeting members and the
-// whiteboard server. Nothing in this program fills it yet, so it holds what a board outside a
-// meeting has: this user holds the board, everyone may switch and move pages, no members. The
-// meeting's whiteboard server is the one the settings name (WhiteboardServerIP/Port).
 using System.Collections.Generic;
 using System.Configuration;
 using System.Windows;

@@ -1,4 +1,3 @@
-// A WebClient with a timeout (gaps/004-docs.md G3: TimedWebClient), written from the Netdisk panels' calls.
 namespace VPCommonTool.RestApi
 {
     using System;

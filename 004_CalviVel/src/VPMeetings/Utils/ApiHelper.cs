@@ -1,6 +1,3 @@
-// What the Netdisk REST client (BaiduFilesService) names (gaps/004-docs.md G3), written from its
-// calls: the xpan resources and their parameter names, the service's error texts, an MD5 helper
-// and a JSON helper.
 namespace VPMeetings.Utils
 {
     using System.Collections.Generic;

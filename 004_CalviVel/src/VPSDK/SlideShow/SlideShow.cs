@@ -1,6 +1,3 @@
-// Stand-in for the other version's slide-show SDK types that the toolbar's screen capture
-// (ViewModels/Toolbar/MoreViewModel.cs) fills in (gaps/004-menu.md 3.3): plain data, only the
-// members set there.
 namespace VPSDK.SlideShow
 {
     public enum MediaType

@@ -1,8 +1,3 @@
-// Stands in for the Baidu Netdisk service that the Netdisk open and save panels reach through
-// BaiduFilesService.FilesService (gaps/004-docs.md G3): an in-process Netdisk over a local folder
-// (the NetdiskFolder setting, else "Netdisk" beside the program). Any non-empty token is accepted;
-// the sign-in page is a local HTML page that hands a new token back in the URL fragment, as the
-// real OAuth page does.
 namespace CalviVel.ViewModels.Document
 {
     using System;

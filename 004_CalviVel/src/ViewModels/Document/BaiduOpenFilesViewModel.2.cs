@@ -1,5 +1,3 @@
-// The rest of BaiduOpenFilesViewModel (gaps/004-docs.md G3): the sign-in token, the suffix filter,
-// and opening a chosen Netdisk file.
 namespace CalviVel.ViewModels.Document
 {
     using System.IO;

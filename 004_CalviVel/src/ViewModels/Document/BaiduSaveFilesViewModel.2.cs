@@ -1,5 +1,3 @@
-// The rest of BaiduSaveFilesViewModel (gaps/004-docs.md G3): the sign-in token, the suffix filter,
-// and Save.
 namespace CalviVel.ViewModels.Document
 {
     using System.IO;

@@ -138,7 +138,7 @@ namespace CalviVel.ViewModels.Document
             GetFiles(searchText);
         }
 
-        #region What the Netdisk panels share (gaps/004-docs.md G3)
+        #region What the Netdisk panels share
 
         /// <summary>The Netdisk service (a BaiduFilesService.FilesService) once signed in.</summary>
         protected object fs;

@@ -1,6 +1,3 @@
-// The recent-files store the document panels read and write (gaps/004-docs.md G5: Constant,
-// RecentFile), written from their calls: recently opened files and recently used save folders,
-// kept in an XML file, newest first.
 namespace CalviVel.ViewModels.Document
 {
     using System;

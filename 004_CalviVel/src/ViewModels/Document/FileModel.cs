@@ -74,7 +74,7 @@ namespace CalviVel.ViewModels.Document
             get;set;
         }
 
-        #region The members the recent lists and the Netdisk panels use (gaps/004-docs.md G3)
+        #region The members the recent lists and the Netdisk panels use
 
         /// <summary>What choosing the entry does (the recent lists), and whether it may.</summary>
         public System.Action Execute { get; set; }

@@ -1,4 +1,3 @@
-// The states the document FunctionViewModel starts in (gaps/004-docs.md G9), written from its uses.
 namespace CalviVel.ViewModels.Document
 {
     /// <summary>Which part of the document toolbar shows.</summary>

@@ -154,7 +154,7 @@ namespace CalviVel.ViewModels.Document
 
 
 
-        #region The flags the meeting "more" menu sets (gaps/004-docs.md G9)
+        #region The flags the meeting "more" menu sets
 
         public bool IsShareDisable { get; set; }
 

@@ -1,5 +1,3 @@
-// The conference list of the meeting "more" menu (gaps/004-docs.md G9: MeetingInfo, BletDocuments),
-// written from FileAccessViewModel's calls.
 namespace CalviVel.ViewModels.Document
 {
     using System.Collections.Generic;
@@ -23,7 +21,7 @@ namespace CalviVel.Views.Document
     using CalviVel.ViewModels.Document;
     using CalviVel.Views.Defined;
 
-    /// <summary>The password change screen (its content is not in the first commit).</summary>
+    /// <summary>The password change screen (no content of its own).</summary>
     public class BletDocumentsView : TextScreen
     {
         public BletDocumentsView(BletDocumentsViewModel viewModel)

@@ -1,5 +1,3 @@
-// The toolbar commands' event hub and logs (another version's names, gaps/004-ink.md 3.4): events
-// by number travel as UI events on the program's one aggregator (UIEventArgs(id, info, data)).
 using System;
 using CalviVel.Utility;
 using InkPad.Protocol.WP;

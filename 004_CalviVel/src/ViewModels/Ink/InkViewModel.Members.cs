@@ -1,6 +1,3 @@
-// The members of InkViewModel that its commands, its view and its own code call (written from
-// those callers, gaps/004-ink.md 3.3), over the whiteboard core: the board's pages (ClipManager),
-// the pad (InkPadCanvas) and the page's undo list (Clip).
 using System;
 using System.Collections.Generic;
 using System.Linq;

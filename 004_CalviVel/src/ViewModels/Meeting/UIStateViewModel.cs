@@ -1,5 +1,3 @@
-// The shared UI state of the meeting windows (gaps/005.md G17: Rating, MeetingTipsInfo), written
-// from those views.
 namespace CalviVel.ViewModels.Meeting
 {
     using Microsoft.Practices.Prism.ViewModel;

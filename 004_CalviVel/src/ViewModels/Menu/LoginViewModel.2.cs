@@ -19,8 +19,7 @@ namespace CalviVel.ViewModels.Menu
     }
 
     /// <summary>
-    /// The members the login window and the program call that the other half of this class lacks
-    /// (gaps/004-menu.md 3.4).
+    /// The members the login window and the program call that the other half of this class lacks.
     /// </summary>
     public partial class LoginViewModel
     {

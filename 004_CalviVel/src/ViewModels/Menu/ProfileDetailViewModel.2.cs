@@ -21,8 +21,7 @@ namespace CalviVel.ViewModels.Menu
     public delegate void LoginUIStateChangDelegate(LoginUIState state);
 
     /// <summary>
-    /// The members the profile screen calls that the other half of this class lacks
-    /// (gaps/004-menu.md 3.4).
+    /// The members the profile screen calls that the other half of this class lacks.
     /// </summary>
     public partial class ProfileDetailViewModel
     {

@@ -7,8 +7,7 @@ using CalviVel.Views.Menu;
 namespace CalviVel.ViewModels.Menu
 {
     /// <summary>
-    /// The members the settings screen calls that the other half of this class lacks
-    /// (gaps/004-menu.md 3.4).
+    /// The members the settings screen calls that the other half of this class lacks.
     /// </summary>
     public partial class SettingViewModel
     {

@@ -1,8 +1,3 @@
-// Stand-ins for the names the page panel's view models call from other versions of the program
-// (gaps/004-ink.md 3.3, thumbnails D/E): the main window's UI host, its style, the screen-capture
-// device, and the board device that the tile view asked for page pictures over TCP. The board
-// device is not here: the pages are in memory and draw their own pictures (Clip.Load), so it
-// answers each request at once.
 using System.Collections.Generic;
 using System.Windows.Controls;
 using CalviVel.Utility;

@@ -1,5 +1,3 @@
-// The members of ThumbnailViewModel that its own code calls (gaps/004-ink.md 3.3, thumbnails):
-// the thumbnails follow the board's pages.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,5 +1,3 @@
-// The rest of CreateMeetingExViewModel (gaps/004-menu.md 3.4): the names of its shared resources,
-// the keypad's cancel key, and the state the document toolbar (FileAccessToolViewModel) sets.
 namespace CalviVel.ViewModels.Toolbar
 {
     public partial class CreateMeetingExViewModel

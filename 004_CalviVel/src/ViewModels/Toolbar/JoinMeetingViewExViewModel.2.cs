@@ -1,6 +1,3 @@
-// The rest of JoinMeetingViewExViewModel (gaps/004-menu.md 3.4): the shared resources and sign-in
-// flag of the create screen, the password typed so far, and the state the document toolbar
-// (FileAccessToolViewModel) sets.
 namespace CalviVel.ViewModels.Toolbar
 {
     public partial class JoinMeetingViewExViewModel

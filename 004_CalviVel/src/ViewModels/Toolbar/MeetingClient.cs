@@ -1,8 +1,3 @@
-// What the create and join screens call besides the meeting service (gaps/004-menu.md 3.3, 3.4),
-// written from those calls: the account's abilities and the meeting client's settings
-// (ApplicationClass), the dialogs and their strings, the main form that shows the meeting, the keypad's
-// enums and limits. The meeting service itself is the stand-in FunctionControler
-// (stubs/MeetingService).
 namespace CalviVel.ViewModels.Toolbar
 {
     using System;

@@ -1,7 +1,3 @@
-// Hands a meeting the meeting service entered over to the video meeting screen (gaps/004-menu.md
-// 3.3): after a create or join, EventBus.UIEvent carries ShowVideoView with the meeting
-// (JoinMeetingResultEx); after leaving, ExitVideo with the meeting number, and the meeting scoring
-// gets the meeting that ended (EventManager.RefreashMeetingScoreUI).
 namespace CalviVel.ViewModels.Toolbar
 {
     using CalviVel.Toolbar;

@@ -1,5 +1,3 @@
-// The toolbar's own UI events (gaps/004-menu.md 3.2), carried in UIEventArgs.UIEventArg; the
-// toolbar view models find this enum before the event type CalviVel.UIEvent.
 namespace CalviVel.ViewModels.Toolbar
 {
     using CalviVel.Utility;

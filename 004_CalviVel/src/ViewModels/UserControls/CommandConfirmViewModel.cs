@@ -1,5 +1,3 @@
-// What the Netdisk save panel shows and queues while a PDF is converted (gaps/004-docs.md G3:
-// CommandConfirmViewModel, MainViewModel), written from its calls.
 namespace CalviVel.ViewModels.UserControls
 {
     using System;

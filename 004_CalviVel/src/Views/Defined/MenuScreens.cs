@@ -1,6 +1,3 @@
-// The screens the meeting "more" menu opens in its popup window (gaps/004-docs.md G9: calvivelLogin,
-// calvivelAbout, calvivelMsg, MeetingSettingView), written from FileAccessViewModel's calls; the
-// first commit gives them no content beyond what their names and arguments say.
 namespace CalviVel.Views.Defined
 {
     using System.Reflection;

@@ -1,5 +1,3 @@
-// The other half of FreeJoinMeetingViewModel (gaps/004-docs.md G8; it exists nowhere): the screen's
-// start (tips, keypad, commands), the end of a free meeting when its time is up, and FreeJoinMeeting.
 namespace CalviVel.Views.Document
 {
     using Microsoft.Practices.Prism.Commands;

@@ -1,6 +1,3 @@
-// The free meeting's service addresses (gaps/004-docs.md G8: Constant), written from FreeMeeting.cs's
-// calls: the PaaS service (the PaasServer setting, else the stand-in on 127.0.0.1:18089), the MCU's
-// address and this device's serial number.
 namespace CalviVel.Views.Document
 {
     using System;

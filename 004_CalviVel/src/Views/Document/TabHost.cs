@@ -1,7 +1,3 @@
-// Stands in for the tabbed-document host that the save, open, recent and cloud-meeting panels call
-// (gaps/004-docs.md G4); it exists nowhere in the first commit, and nothing in the program opens a
-// tab. A tab (TabItemEx) holds its board, the container that shows the board or a web page, and
-// its tab view, whose region TabContentRegion shows the panels by view name (NavigateURI).
 namespace CalviVel.Views.Document
 {
     using System;

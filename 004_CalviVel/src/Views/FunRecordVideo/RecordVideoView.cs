@@ -1,5 +1,3 @@
-// The recording screen of the meeting "more" menu (gaps/004-docs.md G9), written from
-// FileAccessViewModel's call; the first commit gives it no content beyond its title.
 namespace CalviVel.Views.FunRecordVideo
 {
     using CalviVel.Views.Defined;

@@ -1,5 +1,3 @@
-// The meeting manager and invitation screens of the meeting "more" menu (gaps/004-docs.md G9), written
-// from FileAccessViewModel's calls; the first commit gives them no content beyond their titles.
 namespace CalviVel.Views.Fun_Meeting_Real
 {
     using CalviVel.Views.Defined;

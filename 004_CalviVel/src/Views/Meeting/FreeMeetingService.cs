@@ -1,7 +1,3 @@
-// What the free-meeting windows call on the meeting (gaps/004-menu.md 3.3), written from those
-// windows: leave or close the free meeting through the meeting service (FunctionControler, the
-// in-process stand-in), whether this client is the meeting's main user, and how long the host may
-// keep the room waiting (ClassMaxTime, minutes, from the program's settings).
 namespace CalviVel.Views.Meeting
 {
     using System.Configuration;

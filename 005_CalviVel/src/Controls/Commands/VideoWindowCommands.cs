@@ -1,5 +1,3 @@
-// The commands the video windows create (gaps/005.md G8: SettingCommand of Views/Video/SettingView,
-// LeftMouseDownCommand and LeftMouseUpCommand of Views/Video/MiniWindow), written from those calls.
 namespace CalviVel.Controls.Commands
 {
     using System;

@@ -1,7 +1,3 @@
-// The AV engine facade the video settings and the meeting screen call (gaps/005.md G12:
-// MirivanAVApi, MirivanAVRoomApi, AVEngineDevice, MirivanReturn, IsolationManager), written from
-// those calls over 006's MirivanLiveRoom, and through it the native SDK stand-in. One room per
-// process, as the SDK keeps one session.
 namespace Mirivan.LiveRoom
 {
     using System;

@@ -1,9 +1,3 @@
-// Stands in for the session controller and conference manager of another version that
-// ViewModels/Video/VideoMainViewModel.cs calls (gaps/005.md G17: VRSessionController, VR_Enum_Function,
-// ConfManager, ClassTypeAppModel, CollaborationMode, GlobalConst, EM_VR_PresenceInfo); the meeting
-// server and the SDK session behind them are not in this program. Written from those calls over
-// this program's pieces: the meeting's members (MeetingSessionManager), the AV engine (MirivanAVApi),
-// the member control (MessageService, UiRouter), the screen-share overlay and the layouts' events.
 namespace VBoard.Controller
 {
     using System;

@@ -1,6 +1,3 @@
-// The video layouts' own event hub (gaps/005.md G13: Views/Video/BaseLayoutViewModel.cs resolves
-// IEventAggregator from the container and subscribes to AssignedSessionChangedEventArgs and
-// UIEventArgs), written from those calls.
 namespace VBoard.Events
 {
     using System;

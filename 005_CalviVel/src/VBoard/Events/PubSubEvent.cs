@@ -1,5 +1,3 @@
-// The application event hub of Views' VideoMainViewModel (gaps/005.md G17: PubSubEvent<UIEventArgs>
-// .RaisExeEvent / AppEvent, SubEventHandler<T>, Operations), written from those calls.
 namespace VBoard.Events
 {
     using System;

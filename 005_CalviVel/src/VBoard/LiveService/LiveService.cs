@@ -1,6 +1,3 @@
-// The live service the layout view models play streams through (gaps/005.md G13:
-// ILiveService.MirivanLiveWrapper.mirivanPlayStream / mirivanStopPlayStream), written from those
-// calls over 006's MirivanLiveRoom (the engine's room, Mirivan.LiveRoom.MirivanAVApi).
 namespace VBoard.LiveService
 {
     using System;

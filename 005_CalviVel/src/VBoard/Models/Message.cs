@@ -1,4 +1,3 @@
-// Names Utility/Global.cs calls (gaps/005.md G17), written from those calls.
 namespace VBoard.Models
 {
     using System.Windows;

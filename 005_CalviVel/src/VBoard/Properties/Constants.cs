@@ -1,5 +1,3 @@
-// The engine constants the video settings pass to the AV facade (gaps/005.md G12), written from
-// those calls (ViewModel/Video/AudioSettingViewModel.cs, VideoSettingViewModel.cs).
 namespace VBoard.Properties
 {
     public static class Constants

@@ -1,5 +1,3 @@
-// The name Views/Video/VideoPlayer.cs calls (gaps/005.md G8): the text measuring of
-// Utility/GetTextDisplayWidthHelper.cs, and the screen's DPI factor.
 namespace VBoard.Util
 {
     using System;

@@ -1,7 +1,3 @@
-// The board's other-version names that Utility/ActionInvoker.cs calls, written from those calls
-// (gaps/005.md G17); sign-in and the meeting server behind them are not in this program. Its
-// LoginView.Current and LoginViewModel.StopMask/LogDown are the login window's
-// (CalviVel.Views.Menu.LoginView, CalviVel.ViewModels.Menu.LoginViewModel).
 namespace VBoard.View
 {
     using System.Diagnostics;

@@ -1,5 +1,3 @@
-// The log calls of ViewModel/Video/AudioSettingViewModel.cs (gaps/005.md G12: LogHelper.Info/Error
-// in the namespace VPCommonTool.LogHelper), written from those calls over the program's log.
 namespace VPCommonTool.LogHelper
 {
     using System;

@@ -1,6 +1,3 @@
-// The device settings the meeting screen's speaker, microphone and camera buttons switch
-// (gaps/005.md G17: DeviceSettingViewModel of VideoMainViewModel), written from those calls over
-// the AV facade (Mirivan.LiveRoom.MirivanAVApi, MirivanAVRoomApi).
 namespace CalviVel.ViewModels.Video
 {
     using CalviVel.Utility;

@@ -201,7 +201,7 @@ namespace CalviVel.ViewModels.Video
 
         #endregion
 
-        #region 会议列表 (a conference as the meeting "more" menu lists it; gaps/004-docs.md G9)
+        #region 会议列表 (a conference as the meeting "more" menu lists it)
 
         public bool IsSelect { get; set; }
 

@@ -1,5 +1,3 @@
-// The view model of one video tile of a layout (gaps/005.md G9/G13), written from the layout view
-// models that fill and read it.
 namespace CalviVel.ViewModels.Video
 {
     using System.Threading;

@@ -1,5 +1,3 @@
-// The command of the members list (gaps/005.md G8: Views/Video/Members.xaml.cs builds
-// new Command(SelectMember)), written from that call.
 namespace CalviVel.Views.Video
 {
     using System;

@@ -1,6 +1,3 @@
-// The meeting channel's view of the signed-in user (gaps/005.md G17: the role check of
-// Views/Video/HostExitVideo.xaml.cs). The user administers the meeting when the whiteboard
-// server gave this client the host role (MeetingSessionManager.IsHostRole).
 namespace ZenveDex.Controllers
 {
     using CalviVel.Data;

@@ -1,4 +1,3 @@
-// Names Views/Video/HostExitVideo.xaml.cs reads (gaps/005.md G17), written from that view.
 namespace ZenveDex.Models
 {
     /// <summary>The role of the signed-in user in the meeting.</summary>

@@ -15,7 +15,7 @@ namespace ZenveDex.Properties {
         public Settings() {
         }
 
-        // The settings the login reads (gaps/004-menu.md 3.6); the address points at this machine.
+        // The settings the login reads; the address points at this machine.
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("http://127.0.0.1/")]
         public string OSSUrl {

@@ -1,5 +1,3 @@
-// Whether the desktop composes windows (gaps/004-menu.md 3.3), written from the create-meeting
-// screens, which hide the taskbar only then.
 namespace InkPad.Common.Util
 {
     using System;

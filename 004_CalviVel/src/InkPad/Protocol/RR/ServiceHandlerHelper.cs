@@ -1,9 +1,3 @@
-// Stands in for the account (profile) service the profile screen calls through
-// ServiceHandlerHelper.PostServiceRequest(DEFINE.RR_CRI(...)); the service is not part of this
-// repository. In-process: a code request is accepted (the codes are the fixed DEFINE.PhoneCode and
-// DEFINE.EmailCode), an update is accepted when the codes of a new phone or address match, and is
-// written to the signed-in user's record (ApplicationLibrary.Instance.UserInfo.Value). Without a
-// session the service counts as unreachable. The callback runs at once.
 namespace InkPad.Protocol.RR
 {
     using System;

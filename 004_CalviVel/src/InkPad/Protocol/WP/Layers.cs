@@ -1,7 +1,3 @@
-// Stand-in for the lesson layers of another version of the whiteboard (layers, top toolbar,
-// courseware media). The view model (InkViewModel) walks a page's Layers and BGLayers and the
-// managers' active layers; a whiteboard page of this program has no layers, so these types only
-// carry the members those lines read and nothing creates a layer.
 using System;
 using System.Collections.Generic;
 using System.Windows;

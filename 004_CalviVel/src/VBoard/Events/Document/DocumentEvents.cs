@@ -1,5 +1,3 @@
-// The document panels' events (gaps/004-docs.md G5, G6), written from their calls: classes of the
-// program's one event aggregator, reached through EventAggregatorWrap.GetEvent<T>().
 namespace VBoard.Events.Document
 {
     using System;

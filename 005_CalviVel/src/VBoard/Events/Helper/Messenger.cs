@@ -1,6 +1,3 @@
-// The messenger and collection helper of Views' VideoMainViewModel (gaps/005.md G17:
-// Messenger<,,>.AddListener, VideoSharing, CollaborationEventArgs, ToObservableCollection), written
-// from those calls.
 namespace VBoard.Events.Helper
 {
     using System;

@@ -1,5 +1,3 @@
-// The device kind the meeting views size their text by (gaps/005.md G17: MeetingInfo,
-// MeetingScoring), written from those views.
 namespace VBoard.Utils.ViewTools
 {
     using System.Runtime.InteropServices;

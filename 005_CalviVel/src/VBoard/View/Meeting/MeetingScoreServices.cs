@@ -1,6 +1,3 @@
-// What the meeting scoring view model calls besides the REST request (gaps/005.md G17:
-// MeetingScoreViewModel), written from those calls: a message box, a busy cursor while the score
-// is sent, and the note of the result to the web side.
 namespace VBoard.View.Meeting
 {
     using System;

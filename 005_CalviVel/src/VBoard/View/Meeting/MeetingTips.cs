@@ -1,6 +1,3 @@
-// Stand-ins for the other version's meeting-board views and module lookup that the 005 tips panel
-// (ViewModels/Meeting/MeetingTipsViewModel.cs) opens (gaps/005.md G17); no part of this program has
-// those views or the "MeetingBoard" module, so the panel stays unjoined.
 namespace VBoard.View.Meeting
 {
     using System.Windows;
