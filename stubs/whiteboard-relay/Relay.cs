@@ -8,7 +8,10 @@
 // - passes every other message unchanged to the other initialized clients, in arrival order,
 //   and acknowledges it to the sender with ClientDataOnOKServerResultProtocol (same Seq);
 // - keeps the page list from NewClip/DeleteClip/ClearClips/NewClipGroup and the active page from
-//   UpdateMeetingStatus, so late joiners get it. Page contents are not kept.
+//   UpdateMeetingStatus, and each page's content (background, transform, strokes, elements) from
+//   the page edits, in the host's canvas coordinates as on the wire; a client that joins a board it
+//   did not bring gets, after the answer to its InitializeProtocol, a ResponseClipDataProtocol for
+//   each page.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -33,6 +36,7 @@ namespace WhiteboardRelay
         readonly object locker = new object();
         readonly List<Peer> peers = new List<Peer>();
         readonly ClipGroupData board = new ClipGroupData { Id = Guid.NewGuid(), ClipIds = new List<Guid>() };
+        readonly Dictionary<Guid, ClipData> contents = new Dictionary<Guid, ClipData>();
         Guid activeClipID;
         Peer host;
 
@@ -99,7 +103,11 @@ namespace WhiteboardRelay
             {
                 if (msg is InitializeProtocol init)
                 {
+                    bool brought = board.ClipIds.Count == 0;
                     from.Send(factory.Serialize(Initialize(from, init)));
+                    if (!brought)
+                        foreach (Guid page in board.ClipIds)
+                            from.Send(factory.Serialize(new ResponseClipDataProtocol { ClipID = page, ClipData = Content(page), Time = DateTime.Now }));
                     return;
                 }
                 if (msg is HeartbeatProtocol)
@@ -113,6 +121,7 @@ namespace WhiteboardRelay
                     return;
                 }
                 KeepPages(msg);
+                KeepContent(msg);
                 var to = peers.Where(p => p != from && p.Initialized).ToList();
                 foreach (var p in to) p.Send(frame);
                 Console.WriteLine("passed " + msg + " to " + to.Count);
@@ -176,20 +185,75 @@ namespace WhiteboardRelay
             {
                 case NewClipProtocol n when !board.ClipIds.Contains(n.ClipID):
                     board.ClipIds.Insert(Math.Max(0, Math.Min(n.Index, board.ClipIds.Count)), n.ClipID);
+                    Content(n.ClipID).Background = n.Background;
                     break;
                 case DeleteClipProtocol d:
                     board.ClipIds.Remove(d.ClipID);
+                    contents.Remove(d.ClipID);
                     break;
                 case ClearClipsProtocol _:
                     board.ClipIds.Clear();
+                    contents.Clear();
                     break;
                 case NewClipGroupProtocol g:
                     board.Id = Guid.TryParse(g.ClipGroup?.Id, out Guid gid) ? gid : Guid.NewGuid();
                     board.Title = g.ClipGroup?.Name;
                     board.ClipIds.Clear();
+                    contents.Clear();
                     break;
                 case UpdateMeetingStatusProtocol u:
                     activeClipID = u.ActiveClipID;
+                    break;
+            }
+        }
+
+        // A page's content as the client's ResponseClipData handler applies it; a page no edit
+        // has reached has the background a new page has (BackgroundType.Transparent).
+        ClipData Content(Guid id)
+        {
+            if (!contents.TryGetValue(id, out ClipData page))
+                contents[id] = page = new ClipData { Id = id, Background = 6, Strokes = new List<StrokeData>(), Elements = new List<ElementData>() };
+            return page;
+        }
+
+        // The page edits, applied as the clients' handlers apply them.
+        void KeepContent(ProtocolBase msg)
+        {
+            switch (msg)
+            {
+                case ChangeClipBackgroundProtocol b:
+                    Content(b.ClipID).Background = b.Background;
+                    break;
+                case TransformClipProtocol t when t.Matrix != null:
+                    Content(t.ClipID).RenderTransform = t.Matrix;
+                    break;
+                case ClearStrokesProtocol c:
+                    Content(c.ClipID).Strokes.Clear();
+                    Content(c.ClipID).Elements.Clear();
+                    break;
+                case AddOrRemoveStrokeProtocol a:
+                    var strokes = Content(a.ClipID).Strokes;
+                    strokes.RemoveAll(s => a.Removed?.Contains(s.Id) == true);
+                    strokes.AddRange((a.Added ?? new List<StrokeData>()).Where(s => !strokes.Any(k => k.Id == s.Id)));
+                    break;
+                case AddOrRemoveElementProtocol a:
+                    var elements = Content(a.ClipID).Elements;
+                    elements.RemoveAll(e => a.Removed?.Contains(e.Id) == true);
+                    elements.AddRange((a.Added ?? new List<ElementData>()).Where(e => !elements.Any(k => k.Id == e.Id)));
+                    break;
+                case TransformElementProtocol t when t.NewMatrix != null:
+                    foreach (var e in Content(t.ClipID).Elements.Where(e => e.Id == t.ElementID))
+                        e.Matrix = t.NewMatrix;
+                    break;
+                case TransformStrokeProtocol t when t.Matrix != null:
+                    var m = t.Matrix;
+                    foreach (var s in Content(t.ClipID).Strokes.Where(s => t.StrokeIDs?.Contains(s.Id) == true))
+                        foreach (var p in new[] { s.PointFirst }.Concat(s.Points ?? new List<StylusPoint>()).Where(p => p != null))
+                        {
+                            float x = p.X;
+                            p.X = (float)(x * m.M11 + p.Y * m.M21 + m.OffsetX);
+                            p.Y = (float)(x * m.M12 + p.Y * m.M22 + m.OffsetY);
+                        }
                     break;
             }
         }

@@ -578,9 +578,10 @@ namespace CalviVel.Data
 
         /// <summary>
         /// The server's answer to Connect: this client's session, whether it holds the board, the
-        /// host's canvas size and the board's pages. A page this client has keeps its content;
-        /// the others come new (their content is the host's), and pages the board no longer has
-        /// go once another is shown. After a reconnect, Reconnect is raised.
+        /// host's canvas size (taken as it arrives, OnP2PDataReceived) and the board's pages. A page
+        /// this client has keeps its content; the others come new (their content follows,
+        /// ResponseClipData), and pages the board no longer has go once another is shown. After a
+        /// reconnect, Reconnect is raised.
         /// </summary>
         private void Initialize(InitializeProtocol protocol, object sender)
         {
@@ -589,7 +590,6 @@ namespace CalviVel.Data
             ClipGroupData group = protocol.ClipGroup;
             if (group != null)
             {
-                this.RemoteSize = new Size(group.Width, group.Height);
                 this.GroupID = group.Id;
                 if (group.ClipIds != null && group.ClipIds.Count > 0)
                 {

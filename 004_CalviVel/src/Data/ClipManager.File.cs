@@ -1,6 +1,7 @@
 // The board as a file (Extensions.Save(this ClipManager, fileName) calls Save(Stream)): each page in
-// its wire form (ClipData: background, transform, strokes as StrokeData, elements as ElementData),
-// written and read by BoardFile. The same form tells the other clients about a moved page.
+// its wire form (ClipData: background, transform, strokes as StrokeData, elements as ElementData,
+// a picture as ImageElementData with its Url, the meeting sync's form), written and read by
+// BoardFile. The same form tells the other clients about a moved page.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -59,15 +60,7 @@ namespace CalviVel.Data
                 Background = (int)clip.Background,
                 RenderTransform = ToData(clip.Matrix),
                 Strokes = clip.Strokes.Select(ToStrokeData).ToList(),
-                Elements = clip.Elements.OfType<ElementEx>().Select(e => new ElementData
-                {
-                    Id = e.Id,
-                    Type = e.Type,
-                    IsMask = e.IsMask,
-                    Width = e.Width,
-                    Height = e.Height,
-                    Matrix = ToData(e.Matrix)
-                }).ToList()
+                Elements = clip.Elements.OfType<ElementEx>().Select(RemoteClipManager.ToElementData).ToList()
             };
         }
 
@@ -81,7 +74,7 @@ namespace CalviVel.Data
                 clip.Strokes.Add(new StrokeCollection(data.Strokes.Select(ToStroke)));
             if (data.Elements != null)
                 foreach (ElementData element in data.Elements)
-                    clip.Elements.Add(new ElementEx { Id = element.Id, Type = element.Type, IsMask = element.IsMask, Width = element.Width, Height = element.Height, Matrix = element.Matrix == null ? Matrix.Identity : ToMatrix(element.Matrix) });
+                    clip.Elements.Add(RemoteClipManager.ToElement(element));
             return clip;
         }
 

@@ -202,7 +202,7 @@ namespace CalviVel.Data
         /// <summary>
         /// An element of the drawing library (the view model shows and moves those).
         /// </summary>
-        private static ElementEx ToElement(ElementData data)
+        internal static ElementEx ToElement(ElementData data)
         {
             ImageElementData image = data as ImageElementData;
             return new CalviVel.ES.DrawingLibrary.ElementParameter

@@ -110,7 +110,9 @@ namespace CalviVel.Data
 
         /// <summary>
         /// One message from the server, on the client's receive thread, in arrival order: it is
-        /// scaled from the host's canvas to ours and queued for the receive thread.
+        /// scaled from the host's canvas to ours and queued for the receive thread. The server's
+        /// answer to Connect names the host's canvas, so the pages' contents that follow it at once
+        /// are scaled before the receive thread has applied the answer.
         /// </summary>
         private void OnP2PDataReceived(object sender, DataEventArgs e)
         {
@@ -118,6 +120,9 @@ namespace CalviVel.Data
                 return;
             ProtocolBase protocol = this._ProtocolFactory.Deserialize(e.Data, e.Offset, e.Length);
             this.lastReceiveDate = DateTime.Now;
+            InitializeProtocol initialize = protocol as InitializeProtocol;
+            if (initialize != null && initialize.ClipGroup != null)
+                this.RemoteSize = new Size(initialize.ClipGroup.Width, initialize.ClipGroup.Height);
             Fit2(protocol, this.RemoteSize, this.Size);
             this.ReceiveBuffer.Enqueue(new ReceiveProtocolContext { Data = protocol });
         }

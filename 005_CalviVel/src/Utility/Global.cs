@@ -335,7 +335,11 @@ namespace CalviVel.Utility
 
         public static int AppToken { get; set; }
 
-        public static bool IsFreeUser { get; set; }
+        /// <summary>
+        /// The account is unpaid (the meeting service and the activation check say so too), so the
+        /// new-page authorisation (NewClipCommand) refuses.
+        /// </summary>
+        public static bool IsFreeUser { get; set; } = true;
 
         /// <summary>
         /// The team the user's saved boards belong to; null until one is made (CreateNewTeam).

@@ -11,6 +11,7 @@ using InkPad.Protocol.WP;
 using InkPad.Protocol.WP.Control;
 using InkPad.Protocol.WP.Data;
 using InkPad.Protocol.WP.Meta;
+using InkPad.Protocol.WP.Notify;
 using WhiteboardRelay;
 using Xunit;
 
@@ -92,6 +93,33 @@ namespace CalviVel.Tests.Protocol
 
                 guest.Send(new ClearStrokesProtocol { ClipID = page2, SessionID = guestInit.SessionID });
                 Assert.Equal(guestInit.SessionID, host.Next<ClearStrokesProtocol>().SessionID);
+            }
+        }
+
+        [Fact]
+        public void LateJoinerGetsThePagesContent()
+        {
+            Guid page1 = Guid.NewGuid(), page2 = Guid.NewGuid();
+            StrokeData[] strokes = Enumerable.Range(1, 3).Select(x => new StrokeData { Id = Guid.NewGuid(), PointFirst = new StylusPoint { X = x } }).ToArray();
+            using (var relay = StartRelay())
+            using (var host = new Client(relay.Port))
+            using (var guest = new Client(relay.Port))
+            {
+                host.Send(new InitializeProtocol { Identity = "host", ClipGroup = new ClipGroupData { Id = Guid.NewGuid(), ClipIds = new List<Guid> { page1 } } });
+                host.Next<InitializeProtocol>();
+                host.Send(new NewClipProtocol { ClipID = page2, Index = 1, Background = 1, Seq = 1 });
+                host.Send(new AddOrRemoveStrokeProtocol { ClipID = page1, Seq = 2, Added = strokes.Take(2).ToList() });
+                host.Send(new AddOrRemoveStrokeProtocol { ClipID = page1, Seq = 3, Removed = new List<Guid> { strokes[0].Id } });
+                host.Send(new AddOrRemoveStrokeProtocol { ClipID = page2, Seq = 4, Added = strokes.Skip(2).ToList() });
+                while (host.Next<ClientDataOnOKServerResultProtocol>().Seq != 4) { }
+
+                guest.Send(new InitializeProtocol { Identity = "guest" });
+                guest.Next<InitializeProtocol>();
+                var pages = new[] { guest.Next<ResponseClipDataProtocol>(), guest.Next<ResponseClipDataProtocol>() };
+                Assert.Equal(new[] { page1, page2 }, pages.Select(p => p.ClipID));
+                Assert.Equal(new[] { strokes[1].Id }, pages[0].ClipData.Strokes.Select(d => d.Id));
+                Assert.Equal(3f, pages[1].ClipData.Strokes.Single().PointFirst.X);
+                Assert.Equal(1, pages[1].ClipData.Background);
             }
         }
 
