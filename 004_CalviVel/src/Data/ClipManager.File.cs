@@ -56,15 +56,7 @@ namespace CalviVel.Data
                 Background = (int)clip.Background,
                 RenderTransform = ToData(clip.Matrix),
                 Strokes = clip.Strokes.Select(ToStrokeData).ToList(),
-                Elements = clip.Elements.OfType<ElementEx>().Select(e => new ElementData
-                {
-                    Id = e.Id,
-                    Type = e.Type,
-                    IsMask = e.IsMask,
-                    Width = e.Width,
-                    Height = e.Height,
-                    Matrix = ToData(e.Matrix)
-                }).ToList()
+                Elements = clip.Elements.OfType<ElementEx>().Select(RemoteClipManager.ToElementData).ToList()
             };
         }
 
@@ -78,7 +70,7 @@ namespace CalviVel.Data
                 clip.Strokes.Add(new StrokeCollection(data.Strokes.Select(ToStroke)));
             if (data.Elements != null)
                 foreach (ElementData element in data.Elements)
-                    clip.Elements.Add(new ElementEx { Id = element.Id, Type = element.Type, IsMask = element.IsMask, Width = element.Width, Height = element.Height, Matrix = element.Matrix == null ? Matrix.Identity : ToMatrix(element.Matrix) });
+                    clip.Elements.Add(RemoteClipManager.ToElement(element));
             return clip;
         }
 
