@@ -1,11 +1,17 @@
 // Stands in for the free meeting's native SDK (FS.API_*, a DLL the program loads; not in this repo
 // and not the 006 video SDK). It keeps this client's session: the SDK instance, the meeting room it
 // created on the MCU, and the meeting it entered; each call answers from that state in the SDK's
-// text forms (JSON for a created room, <eid>…</eid><mtid>…</mtid> for an entered meeting).
+// text forms (JSON for a created room, <eid>…</eid><mtid>…</mtid> for an entered meeting). Entering
+// asks the MCU (settings MeetingServiceIp, MeetingServicePort), which checks the password and the
+// room's members.
 namespace VBoard.Services
 {
     using System;
+    using System.Configuration;
+    using System.Net;
+    using FreeMeetingService;
     using Newtonsoft.Json;
+    using Newtonsoft.Json.Linq;
 
     public static class FS
     {
@@ -57,7 +63,7 @@ namespace VBoard.Services
             }
         }
 
-        /// <summary>Joins the meeting with the instance.</summary>
+        /// <summary>Joins the meeting with the instance; null when the MCU refuses the password or the room is full.</summary>
         public static string API_JoinInstance(string meetingId, string password)
         {
             lock (locker)
@@ -65,6 +71,16 @@ namespace VBoard.Services
                 if (instance == null)
                 {
                     return null;
+                }
+                string url = string.Format("http://{0}:{1}/api/enter_meeting?mtid={2}&pwd_md5={3}&EID={4}",
+                    ConfigurationManager.AppSettings["MeetingServiceIp"] ?? "127.0.0.1", ConfigurationManager.AppSettings["MeetingServicePort"] ?? "18089",
+                    Uri.EscapeDataString(meetingId ?? ""), PaasServer.Md5(password ?? ""), eid);
+                using (var client = new WebClient())
+                {
+                    if ((int)JObject.Parse(client.DownloadString(url))["result"] != 200)
+                    {
+                        return null;
+                    }
                 }
                 meeting = meetingId;
                 return "<eid>" + eid + "</eid><mtid>" + meetingId + "</mtid>";
@@ -82,7 +98,7 @@ namespace VBoard.Services
             }
         }
 
-        /// <summary>Enters the meeting through the local web service; null without an instance.</summary>
+        /// <summary>Enters the meeting through the local web service; null without an instance or when the MCU refuses.</summary>
         public static string API_Enter_Instance(string meetingId, string displayName, string password, string ip, string port)
         {
             return API_JoinInstance(meetingId, password);

@@ -1,13 +1,16 @@
 // Stands in for the free (trial) meeting's PaaS REST service and the MCU's api, on 127.0.0.1 only.
-// It keeps the meetings (id, password MD5, the address that made them) and each device's trial
-// (SN: first use, meetings started) in memory, and answers in the service's envelope
+// It keeps the meetings (id, password MD5, the owner the creating request names by initiatorEid,
+// SnCode or Account, the members in it) and each device's trial (SN: first use, meetings started)
+// in memory, and answers in the service's envelope
 // {"Result":"200","GetResult":{…},"Source":"…"} (202: wrong password, 203: no such meeting):
 //   POST paas/meetings/id         allocate a meeting id          POST paas/meeting          create it
-//   POST paas/meetings/by         who may enter (Source 1: the address that made it)
+//   POST paas/meetings/by         who may enter (Source 1: the request names the owner)
 //   POST paas/meetings/join       enter with the password's MD5   POST paas/free/firstCreated  record a first meeting
 //   GET  freeMeeting/experience?sn=      the trial: {members: minutes-per-meeting, total, expired(days left)}
 //   GET  freeMeeting/remainingSeconds?sn= {"result":200,"remainingSeconds":N}; 0 once the trial ran out
 //   GET  api/create_meeting, api/auth_account  (the MCU)
+//   GET  api/enter_meeting?mtid=&pwd_md5=&EID=  (the MCU, for the SDK) {"result":N}: 200 entered,
+//        202 wrong password, 203 no such meeting, 204 full (the owner and 4 others are in)
 // The trial is unpaid: 5 members, 40 minutes a meeting, 600 minutes in all, 30 days from first use.
 namespace FreeMeetingService
 {
@@ -96,9 +99,9 @@ namespace FreeMeetingService
         private string Answer(HttpListenerRequest request)
         {
             string path = request.Url.AbsolutePath.Trim('/');
-            string caller = request.RemoteEndPoint.Address.ToString();
             JObject form = request.HttpMethod == "POST" ? JObject.Parse(new StreamReader(request.InputStream, Encoding.UTF8).ReadToEnd()) : new JObject();
             Func<string, string> field = name => (string)form.Properties().FirstOrDefault(p => string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase))?.Value;
+            string owner = new[] { "initiatorEid", "SnCode", "Account" }.Select(field).FirstOrDefault(v => !string.IsNullOrEmpty(v));
             Meeting meeting;
             switch (path)
             {
@@ -109,18 +112,18 @@ namespace FreeMeetingService
                         id = this.random.Next(100000000, 999999999).ToString();
                     }
                     while (this.meetings.ContainsKey(id));
-                    this.meetings[id] = new Meeting { Owner = caller, PasswordMd5 = Md5("") };
+                    this.meetings[id] = new Meeting(owner, Md5(""));
                     return Envelope("200", new { id });
                 case "paas/meeting":
                     id = field("meetingID");
-                    this.meetings[id] = new Meeting { Owner = caller, PasswordMd5 = Md5(field("Password") ?? "") };
+                    this.meetings[id] = new Meeting(owner, Md5(field("Password") ?? ""));
                     return Envelope("200", new { id });
                 case "paas/meetings/by":
                     if (!this.meetings.TryGetValue(field("id") ?? "", out meeting))
                     {
                         return Envelope("203", new { error = "会议不存在" });
                     }
-                    return Envelope("200", new { id = field("id") }, meeting.Owner == caller ? "1" : "0");
+                    return Envelope("200", new { id = field("id") }, owner != null && meeting.Owner == owner ? "1" : "0");
                 case "paas/meetings/join":
                     if (!this.meetings.TryGetValue(field("MeetingId") ?? "", out meeting))
                     {
@@ -128,7 +131,7 @@ namespace FreeMeetingService
                     }
                     return meeting.PasswordMd5 == field("Password") ? Envelope("200", new { id = field("MeetingId") }) : Envelope("202", new { error = "密码错误" });
                 case "paas/free/firstCreated":
-                    this.meetings[field("ConfID")] = new Meeting { Owner = caller, PasswordMd5 = Md5("") };
+                    this.meetings[field("ConfID")] = new Meeting(owner, Md5(""));
                     return Envelope("200", new { id = field("ConfID") });
                 case "freeMeeting/experience":
                     var trial = this.TrialOf(request.QueryString["sn"]);
@@ -146,8 +149,17 @@ namespace FreeMeetingService
                     return JsonConvert.SerializeObject(new { result = 200, remainingSeconds = seconds });
                 case "api/create_meeting":
                     return JsonConvert.SerializeObject(new { Mcuid = request.QueryString["mtid"], Ip = "127.0.0.1", Port = this.Port.ToString(), State = "1", Allowstart = "1" });
-                case "api/auth_account":
                 case "api/enter_meeting":
+                    string eid = request.QueryString["EID"];
+                    int entered = !this.meetings.TryGetValue(request.QueryString["mtid"] ?? "", out meeting) ? 203
+                        : meeting.PasswordMd5 != request.QueryString["pwd_md5"] ? 202
+                        : meeting.Members.Contains(eid) || meeting.Members.Count < Members ? 200 : 204;
+                    if (entered == 200)
+                    {
+                        meeting.Members.Add(eid);
+                    }
+                    return JsonConvert.SerializeObject(new { result = entered });
+                case "api/auth_account":
                     return JsonConvert.SerializeObject(new { result = this.meetings.ContainsKey(request.QueryString["mtid"] ?? "") ? 200 : 203 });
                 default:
                     return Envelope("404", new { error = "no such api: " + path });
@@ -171,7 +183,7 @@ namespace FreeMeetingService
         }
 
         /// <summary>The text's MD5 as 32 lower-case hex digits (as the program sends passwords).</summary>
-        private static string Md5(string text)
+        internal static string Md5(string text)
         {
             using (var md5 = System.Security.Cryptography.MD5.Create())
             {
@@ -179,10 +191,19 @@ namespace FreeMeetingService
             }
         }
 
+        /// <summary>A meeting; its owner is its first member.</summary>
         private class Meeting
         {
             public string Owner;
             public string PasswordMd5;
+            public readonly HashSet<string> Members = new HashSet<string>();
+
+            public Meeting(string owner, string passwordMd5)
+            {
+                this.Owner = owner;
+                this.PasswordMd5 = passwordMd5;
+                this.Members.Add(owner);
+            }
         }
 
         private class Trial

@@ -3,7 +3,8 @@
 - the STS token service: POST /sts with form fields rolename and type answers the JSON that
   OSSClientWrapper.GetTokenResponse reads (status, result{...}), or status false with an error;
 - the object store: PUT /{bucket}/{key} signed by stubs/Aliyun.OSS; it checks the signature,
-  stores the bytes under ROOT/{bucket}/{key} and answers 200, or an XML error.
+  then that the security token is the one issued with that key and has not expired, stores the
+  bytes under ROOT/{bucket}/{key} and answers 200, or an XML error.
 A token's secret is derived from a key made at each start, so tokens of an earlier run fail
 the signature check. Prints "listening http://127.0.0.1:PORT" first, then one line per token
 issued and per object stored.
@@ -16,6 +17,7 @@ from urllib.parse import parse_qs, unquote, urlsplit
 
 BUCKET = "calvivel-local"
 KEY = secrets.token_bytes(32)
+ISSUED = {}  # key id -> (security token, expiry as time.time())
 
 
 def secret_of(key_id):
@@ -53,6 +55,7 @@ class Handler(BaseHTTPRequestHandler):
                 "securityToken": uuid.uuid4().hex, "accessKeySecret": secret_of(key_id), "accessKeyId": key_id,
                 "expiration": time.strftime("%Y-%m-%dT%H:%M:%S", time.gmtime(expires)) + ".%03dZ" % (expires % 1 * 1000),
                 "endpoint": "http://127.0.0.1:%d" % self.server.server_port, "bucketName": BUCKET, "dir": role + "/"}}
+            ISSUED[key_id] = (answer["result"]["securityToken"], expires)
             print("token", key_id, role, kind, answer["result"]["expiration"], flush=True)
         self.reply(200, json.dumps(answer), "application/json")
 
@@ -68,6 +71,11 @@ class Handler(BaseHTTPRequestHandler):
         target = os.path.normpath(os.path.join(opts.root, bucket, key))
         if not key_id or not hmac.compare_digest(signature, expected):
             return self.error(403, "SignatureDoesNotMatch", "The request signature we calculated does not match the signature you provided.")
+        issued_token, expires = ISSUED.get(key_id, (None, 0))
+        if token != issued_token:
+            return self.error(403, "InvalidAccessKeyId", "The security token you provided is invalid.")
+        if time.time() >= expires:
+            return self.error(403, "SecurityTokenExpired", "The security token you provided has expired.")
         if bucket != BUCKET:
             return self.error(404, "NoSuchBucket", "The specified bucket does not exist.")
         if not key or not target.startswith(os.path.normpath(opts.root) + os.sep):

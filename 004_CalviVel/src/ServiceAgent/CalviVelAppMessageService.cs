@@ -1,7 +1,8 @@
 // Stands in for the conference-control service the meeting "more" menu calls (gaps/004-docs.md G9:
 // CalviVelAppMessageService), in-process: the conference list is the meeting this client is in (from
 // the meeting service stand-in); locking (action 9) and unlocking (action 8) are kept here; answers
-// carry Code "0000" on success.
+// carry Code "0000" on success, "0101" for a conference the meeting service does not hold and "0102"
+// when the user is not the conference's host.
 namespace CalviVel.ServiceAgent
 {
     using System.Collections.Generic;
@@ -57,6 +58,11 @@ namespace CalviVel.ServiceAgent
             if (request.action != 8 && request.action != 9)
             {
                 return new InvokeResult { Code = "0100" };
+            }
+            var conference = MeetingService.MeetingServer.Instance.Find(request.confrId);
+            if (conference == null || conference.Host != request.userName)
+            {
+                return new InvokeResult { Code = conference == null ? "0101" : "0102" };
             }
             lock (this.locker)
             {

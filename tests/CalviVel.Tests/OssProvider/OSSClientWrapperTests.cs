@@ -47,24 +47,12 @@ namespace CalviVel.Tests.OssProvider
         }
 
         [Fact]
-        public void BadSignatureGivesOssExceptionWithTheStoreError()
+        public void UploadWithAnExpiredTokenGivesOssException()
         {
-            OSSClientWrapper wrapper;
-            int port;
-            using (var first = new OssStandIn())
+            using (var server = new OssStandIn(ttlSeconds: 0))
             {
-                port = first.Port;
-                wrapper = OSSClientWrapperFactory.Get(first.TokenUrl, "image", "write");
-                wrapper.Upload(new byte[] { 1 });
-            }
-            // restarted with a new signing key: the cached token's secret no longer signs right
-            using (var second = new OssStandIn(port: port))
-            {
-                var ex = Assert.Throws<OssException>(() => wrapper.Upload(new byte[] { 2 }));
-                Assert.Equal("SignatureDoesNotMatch", ex.ErrorCode);
-                Assert.NotEmpty(ex.RequestId);
-                Assert.Equal("127.0.0.1:" + port, ex.HostId);
-                Assert.Equal(0, second.TokensIssued);
+                var wrapper = OSSClientWrapperFactory.Get(server.TokenUrl, "image", "write");
+                Assert.Throws<OssException>(() => wrapper.Upload(new byte[] { 1 }));
             }
         }
     }

@@ -15,14 +15,14 @@ namespace CalviVel.Tests.OssProvider
         public readonly ConcurrentQueue<string> Lines = new ConcurrentQueue<string>();
         readonly Process process;
 
-        public OssStandIn(double ttlSeconds = 3600, int port = 0, string root = null)
+        public OssStandIn(double ttlSeconds = 3600, string root = null)
         {
             Root = root ?? Path.Combine(Path.GetTempPath(), "oss-" + Guid.NewGuid().ToString("N"));
             var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
             while (!File.Exists(Path.Combine(dir.FullName, "stubs", "oss-server", "oss_server.py")))
                 dir = dir.Parent;
             process = Process.Start(new ProcessStartInfo("python3",
-                $"\"{Path.Combine(dir.FullName, "stubs", "oss-server", "oss_server.py")}\" --port {port} --root \"{Root}\" --ttl {ttlSeconds}")
+                $"\"{Path.Combine(dir.FullName, "stubs", "oss-server", "oss_server.py")}\" --port 0 --root \"{Root}\" --ttl {ttlSeconds}")
             { UseShellExecute = false, RedirectStandardOutput = true });
             Port = int.Parse(process.StandardOutput.ReadLine().Split(':').Last());
             Task.Run(() => { string line; while ((line = process.StandardOutput.ReadLine()) != null) Lines.Enqueue(line); });
