@@ -54,6 +54,11 @@ namespace CalviVel.ServiceAgent
             {
                 return new InvokeResult { Code = "0100" };
             }
+            var conference = MeetingService.MeetingServer.Instance.Find(request.confrId);
+            if (conference == null || conference.Host != request.userName)
+            {
+                return new InvokeResult { Code = conference == null ? "0101" : "0102" };
+            }
             lock (this.locker)
             {
                 if (request.action == 9)
