@@ -72,6 +72,8 @@ namespace VPCommonTool
                     SessionID = session.SessionID,
                     Nickname = session.NickName,
                     Mobile = session.Mobile,
+                    Mail = session.Mail,
+                    NormalMail = session.Mail,
                 };
             });
         }

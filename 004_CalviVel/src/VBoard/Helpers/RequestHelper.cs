@@ -1,7 +1,7 @@
 // Stands in for the sign-in service the login window calls through RequestHelper.Instance (the
 // service is not part of this repository). In-process, beside the local account store: the
-// registered users (account, phone, nickname, password hash) are kept in SignIn.json beside the
-// program. Every phone gets the fixed verification code 1234 once it has asked for one; a WeChat
+// registered users (account, phone, nickname, e-mail, password hash) are kept in SignIn.json beside
+// the program. Every phone gets the fixed verification code 1234 once it has asked for one; a WeChat
 // sign-in is always refused (Key.Fail). Callbacks run at once, on the caller's thread.
 namespace VBoard.Helpers
 {
@@ -38,6 +38,8 @@ namespace VBoard.Helpers
         public string Mobile { get; set; }
 
         public string NickName { get; set; }
+
+        public string Mail { get; set; }
 
         public string SessionID { get; set; }
     }
@@ -78,6 +80,7 @@ namespace VBoard.Helpers
                 Account = found.Account,
                 Mobile = found.Mobile,
                 NickName = found.NickName,
+                Mail = found.Mail,
                 SessionID = Guid.NewGuid().ToString("N"),
             };
             callback(new SignInResponse { IsValid = true, Success = true, Code = 0 });
@@ -140,6 +143,25 @@ namespace VBoard.Helpers
             callback(new SignInResponse { Success = true });
         }
 
+        /// <summary>
+        /// Keeps the signed-in user's nickname, phone and e-mail, and the new password when one is
+        /// given, for the next sign-in.
+        /// </summary>
+        public void UpdateUser(string nickName, string mobile, string mail, string password)
+        {
+            lock (this.locker)
+            {
+                var users = this.Load();
+                var found = users.First(u => u.Account == this.Configuration.Account);
+                found.NickName = nickName;
+                found.Mobile = mobile;
+                found.Mail = mail;
+                if (password != null)
+                    found.PasswordHash = Hash(password);
+                File.WriteAllText(this.path, JsonConvert.SerializeObject(users, Formatting.Indented));
+            }
+        }
+
         /// <summary>A third-party sign-in (WeChat); this stand-in refuses it.</summary>
         public void SubmitWithLevel(SignInKind kind, int level, string data, string extra, Action<IDictionary<string, string>> callback)
         {
@@ -156,6 +178,8 @@ namespace VBoard.Helpers
             public string Mobile { get; set; }
 
             public string NickName { get; set; }
+
+            public string Mail { get; set; }
 
             public string PasswordHash { get; set; }
         }

@@ -2,12 +2,14 @@
 // ServiceHandlerHelper.PostServiceRequest(DEFINE.RR_CRI(...)); the service is not part of this
 // repository. In-process: a code request is accepted (the codes are the fixed DEFINE.PhoneCode and
 // DEFINE.EmailCode), an update is accepted when the codes of a new phone or address match, and is
-// written to the signed-in user's record (ApplicationLibrary.Instance.UserInfo.Value). Without a
-// session the service counts as unreachable. The callback runs at once.
+// written to the signed-in user's record (ApplicationLibrary.Instance.UserInfo.Value) and kept in
+// the sign-in stand-in's users (RequestHelper). Without a session the service counts as
+// unreachable. The callback runs at once.
 namespace InkPad.Protocol.RR
 {
     using System;
     using CalviVel.Utility;
+    using VBoard.Helpers;
     using VPCommonTool;
 
     /// <summary>The answer of the account service.</summary>
@@ -120,13 +122,27 @@ namespace InkPad.Protocol.RR
             {
                 return new ServiceResponse { Success = false, Message = "邮箱验证码不正确" };
             }
-            if (!string.IsNullOrEmpty(request.Nickname))
+            if (!string.IsNullOrEmpty(request.Nickname) && request.Nickname != user.Nickname)
+            {
                 user.Nickname = request.Nickname;
+                ShowNickname(user.Nickname);
+            }
             if (!string.IsNullOrEmpty(request.Mobile))
                 user.Mobile = request.Mobile;
             if (!string.IsNullOrEmpty(request.Mail))
                 user.Mail = user.NormalMail = request.Mail;
+            // The password screen sends the new password (more than 6 characters, where a phone code
+            // has 4) in the phone code's place.
+            RequestHelper.Instance.UpdateUser(user.Nickname, user.Mobile, user.Mail, request.MobileCode?.Length > 6 ? request.MobileCode : null);
             return new ServiceResponse { Success = true };
+        }
+
+        /// <summary>The signed-in member takes the new nickname, and the profile summary shows it.</summary>
+        private static void ShowNickname(string nickname)
+        {
+            if (Global.MemberInfo != null)
+                Global.MemberInfo.Name = nickname;
+            OneAggregator.Current.GetEvent<ResponseEvent<RR.Event>>().Publish(new RR.Event());
         }
     }
 }
