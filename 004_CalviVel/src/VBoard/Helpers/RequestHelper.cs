@@ -34,6 +34,8 @@ namespace VBoard.Helpers
 
         public string NickName { get; set; }
 
+        public string Mail { get; set; }
+
         public string SessionID { get; set; }
     }
 
@@ -73,6 +75,7 @@ namespace VBoard.Helpers
                 Account = found.Account,
                 Mobile = found.Mobile,
                 NickName = found.NickName,
+                Mail = found.Mail,
                 SessionID = Guid.NewGuid().ToString("N"),
             };
             callback(new SignInResponse { IsValid = true, Success = true, Code = 0 });
@@ -135,6 +138,25 @@ namespace VBoard.Helpers
             callback(new SignInResponse { Success = true });
         }
 
+        /// <summary>
+        /// Keeps the signed-in user's nickname, phone and e-mail, and the new password when one is
+        /// given, for the next sign-in.
+        /// </summary>
+        public void UpdateUser(string nickName, string mobile, string mail, string password)
+        {
+            lock (this.locker)
+            {
+                var users = this.Load();
+                var found = users.First(u => u.Account == this.Configuration.Account);
+                found.NickName = nickName;
+                found.Mobile = mobile;
+                found.Mail = mail;
+                if (password != null)
+                    found.PasswordHash = Hash(password);
+                File.WriteAllText(this.path, JsonConvert.SerializeObject(users, Formatting.Indented));
+            }
+        }
+
         /// <summary>A third-party sign-in (WeChat); this stand-in refuses it.</summary>
         public void SubmitWithLevel(SignInKind kind, int level, string data, string extra, Action<IDictionary<string, string>> callback)
         {
@@ -151,6 +173,8 @@ namespace VBoard.Helpers
             public string Mobile { get; set; }
 
             public string NickName { get; set; }
+
+            public string Mail { get; set; }
 
             public string PasswordHash { get; set; }
         }
