@@ -1,8 +1,12 @@
 using log4net;
+using Microsoft.Practices.Prism.Events;
+using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.Prism.ViewModel;
+using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using CalviVel.Utility;
+using Unity;
 
 namespace CalviVel
 {
@@ -15,6 +19,11 @@ namespace CalviVel
         private Window _View;
 
         #endregion
+
+        public ShellModel()
+        {
+            EventBus.UIEvent.Subscribe(this.ProcessUIEvent, ThreadOption.UIThread, true);
+        }
 
         /// <summary>
         /// The height of the menu region above the main region (Global.MenuHeight).
@@ -116,12 +125,23 @@ namespace CalviVel
         }
 
         /// <summary>
-        /// UI消息处理
+        /// UI消息处理: an entered meeting (ShowVideoView) shows on the video screen. This client
+        /// takes part as the meeting's member, and a main region that shows the whiteboard goes
+        /// back to the video view.
         /// </summary>
         /// <param name="e"></param>
         private void ProcessUIEvent(UIEventArgs e)
         {
-
+            if (e.Type != UIEventType.ShowVideoView)
+            {
+                return;
+            }
+            Global.OwnID = ((ViewModels.Meeting.JoinMeetingResultEx)e.Parameter).Identity;
+            var regionManager = Global.UnityContainer.Resolve<IRegionManager>();
+            if (regionManager.Regions[RegionNames.MainRegion].ActiveViews.Any(v => v is Views.Ink.InkView))
+            {
+                regionManager.RequestNavigate(RegionNames.MainRegion, "VideoMainView");
+            }
         }
     }
 }

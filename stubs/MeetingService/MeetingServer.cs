@@ -42,14 +42,15 @@ namespace MeetingService
         }
 
         /// <summary>
-        /// Adds the user to an open meeting. An unknown number or a wrong password gives
+        /// Adds the user to an open meeting. An unknown or ended meeting or a wrong password gives
         /// RES_COMMON_CODE_ERR.
         /// </summary>
         public ResponseCode Join(string meetingID, string password, string userID, out Meeting meeting)
         {
             lock (this.locker)
             {
-                if (!this.meetings.TryGetValue(meetingID ?? "", out meeting) || meeting.Password != (password ?? ""))
+                meeting = this.Find(meetingID);
+                if (meeting == null || meeting.Password != (password ?? ""))
                 {
                     meeting = null;
                     return ResponseCode.RES_COMMON_CODE_ERR;
@@ -88,13 +89,13 @@ namespace MeetingService
             }
         }
 
-        /// <summary>The open meeting with this number, or null.</summary>
+        /// <summary>The open meeting with this number, or null; a free meeting ends at its EndsUtc.</summary>
         public Meeting Find(string meetingID)
         {
             lock (this.locker)
             {
                 Meeting meeting;
-                return this.meetings.TryGetValue(meetingID ?? "", out meeting) ? meeting : null;
+                return this.meetings.TryGetValue(meetingID ?? "", out meeting) && DateTime.UtcNow < meeting.EndsUtc ? meeting : null;
             }
         }
 

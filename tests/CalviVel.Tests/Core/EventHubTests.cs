@@ -19,6 +19,7 @@ namespace CalviVel.Tests.Core
         {
             var container = new UnityContainer();
             container.RegisterInstance<IEventAggregator>(Aggregator);
+            container.RegisterSingleton<global::CalviVel.Data.MeetingSessionManager>();
             ServiceLocator.SetLocatorProvider(() => new UnityServiceLocatorAdapter(container));
         }
 

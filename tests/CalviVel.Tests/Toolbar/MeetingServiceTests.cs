@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using global::CalviVel.Data;
 using global::CalviVel.Events;
 using global::CalviVel.Toolbar;
 using global::CalviVel.Utility;
@@ -14,8 +15,8 @@ using Xunit;
 namespace CalviVel.Tests.Toolbar
 {
     // The meeting service stand-in through its callers in the program: the hand-over to the video
-    // screen, the free-meeting leave calls and the member row actions. One class: the service's
-    // client is static.
+    // screen and its meeting state, the free-meeting leave calls and the member row actions. One
+    // class: the service's client is static.
     public class MeetingServiceTests
     {
         static MeetingServiceTests()
@@ -64,6 +65,23 @@ namespace CalviVel.Tests.Toolbar
             Assert.All(shown, r => Assert.Equal("host", r.host));
             Assert.Equal(new[] { "host", "guest" }, MeetingServer.Instance.Find(id).Members.Select(m => m.UserID));
             Assert.Equal(1, FreeMeetingState.meetingState);
+        }
+
+        [Fact]
+        public void AnEnteredMeetingsMembersReachTheMeetingStateAndLeavingClearsIt()
+        {
+            FunctionControler.UserID = "lead";
+            var id = Answer(FunctionControler.CreateMeeting("3")).Ticket.MeetingID;
+            FunctionControler.UserID = "attendee";
+            Answer(FunctionControler.JoinMeeting(id, "3"));
+            var meeting = MeetingSessionManager.Current;
+
+            Assert.Equal(id, meeting.MeetingID);
+            Assert.Equal(new[] { "lead", "attendee" }, meeting.SessionsSnap.Select(s => s.UserID));
+            Assert.Equal("lead", meeting.Host.UserID);
+            VPChannelViewModel.MeetingNormalLeaveRoom();
+            Assert.False(meeting.InMeeting);
+            Assert.Empty(meeting.Sessions);
         }
 
         [Fact]

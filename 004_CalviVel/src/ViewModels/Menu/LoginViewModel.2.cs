@@ -129,6 +129,11 @@ namespace CalviVel.ViewModels.Menu
 
         private static void SignChanged()
         {
+            // What the signed-in account may do at the meeting service (the create screen asks);
+            // nothing once signed out.
+            Toolbar.ApplicationClass.AbilityRes = null;
+            if (Global.MemberInfo != null)
+                CalviVel.Toolbar.FunctionControler.Login().RequestCallback = r => Toolbar.ApplicationClass.AbilityRes = r.Abilities;
             VPCommonTool.ApplicationLibrary.Instance.UserInfo.Reset();
             ServiceLocator.Current.GetInstance<IEventAggregator>().GetEvent<ResponseEvent<RR.Event>>().Publish(new RR.Event());
             EventBus.UIEvent.Publish(UIEventArgs.SignChanged());

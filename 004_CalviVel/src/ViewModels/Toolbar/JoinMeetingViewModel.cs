@@ -117,9 +117,16 @@ namespace CalviVel.ViewModels.Toolbar
                 }
                 // The log line is written first, then the join request is sent on the same line.
                 VPSC.VPSC_VPSCInterface_Share.instance().SaveLog(Calvivel.Log.dymaicLog.enumThemeType.ALL,
-                    Calvivel.Log.dymaicLog.enumActionType.JOIN, "加入会议 ", "加入会议:" + InputMeetingIDNumericKeyboard.Text.ToString()); VPSC.VPSC_VPSCInterface_Share.instance().JoinMeetingRequest(joinIn);
+                    Calvivel.Log.dymaicLog.enumActionType.JOIN, "加入会议 ", "加入会议:" + InputMeetingIDNumericKeyboard.Text.ToString()); uint code = VPSC.VPSC_VPSCInterface_Share.instance().JoinMeetingRequest(joinIn);
 
-                // The panel is closed through the callback only after the request has been issued.
+                // A refused join (wrong number or password) shows on the password keypad, and the
+                // panel stays open.
+                if (code != (uint)CalviVel.Toolbar.ResponseCode.RES_SUCCESS)
+                {
+                    InputPasswordNumericKeyboard.Error = "会议号或密码错误";
+                    return;
+                }
+                // The panel is closed through the callback only after the join was accepted.
                 if (BackCallback != null)
                     BackCallback();
             }            

@@ -1,12 +1,17 @@
-// Hands a meeting the meeting service entered over to the video meeting screen (gaps/004-menu.md
-// 3.3): after a create or join, EventBus.UIEvent carries ShowVideoView with the meeting
-// (JoinMeetingResultEx); after leaving, ExitVideo with the meeting number, and the meeting scoring
-// gets the meeting that ended (EventManager.RefreashMeetingScoreUI).
+// Hands a meeting the meeting service entered over to the video meeting screen: after a create or
+// join, EventBus.UIEvent carries ShowVideoView with the meeting (JoinMeetingResultEx), and every
+// ShowVideoView (the VIP join's too) makes that meeting's number, host and members the meeting
+// state the video screen follows (MeetingSessionManager); after leaving, the state is cleared,
+// ExitVideo carries the meeting number, and the meeting scoring gets the meeting that ended
+// (EventManager.RefreashMeetingScoreUI).
 namespace CalviVel.ViewModels.Toolbar
 {
+    using System.Linq;
+    using CalviVel.Data;
     using CalviVel.Toolbar;
     using CalviVel.Utility;
     using CalviVel.ViewModels.Meeting;
+    using InkPad.Protocol;
 
     public static class MeetingHandover
     {
@@ -34,11 +39,35 @@ namespace CalviVel.ViewModels.Toolbar
                 remainingSeconds = ticket.RemainingSeconds,
                 host = ticket.Host,
             }));
+            EventBus.UIEvent.Subscribe(e => Enter((JoinMeetingResultEx)e.Parameter), e => e.Type == UIEventType.ShowVideoView);
             FunctionControler.MeetingLeft += ticket =>
             {
+                MeetingSessionManager.Current.Reset();
                 EventBus.UIEvent.Publish(new UIEventArgs(UIEventType.ExitVideo, ticket.MeetingID));
                 VBoard.View.Meeting.EventManager.OnRefreashMeetingScoreUI(ticket.MeetingSysID);
             };
+        }
+
+        /// <summary>
+        /// The meeting's state as the meeting process sends it over the pipe: its number and its
+        /// members at the meeting service (this client alone if the service no longer holds it),
+        /// the host among them.
+        /// </summary>
+        private static void Enter(JoinMeetingResultEx meeting)
+        {
+            var members = MeetingService.MeetingServer.Instance.Find(meeting.MeetingId)?.Members.Select(m => m.UserID) ?? new[] { meeting.Identity };
+            MeetingSessionManager.Current.Update(new MeetingInfo
+            {
+                MeetingID = meeting.MeetingId,
+                MeetingSysId = meeting.MeetingSysId,
+                Sessions = members.Select(id => new MeetingSession
+                {
+                    SessionId = id,
+                    UserID = id,
+                    DisplayName = id,
+                    Role = id == meeting.host ? MeetingRole.Host : MeetingRole.Attendee,
+                }).ToList(),
+            });
         }
     }
 }

@@ -57,8 +57,14 @@ namespace CalviVel.ViewModels.Toolbar
                 this.ViewHeight = this.View.Height;
             }, ThreadOption.PublisherThread, true);
 
+            // The create and join screens show as their keypads in the panel; a join sent closes them.
+            this.CreateMeetingViewModel = new CreateMeetingViewModel();
+            this.JoinMeetingViewModel = new JoinMeetingViewModel { BackCallback = () => ShowMeetingKeyboards(null) };
+            ShowMeetingKeyboards(null);
             this.FunctionViewModel = new FunctionViewModel
             {
+                CreateMeeting = new DelegateCommand(() => ShowMeetingKeyboards(true)),
+                JoinMeeting = new DelegateCommand(() => ShowMeetingKeyboards(false)),
                 ScreenSnap = new DelegateCommand(OnScreenSnapCommandExecuted),
                 CreateMeetingPermissionCode = CreateMeetingPermissionCode,
             };
@@ -256,7 +262,19 @@ namespace CalviVel.ViewModels.Toolbar
 
         private void RegisterUIEvent()
         {
-         
+            EventBus.UIEvent.Subscribe(OnUIEvent, ThreadOption.PublisherThread, true);
+        }
+
+        /// <summary>
+        /// Shows the create screen's password keypad (true), the join screen's number and password
+        /// keypads (false), or neither (null).
+        /// </summary>
+        private void ShowMeetingKeyboards(bool? create)
+        {
+            CreateMeetingViewModel.NumericKeyboard.IsVisible = create == true;
+            JoinMeetingViewModel.InputMeetingIDNumericKeyboard.IsVisible = create == false;
+            JoinMeetingViewModel.InputPasswordNumericKeyboard.IsVisible = create == false;
+            JoinMeetingViewModel.InputPasswordNumericKeyboard.Error = "";
         }
 
         /// <summary>
