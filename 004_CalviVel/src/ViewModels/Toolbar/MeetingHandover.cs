@@ -1,9 +1,19 @@
 namespace CalviVel.ViewModels.Toolbar
 {
+    using System.Linq;
+    using CalviVel.Data;
     using CalviVel.Toolbar;
     using CalviVel.Utility;
     using CalviVel.ViewModels.Meeting;
+    using InkPad.Protocol;
 
+    /// <summary>
+    /// Hands a meeting the meeting service entered over to the video meeting screen: after a create
+    /// or join, EventBus.UIEvent carries ShowVideoView with the meeting (JoinMeetingResultEx), and
+    /// every ShowVideoView makes that meeting's number, host and members the meeting state the video
+    /// screen follows (MeetingSessionManager); after leaving, the state is cleared and ExitVideo
+    /// carries the meeting number.
+    /// </summary>
     public static class MeetingHandover
     {
         private static readonly object locker = new object();
@@ -30,11 +40,35 @@ namespace CalviVel.ViewModels.Toolbar
                 remainingSeconds = ticket.RemainingSeconds,
                 host = ticket.Host,
             }));
+            EventBus.UIEvent.Subscribe(e => Enter((JoinMeetingResultEx)e.Parameter), e => e.Type == UIEventType.ShowVideoView);
             FunctionControler.MeetingLeft += ticket =>
             {
+                MeetingSessionManager.Current.Reset();
                 EventBus.UIEvent.Publish(new UIEventArgs(UIEventType.ExitVideo, ticket.MeetingID));
                 VBoard.View.Meeting.EventManager.OnRefreashMeetingScoreUI(ticket.MeetingSysID);
             };
+        }
+
+        /// <summary>
+        /// The meeting's state as the meeting process sends it over the pipe: its number and its
+        /// members at the meeting service (this client alone if the service no longer holds it),
+        /// the host among them.
+        /// </summary>
+        private static void Enter(JoinMeetingResultEx meeting)
+        {
+            var members = MeetingService.MeetingServer.Instance.Find(meeting.MeetingId)?.Members.Select(m => m.UserID) ?? new[] { meeting.Identity };
+            MeetingSessionManager.Current.Update(new MeetingInfo
+            {
+                MeetingID = meeting.MeetingId,
+                MeetingSysId = meeting.MeetingSysId,
+                Sessions = members.Select(id => new MeetingSession
+                {
+                    SessionId = id,
+                    UserID = id,
+                    DisplayName = id,
+                    Role = id == meeting.host ? MeetingRole.Host : MeetingRole.Attendee,
+                }).ToList(),
+            });
         }
     }
 }
