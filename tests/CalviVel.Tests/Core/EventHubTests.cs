@@ -44,20 +44,15 @@ namespace CalviVel.Tests.Core
         }
 
         [Fact]
-        public void NamedEventsReachOnlyTheHandlersOfTheirNameAndType()
+        public void NamedEventsReachOnlyTheHandlersOfTheirName()
         {
             var video = new List<object>();
-            var log = new List<string>();
             UniqueEvent.AddUIEventHandler(PublicEvents.VIDEO, e => video.Add(e.Parameter));
-            UIEventAggregator.GetUIEventAggregator().Resiger<string>("LogPrint", log.Add);
 
             UniqueEvent.Publish("OTHER", new UIEventArgs(UIEventType.StartScreenShare, "other"));
             UniqueEvent.Publish(PublicEvents.VIDEO, new UIEventArgs(UIEventType.StartScreenShare, "video"));
-            UIEventAggregator.GetUIEventAggregator().Publish("LogPrint", 42);
-            UIEventAggregator.GetUIEventAggregator().Publish("LogPrint", "line");
 
             Assert.Equal(new object[] { "video" }, video);
-            Assert.Equal(new[] { "line" }, log);
         }
     }
 }

@@ -14,10 +14,13 @@ namespace CalviVel.Tests.Core
         public void AStatusUpdateKeepsKnownMembersAndDropsTheOnesWhoLeft()
         {
             var meeting = new MeetingSessionManager();
+            var page = Guid.NewGuid();
             var status = new UpdateMeetingStatusProtocol
             {
                 MeetingID = "123456",
                 IsHostRole = true,
+                IsLocked = true,
+                ActiveClipID = page,
                 Sessions = new List<SessionData> { new SessionData { UserID = "a", Name = "A" }, new SessionData { UserID = "b", Name = "B" } },
             };
             meeting.Update(status);
@@ -27,6 +30,8 @@ namespace CalviVel.Tests.Core
             meeting.Update(status);
 
             Assert.True(meeting.InMeeting);
+            Assert.True(meeting.IsLocked);
+            Assert.Equal(page, meeting.ActiveClipID);
             Assert.Same(a, meeting["a"]);
             Assert.Equal(new[] { "a", "c" }, meeting.SessionsSnap.Select(s => s.UserID));
             meeting.Reset();

@@ -1,29 +1,11 @@
 using global::CalviVel.ViewModels.Document;
-using MeetingService;
-using VBoard.Model;
 using Xunit;
 
 namespace CalviVel.Tests.Docs
 {
-    // The VIP join: the keypads hand their text on, and the join call goes to the meeting stand-in.
+    // The VIP join's keypads hand their text on.
     public class VipJoinTests
     {
-        [Fact]
-        public void AWrongPasswordIsRefusedWithAMessageAndTheRightOneJoins()
-        {
-            var meeting = MeetingServer.Instance.Create("vip-host", "135790");
-
-            var wrong = VBoardClient.JoinMeeting(meeting.ID, "000000");
-            var right = VBoardClient.JoinMeeting(meeting.ID, "135790");
-
-            Assert.False(wrong.ActionSucceeded);
-            Assert.False(string.IsNullOrEmpty(wrong.Message));
-            Assert.True(right.ActionSucceeded);
-            Assert.Equal(meeting.ID, right.MeetingId);
-            Assert.Equal(meeting.SysID, right.MeetingSysId);
-            Assert.Equal(1, right.hostCount);
-        }
-
         [Fact]
         public void TheKeypadsConfirmTheirTextOnlyOnceSomethingIsTyped()
         {

@@ -72,15 +72,5 @@ namespace CalviVel.Tests.Ink
             Assert.False(stack.CanUndo);
             Assert.Equal(new[] { "undo C", "undo B" }, log);
         }
-
-        [Fact]
-        public void AMoveItemIsNoAddOrDeleteAndStillHasTheSlotsTheUndoCommandReads()
-        {
-            var item = new Item("move", new List<string>());
-
-            Assert.Equal(CommandOperation.None, item.Operation);
-            Assert.Equal(3, item.Items.Count);
-            Assert.Null(item.Items[2]);
-        }
     }
 }

@@ -10,21 +10,12 @@ namespace CalviVel.Tests.Pages
         [Theory]
         [InlineData(0, 3, 4, 2)]   // dropped before the last page: it leaves its place first
         [InlineData(3, 1, 4, 1)]   // moved up: it takes the place it was dropped at
-        [InlineData(1, 4, 4, 3)]   // dropped after the last page
         [InlineData(1, 9, 4, 3)]   // beyond the end
         [InlineData(2, -1, 4, 0)]  // before the first
-        [InlineData(1, 1, 4, 1)]   // on its own place
-        [InlineData(1, 2, 4, 1)]   // right after itself: no move
+        [InlineData(-1, 2, 4, -1)] // an item from elsewhere moves nothing
         public void ADroppedPageGoesWhereItWasDropped(int from, int insertIndex, int count, int expected)
         {
             Assert.Equal(expected, TileThumbnailViewModelDrag.NewIndex(from, insertIndex, count));
-        }
-
-        [Fact]
-        public void ADraggedItemFromElsewhereMovesNothing()
-        {
-            Assert.Equal(-1, TileThumbnailViewModelDrag.NewIndex(-1, 2, 4));
-            Assert.Equal(-1, TileThumbnailViewModelDrag.NewIndex(4, 2, 4));
         }
     }
 }

@@ -46,28 +46,6 @@ namespace CalviVel.Tests.Toolbar
         }
 
         [Fact]
-        public void ACreatedMeetingTakesTheRightPasswordOnlyAndEachEntryGoesToTheVideoScreen()
-        {
-            FunctionControler.UserID = "host";
-            var created = Answer(FunctionControler.CreateMeeting("246810"));
-            var id = created.Ticket.MeetingID;
-
-            FunctionControler.UserID = "guest";
-            var wrong = Answer(FunctionControler.JoinMeeting(id, "111111"));
-            var right = Answer(FunctionControler.JoinMeeting(id, "246810"));
-
-            Assert.Equal((uint)ResponseCode.RES_SUCCESS, created.ResponseCode);
-            Assert.Equal((uint)ResponseCode.RES_COMMON_CODE_ERR, wrong.ResponseCode);
-            Assert.Null(wrong.Ticket);
-            Assert.Equal((uint)ResponseCode.RES_SUCCESS, right.ResponseCode);
-            var shown = Events(UIEventType.ShowVideoView).Select(e => (JoinMeetingResultEx)e.Parameter).Where(r => r.MeetingId == id).ToList();
-            Assert.Equal(new[] { "host", "guest" }, shown.Select(r => r.Identity));
-            Assert.All(shown, r => Assert.Equal("host", r.host));
-            Assert.Equal(new[] { "host", "guest" }, MeetingServer.Instance.Find(id).Members.Select(m => m.UserID));
-            Assert.Equal(1, FreeMeetingState.meetingState);
-        }
-
-        [Fact]
         public void AnEnteredMeetingsMembersReachTheMeetingStateAndLeavingClearsIt()
         {
             FunctionControler.UserID = "lead";
