@@ -1,7 +1,4 @@
-// Stand-in for the Aliyun OSS client library (Aliyun.OSS), which no registry serves.
-// Only what Calvivel.OSS.Provider calls: OssClient(endpoint, id, secret, securityToken) and
-// PutObject(bucket, key, stream, metadata). It really sends the object as a signed HTTP PUT;
-// the signature is this stand-in's own scheme, checked by stubs/oss-server.
+// Stands in for the Aliyun OSS client library (Aliyun.OSS): a signed HTTP PUT to stubs/oss-server.
 using System;
 using System.IO;
 using System.Net;

@@ -1,6 +1,4 @@
-// Stands in for And.Common.Common, the maker's helper library, with the members the whiteboard
-// view and the free-meeting windows call: dispatcher and process helpers, paths, a guarded run of background work, and the
-// event log (written to the trace listeners).
+// Stands in for And.Common.Common, the maker's helper library.
 using System;
 using System.Diagnostics;
 using System.IO;

@@ -1,6 +1,4 @@
-// Stands in for the named-pipe channel between the whiteboard and the native ink process
-// (InkViewModel.ClientNamedPipe / ClientNamedPipe_Native). The native ink process is not in the
-// repo: the channel keeps the pipe name it is given and sends nothing.
+// Stands in for the named-pipe channel to the native ink process (keeps its pipe name, sends nothing).
 namespace And.Common
 {
     public class NamedPipeClient

@@ -1,9 +1,4 @@
-// Stands in for the free meeting's native SDK (FS.API_*, a DLL the program loads; not in this repo
-// and not the 006 video SDK). It keeps this client's session: the SDK instance, the meeting room it
-// created on the MCU, and the meeting it entered; each call answers from that state in the SDK's
-// text forms (JSON for a created room, <eid>…</eid><mtid>…</mtid> for an entered meeting). Entering
-// asks the MCU (settings MeetingServiceIp, MeetingServicePort), which checks the password and the
-// room's members.
+// Stands in for the free meeting's native SDK (FS.API_*), in-process.
 namespace VBoard.Services
 {
     using System;

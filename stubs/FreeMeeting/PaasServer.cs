@@ -1,17 +1,4 @@
-// Stands in for the free (trial) meeting's PaaS REST service and the MCU's api, on 127.0.0.1 only.
-// It keeps the meetings (id, password MD5, the owner the creating request names by initiatorEid,
-// SnCode or Account, the members in it) and each device's trial (SN: first use, meetings started)
-// in memory, and answers in the service's envelope
-// {"Result":"200","GetResult":{…},"Source":"…"} (202: wrong password, 203: no such meeting):
-//   POST paas/meetings/id         allocate a meeting id          POST paas/meeting          create it
-//   POST paas/meetings/by         who may enter (Source 1: the request names the owner)
-//   POST paas/meetings/join       enter with the password's MD5   POST paas/free/firstCreated  record a first meeting
-//   GET  freeMeeting/experience?sn=      the trial: {members: minutes-per-meeting, total, expired(days left)}
-//   GET  freeMeeting/remainingSeconds?sn= {"result":200,"remainingSeconds":N}; 0 once the trial ran out
-//   GET  api/create_meeting, api/auth_account  (the MCU)
-//   GET  api/enter_meeting?mtid=&pwd_md5=&EID=  (the MCU, for the SDK) {"result":N}: 200 entered,
-//        202 wrong password, 203 no such meeting, 204 full (the owner and 4 others are in)
-// The trial is unpaid: 5 members, 40 minutes a meeting, 600 minutes in all, 30 days from first use.
+// Stands in for the free (trial) meeting's PaaS REST service and the MCU's api, on 127.0.0.1.
 namespace FreeMeetingService
 {
     using System;
@@ -24,6 +11,20 @@ namespace FreeMeetingService
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
 
+    // The PaaS service and the MCU api, on 127.0.0.1 only.
+    // It keeps the meetings (id, password MD5, the owner the creating request names by initiatorEid,
+    // SnCode or Account, the members in it) and each device's trial (SN: first use, meetings started)
+    // in memory, and answers in the service's envelope
+    // {"Result":"200","GetResult":{…},"Source":"…"} (202: wrong password, 203: no such meeting):
+    //  POST paas/meetings/id         allocate a meeting id          POST paas/meeting          create it
+    //  POST paas/meetings/by         who may enter (Source 1: the request names the owner)
+    //  POST paas/meetings/join       enter with the password's MD5   POST paas/free/firstCreated  record a first meeting
+    //  GET  freeMeeting/experience?sn=      the trial: {members: minutes-per-meeting, total, expired(days left)}
+    //  GET  freeMeeting/remainingSeconds?sn= {"result":200,"remainingSeconds":N}; 0 once the trial ran out
+    //  GET  api/create_meeting, api/auth_account  (the MCU)
+    //  GET  api/enter_meeting?mtid=&pwd_md5=&EID=  (the MCU, for the SDK) {"result":N}: 200 entered,
+    //       202 wrong password, 203 no such meeting, 204 full (the owner and 4 others are in)
+    // The trial is unpaid: 5 members, 40 minutes a meeting, 600 minutes in all, 30 days from first use.
     public class PaasServer : IDisposable
     {
         public const int Members = 5;

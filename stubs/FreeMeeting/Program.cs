@@ -1,5 +1,4 @@
-// Stand-in for the free meeting's PaaS service and the MCU's api: starts PaasServer (see PaasServer.cs).
-// Usage: mono FreeMeetingService.exe [--port 18089]; Ctrl+C stops it.
+// Stands in for the free meeting's PaaS service: mono FreeMeetingService.exe [--port 18089].
 namespace FreeMeetingService
 {
     using System;

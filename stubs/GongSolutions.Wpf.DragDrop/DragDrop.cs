@@ -1,8 +1,4 @@
-// Stands in for GongSolutions.Wpf.DragDrop (the drag-and-drop library for ItemsControls), which no
-// package registry serves. Only what the program uses: a drop handler (IDropTarget) is told where a
-// dragged item is over (DragOver) and where it is dropped (Drop) through an IDropInfo built from the
-// WPF drag event (DropInfo): the dragged data, the item under the pointer, the index the data would
-// be inserted at, and the effects the handler allows.
+// Stands in for GongSolutions.Wpf.DragDrop, the drag-and-drop library for ItemsControls.
 namespace GongSolutions.Wpf.DragDrop
 {
     using System.Collections;

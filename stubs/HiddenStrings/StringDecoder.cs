@@ -1,6 +1,4 @@
-// Stands in for the obfuscator's string decoder that the shipped build carried (namespace `a`,
-// the same decoder under two class names). It decodes nothing and knows no hidden text: each
-// call returns an opaque token made from the number, the same token for the same number.
+// Stands in for the obfuscator's string decoder: an opaque token from the number, never the hidden text.
 namespace a
 {
     public static class StringDecoder

@@ -1,6 +1,4 @@
-// Stands in for System.Windows.Interactivity (the Blend behaviours library), which no package
-// registry serves. Only what the program's classes use: the bases Behavior<T>, TriggerAction<T>
-// and TargetedTriggerAction<T>, each a Freezable (Animatable) that is attached to one element.
+// Stands in for System.Windows.Interactivity (Blend behaviours): Behavior<T> and the trigger actions.
 namespace System.Windows.Interactivity
 {
     using System.Windows.Media.Animation;

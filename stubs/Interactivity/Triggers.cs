@@ -1,7 +1,4 @@
-// Stands in for the triggers of System.Windows.Interactivity, as the menu screens' XAML uses
-// them: Interaction.Triggers on an element holds EventTriggers, each running its actions
-// (InvokeCommandActionEx) when the element raises the named event. The collections are
-// Freezables so that the actions' bindings see the element's DataContext.
+// Stands in for the event triggers of System.Windows.Interactivity.
 namespace System.Windows.Interactivity
 {
     using System.Reflection;

@@ -1,6 +1,4 @@
-// Stands in for LocalizeDictionary of the WPFLocalizeExtension library (not served), as the
-// settings' language list calls it: SetCultureCommand switches the program's culture, and with
-// SetCurrentThreadCulture also the current thread's culture and UI culture.
+// Stands in for WPFLocalizeExtension's LocalizeDictionary: switches the program's culture.
 namespace WPFLocalizeExtension.Engine
 {
     using System;

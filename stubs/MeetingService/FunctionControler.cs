@@ -1,6 +1,4 @@
-// Stands in for the meeting service's client calls that the create and join screens make
-// (FunctionControler): sign in, create a meeting, join one by number and password, leave or close
-// it. Each call answers at once from MeetingServer, with the response codes the view models test.
+// Stands in for the meeting service's client calls (FunctionControler), answered by MeetingServer.
 namespace CalviVel.Toolbar
 {
     using System;

@@ -1,9 +1,4 @@
-// Stands in for the meeting service the toolbar and meeting windows talk to (FunctionControler,
-// VPSC, MessageService, the score submission). The service is not part of this repository; this
-// stand-in keeps its state in memory: the meetings (number, password, host, members with their
-// mute flags, the main screen) and the scores sent after a meeting. Every meeting is a free
-// meeting: the account the program signs in with is unpaid, so a meeting ends FreeMinutes after
-// it was created.
+// Stands in for the meeting service: meetings, members and scores in memory; every meeting is a free one.
 namespace MeetingService
 {
     using System;

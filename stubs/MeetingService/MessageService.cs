@@ -1,7 +1,4 @@
-// Stands in for the meeting service's member control, which the member list
-// (MeetingMemberDataModel) calls through MessageService: the host mutes a member's audio or
-// video, removes a member, or puts a member on the main screen. The change is made to that member
-// of the meeting MeetingServer keeps (a session is identified by its user ID).
+// Stands in for the meeting service's member control (mute, remove, main screen).
 namespace CalviVel.Events
 {
     using MeetingService;

@@ -1,5 +1,4 @@
-// Stand-in for the meeting service's REST side: starts RestServer (see RestServer.cs).
-// Usage: mono MeetingService.exe [--port 8767]; Ctrl+C stops it.
+// Stands in for the meeting service's REST side: mono MeetingService.exe [--port 8767].
 namespace MeetingService
 {
     using System;

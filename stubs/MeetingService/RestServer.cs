@@ -1,6 +1,4 @@
-// Stands in for the meeting service's REST side (the "ops" server the program reaches through
-// ActionInvoker): POST feedBack/SubmitFeedBack takes a meeting's scores and, as the multipart part
-// "file", the written feedback, and keeps them in MeetingServer. Listens on 127.0.0.1 only.
+// Stands in for the meeting service's REST side (feedBack/SubmitFeedBack), on 127.0.0.1.
 namespace MeetingService
 {
     using System;

@@ -1,6 +1,4 @@
-// Stands in for the video SDK's service-control interface that the older join screen
-// (JoinMeetingViewModel) and the "more" panel call: the join request goes to MeetingServer through
-// FunctionControler, the operation log to log4net.
+// Stands in for the video SDK's service-control interface (join request, operation log).
 namespace VPSDK.RR
 {
     /// <summary>A join request: meeting number, the user's token, password.</summary>

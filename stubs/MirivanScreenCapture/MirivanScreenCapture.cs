@@ -1,8 +1,4 @@
-// Stands in for the native screen-capture library the screen source of 005
-// (Audio/ScreenSource.cs) shares the desktop with; the library is not part of this repository.
-// Written from that caller: it captures one screen (primary, or the size set) at a frame rate
-// and hands each frame, as 32-bit BGRA rows in memory, to the frame callback, from a thread of
-// its own. There is no desktop to read here, so every frame is black.
+// Stands in for the native screen-capture library: black frames of the screen's size from a thread of its own.
 namespace ZenveDex.Components
 {
     using System;

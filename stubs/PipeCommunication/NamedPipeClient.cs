@@ -1,7 +1,4 @@
-// Stands in for the named-pipe library (PipeCommunication) that CalviVel.Pipe.PipeClient talks to
-// the other (meeting) process with; the library is not served. Written from PipeClient's calls,
-// over System.IO.Pipes: a client connects to the server's pipe, messages travel as one JSON
-// object per line (UTF-8) in both directions.
+// Stands in for the named-pipe library PipeCommunication, over System.IO.Pipes (one JSON message a line).
 namespace PipeCommunication
 {
     using System;

@@ -1,5 +1,4 @@
-// Stands in for Prism 4's Microsoft.Practices.Prism.UriQuery: the parameters of a navigation
-// URI ("View?key=value&..."), read by name.
+// Stands in for Prism 4's UriQuery.
 namespace Microsoft.Practices.Prism
 {
     using System;

@@ -1,8 +1,4 @@
-// Stands in for the touch screen's calibration library (TouchCalibrationManager and
-// CalibrationManager), which talks to the touch device; neither the library nor the device is
-// here. Written from the calibration screen's calls: the points of one calibration are kept in
-// memory, the calibration is valid once it has RequiredPoints points, and Save writes them to
-// TouchCalibration.txt beside the program.
+// Stands in for the touch screen's calibration library and device: points in memory, saved to a file.
 namespace Microsoft.ApplicationId.TouchCalibration
 {
     using System;

@@ -1,7 +1,4 @@
-// Stands in for the video-meeting engine (not part of this repository) as the program's App
-// sees it: one engine per process whose PublishStreamStarted event reports that this client
-// started publishing a stream (a shared screen). The engine is not here, so the event is raised
-// only through RaisePublishStreamStarted, where the engine would report it.
+// Stands in for the video-meeting engine's PublishStreamStarted event.
 namespace VPCommonTool
 {
     using System;

@@ -1,16 +1,5 @@
 #!/usr/bin/env python3
-"""Stand-in for the two outside services of 003_CalvivelOSSProvider, in one local HTTP server:
-- the STS token service: POST /sts with form fields rolename and type answers the JSON that
-  OSSClientWrapper.GetTokenResponse reads (status, result{...}), or status false with an error;
-- the object store: PUT /{bucket}/{key} signed by stubs/Aliyun.OSS; it checks the signature,
-  then that the security token is the one issued with that key and has not expired, stores the
-  bytes under ROOT/{bucket}/{key} and answers 200, or an XML error.
-A token's secret is derived from a key made at each start, so tokens of an earlier run fail
-the signature check. Prints "listening http://127.0.0.1:PORT" first, then one line per token
-issued and per object stored.
-
-    python3 stubs/oss-server/oss_server.py [--port 0] [--root DIR] [--ttl 3600] [--roles avatar,image]
-"""
+"""Stands in for the STS token service and the object store of 003_CalvivelOSSProvider: one local HTTP server."""
 import argparse, base64, hashlib, hmac, json, os, secrets, time, uuid
 from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
 from urllib.parse import parse_qs, unquote, urlsplit

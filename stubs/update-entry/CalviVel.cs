@@ -1,8 +1,4 @@
-// Stand-in for CalviVel.exe, the entry point of the release on the stand-in update site
-// (stubs/update-site). The real program is WPF and does not run here; this one only shows that
-// the updater started it: it appends a line to CalviVel.log beside itself and prints it.
-// Built with: mcs -out:../update-site/CalviVel.exe CalviVel.cs  (then update the MD5/size in
-// ../update-site/Update.manifest).
+// Stands in for CalviVel.exe on the update site: appends a line to CalviVel.log (mcs -out:../update-site/CalviVel.exe CalviVel.cs).
 using System;
 using System.IO;
 

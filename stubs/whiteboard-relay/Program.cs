@@ -1,5 +1,4 @@
-// Stand-in for the meeting's whiteboard server: starts the local relay (see Relay.cs).
-// Usage: mono WhiteboardRelay.exe [--port 9300] [--max <bytes per message>]; Ctrl+C stops it.
+// Stands in for the meeting's whiteboard server: mono WhiteboardRelay.exe [--port 9300] [--max <bytes>].
 using System;
 using System.Threading;
 

@@ -1,17 +1,4 @@
-// Stand-in for the meeting's whiteboard server, which is not part of this repo. The CalviVel
-// clients (host and participants are both this program) connect to it over TCP; messages are
-// InkPad.Protocol.WP.* objects, BinaryFormatter + GZip (BinaryFormatFactory), each followed by
-// StaticValue.Terminator. The relay listens on 127.0.0.1 only and:
-// - answers InitializeProtocol with a session ID, the host flag (the first client while no host
-//   is connected), the board (canvas size and page list) and the active page;
-// - answers HeartbeatProtocol; closes the connection on CloseProtocol;
-// - passes every other message unchanged to the other initialized clients, in arrival order,
-//   and acknowledges it to the sender with ClientDataOnOKServerResultProtocol (same Seq);
-// - keeps the page list from NewClip/DeleteClip/ClearClips/NewClipGroup and the active page from
-//   UpdateMeetingStatus, and each page's content (background, transform, strokes, elements) from
-//   the page edits, in the host's canvas coordinates as on the wire; a client that joins a board it
-//   did not bring gets, after the answer to its InitializeProtocol, a ResponseClipDataProtocol for
-//   each page.
+// Stands in for the meeting's whiteboard server: a TCP relay on 127.0.0.1.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -29,6 +16,19 @@ using InkPad.Protocol.WP.Notify;
 
 namespace WhiteboardRelay
 {
+    // The CalviVel clients (host and participants are both this program) connect to it over TCP; messages are
+    // InkPad.Protocol.WP.* objects, BinaryFormatter + GZip (BinaryFormatFactory), each followed by
+    // StaticValue.Terminator. The relay listens on 127.0.0.1 only and:
+    // - answers InitializeProtocol with a session ID, the host flag (the first client while no host
+    //  is connected), the board (canvas size and page list) and the active page;
+    // - answers HeartbeatProtocol; closes the connection on CloseProtocol;
+    // - passes every other message unchanged to the other initialized clients, in arrival order,
+    //  and acknowledges it to the sender with ClientDataOnOKServerResultProtocol (same Seq);
+    // - keeps the page list from NewClip/DeleteClip/ClearClips/NewClipGroup and the active page from
+    //  UpdateMeetingStatus, and each page's content (background, transform, strokes, elements) from
+    //  the page edits, in the host's canvas coordinates as on the wire; a client that joins a board it
+    //  did not bring gets, after the answer to its InitializeProtocol, a ResponseClipDataProtocol for
+    //  each page.
     public sealed class Relay : IDisposable
     {
         readonly TcpListener listener;

@@ -1,6 +1,4 @@
-// Stands in for Prism 4's Microsoft.Practices.Prism.Commands.DelegateCommand and
-// DelegateCommand<T>: an ICommand that runs the given delegate, and asks the optional
-// can-execute delegate (always executable without one).
+// Stands in for Prism 4's DelegateCommand and DelegateCommand<T>.
 namespace Microsoft.Practices.Prism.Commands
 {
     using System;

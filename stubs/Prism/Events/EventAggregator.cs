@@ -1,6 +1,4 @@
-// Stands in for Prism 4's Microsoft.Practices.Prism.Events: an event aggregator that keeps one
-// event object per event class, and the payload event those classes derive from. Publishing
-// really calls every subscriber, on the thread its ThreadOption names.
+// Stands in for Prism 4's event aggregator (Microsoft.Practices.Prism.Events).
 namespace Microsoft.Practices.Prism.Events
 {
     using System;

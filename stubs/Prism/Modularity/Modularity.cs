@@ -1,6 +1,4 @@
-// Stands in for Prism 4's Microsoft.Practices.Prism.Modularity: a catalog of module types and a
-// module manager that builds each module through the service locator and calls its Initialize,
-// at start-up or when asked by name.
+// Stands in for Prism 4's module catalog and module manager.
 namespace Microsoft.Practices.Prism.Modularity
 {
     using System;

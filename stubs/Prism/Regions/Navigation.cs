@@ -1,5 +1,4 @@
-// Stands in for Prism 4's region navigation contracts (Microsoft.Practices.Prism.Regions):
-// INavigationAware, IRegionMemberLifetime and NavigationContext.
+// Stands in for Prism 4's region navigation contracts.
 namespace Microsoft.Practices.Prism.Regions
 {
     using System;

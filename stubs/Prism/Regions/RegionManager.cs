@@ -1,7 +1,4 @@
-// Stands in for Prism 4's Microsoft.Practices.Prism.Regions.RegionManager, IRegionManager and
-// IRegion. A region is named on a ContentControl (SetRegionName); once the element finds the
-// region manager of its window, the region is created, shows the views registered for its name
-// and the one navigation asks for, and calls INavigationAware on the views and their view models.
+// Stands in for Prism 4's RegionManager: regions on ContentControls that show their views.
 namespace Microsoft.Practices.Prism.Regions
 {
     using System;

@@ -1,6 +1,4 @@
-// Stands in for Prism 4's Microsoft.Practices.Prism.Regions.RegionViewRegistry: remembers which
-// view types belong to which region name; a region shows them when it is created, or at once
-// when it already exists.
+// Stands in for Prism 4's RegionViewRegistry.
 namespace Microsoft.Practices.Prism.Regions
 {
     using System;

@@ -1,7 +1,4 @@
-// Stands in for Prism 4's Microsoft.Practices.Prism.UnityExtensions.UnityBootstrapper, over
-// Unity 5 and CommonServiceLocator 2. Run goes through the steps in the order the program's
-// Bootstrapper describes: container, module catalog, shell (its regions created), shell
-// initialization, then the modules.
+// Stands in for Prism 4's UnityBootstrapper, over Unity 5 and CommonServiceLocator 2.
 namespace Microsoft.Practices.Prism.UnityExtensions
 {
     using System;

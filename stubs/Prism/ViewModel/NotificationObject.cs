@@ -1,5 +1,4 @@
-// Stands in for Prism 4's Microsoft.Practices.Prism.ViewModel.NotificationObject: the base of the
-// program's view models, raising INotifyPropertyChanged for WPF bindings.
+// Stands in for Prism 4's NotificationObject.
 namespace Microsoft.Practices.Prism.ViewModel
 {
     using System;
