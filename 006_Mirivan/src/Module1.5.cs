@@ -12,6 +12,15 @@ using Mirivan.LiveRoom;
 /// </summary>
 internal partial class Module1
 {
+    // The SDK serves the whole process: it stops calling into this domain before it unloads.
+    static Module1()
+    {
+        AppDomain.CurrentDomain.DomainUnload += (sender, e) => DomainUnload();
+    }
+
+    [DllImport("MirivanSDK", EntryPoint = "mirivan_domain_unload", CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
+    private static extern void DomainUnload();
+
     [DllImport("MirivanSDK", EntryPoint = "mirivan_new", CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
     internal static extern unsafe void* @new(uint size);
 
@@ -465,5 +474,28 @@ internal partial class Module1
         GCHandle handle = (GCHandle)new IntPtr(*(int*)r);
         handle.Target = t;
         return r;
+    }
+
+    /// <summary>
+    /// A played stream's frame for the external renderer: the render callback hands out a buffer
+    /// for the frame's planes (up to four), each plane is copied in, and the buffer is queued.
+    /// </summary>
+    internal static unsafe void ForwardExternalRenderFrame(Mirivan.VideoRender.MirivanVideoRenderCallback* r, byte** planes, int* strides, int* lengths, int width, int height, sbyte* pszStreamID, Mirivan.VideoRender.MirivanVideoPixelFormat format)
+    {
+        Mirivan.VideoRender.IMirivanRenderCallback callback = (Mirivan.VideoRender.IMirivanRenderCallback)((GCHandle)new IntPtr(*(int*)((byte*)r + 4))).Target;
+        int index = callback == null ? -1 : callback.DequeueInputBuffer(width, height, strides, lengths);
+        if (index < 0)
+        {
+            return;
+        }
+        IntPtr[] buffers = callback.GetInputBuffer(index);
+        for (int i = 0; buffers != null && i < buffers.Length && i < 4; i++)
+        {
+            if (planes[i] != null && buffers[i] != IntPtr.Zero)
+            {
+                Buffer.MemoryCopy(planes[i], (void*)buffers[i], lengths[i], lengths[i]);
+            }
+        }
+        callback.QueueInputBuffer(index, amb(pszStreamID), format);
     }
 }

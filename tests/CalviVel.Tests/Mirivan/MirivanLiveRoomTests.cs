@@ -1,22 +1,27 @@
 using System;
 using System.Collections.Concurrent;
 using System.IO;
+using System.Reflection;
 using System.Runtime.InteropServices;
-using System.Threading;
+using Mirivan.AudioAux;
 using Mirivan.License;
 using Mirivan.LiveRoom;
 using Mirivan.MixStream;
+using Mirivan.VideoRender;
 using Xunit;
 
 namespace CalviVel.Tests.Mirivan
 {
     // The wrapper over the SDK stand-in (stubs/mirivan-native). The SDK keeps one session per
-    // process, so these tests run one after another (one class). Answers come later, from other
+    // application domain, so these tests run one after another, with the AV facade's; another
+    // client of a room is this class made in a domain of its own. Answers come later, from other
     // threads: each test waits for them.
-    public class MirivanLiveRoomTests : IDisposable
+    [Collection("Mirivan SDK")]
+    public class MirivanLiveRoomTests : MarshalByRefObject, IDisposable
     {
         // Every callback writes one line here.
-        class Events : IMirivanRoomCallback, IMirivanLivePublisherCallback, IMirivanLivePlayerCallback, IMirivanMixStreamCallback
+        class Events : IMirivanRoomCallback, IMirivanLivePublisherCallback, IMirivanLivePlayerCallback, IMirivanMixStreamCallback,
+            IMirivanIMCallback, IMirivanRenderCallback, IMirivanAuxCallback
         {
             readonly BlockingCollection<string> lines = new BlockingCollection<string>();
             public readonly ConcurrentQueue<string> All = new ConcurrentQueue<string>();
@@ -38,7 +43,8 @@ namespace CalviVel.Tests.Mirivan
             public void OnDisconnect(int errorCode, string roomID) { }
             public void OnReconnect(int errorCode, string roomID) { }
             public void OnTempBroken(int errorCode, string roomID) { }
-            public void OnStreamUpdated(MirivanStreamUpdateType type, MirivanStreamInfo[] streamList, string roomID) { }
+            public void OnStreamUpdated(MirivanStreamUpdateType type, MirivanStreamInfo[] streamList, string roomID) =>
+                Add($"{type} {Streams(streamList)} in {roomID}");
             public void OnStreamExtraInfoUpdated(MirivanStreamInfo[] streamList, string roomID) { }
             public void OnRecvCustomCommand(string userID, string userName, string content, string roomID) =>
                 Add($"command from {userID} {userName} in {roomID}: {content}");
@@ -55,7 +61,32 @@ namespace CalviVel.Tests.Mirivan
             public void OnVideoSizeChanged(string streamID, int width, int height) { }
             public void OnMixStreamConfigUpdated(int errorCode, string mixStreamID, MirivanMixStreamInfo info) =>
                 Add($"mix {errorCode} {mixStreamID} seq {info.requestSeq} missing {info.noExistStreamIDList.Length}");
+            public void OnUserUpdate(MirivanUserInfo[] userList, MirivanUserUpdateType type) =>
+                Add($"{type} {string.Join(" ", Array.ConvertAll(userList, u => u.userID + " " + u.updateFlag))}");
+            public void OnUpdateOnlineCount(int onlineCount, string roomID) { }
+            public void OnRecvRoomMessage(string roomID, MirivanRoomMessage[] messageList) { }
+            public void OnRecvBigRoomMessage(string roomID, MirivanBigRoomMessage[] messageList) { }
+
+            // A frame is copied into a buffer whose first pixel is not black before.
+            IntPtr buffer;
+            string frame;
+            public unsafe int DequeueInputBuffer(int width, int height, int* strides, int* byteBufferLens)
+            {
+                frame = $"{width}x{height} stride {strides[0]}";
+                buffer = Marshal.AllocHGlobal(byteBufferLens[0]);
+                Marshal.WriteInt32(buffer, -1);
+                return 3;
+            }
+            public IntPtr[] GetInputBuffer(int bufferIndex) => new[] { buffer };
+            public void QueueInputBuffer(int bufferIndex, string streamID, MirivanVideoPixelFormat format)
+            {
+                Add($"frame {bufferIndex} {streamID} {frame} {format} first pixel {Marshal.ReadInt32(buffer)}");
+                Marshal.FreeHGlobal(buffer);
+            }
+            public void OnAuxCallback(ref AuxDataEx data) => Add("aux");
         }
+
+        static string Streams(MirivanStreamInfo[] streams) => string.Join(" ", Array.ConvertAll(streams, s => s.userID + "/" + s.streamID));
 
         // xunit runs shadow copies, and Mono looks for the SDK library beside the copy of
         // Mirivan.dll only: load it from the build output first, where its soname finds it.
@@ -66,10 +97,15 @@ namespace CalviVel.Tests.Mirivan
         readonly Events events = new Events();
         readonly MirivanLiveRoom room = new MirivanLiveRoom();
 
-        public MirivanLiveRoomTests()
+        public MirivanLiveRoomTests() : this("u1", "Ann")
         {
-            Assert.True(MirivanLiveRoom.SetUser("u1", "Ann"));
+        }
+
+        MirivanLiveRoomTests(string userID, string userName)
+        {
+            Assert.True(MirivanLiveRoom.SetUser(userID, userName));
             room.SetRoomCallback(events);
+            room.SetIMCallback(events);
             room.SetLivePublisherCallback(events);
             room.SetLivePlayerCallback(events);
             Assert.True(room.InitSDK(7, new byte[] { 1, 2, 3 }));
@@ -83,11 +119,22 @@ namespace CalviVel.Tests.Mirivan
             room.Dispose();
         }
 
-        void Login(string roomID)
+        // Logs in and expects the room's streams (user/stream).
+        public void Login(string roomID, string streams = "")
         {
-            Assert.True(room.LoginRoom(roomID, MirivanRoomRole.Anchor, (error, id, streams) => events.Add($"login {error} {id} streams {streams.Length}")));
-            events.Expect($"login 0 {roomID} streams 0");
+            Assert.True(room.LoginRoom(roomID, MirivanRoomRole.Anchor, (error, id, list) => events.Add($"login {error} {id} streams {Streams(list)}")));
+            events.Expect($"login 0 {roomID} streams {streams}");
         }
+
+        public void Publish(string streamID)
+        {
+            room.StartPublishing("title", streamID, MirivanPublishFlag.JoinPublish, "");
+            events.Expect($"publish 0 {streamID} urls 0");
+        }
+
+        public void Expect(string line) => events.Expect(line);
+        public void StopPublishing() => room.StopPublishing();
+        public bool Logout() => room.LogoutRoom();
 
         [Fact]
         public void LoginRoom_GivesTheResultWithTheRoomsStreams_AndLogoutDropsAPendingOne()
@@ -102,6 +149,43 @@ namespace CalviVel.Tests.Mirivan
         }
 
         [Fact]
+        public void TwoClientsOfARoom_HearEachOthersJoinStreamsAndLeave()
+        {
+            AppDomain domain = AppDomain.CreateDomain("second client", null, AppDomain.CurrentDomain.SetupInformation);
+            var bob = (MirivanLiveRoomTests)domain.CreateInstanceAndUnwrap(GetType().Assembly.FullName, GetType().FullName, false,
+                BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { "u2", "Bob" }, null, null);
+            try
+            {
+                Login("room-a");
+                bob.Login("room-a");
+                bob.Expect("MIRIVAN_UPDATE_TOTAL u1 MIRIVAN_USER_ADDED");
+                events.Expect("MIRIVAN_UPDATE_INCREASE u2 MIRIVAN_USER_ADDED");
+                Assert.True(room.SendCustomCommand(new[] { new MirivanUser { userID = "u2", userName = "Bob" } }, "hi", (error, id) => { }));
+                bob.Expect("command from u1 Ann in room-a: hi");
+
+                Publish("s1");
+                bob.Expect("MIRIVAN_STREAM_ADDED u1/s1 in room-a");
+                bob.Publish("s2");
+                events.Expect("MIRIVAN_STREAM_ADDED u2/s2 in room-a");
+
+                Assert.True(room.LogoutRoom());
+                bob.Expect("MIRIVAN_STREAM_DELETED u1/s1 in room-a");
+                bob.Expect("MIRIVAN_UPDATE_INCREASE u1 MIRIVAN_USER_DELETED");
+                Login("room-a", "u2/s2");
+                bob.Expect("MIRIVAN_UPDATE_INCREASE u1 MIRIVAN_USER_ADDED");
+
+                bob.StopPublishing();
+                events.Expect("MIRIVAN_STREAM_DELETED u2/s2 in room-a");
+                Assert.True(bob.Logout());
+                events.Expect("MIRIVAN_UPDATE_INCREASE u2 MIRIVAN_USER_DELETED");
+            }
+            finally
+            {
+                bob.Dispose();   // the domain is not unloaded: Mono can block when the SDK's thread attaches meanwhile
+            }
+        }
+
+        [Fact]
         public void PublishAndPlay_GiveTheirStateEvents()
         {
             Login("room-a");
@@ -113,6 +197,26 @@ namespace CalviVel.Tests.Mirivan
             Assert.True(room.StartPlayingStream("nobody", IntPtr.Zero));
             events.Expect("play 1 nobody");
             Assert.True(room.StopPlayingStream("s1"));
+        }
+
+        [Fact]
+        public void WhileAStreamIsOn_ItsFramesGoToTheRenderer_AndAuxAudioIsPulled()
+        {
+            Login("room-a");
+            Assert.True(room.SetVideoEncodeResolution(320, 180));
+            Publish("s1");
+            using (var render = new MirivanExternalVideoRender())
+            using (var aux = new MirivanAudioAux())
+            {
+                render.SetExternalVideoRenderCallback(events);
+                Assert.True(render.EnableExternalRender(true, MirivanVideoRenderType.MIRIVAN_DECODE_RGB_SERIES));
+                Assert.True(room.StartPlayingStream("s1", IntPtr.Zero));
+                events.Expect("frame 3 s1 320x180 stride 1280 MIRIVAN_PIXEL_FORMAT_BGRA32 first pixel 0");
+
+                aux.SetAuxCallback(events);
+                Assert.True(aux.EnableAux(true));
+                events.Expect("aux");
+            }
         }
 
         [Fact]

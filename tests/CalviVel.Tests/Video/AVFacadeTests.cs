@@ -2,7 +2,6 @@ using System;
 using System.Collections.Concurrent;
 using System.IO;
 using System.Runtime.InteropServices;
-using global::CalviVel.Audio;
 using Mirivan.LiveRoom;
 using VBoard.LiveService;
 using VBoard.Properties;
@@ -10,7 +9,7 @@ using Xunit;
 
 namespace CalviVel.Tests.Video
 {
-    // The SDK stand-in keeps one session per process: the tests that use it run alone.
+    // The SDK stand-in keeps one session per application domain: the tests that use it run alone.
     [CollectionDefinition("Mirivan SDK", DisableParallelization = true)]
     public class MirivanSdkCollection
     {
@@ -92,24 +91,34 @@ namespace CalviVel.Tests.Video
         [Fact]
         public void DeviceHotPlug_ReachesTheSettingsThroughTheFacade()
         {
-            var seen = new ConcurrentQueue<string>();
-            Action<AudioDeviceType, DeviceInfo, DeviceState> audio = (type, info, state) => seen.Enqueue(type + " " + info.deviceID + " " + state);
-            Action<DeviceInfo, DeviceState> video = (info, state) => seen.Enqueue("camera " + info.deviceID + " " + state);
+            string root = Path.Combine(Path.GetTempPath(), "video-devices-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(root, "proc/asound"));
+            Directory.CreateDirectory(Path.Combine(root, "sys/class/video4linux/video7"));
+            File.WriteAllText(Path.Combine(root, "proc/asound/pcm"), "07-00: ALC892 Analog : ALC892 Analog : playback 1 : capture 1\n");
+            File.WriteAllText(Path.Combine(root, "sys/class/video4linux/video7/name"), "Board Camera\n");
+            var seen = new BlockingCollection<string>();
+            Action<AudioDeviceType, DeviceInfo, DeviceState> audio = (type, info, state) => seen.Add(type + " " + info.deviceID + " " + state);
+            Action<DeviceInfo, DeviceState> video = (info, state) => seen.Add("camera " + info.deviceID + " " + info.deviceName + " " + state);
             Api.AudioDeviceStateChanged += audio;
             Api.VideoDeviceStateChanged += video;
             try
             {
-                IMirivanDeviceStateCallback callback = new DeviceStateCallback();
-                callback.OnAudioDeviceStateChanged(AudioDeviceType.AudioDevice_Output, new DeviceInfo { deviceID = "hw:1,0" }, DeviceState.Device_Added);
-                callback.OnVideoDeviceStateChanged(new DeviceInfo { deviceID = "/dev/video1" }, DeviceState.Device_Deleted);
-                callback.OnDeviceError("cam", 3);
+                Assert.True(Api.Room.InitSDK(1, new byte[] { 1 }));   // the SDK reports device changes once started
+                Environment.SetEnvironmentVariable("MIRIVAN_SDK_DEVICE_ROOT", root);
+                Expect(seen, "camera /dev/video7 Board Camera Device_Added");
+
+                File.AppendAllText(Path.Combine(root, "proc/asound/pcm"), "08-00: USB Mic : USB Mic : capture 1\n");
+                Directory.Delete(Path.Combine(root, "sys/class/video4linux/video7"), true);
+                Expect(seen, "AudioDevice_Input hw:8,0 Device_Added");
+                Expect(seen, "camera /dev/video7 Board Camera Device_Deleted");
             }
             finally
             {
                 Api.AudioDeviceStateChanged -= audio;
                 Api.VideoDeviceStateChanged -= video;
+                Environment.SetEnvironmentVariable("MIRIVAN_SDK_DEVICE_ROOT", null);
+                Directory.Delete(root, true);
             }
-            Assert.Equal(new[] { "AudioDevice_Output hw:1,0 Device_Added", "camera /dev/video1 Device_Deleted" }, seen);
         }
 
         static void Expect(BlockingCollection<string> events, string line)
