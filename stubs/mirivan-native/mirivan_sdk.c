@@ -1,24 +1,4 @@
-/*
- * Stand-in for the native video SDK (MirivanSDK) that 006_Mirivan wraps. No real video, audio,
- * network or licence server: it keeps one session per application domain (SDK init, user, room,
- * published and played streams, preview, callbacks), as the SDK keeps one per process, so the
- * clients of a room can meet in one process; devices, their volumes and the settings are shared.
- * It answers the way the SDK does, later and each answer from a thread of its own, by calling
- * the wrapper's forwarders in Module1: results, and what the other clients of the room do. An
- * engine thread gives blank frames to the external renderer, pulls aux audio and watches the
- * device lists.
- * Built by 006_Mirivan/Mirivan.csproj as libMirivanSDK.so beside Mirivan.dll (Linux, Mono only).
- *
- * Exports: each entry point the wrapper calls by a long name has that name; the others keep the
- * wrapper's short extern names. The wrapper's structs use the SDK's 32-bit layouts; where they
- * keep a pointer in four bytes, memory from mirivan_new (the wrapper's @new) fits: it comes from
- * the low 2 GB.
- * Callbacks: a thread attaches to the session's application domain through Mono's embedding API
- * (found in the running mono) and invokes the forwarder by name; the sub-object pointers it
- * passes are the ones the wrapper registered (InitSDK, the wrappers' constructors).
- * Devices come from <MIRIVAN_SDK_DEVICE_ROOT>/proc/asound/pcm and
- * <MIRIVAN_SDK_DEVICE_ROOT>/sys/class/video4linux/<dev>/name (root "/" when unset).
- */
+/* Stands in for the native video SDK (MirivanSDK) that 006_Mirivan wraps. */
 #define _GNU_SOURCE
 #include <dirent.h>
 #include <dlfcn.h>
@@ -33,6 +13,24 @@
 #include <time.h>
 #include <unistd.h>
 
+/*
+ * One session per application domain (SDK init, user, room, published and played streams,
+ * preview, callbacks), as the SDK keeps one per process, so the clients of a room can meet in one
+ * process; devices, their volumes and the settings are shared. Answers come later, each from a
+ * thread of its own, through the wrapper's forwarders in Module1. An engine thread gives blank
+ * frames to the external renderer, pulls aux audio and watches the device lists.
+ * Built by 006_Mirivan/Mirivan.csproj as libMirivanSDK.so beside Mirivan.dll (Linux, Mono only).
+ *
+ * Exports: each entry point the wrapper calls by a long name has that name; the others keep the
+ * wrapper's short extern names. The wrapper's structs use the SDK's 32-bit layouts; where they
+ * keep a pointer in four bytes, memory from mirivan_new (the wrapper's @new) fits: it comes from
+ * the low 2 GB.
+ * Callbacks: a thread attaches to the session's application domain through Mono's embedding API
+ * (found in the running mono) and invokes the forwarder by name; the sub-object pointers it
+ * passes are the ones the wrapper registered (InitSDK, the wrappers' constructors).
+ * Devices come from <MIRIVAN_SDK_DEVICE_ROOT>/proc/asound/pcm and
+ * <MIRIVAN_SDK_DEVICE_ROOT>/sys/class/video4linux/<dev>/name (root "/" when unset).
+ */
 #define EXPORT __attribute__((visibility("default")))
 #define ANSWER_DELAY_MS 100 /* the wrappers store a result delegate after the call returns */
 #define MAX_PLAY 12

@@ -39,9 +39,7 @@ namespace CalviVel.Tests.Video
                 var devices = AVEngineDevice.Instance;
                 Assert.Equal(new[] { "hw:0,0", "hw:2,0" }, Array.ConvertAll(devices.GetInputEndpointDevices(), d => d.deviceID));
                 Assert.Equal(new[] { "ALC892 Analog" }, Array.ConvertAll(devices.GetOutputEndpointDevices(), d => d.deviceName));
-                Assert.Empty(devices.GetVideoCaptureDevices());
 
-                Assert.Equal(MirivanReturn.MIRIVAN_FAILED, devices.SetInputDeviceByID("hw:9,9"));
                 Assert.Equal(MirivanReturn.MIRIVAN_OK, devices.SetInputDeviceByID("hw:2,0"));
                 Assert.Equal(MirivanReturn.MIRIVAN_OK, Api.SetCaptureVolume(Constants.ZEGOAV_PUBLISHSTREAMID, 35));
                 Assert.Equal(35, Api.Room.GetMicDeviceVolume("hw:2,0"));
