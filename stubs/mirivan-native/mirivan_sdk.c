@@ -705,11 +705,12 @@ EXPORT bool awr(const char *room, int role, const char *name) /* LoginRoom */
         users->n1 = 1;
         for (int i = 0; i < MAX_CLIENTS; i++) {
             session *t = &g_sessions[i];
-            for (int ch = 0; ch < 2 && t != s && same_room(s, t); ch++)
+            if (t == s || !same_room(s, t))
+                continue;
+            for (int ch = 0; ch < 2; ch++)
                 if (t->pub[ch].on)
                     put_stream(a->list + 1856 * a->n2++, t, &t->pub[ch]);
-            if (t != s && same_room(s, t))
-                put_user(users->list + 328 * users->n2++, t, 1);
+            put_user(users->list + 328 * users->n2++, t, 1);
         }
         send_answer(a);
         send_answer(users);
