@@ -59,6 +59,11 @@ namespace CalviVel
         {
             Application.Current.MainWindow.Show();
         }
+
+        public void Hide()
+        {
+            Application.Current.MainWindow.Hide();
+        }
     }
 
     public class MainWindowServices

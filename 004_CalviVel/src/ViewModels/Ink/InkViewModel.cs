@@ -733,7 +733,7 @@ namespace CalviVel.ViewModels.Ink
         private void OnActiveClipBackgroundChanged(object sender, EventArgs e)
         {
             // Blackboard and white backgrounds use the plain border brushes. Any other type uses
-            // the masked brush with an inner shadow.
+            // the masked brush with an inner shadow, and the board shows its swatch's look.
             if (ActiveClipManager.ActiveClip.Background == BackgroundType.Dark_SolidColor || ActiveClipManager.ActiveClip.Background == BackgroundType.Light_SolidColor)
             {
                 View.ModeStatusBorder.Background = (System.Windows.Media.Brush)System.Windows.Application.Current.Resources["ModeBorderBrush1"];
@@ -749,7 +749,7 @@ namespace CalviVel.ViewModels.Ink
                     View.AuxiliaryBorder.BorderBrush = (System.Windows.Media.Brush)System.Windows.Application.Current.Resources["AuxiliaryBorder1"];
                 }
                 View.AuxiliaryBorder.Effect = null;
-
+                View.BackgroundGrid.Background = null;
             }
             else
             {
@@ -758,6 +758,7 @@ namespace CalviVel.ViewModels.Ink
                 View.AuxiliaryBorder.BorderBrush = (System.Windows.Media.Brush)System.Windows.Application.Current.Resources["AuxiliaryMaskBrush"];
                 View.AuxiliaryBorder.Effect = (System.Windows.Media.Effects.BlurEffect)System.Windows.Application.Current.Resources["InnerShadowWithOutOpacity"];
                 View.InkPadBorder.Background = null;
+                View.BackgroundGrid.Background = CalviVel.ViewModels.Menu.BackgroundViewModel.SwatchOf(ActiveClipManager.ActiveClip.Background);
             }
 
         }

@@ -50,8 +50,8 @@ namespace CalviVel.ViewModels.Menu
             }
         }
 
-        /// <summary>The swatch a background type shows in the list.</summary>
-        private static Brush SwatchOf(BackgroundType type)
+        /// <summary>The swatch a background type shows in the list, and on the board.</summary>
+        internal static Brush SwatchOf(BackgroundType type)
         {
             switch (type)
             {

@@ -32,6 +32,8 @@ namespace CalviVel.ViewModels.Toolbar
             this.NumericKeyboard.Text = "";
             this.NumericKeyboard.MaxLength = LimitUtil.PasswordMaxLimit;
             this.NumericKeyboard.Confirm.DataExecuted = (text) => this.OnCreateMeeting(this.NumericKeyboard.Text);
+            // Each key is kept in PassWordText too, so Backspace trims both together.
+            this.NumericKeyboard.Number.DataExecuted = (key) => this.NumericKeyboard.PassWordText += key;
         }
 
         /// <summary>

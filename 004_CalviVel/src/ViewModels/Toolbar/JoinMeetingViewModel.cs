@@ -79,8 +79,8 @@ namespace CalviVel.ViewModels.Toolbar
             // Both keypads' Confirm read the current Text of both keypads, so confirming from
             // either one submits the same number and password pair.
             InputMeetingIDNumericKeyboard.Confirm.DataExecuted = (str) => this.JoinMeeting(InputMeetingIDNumericKeyboard.Text.ToString(), InputPasswordNumericKeyboard.Text.ToString());
-            // Each typed key is appended to PassWordText here, while the keypad's own Number
-            // command replaces Text with the whole string it is given.
+            // Each typed key is appended to PassWordText here, as the keypad's own Number
+            // command appends it to Text.
             InputMeetingIDNumericKeyboard.Number.DataExecuted = InputMeetingIDChanged;
             InputMeetingIDNumericKeyboard.Placeholder = "请输入会议号";
             InputMeetingIDNumericKeyboard.IsVisible = true;

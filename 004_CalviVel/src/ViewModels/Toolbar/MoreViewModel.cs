@@ -140,13 +140,20 @@ namespace CalviVel.ViewModels.Toolbar
 
 
         /// <summary>
-        /// Grabs a frame, then covers the full screen bounds with a capture window. Any other
-        /// capture windows still open are closed after the new one starts, so only one stays.
+        /// Takes the main window and this panel off the screen, grabs a frame, then covers the
+        /// full screen bounds with a capture window. Any other capture windows still open are
+        /// closed after the new one starts, so only one stays.
         /// </summary>
-        void OnScreenSnapCommandExecuted()
+        async void OnScreenSnapCommandExecuted()
         {
             Logger.Info("----------------单击了截屏工具按钮-------------");
             VPSC.VPSC_VPSCInterface_Share.instance().SaveLog(Calvivel.Log.dymaicLog.enumThemeType.ALL, enumActionType.OPERATE, "截屏工具", "单击了截屏工具按钮");
+            wsBeforeSanp = MainWindow.Current.WindowState;
+            if (View.Parent is System.Windows.Controls.Primitives.Popup popup)
+                popup.IsOpen = false;
+            MainWindow.Current.Hide();
+            // The desktop repaints where the window was before the grab.
+            await System.Threading.Tasks.Task.Delay(200);
             CalviVel.ThirdParty.PCHelper.oSC.CaptureFrame();
             Rect rect = CalviVel.OSToolkit.OSM.GetFullScreenBounds();
             win = new ScreenCapturedWindow();
@@ -171,8 +178,7 @@ namespace CalviVel.ViewModels.Toolbar
         }
 
         /// <summary>
-        /// wsBeforeSanp is restored on the main window after a capture or a cancel, but nothing in
-        /// this class assigns it, so the field's default value is what gets restored.
+        /// The main window's state before the capture hid it, restored after a capture or a cancel.
         /// </summary>
         WindowState wsBeforeSanp;
         void win_ScreenCaptureCanceledEvent(object sender, EventArgs e)

@@ -15,8 +15,7 @@ namespace CalviVel.ViewModels.Toolbar
     {
 
         /// <summary>
-        /// Number replaces Text with the whole string it receives; input longer than MaxLength is
-        /// ignored rather than cut down.
+        /// Number appends the key it receives to Text; a key that would pass MaxLength is ignored.
         /// </summary>
         private DefaultCommand<string> _Number;
         public DefaultCommand<string> Number
@@ -137,8 +136,8 @@ namespace CalviVel.ViewModels.Toolbar
 
             Number = new DefaultCommand<string>((text) =>
             {
-                if (text.Length > MaxLength) return;
-                Text = text;
+                if ((Text + text).Length > MaxLength) return;
+                Text += text;
             });
             Confirm = new DefaultCommand<string>((text) =>
             {

@@ -154,15 +154,14 @@ namespace CalviVel.ViewModels.Toolbar
             {
                 // Circle select, thickness, pen and eraser mode events reach this class; others are
                 // ignored.
-                case UIEventType.CircleSelect:
-                    break;
                 case UIEventType.PenThickness:
                     HandlePenThickness(e);
                     break;
                 case UIEventType.PenMode:
                     HandlePenMode(e);
                     break;
-                // The eraser took over, so the next pen choice switches back to ink.
+                // The lasso or the eraser took over, so the next pen choice switches back to ink.
+                case UIEventType.CircleSelect:
                 case UIEventType.PointEraserMode:
                     IsPenMode = false;
                     break;

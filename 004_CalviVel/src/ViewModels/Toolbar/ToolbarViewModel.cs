@@ -287,7 +287,12 @@ namespace CalviVel.ViewModels.Toolbar
                 IsEraserPopupOpened = false;
                 IsMorePopupOpened = !IsMorePopupOpened;
             });
-            CircleSelectCommand = InkPadCommands.Lasso;
+            // 圈选 runs the whiteboard's lasso and tells the pen, so the next 笔 switches back to ink.
+            CircleSelectCommand = new DelegateCommand(() =>
+            {
+                InkPadCommands.Lasso.Execute(null, View);
+                EventBus.UIEvent.Publish(new UIEventArgs(UIEventType.CircleSelect));
+            });
             RegisterUIEvent();
         }
         #endregion
