@@ -8,11 +8,14 @@ namespace CalviVel.ViewModels.Menu
     /// </summary>
     public partial class MenuViewModel
     {
-        /// <summary>设置: a new settings screen in the menu's settings popup.</summary>
+        /// <summary>
+        /// 设置: a new settings screen in the menu's settings popup, painted white all over, so
+        /// it can be read and the pointer stays on it between its controls.
+        /// </summary>
         partial void OnRaiseSettingPopup()
         {
             var model = new SettingViewModel();
-            var view = new SettingView(model);
+            var view = new SettingView(model) { Background = System.Windows.Media.Brushes.White };
             model.View = view;
             View.settingHost.Content = view;
             IsSettingPopupOpened = true;

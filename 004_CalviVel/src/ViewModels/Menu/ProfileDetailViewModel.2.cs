@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using CalviVel.Utility;
+using Microsoft.Practices.Prism.Commands;
 using VPCommonTool;
 
 namespace CalviVel.ViewModels.Menu
@@ -44,6 +45,9 @@ namespace CalviVel.ViewModels.Menu
             IsUserLogin = true;
             State = LoginUIState.Logined;
         }
+
+        /// <summary>The nickname row's 保存: ChangeUser.</summary>
+        public DelegateCommand SumbitUserChange { get; set; }
 
         private void RaiseSubmitCanExecuteChanged()
         {

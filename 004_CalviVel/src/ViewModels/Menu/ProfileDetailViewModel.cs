@@ -83,6 +83,7 @@ namespace CalviVel.ViewModels.Menu
                         PhoneEditCommand = null;
                         SumbitPhoneChange = null;
                         SumbitEmailChange = null;
+                        SumbitUserChange = null;
                         Loginout = null;
 
                         PasswordInfo.Restore();
@@ -114,6 +115,7 @@ namespace CalviVel.ViewModels.Menu
                         PhoneEditCommand = new DelegateCommand(PhoneEdit);
                         SumbitPhoneChange = new DelegateCommand(ChangePhone, CanSavePhoneProfile);
                         SumbitEmailChange = new DelegateCommand(ChangeEmail, CanUpdateEmail);
+                        SumbitUserChange = new DelegateCommand(ChangeUser);
                         Loginout = new DelegateCommand(LoginOut);
 
                         break;
@@ -126,6 +128,10 @@ namespace CalviVel.ViewModels.Menu
                 // value on its next tick until it reaches zero.
                 LeftSeconds = "-1";
                 LeftEmailSeconds = "-1";
+
+                // The commands are new objects after Logined and gone after Default, so the view
+                // reads every property again.
+                RaisePropertyChanged(string.Empty);
 
                 // The event is raised last, so handlers see the commands, edit flag and countdowns
                 // already reset for the new state.
@@ -149,7 +155,7 @@ namespace CalviVel.ViewModels.Menu
             set
             {
                 _UserName = value;
-
+                RaisePropertyChanged();
             }
         }
 
@@ -201,7 +207,7 @@ namespace CalviVel.ViewModels.Menu
         public string CellPhoneValidateCode
         {
             get { return _CellPhoneValidateCode; }
-            set { _CellPhoneValidateCode = value; }
+            set { _CellPhoneValidateCode = value; RaiseSubmitCanExecuteChanged(); }
         }
 
         public string CurrentPhoneNumberDesc
@@ -420,6 +426,7 @@ namespace CalviVel.ViewModels.Menu
             set
             {
                 _ErrorTip = value;
+                RaisePropertyChanged();
             }
         }
 
@@ -952,8 +959,8 @@ namespace CalviVel.ViewModels.Menu
             set
             {
                 _OldPassword = value;
-
-
+                RaisePropertyChanged();
+                PropertyChangedCallBack?.Invoke();
             }
         }
 
@@ -969,7 +976,8 @@ namespace CalviVel.ViewModels.Menu
             set
             {
                 _ConfirmPassword = value;
-
+                RaisePropertyChanged();
+                PropertyChangedCallBack?.Invoke();
             }
         }
 
@@ -1059,6 +1067,8 @@ namespace CalviVel.ViewModels.Menu
             set
             {
                 _CurrentPhoneNumber = value;
+                RaisePropertyChanged();
+                PropertyChangedCallBack?.Invoke();
             }
         }
 

@@ -38,8 +38,9 @@ namespace CalviVel.Views.Menu
 
             this.viewmodel = model;
 
-            // All three panels share one view model. btnRegUser_Click later replaces the
-            // DataContext of spRegister.
+            // The window (its error text) and all three panels share one view model.
+            // btnRegUser_Click later replaces the DataContext of spRegister.
+            this.DataContext = viewmodel;
             this.usergrid.DataContext = viewmodel;
             this.weixingrid.DataContext = viewmodel;
 
