@@ -30,12 +30,14 @@ namespace CalviVel {
                 return;
             }
             // While a meeting runs the dialog offers to end it (host) or leave it; either lets the
-            // window close, after the meeting state is cleared. Cancel keeps the window open.
+            // window close, after the meeting service is told and the meeting state is cleared.
+            // Cancel keeps the window open.
             bool meetingLeft = false;
             var dialog = new Views.Video.HostExitVideo(() => meetingLeft = true, () => meetingLeft = true, () => { });
             dialog.Owner = this;
             dialog.ShowDialog();
             if (meetingLeft) {
+                ViewModels.Toolbar.MeetingHandover.Leave();
                 meeting.Reset();
             }
             else {

@@ -15,8 +15,8 @@ using Xunit;
 namespace CalviVel.Tests.Toolbar
 {
     // The meeting service stand-in through its callers in the program: the hand-over to the video
-    // screen and its meeting state, the free-meeting leave calls and the member row actions. One
-    // class: the service's client is static.
+    // screen and its meeting state, the free-meeting and video leave calls and the member row
+    // actions. One class: the service's client is static.
     public class MeetingServiceTests
     {
         static MeetingServiceTests()
@@ -82,6 +82,25 @@ namespace CalviVel.Tests.Toolbar
             Assert.Null(MeetingServer.Instance.Find(id));
             Assert.Null(FunctionControler.Current);
             Assert.Equal(2, Events(UIEventType.ExitVideo).Count(e => (string)e.Parameter == id));
+        }
+
+        [Fact]
+        public void LeavingTheVideoLeavesTheMeeting_AndTheHostsEndClosesIt()
+        {
+            FunctionControler.UserID = "host";
+            var id = Answer(FunctionControler.CreateMeeting("")).Ticket.MeetingID;
+            FunctionControler.UserID = "guest";
+            Answer(FunctionControler.JoinMeeting(id, ""));
+
+            MeetingHandover.Leave();          // 离开会议
+            Assert.Equal(new[] { "host" }, MeetingServer.Instance.Find(id).Members.Select(m => m.UserID));
+
+            FunctionControler.UserID = "host";
+            Answer(FunctionControler.JoinMeeting(id, ""));
+            global::CalviVel.Models.VideoConstants.VideoEnd = global::ZenveDex.Models.VideoEnd.SelfEnd;   // 结束会议
+            MeetingHandover.Leave();
+            Assert.Null(MeetingServer.Instance.Find(id));
+            Assert.Equal(global::ZenveDex.Models.VideoEnd.None, global::CalviVel.Models.VideoConstants.VideoEnd);
         }
 
         [Fact]

@@ -11,8 +11,8 @@ namespace CalviVel.ViewModels.Toolbar
     /// Hands a meeting the meeting service entered over to the video meeting screen: after a create
     /// or join, EventBus.UIEvent carries ShowVideoView with the meeting (JoinMeetingResultEx), and
     /// every ShowVideoView makes that meeting's number, host and members the meeting state the video
-    /// screen follows (MeetingSessionManager); after leaving, the state is cleared and ExitVideo
-    /// carries the meeting number.
+    /// screen follows (MeetingSessionManager); leaving the video tells the service (Leave), and after
+    /// leaving, the state is cleared and ExitVideo carries the meeting number.
     /// </summary>
     public static class MeetingHandover
     {
@@ -47,6 +47,17 @@ namespace CalviVel.ViewModels.Toolbar
                 EventBus.UIEvent.Publish(new UIEventArgs(UIEventType.ExitVideo, ticket.MeetingID));
                 VBoard.View.Meeting.EventManager.OnRefreashMeetingScoreUI(ticket.MeetingSysID);
             };
+        }
+
+        /// <summary>
+        /// This board leaves the video meeting at the meeting service: the host's 结束会议
+        /// (VideoConstants.VideoEnd SelfEnd) closes the meeting, 离开会议 leaves it.
+        /// </summary>
+        public static void Leave()
+        {
+            bool close = Models.VideoConstants.VideoEnd == ZenveDex.Models.VideoEnd.SelfEnd;
+            Models.VideoConstants.VideoEnd = ZenveDex.Models.VideoEnd.None;
+            FunctionControler.LeaveMeeting(close);
         }
 
         /// <summary>

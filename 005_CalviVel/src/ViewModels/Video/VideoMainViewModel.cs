@@ -521,6 +521,7 @@ namespace CalviVel.ViewModels.Video
 
             //退出视频会议：异步
             VRSessionController.Instance().Invoke(VR_Enum_Function.EXIT_VIDEO);
+            CalviVel.ViewModels.Toolbar.MeetingHandover.Leave();
         }
         private void Shutdown()
         {

@@ -20,6 +20,8 @@ namespace CalviVel.Views.Video
         public OneLayoutView()
         {
             InitializeComponent();
+            // The main tile and this board's tile.
+            this.PageSize = 2;
             vm = new OneLayoutViewModel();
             this.DataContext = vm;
         }

@@ -42,11 +42,17 @@ namespace CalviVel.Views.Video
         public OneLayoutViewModel()
             : base()
         {
-            // The two cells the view's tiles bind to.
-            this.playerMain = new VideoCellViewModel();
-            this.playerSelf = new VideoCellViewModel();
         }
         #endregion Constructor
+
+        /// <summary>
+        /// The sessions this layout shows: the main stream's and this board's, so the tiles are
+        /// refreshed as either comes or goes.
+        /// </summary>
+        public override System.Collections.Generic.List<MeetingSession> AssignedSessions
+        {
+            get { return this.Meeting.SessionsSnap.Where(s => IsMainStream(s) || s == this.Meeting.SelfSession).ToList(); }
+        }
 
         #region Public Methods
 
@@ -62,12 +68,15 @@ namespace CalviVel.Views.Video
 
         protected override void InternalOnNavigateTo(NavigationContext context)
         {
+            // The two cells the view's tiles bind to, made each time, as leaving clears them.
+            this.PlayerMain = new VideoCellViewModel();
+            this.PlayerSelf = new VideoCellViewModel();
             this.InternalUpdateStream();
         }
 
         protected override void InternalOnNavigateFrom(NavigationContext context)
         {
-            // Leaving the view clears both cells. Later stream updates skip null cells.
+            // Leaving the view clears both cells; stream updates skip them until it is entered again.
             this.PlayerMain = null;
             this.PlayerSelf = null;
         }
