@@ -316,8 +316,8 @@ namespace WhiteboardRelay
                 relay.OnClosed(this);
             }
 
-            // TerminatorFilter raises its events through BeginInvoke (any order); the relay must
-            // keep each client's order, so it takes the messages straight from the split.
+            // The relay takes each client's messages straight from the split, in order, and drops
+            // the client at once on an error (TerminatorFilter raises Error through BeginInvoke).
             sealed class Framer : TerminatorFilter
             {
                 readonly Peer peer;

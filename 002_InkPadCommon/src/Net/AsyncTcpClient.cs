@@ -167,8 +167,8 @@ namespace InkPad.Common.Net
         }
 
         /// <summary>
-        /// TerminatorFilter 默认经 BeginInvoke 在线程池上引发事件，顺序无法保证；
-        /// 这里在切分时直接回调，消息按到达顺序交出。超长时断开连接（之后的字节已无法切分）。
+        /// 切分出的消息直接交给客户端，按到达顺序；TerminatorFilter 的 Error 经 BeginInvoke 引发，
+        /// 这里改为立即断开连接（超长之后的字节已无法切分）。
         /// </summary>
         private sealed class Framer : TerminatorFilter
         {

@@ -14,15 +14,15 @@ namespace CalviVel.Tests.InkPadCommon
     {
         static readonly byte[] Mark = { 0xFF, 0x00, 0xFF };
 
-        // Events are raised through BeginInvoke: they arrive later and in any order.
+        // Messages are raised during Filter, in order; errors through BeginInvoke, later.
         class Sink
         {
-            public readonly ConcurrentBag<string> Messages = new ConcurrentBag<string>();
+            public readonly ConcurrentQueue<string> Messages = new ConcurrentQueue<string>();
             public readonly ConcurrentBag<Exception> Errors = new ConcurrentBag<Exception>();
 
             public Sink(TerminatorFilter filter)
             {
-                filter.DataReceived += (s, e) => Messages.Add(Encoding.ASCII.GetString(e.Data, e.Offset, e.Length));
+                filter.DataReceived += (s, e) => Messages.Enqueue(Encoding.ASCII.GetString(e.Data, e.Offset, e.Length));
                 filter.Error += (s, e) => Errors.Add(e.GetException());
             }
 
@@ -48,8 +48,7 @@ namespace CalviVel.Tests.InkPadCommon
             // the terminator itself is cut between the chunks
             Feed(filter, stream.Take(6).ToArray());
             Feed(filter, stream.Skip(6).ToArray());
-            sink.WaitFor(() => sink.Messages.Count >= 3);
-            Assert.Equal(new[] { "alpha", "beta", "gamma" }, sink.Messages.OrderBy(m => m).ToArray());
+            Assert.Equal(new[] { "alpha", "beta", "gamma" }, sink.Messages.ToArray());
             Assert.Empty(sink.Errors);
         }
 

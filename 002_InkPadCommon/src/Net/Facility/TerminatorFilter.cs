@@ -133,7 +133,7 @@ namespace InkPad.Common.Net.Facility
             {
                 try
                 {
-                    handler.BeginInvoke(sender, e, null, null);
+                    handler(sender, e);
                 }
                 catch
                 {
