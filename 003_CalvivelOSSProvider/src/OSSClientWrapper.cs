@@ -192,11 +192,15 @@ namespace Calvivel.OSS.Provider
             using (Stream ResponseStream = putObjectResult.ResponseStream)
             {
                 byte[] buf = new byte[4096];
-                // Only one Read call of at most 4096 bytes is made, so a longer callback reply is
-                // cut short.
-                int len = ResponseStream.Read(buf, 0, buf.Length);
+                // Reads in chunks of at most 4096 bytes until the callback reply ends.
+                int len;
+                var all = new MemoryStream();
+                while ((len = ResponseStream.Read(buf, 0, buf.Length)) > 0)
+                {
+                    all.Write(buf, 0, len);
+                }
                 // Decoded using the machine's default code page, not a fixed encoding.
-                retString = System.Text.Encoding.Default.GetString(buf, 0, len);
+                retString = System.Text.Encoding.Default.GetString(all.ToArray());
             }
 
             return retString;
