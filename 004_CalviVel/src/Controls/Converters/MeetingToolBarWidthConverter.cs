@@ -12,7 +12,7 @@ namespace CalviVel.Controls.Converters
         {
 
             // Always 168, whatever is bound: (9 + 3) * 13 + 4 * 3.
-            return (9 + 3) * 13 + 4 * 3;
+            return (double)((9 + 3) * 13 + 4 * 3);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
