@@ -65,12 +65,12 @@ namespace CalviVel.Controls
         {
             bool flag = false;
             StylusPointCollection stylusPoints = this.StylusPoints;
-            // The hit box is inclusive and assumes point 0 is the upper-left and point 3 the
-            // lower-right. Point 1 must also have nonzero X and Y.
-            if (p.X >= stylusPoints[0].X &&
-                p.X <= stylusPoints[3].X &&
-                p.Y >= stylusPoints[0].Y &&
-                p.Y <= stylusPoints[3].Y &&
+            // The hit box is inclusive and accepts points 0 and 3 as opposite corners in
+            // either drag direction. Point 1 must also have nonzero X and Y.
+            if (p.X >= Math.Min(stylusPoints[0].X, stylusPoints[3].X) &&
+                p.X <= Math.Max(stylusPoints[0].X, stylusPoints[3].X) &&
+                p.Y >= Math.Min(stylusPoints[0].Y, stylusPoints[3].Y) &&
+                p.Y <= Math.Max(stylusPoints[0].Y, stylusPoints[3].Y) &&
                 stylusPoints[1].X != 0 && stylusPoints[1].Y != 0)
             {
                 flag = true;
