@@ -49,7 +49,7 @@ namespace CalviVel.Controls
         {
             // Targets that are not FrameworkElements are ignored.
             FrameworkElement element = d as FrameworkElement;
-            if (e.OldValue == null && e.NewValue != null && (bool)e.NewValue == true)
+            if (element != null && !element.IsLoaded && e.NewValue != null && (bool)e.NewValue == true)
             {
                 RoutedEventHandler loadedHandler = null;
 
@@ -66,10 +66,14 @@ namespace CalviVel.Controls
                     element.Loaded += loadedHandler;
                 }
             }
+            else if (element != null && element.IsVisible && e.NewValue != null && (bool)e.NewValue == true)
+            {
+                element.Focus();
+            }
             else if (element != null && e.NewValue != null && (bool)e.NewValue == true)
             {
-                // Here focus waits for the next IsVisibleChanged, which also fires when the
-                // element hides, so focus is tried on whichever change comes first.
+                // Here the element is loaded but hidden, so focus waits for the next
+                // IsVisibleChanged.
                 DependencyPropertyChangedEventHandler visibleHandler = null;
 
                 visibleHandler = (sender, args) =>
