@@ -55,10 +55,8 @@ namespace CalviVel.Controls
         {
             bool flag = false;
             StylusPointCollection stylusPoints = this.StylusPoints;
-            // The inclusive test assumes point 0 is the upper-left and point 2 the lower-right.
-            // Reversed corners never hit.
-            if (p.X >= stylusPoints[0].X && p.X <= stylusPoints[2].X &&
-                p.Y >= stylusPoints[0].Y && p.Y <= stylusPoints[2].Y)
+            // The inclusive test uses points 0 and 2 as opposite corners; Rect normalizes their order.
+            if (new Rect(stylusPoints[0].ToPoint(), stylusPoints[2].ToPoint()).Contains(p))
             {
                 flag = true;
             }
