@@ -90,9 +90,8 @@ namespace CalviVel.Data
             {
                 if (this.List.Count > 0)
                 {
-                    // Each Download call raises the running count by one before its loop, so this
-                    // loop ends once the count reaches the limit of three.
-                    while (downloadSyncCurrentCount < downloadSyncLimitCount)
+                    // Download starts pages until the running count reaches the limit of three.
+                    if (downloadSyncCurrentCount < downloadSyncLimitCount)
                     {
                         Download();
                     }
@@ -133,9 +132,8 @@ namespace CalviVel.Data
         {
             lock (this.List)
             {
-                // The count is raised before any work, so with a limit of 3 a call that starts at
-                // 2 reaches 3 and its loop body never runs.
-                downloadSyncCurrentCount++;
+                // The count is raised for each image download started, so with a limit of 3 at
+                // most three run at once.
                 while (downloadSyncCurrentCount < downloadSyncLimitCount)
                 {
                     var first = this.List.FirstOrDefault(p => p.FileState == ThumbLoaderContext.State.NotStart);
@@ -154,7 +152,7 @@ namespace CalviVel.Data
                     }
                     first.FileState = ThumbLoaderContext.State.Downloading;
                     string url;
-                    // When no address is returned the entry stays Downloading and is never retried
+                    // When no address is returned the entry is marked finished and is never retried
                     // here, so RetryCount is not used.
                     if (TryGetUrl(first.FileId, out url))
                     {
@@ -169,6 +167,7 @@ namespace CalviVel.Data
                             first.FileState = ThumbLoaderContext.State.Downloaded;
                             continue;
                         }
+                        downloadSyncCurrentCount++;
                         // The text after the last dot of the address is passed as the image type;
                         // with no dot the whole address is used.
                         var element = new RemoteImageElement(first.FileId, true, first.FileId.Substring(first.FileId.LastIndexOf('.') + 1),
@@ -225,6 +224,10 @@ namespace CalviVel.Data
                                 Download();
                             }
                         };
+                    }
+                    else
+                    {
+                        first.FileState = ThumbLoaderContext.State.Downloaded;
                     }
 
                     // PageLoaded fires here for every started entry, including one that just took
