@@ -172,7 +172,7 @@ namespace CalviVel.Utility
                 ContentControl contentControl;
                 if (elementData is LocalImageElement)
                 {
-                    contentControl = Extensions.CreateContentControl(UserManager.ImageCachePath + localImageElementEx.Source, localImageElementEx.IsInteligent, remoteImageElementEx.RemoteSource).Parent as ContentControl;
+                    contentControl = Extensions.CreateContentControl(UserManager.ImageCachePath + localImageElementEx.Source, localImageElementEx.IsInteligent, remoteImageElementEx?.RemoteSource).Parent as ContentControl;
                 }
                 else
                 {
@@ -208,8 +208,8 @@ namespace CalviVel.Utility
             return null;
         }
         /// <summary>
-        /// Unless local is set, a remote element stores its RemoteSource as SourceId; the other
-        /// cases store LocalImageElement.Source as Url.
+        /// Unless local is set, a remote element stores its RemoteSource as SourceId; with local
+        /// set it stores RemoteSource as Url, and a local element stores its Source as Url.
         /// </summary>
         public static ElementData ToElementData(this ElementEx elementDataEx, bool local = false)
         {
@@ -221,7 +221,7 @@ namespace CalviVel.Utility
                 if (!local && elementDataEx is RemoteImageElement)
                     imageDataNew.SourceId = (elementDataEx as RemoteImageElement).RemoteSource;
                 else
-                    imageDataNew.Url = (elementDataEx as LocalImageElement).Source;
+                    imageDataNew.Url = elementDataEx is RemoteImageElement ? (elementDataEx as RemoteImageElement).RemoteSource : (elementDataEx as LocalImageElement).Source;
                 imageDataNew.Id = imageData.Id;
                 imageDataNew.Type = imageData.Type;
                 imageDataNew.IsMask = imageData.IsMask;
