@@ -278,7 +278,7 @@ namespace CalviVel.ViewModels.Document
                                 {
                                     CommandConfirmViewModel model = new CommandConfirmViewModel();
                                     model.Message = Resources.convertingPDF;
-                                    PopupBusiness.Blur(Application.Current.MainWindow, (x) => { x.Commands.Add(model); });
+                                    Application.Current.Dispatcher.Invoke(new Action(() => PopupBusiness.Blur(Application.Current.MainWindow, (x) => { x.Commands.Add(model); })));
 
 
                                     NotifyMediator.FireAndForget(NotifyMediatorNames.PDFConverting, FileName, file, null);
