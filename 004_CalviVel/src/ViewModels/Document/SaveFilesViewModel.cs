@@ -247,7 +247,8 @@ namespace CalviVel.ViewModels.Document
             else
             {
                 Constant c = new Constant(settingfile);
-                if (c.ReadRecentDirectors().Find(f => f.Name == fileName) == null)
+                var recentDirectors = c.ReadRecentDirectors();
+                if (recentDirectors != null && recentDirectors.Find(f => f.Name == fileName) == null)
                 {
                     EventAggregatorWrap.GetEvent<RecentFileChanged>().Publish(null);
                     c.UPDateRecentDirectors(new RecentFile()
