@@ -282,7 +282,7 @@ namespace CalviVel.ViewModels.Document
                 appNoticeWin.Show();
                 return;
             }
-            NoticeDialogForVIP wnd = UI.GetVIPNoticeView(win, msg).PopupOkDialog();
+            NoticeDialogForVIP wnd = UI.GetVIPNoticeView(win, msg);
             wnd.Closed += (_, a) =>
             {
                 OpenMeetingOrCreateMeetingProgressBar progressBar = MyBoardRegion.Instance.VJoinDialog.Regions[RegionNames.ContentRegion].ActiveViews.FirstOrDefault() as OpenMeetingOrCreateMeetingProgressBar;
@@ -297,6 +297,7 @@ namespace CalviVel.ViewModels.Document
                 }
 
             };
+            wnd.PopupOkDialog();
         }
         #endregion
 
