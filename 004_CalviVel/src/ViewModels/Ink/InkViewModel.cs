@@ -802,7 +802,8 @@ namespace CalviVel.ViewModels.Ink
             InkPad.RenderTransform = new MatrixTransform(e.Matrix);
             // Every toolbar on the top background takes the pad transform and is synced. The
             // protocol always names BGLayers[0] as the layer.
-            if (ActiveClipManager != null && ActiveClipManager.ActiveClip != null && ActiveClipManager.ActiveClip.BGLayers.Count > 0)
+            if (ActiveClipManager != null && ActiveClipManager.ActiveClip != null && ActiveClipManager.ActiveClip.BGLayers.Count > 0
+                && ActiveClipManager.TopBackgroundLayerManager.ActiveLayer != null)
             {
                 TopBackgroundLayerManager TopManager = ActiveClipManager.TopBackgroundLayerManager;
 
