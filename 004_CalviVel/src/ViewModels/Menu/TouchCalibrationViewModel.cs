@@ -71,7 +71,7 @@ namespace CalviVel.ViewModels.Menu
             sizes = new List<Size>();
             sizes.Add(new Size(500, 500));
             // Built from the earlier entries: (500 + 500) / 2 + 100 gives 600.
-            sizes.Add(new Size(sizes.Sum(s => s.Width)/2+100, 463));
+            sizes.Add(new Size(sizes.Sum(s => s.Width + s.Height)/2+100, 463));
             sizes.Add(new Size(1200, 500));
             sizes.Add(new Size(1200, 40));
             // A quarter of the widths so far, 500 + 600 + 1200 + 1200 = 3500, gives 875.
