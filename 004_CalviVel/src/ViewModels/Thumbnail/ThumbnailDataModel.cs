@@ -325,8 +325,8 @@ namespace CalviVel.ViewModels.Thumbnail
 
         /// <summary>
         /// Called by the clip's background, data and prepared events and by the view model; it
-        /// refreshes the tile picture and strokes only when they already exist, so tiles that were
-        /// released stay released.
+        /// refreshes the tile picture only when it already exists or NeedShow is true, and strokes
+        /// only when they already exist, so tiles that were released stay released.
         /// </summary>
         internal void RefreshImage()
         {
@@ -341,7 +341,7 @@ namespace CalviVel.ViewModels.Thumbnail
                     _Image = Clip.ClientImageSource;
                     OnPropertyChanged(() => Image);
 
-                    if (_TileImage != null)
+                    if (_TileImage != null || _NeedShow)
                     {
                         _TileImage = Clip.ClientImageSource;
                         OnPropertyChanged(() => TileImage);
@@ -461,8 +461,10 @@ namespace CalviVel.ViewModels.Thumbnail
 
         public void Dispose()
         {
-            // Only drops references; the clip event handlers added in the constructor stay
-            // attached.
+            // Detaches the clip event handlers added in the constructor and drops references.
+            Clip.BackgroundChanged -= OnClipBackgroundChanged;
+            Clip.DataChanged -= OnClipDataChanged;
+            Clip.Prepared -= OnClipPrepared;
             this.Image = null;
             this.TileImage = null;
             this.TileInkCanvas = null;
