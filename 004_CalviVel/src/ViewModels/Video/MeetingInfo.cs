@@ -100,7 +100,15 @@ namespace CalviVel.ViewModels.Video
         public bool IsAddShare
         {
             get { return isAddShare; }
-            set { isAddShare = value; }
+            set
+            {
+                isAddShare = value;
+                System.EventHandler handler = IsAddShareEvent;
+                if (value && handler != null)
+                {
+                    handler(this, EventArgs.Empty);
+                }
+            }
         }
 
        public ICommand ConfirmMeeting
