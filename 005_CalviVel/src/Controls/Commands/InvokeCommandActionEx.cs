@@ -31,11 +31,19 @@ namespace CalviVel.Controls.Commands
         /// <summary>
         /// 命令
         /// </summary>
-        public ICommand Command { get; set; }
+        public ICommand Command
+        {
+            get { return (ICommand)GetValue(CommandProperty); }
+            set { SetValue(CommandProperty, value); }
+        }
         /// <summary>
         /// 命令执行时的参数
         /// </summary>
-        public object CommandParameter { get; set; }
+        public object CommandParameter
+        {
+            get { return GetValue(CommandParameterProperty); }
+            set { SetValue(CommandParameterProperty, value); }
+        }
 
         /// <summary>
         /// Runs when the trigger fires; the command comes from Command or is looked up by
