@@ -133,28 +133,36 @@ namespace CalviVel.ViewModel.Video
 
 
         /// <summary>
-        /// Each Get returns a new command. Running it blocks the calling thread until playback
-        /// ends, checking every 100 ms.
+        /// Each Get returns a new command. Running it plays on a pool thread, which waits until
+        /// playback ends, checking every 100 ms.
         /// </summary>
         public ICommand Test
         {
             get
             {
-                return new DelegateCommand(() =>
+                return new DelegateCommand(() => System.Threading.ThreadPool.QueueUserWorkItem(_ =>
                 {
-                    audioFileReader = new AudioFileReader(@"D:\Project\HBoard-Document\Music\春天在哪里.mp3");
-                    using (var wo = new WaveOut())
+                    // Off the UI thread no dispatcher handler logs a failure, so it is logged here.
+                    try
                     {
-                        wo.DeviceNumber = 1;
-                        wo.DesiredLatency = 100;
-                        wo.Init(audioFileReader);
-                        wo.Play();
-                        while (wo.PlaybackState == PlaybackState.Playing)
+                        audioFileReader = new AudioFileReader(@"D:\Project\HBoard-Document\Music\春天在哪里.mp3");
+                        using (var wo = new WaveOut())
                         {
-                            System.Threading.Thread.Sleep(100);
+                            wo.DeviceNumber = 1;
+                            wo.DesiredLatency = 100;
+                            wo.Init(audioFileReader);
+                            wo.Play();
+                            while (wo.PlaybackState == PlaybackState.Playing)
+                            {
+                                System.Threading.Thread.Sleep(100);
+                            }
                         }
                     }
-                });
+                    catch (Exception exc)
+                    {
+                        LogHelper.Error("试听失败", exc);
+                    }
+                }));
             }
         }
 
