@@ -41,11 +41,12 @@ namespace CalviVel.ViewModels.Meeting
         public string MeetingTipsInfo
         {
             get { return _MeetingTipsInfo; }
-            // This setter raises no change notification, and neither does ShowMeetingTips. Bound
-            // views see new values only when they read them again.
+            // This setter raises a change notification, and so does ShowMeetingTips. Bound
+            // views see new values as soon as they are set.
             set
             {
                 _MeetingTipsInfo = value;
+                RaisePropertyChanged("MeetingTipsInfo");
             }
         }
 
@@ -55,7 +56,11 @@ namespace CalviVel.ViewModels.Meeting
         public bool ShowMeetingTips
         {
             get { return _ShowMeetingTips; }
-            set { _ShowMeetingTips = value; }
+            set
+            {
+                _ShowMeetingTips = value;
+                RaisePropertyChanged("ShowMeetingTips");
+            }
         }
 
         /// <summary>
