@@ -235,7 +235,10 @@ namespace CalviVel.ViewModels.Video
                                 {
                                     MeetingClient.Instance.MeetingSessionManager.Current.Video = null;
                                     MeetingClient.Instance.MeetingSessionManager.Current.MediaList.RemoveAll(_ => _.MediaType == MediaType.Video);
-                                    MeetingClient.Instance.StopPlayingStream(firstStream.StreamID);
+                                    if (currentSession != session)
+                                    {
+                                        MeetingClient.Instance.StopPlayingStream(firstStream.StreamID);
+                                    }
                                     MeetingClient.Instance.StopPublishingStream();
                                 }
                                 else
