@@ -49,6 +49,7 @@ namespace CalviVel.Views.Video
 
                 var ms = new MemoryStream();
                 bmp.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+                ms.Position = 0;
 
                 bitmapImage.BeginInit();
                 bitmapImage.UriSource = null;
