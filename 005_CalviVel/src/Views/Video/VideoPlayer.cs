@@ -235,8 +235,8 @@ namespace CalviVel.Views.Video
 			{
 				case PlayerState.CameraOff:
 					this.btnAuto.Text = "相机关闭";
-					// Visibility is set directly, bypassing ShowAuto, so no relayout runs here;
-					// position updates on the next resize or ShowAuto change.
+					// Visibility is set directly, bypassing ShowAuto; the layout is refreshed
+					// after the switch.
 					this.btnAuto.Visible = true;
 					break;
 				case PlayerState.NoSignal:
@@ -255,6 +255,7 @@ namespace CalviVel.Views.Video
 				default:
 					break;
 			}
+			OnSizeChanged(null, null);
 		}
 
 		#region 控件事件定义
@@ -459,6 +460,7 @@ namespace CalviVel.Views.Video
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
 			this.Controls.Add(this.player);
 			this.Controls.Add(this.elementHost);
+			this.elementHost.BringToFront();
 			this.Name = "VideoPlayer";
 			this.player.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.player_MouseDoubleClick);
 			this.ResumeLayout(false);
