@@ -1,6 +1,7 @@
 namespace ZenveDex.Views.Video
 {
     using System.Windows;
+    using System.Windows.Controls;
     using System.Windows.Input;
     using System.Windows.Media;
     using System.Windows.Media.Effects;
@@ -93,7 +94,8 @@ namespace ZenveDex.Views.Video
             brush.Freeze();
             // FindName returns null when the XAML has no "_ShareMask", and the next line then
             // throws.
-            var shareMask = this._View.FindName("_ShareMask") as UIElement;
+            var shareMask = this._View.FindName("_ShareMask") as Border;
+            shareMask.Background = brush;
             // The mask is blurred with a Gaussian radius of 75 and drawn at half opacity.
             shareMask.Effect = new BlurEffect { KernelType = KernelType.Gaussian, Radius = 75 };
             shareMask.Opacity = 0.5;
