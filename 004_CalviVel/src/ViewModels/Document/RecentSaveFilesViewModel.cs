@@ -53,7 +53,8 @@ namespace CalviVel.ViewModels.Document
             else
             {
                 Constant c = new Constant(databasefile);
-                if (c.ReadRecentDirectors().Find(f => f.Name == dir) == null)
+                var recentDirectors = c.ReadRecentDirectors();
+                if (recentDirectors != null && recentDirectors.Find(f => f.Name == dir) == null)
                 {
                     c.UPDateRecentDirectors(new RecentFile()
                     {
