@@ -59,10 +59,9 @@ namespace CalviVel.Controls
         {
             bool flag = false;
             StylusPointCollection stylusPoints = this.StylusPoints;
-            // The hit test uses the box spanned by points 0 and 3, not the triangle's area. Point
-            // 0 must be the upper-left.
-            if (p.X >= stylusPoints[0].X && p.X <= stylusPoints[3].X &&
-                p.Y >= stylusPoints[0].Y && p.Y <= stylusPoints[3].Y)
+            // The hit test uses the box spanned by points 0 and 3, not the triangle's area; Rect
+            // normalizes their order.
+            if (new Rect(stylusPoints[0].ToPoint(), stylusPoints[3].ToPoint()).Contains(p))
             {
                 flag = true;
             }
