@@ -25,12 +25,12 @@ internal partial class Module1
 		Mirivan.AudioAux.AuxDataEx auxDataEx = null;
 		// The GCHandle slot lives 4 bytes into the native callback object. A null Target means no
 		// managed callback is registered, and then nothing is written back.
-		if (!object.ReferenceEquals(AuxCallbackRootGet((d*) ((byte*) r + 4)), null))
+		if (!object.ReferenceEquals(AuxCallbackRootGet((AuxCallbackRoot*) ((byte*) r + 4)), null))
 		{
 			auxDataEx = new Mirivan.AudioAux.AuxDataEx();
 			auxDataEx.auxDataBuffer = new IntPtr((void*) pData);
 			auxDataEx.mediaSideInfoBuffer = new IntPtr((void*) pSideInfo);
-			AuxCallbackRootDeref((d*) ((byte*) r + 4)).OnAuxCallback(ref auxDataEx);
+			AuxCallbackRootDeref((AuxCallbackRoot*) ((byte*) r + 4)).OnAuxCallback(ref auxDataEx);
 			int auxDataBuferLength = auxDataEx.auxDataBuferLength;
 			// 3840 is the limit this code accepts for the aux audio buffer. A larger reported
 			// length leaves *pDataLen unchanged rather than overrunning the native buffer.
@@ -68,7 +68,7 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe Mirivan.AudioAux.IMirivanAuxCallback AuxCallbackRootDeref(d* r)
+	internal static unsafe Mirivan.AudioAux.IMirivanAuxCallback AuxCallbackRootDeref(AuxCallbackRoot* r)
 	{
 		// The slot holds a 32-bit GCHandle value. The Target is null after Assign(null), but the
 		// handle must already be allocated, or the cast from IntPtr throws.
@@ -76,13 +76,13 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe Mirivan.AudioAux.IMirivanAuxCallback AuxCallbackRootGet(d* r)
+	internal static unsafe Mirivan.AudioAux.IMirivanAuxCallback AuxCallbackRootGet(AuxCallbackRoot* r)
 	{
 		return (Mirivan.AudioAux.IMirivanAuxCallback) ((GCHandle) new IntPtr(*(int*) r)).Target;
 	}
 
 	[DebuggerStepThrough, SecurityCritical]
-	internal unsafe static d* AuxCallbackRootAssign(d* r, Mirivan.AudioAux.IMirivanAuxCallback t)
+	internal unsafe static AuxCallbackRoot* AuxCallbackRootAssign(AuxCallbackRoot* r, Mirivan.AudioAux.IMirivanAuxCallback t)
 	{
 		// Reuses the existing handle and only swaps its Target, so the slot value stays the same
 		// and native code needs no update.
@@ -96,26 +96,26 @@ internal partial class Module1
 	/// Call this only once.
 	/// </summary>
 	[DebuggerStepThrough, SecurityCritical]
-	internal static unsafe void AuxCallbackRootFree(d* r)
+	internal static unsafe void AuxCallbackRootFree(AuxCallbackRoot* r)
 	{
 		((GCHandle) new IntPtr(*(int*) r)).Free();
 		*(int*) r = 0;
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe Mirivan.AudioCrypt.IMirivanAudioCryptCallback CryptCallbackRootDeref(s* r)
+	internal static unsafe Mirivan.AudioCrypt.IMirivanAudioCryptCallback CryptCallbackRootDeref(CryptCallbackRoot* r)
 	{
 		return (Mirivan.AudioCrypt.IMirivanAudioCryptCallback) ((GCHandle) new IntPtr(*(int*) r)).Target;
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe Mirivan.AudioCrypt.IMirivanAudioCryptCallback CryptCallbackRootGet(s* r)
+	internal static unsafe Mirivan.AudioCrypt.IMirivanAudioCryptCallback CryptCallbackRootGet(CryptCallbackRoot* r)
 	{
 		return (Mirivan.AudioCrypt.IMirivanAudioCryptCallback) ((GCHandle) new IntPtr(*(int*) r)).Target;
 	}
 
 	[DebuggerStepThrough, SecurityCritical]
-	internal unsafe static s* CryptCallbackRootAssign(s* r, Mirivan.AudioCrypt.IMirivanAudioCryptCallback t)
+	internal unsafe static CryptCallbackRoot* CryptCallbackRootAssign(CryptCallbackRoot* r, Mirivan.AudioCrypt.IMirivanAudioCryptCallback t)
 	{
 		GCHandle handle = (GCHandle) new IntPtr(*(int*) r);
 		handle.Target = t;
@@ -123,7 +123,7 @@ internal partial class Module1
 	}
 
 	[DebuggerStepThrough, SecurityCritical]
-	internal static unsafe void CryptCallbackRootFree(s* r)
+	internal static unsafe void CryptCallbackRootFree(CryptCallbackRoot* r)
 	{
 		((GCHandle) new IntPtr(*(int*) r)).Free();
 		*(int*) r = 0;
@@ -148,13 +148,13 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe Mirivan.AudioDevice.MirivanAudioDataImpletion AudioDataRootDeref(w* r)
+	internal static unsafe Mirivan.AudioDevice.MirivanAudioDataImpletion AudioDataRootDeref(AudioDataRoot* r)
 	{
 		return (Mirivan.AudioDevice.MirivanAudioDataImpletion) ((GCHandle) new IntPtr(*(int*) r)).Target;
 	}
 
 	[DebuggerStepThrough, SecurityCritical]
-	internal unsafe static w* AudioDataRootAssign(w* r, Mirivan.AudioDevice.MirivanAudioDataImpletion t)
+	internal unsafe static AudioDataRoot* AudioDataRootAssign(AudioDataRoot* r, Mirivan.AudioDevice.MirivanAudioDataImpletion t)
 	{
 		GCHandle handle = (GCHandle) new IntPtr(*(int*) r);
 		handle.Target = t;
@@ -162,20 +162,20 @@ internal partial class Module1
 	}
 
 	[DebuggerStepThrough, SecurityCritical]
-	internal static unsafe void AudioDataRootFree(w* r)
+	internal static unsafe void AudioDataRootFree(AudioDataRoot* r)
 	{
 		((GCHandle) new IntPtr(*(int*) r)).Free();
 		*(int*) r = 0;
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe Mirivan.AudioPrep.IMirivanAudioPrepCallback PrepCallbackRootDeref(x* r)
+	internal static unsafe Mirivan.AudioPrep.IMirivanAudioPrepCallback PrepCallbackRootDeref(PrepCallbackRoot* r)
 	{
 		return (Mirivan.AudioPrep.IMirivanAudioPrepCallback) ((GCHandle) new IntPtr(*(int*) r)).Target;
 	}
 
 	[DebuggerStepThrough, SecurityCritical]
-	internal unsafe static x* PrepCallbackRootAssign(x* r, Mirivan.AudioPrep.IMirivanAudioPrepCallback t)
+	internal unsafe static PrepCallbackRoot* PrepCallbackRootAssign(PrepCallbackRoot* r, Mirivan.AudioPrep.IMirivanAudioPrepCallback t)
 	{
 		GCHandle handle = (GCHandle) new IntPtr(*(int*) r);
 		handle.Target = t;
@@ -183,7 +183,7 @@ internal partial class Module1
 	}
 
 	[DebuggerStepThrough, SecurityCritical]
-	internal static unsafe void PrepCallbackRootFree(x* r)
+	internal static unsafe void PrepCallbackRootFree(PrepCallbackRoot* r)
 	{
 		((GCHandle) new IntPtr(*(int*) r)).Free();
 		*(int*) r = 0;
@@ -194,7 +194,7 @@ internal partial class Module1
 	/// a Target.
 	/// </summary>
 	[DebuggerStepThrough, SecuritySafeCritical]
-	internal static unsafe x* PrepCallbackRootCreate(x* r)
+	internal static unsafe PrepCallbackRoot* PrepCallbackRootCreate(PrepCallbackRoot* r)
 	{
 		*(int*) r = ((IntPtr) GCHandle.Alloc(null)).ToInt32();
 		return r;
@@ -496,38 +496,38 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe void ClearLiveRoomCallbacks(Mirivan.LiveRoom.MirivanLiveRoomCallback* r)
 	{
-		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(aby((ci*)((byte*)r + 52))))
+		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(aby((LockRoot*)((byte*)r + 52))))
 		{
 			acd((std.cj*)((byte*)r + 44));
 		}
-		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(aby((ci*)((byte*)r + 64))))
+		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(aby((LockRoot*)((byte*)r + 64))))
 		{
 			abr((std.cg*)((byte*)r + 56));
 		}
-		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(aby((ci*)((byte*)r + 100))))
+		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(aby((LockRoot*)((byte*)r + 100))))
 		{
 			aar((std.bz*)((byte*)r + 92));
 		}
-		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(aby((ci*)((byte*)r + 132))))
+		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(aby((LockRoot*)((byte*)r + 132))))
 		{
 			zw((std.bs*)((byte*)r + 124));
 		}
 		*(int*)((byte*)r + 84) = 0;
-		SetJoinLiveResultDelegate((cb*)((byte*)r + 88), null);
-		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(aby((ci*)((byte*)r + 120))))
+		SetJoinLiveResultDelegate((JoinLiveResultDelegateRoot*)((byte*)r + 88), null);
+		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(aby((LockRoot*)((byte*)r + 120))))
 		{
 			aac((std.bu*)((byte*)r + 112));
 		}
-		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(aby((ci*)((byte*)r + 156))))
+		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(aby((LockRoot*)((byte*)r + 156))))
 		{
 			zm((std.bp*)((byte*)r + 140));
 			zg((std.bn*)((byte*)r + 148));
 		}
-		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(aby((ci*)((byte*)r + 168))))
+		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(aby((LockRoot*)((byte*)r + 168))))
 		{
 			za((std.bl*)((byte*)r + 160));
 		}
-		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(aby((ci*)((byte*)r + 184))))
+		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(aby((LockRoot*)((byte*)r + 184))))
 		{
 			yq((std.bi*)((byte*)r + 176));
 		}
@@ -538,60 +538,60 @@ internal partial class Module1
 		// The managed room callback handle sits at offset 40. Each handler checks it for null
 		// before dispatching, so events that arrive after clearing are dropped.
 		Mirivan.LiveRoom.MirivanLiveRoomCallback* ptr = (Mirivan.LiveRoom.MirivanLiveRoomCallback*)((byte*)r + 40);
-		if (!object.ReferenceEquals(ack((cl*)ptr), null))
+		if (!object.ReferenceEquals(ack((RoomCallbackRoot*)ptr), null))
 		{
-			acj((cl*)ptr).OnInitSDK(nError);
+			acj((RoomCallbackRoot*)ptr).OnInitSDK(nError);
 		}
 	}
 
 	internal static unsafe void LiveRoomOnLogoutRoom(Mirivan.LiveRoom.MirivanLiveRoomCallback* r, int errorCode, sbyte* pszRoomID)
 	{
 		Mirivan.LiveRoom.MirivanLiveRoomCallback* ptr = (Mirivan.LiveRoom.MirivanLiveRoomCallback*)((byte*)r + 40);
-		if (!object.ReferenceEquals(ack((cl*)ptr), null))
+		if (!object.ReferenceEquals(ack((RoomCallbackRoot*)ptr), null))
 		{
-			acj((cl*)ptr).OnLogoutRoom(errorCode, amb(pszRoomID));
+			acj((RoomCallbackRoot*)ptr).OnLogoutRoom(errorCode, amb(pszRoomID));
 		}
 	}
 
 	internal static unsafe void LiveRoomOnKickOut(Mirivan.LiveRoom.MirivanLiveRoomCallback* r, int reason, sbyte* pszRoomID)
 	{
 		Mirivan.LiveRoom.MirivanLiveRoomCallback* ptr = (Mirivan.LiveRoom.MirivanLiveRoomCallback*)((byte*)r + 40);
-		if (!object.ReferenceEquals(ack((cl*)ptr), null))
+		if (!object.ReferenceEquals(ack((RoomCallbackRoot*)ptr), null))
 		{
-			acj((cl*)ptr).OnKickOut(reason, amb(pszRoomID));
+			acj((RoomCallbackRoot*)ptr).OnKickOut(reason, amb(pszRoomID));
 		}
 	}
 
 	internal static unsafe void LiveRoomOnDisconnect(Mirivan.LiveRoom.MirivanLiveRoomCallback* r, int errorCode, sbyte* pszRoomID)
 	{
 		Mirivan.LiveRoom.MirivanLiveRoomCallback* ptr = (Mirivan.LiveRoom.MirivanLiveRoomCallback*)((byte*)r + 40);
-		if (!object.ReferenceEquals(ack((cl*)ptr), null))
+		if (!object.ReferenceEquals(ack((RoomCallbackRoot*)ptr), null))
 		{
-			acj((cl*)ptr).OnDisconnect(errorCode, amb(pszRoomID));
+			acj((RoomCallbackRoot*)ptr).OnDisconnect(errorCode, amb(pszRoomID));
 		}
 	}
 
 	internal static unsafe void LiveRoomOnReconnect(Mirivan.LiveRoom.MirivanLiveRoomCallback* r, int errorCode, sbyte* pszRoomID)
 	{
 		Mirivan.LiveRoom.MirivanLiveRoomCallback* ptr = (Mirivan.LiveRoom.MirivanLiveRoomCallback*)((byte*)r + 40);
-		if (!object.ReferenceEquals(ack((cl*)ptr), null))
+		if (!object.ReferenceEquals(ack((RoomCallbackRoot*)ptr), null))
 		{
-			acj((cl*)ptr).OnReconnect(errorCode, amb(pszRoomID));
+			acj((RoomCallbackRoot*)ptr).OnReconnect(errorCode, amb(pszRoomID));
 		}
 	}
 
 	internal static unsafe void LiveRoomOnTempBroken(Mirivan.LiveRoom.MirivanLiveRoomCallback* r, int errorCode, sbyte* pszRoomID)
 	{
 		Mirivan.LiveRoom.MirivanLiveRoomCallback* ptr = (Mirivan.LiveRoom.MirivanLiveRoomCallback*)((byte*)r + 40);
-		if (!object.ReferenceEquals(ack((cl*)ptr), null))
+		if (!object.ReferenceEquals(ack((RoomCallbackRoot*)ptr), null))
 		{
-			acj((cl*)ptr).OnTempBroken(errorCode, amb(pszRoomID));
+			acj((RoomCallbackRoot*)ptr).OnTempBroken(errorCode, amb(pszRoomID));
 		}
 	}
 
 	internal unsafe static void LiveRoomOnStreamUpdated(Mirivan.LiveRoom.MirivanLiveRoomCallback* r, MIRIVAN.COMMON.MirivanStreamUpdateType type, MIRIVAN.COMMON.MirivanStreamInfo* pStreamInfo, uint streamCount, sbyte* pszRoomID)
 	{
-		if (!object.ReferenceEquals(ack((cl*)((byte*)r + 40)), null))
+		if (!object.ReferenceEquals(ack((RoomCallbackRoot*)((byte*)r + 40)), null))
 		{
 			string roomID = amb(pszRoomID);
 			// An array of streamCount elements is built even when the count is zero, so the
@@ -614,13 +614,13 @@ internal partial class Module1
 					}
 				}
 			}
-			acj((cl*)((byte*)r + 40)).OnStreamUpdated((Mirivan.LiveRoom.MirivanStreamUpdateType)type, array, roomID);
+			acj((RoomCallbackRoot*)((byte*)r + 40)).OnStreamUpdated((Mirivan.LiveRoom.MirivanStreamUpdateType)type, array, roomID);
 		}
 	}
 
 	internal static unsafe void LiveRoomOnStreamExtraInfoUpdated(Mirivan.LiveRoom.MirivanLiveRoomCallback* r, MIRIVAN.COMMON.MirivanStreamInfo* pStreamInfo, uint streamCount, sbyte* pszRoomID)
 	{
-		if (!object.ReferenceEquals(ack((cl*)((byte*)r + 40)), null))
+		if (!object.ReferenceEquals(ack((RoomCallbackRoot*)((byte*)r + 40)), null))
 		{
 			string roomID = amb(pszRoomID);
 			Mirivan.LiveRoom.MirivanStreamInfo[] array = new Mirivan.LiveRoom.MirivanStreamInfo[(int)streamCount];
@@ -639,15 +639,15 @@ internal partial class Module1
 					}
 				}
 			}
-			acj((cl*)((byte*)r + 40)).OnStreamExtraInfoUpdated(array, roomID);
+			acj((RoomCallbackRoot*)((byte*)r + 40)).OnStreamExtraInfoUpdated(array, roomID);
 		}
 	}
 
 	internal static unsafe void LiveRoomOnRecvCustomCommand(Mirivan.LiveRoom.MirivanLiveRoomCallback* r, sbyte* pszUserId, sbyte* pszUserName, sbyte* pszContent, sbyte* pszRoomID)
 	{
-		if (!object.ReferenceEquals(ack((cl*)((byte*)r + 40)), null))
+		if (!object.ReferenceEquals(ack((RoomCallbackRoot*)((byte*)r + 40)), null))
 		{
-			acj((cl*)((byte*)r + 40)).OnRecvCustomCommand(amb(pszUserId), amb(pszUserName), amb(pszContent), amb(pszRoomID));
+			acj((RoomCallbackRoot*)((byte*)r + 40)).OnRecvCustomCommand(amb(pszUserId), amb(pszUserName), amb(pszContent), amb(pszRoomID));
 		}
 	}
 
@@ -656,32 +656,32 @@ internal partial class Module1
 		// Engine, device and live-event callbacks share a base at offset 64, but each kind is read
 		// through its own accessor.
 		Mirivan.LiveRoom.MirivanLiveRoomCallback* ptr = (Mirivan.LiveRoom.MirivanLiveRoomCallback*)((byte*)r + 64);
-		if (!object.ReferenceEquals(abn((cf*)ptr), null))
+		if (!object.ReferenceEquals(abn((EngineCallbackRoot*)ptr), null))
 		{
-			abm((cf*)ptr).OnEngineStart();
+			abm((EngineCallbackRoot*)ptr).OnEngineStart();
 		}
 	}
 
 	internal static unsafe void LiveRoomOnEngineStop(Mirivan.LiveRoom.MirivanLiveRoomCallback* r)
 	{
 		Mirivan.LiveRoom.MirivanLiveRoomCallback* ptr = (Mirivan.LiveRoom.MirivanLiveRoomCallback*)((byte*)r + 64);
-		if (!object.ReferenceEquals(abn((cf*)ptr), null))
+		if (!object.ReferenceEquals(abn((EngineCallbackRoot*)ptr), null))
 		{
-			abm((cf*)ptr).OnEngineStop();
+			abm((EngineCallbackRoot*)ptr).OnEngineStop();
 		}
 	}
 
 	internal static unsafe void LiveRoomOnAudioDeviceStateChanged(Mirivan.LiveRoom.MirivanLiveRoomCallback* r, MIRIVAN.AV.AudioDeviceType deviceType, MIRIVAN.AV.DeviceInfo* deviceInfo, MIRIVAN.AV.DeviceState state)
 	{
 		Mirivan.LiveRoom.MirivanLiveRoomCallback* ptr = (Mirivan.LiveRoom.MirivanLiveRoomCallback*)((byte*)r + 64);
-		if (!object.ReferenceEquals(abj((ce*)ptr), null))
+		if (!object.ReferenceEquals(abj((DeviceStateCallbackRoot*)ptr), null))
 		{
 			Mirivan.LiveRoom.DeviceInfo deviceInfo2 = new Mirivan.LiveRoom.DeviceInfo();
 			deviceInfo2.deviceID = amb((sbyte*)deviceInfo);
 			// DeviceInfo holds two fixed 512-byte strings: the ID at offset 0 and the name at
 			// offset 512.
 			deviceInfo2.deviceName = amb((sbyte*)((byte*)deviceInfo + 512));
-			abi((ce*)ptr).OnAudioDeviceStateChanged((Mirivan.LiveRoom.AudioDeviceType)deviceType, deviceInfo2, (Mirivan.LiveRoom.DeviceState)state);
+			abi((DeviceStateCallbackRoot*)ptr).OnAudioDeviceStateChanged((Mirivan.LiveRoom.AudioDeviceType)deviceType, deviceInfo2, (Mirivan.LiveRoom.DeviceState)state);
 		}
 	}
 
@@ -689,35 +689,35 @@ internal partial class Module1
 	{
 		Mirivan.LiveRoom.MirivanLiveRoomCallback* ptr = (Mirivan.LiveRoom.MirivanLiveRoomCallback*)((byte*)r + 64);
 		Mirivan.LiveRoom.DeviceInfo deviceInfo2;
-		if (!object.ReferenceEquals(abj((ce*)ptr), null))
+		if (!object.ReferenceEquals(abj((DeviceStateCallbackRoot*)ptr), null))
 		{
 			deviceInfo2 = new Mirivan.LiveRoom.DeviceInfo();
 			deviceInfo2.deviceID = amb((sbyte*)deviceInfo);
 			deviceInfo2.deviceName = amb((sbyte*)((byte*)deviceInfo + 512));
-			abi((ce*)ptr).OnVideoDeviceStateChanged(deviceInfo2, (Mirivan.LiveRoom.DeviceState)state);
+			abi((DeviceStateCallbackRoot*)ptr).OnVideoDeviceStateChanged(deviceInfo2, (Mirivan.LiveRoom.DeviceState)state);
 		}
 	}
 
 	internal static unsafe void LiveRoomOnAudioVolumeChanged(Mirivan.LiveRoom.MirivanLiveRoomCallback* r, MIRIVAN.AV.AudioDeviceType deviceType, sbyte* deviceId, MIRIVAN.AV.VolumeType volumeType, uint volume, [MarshalAs(UnmanagedType.U1)] bool muted)
 	{
-		if (!object.ReferenceEquals(abj((ce*)((byte*)r + 64)), null))
+		if (!object.ReferenceEquals(abj((DeviceStateCallbackRoot*)((byte*)r + 64)), null))
 		{
-			abi((ce*)((byte*)r + 64)).OnAudioVolumeChanged((Mirivan.LiveRoom.AudioDeviceType)deviceType, amb(deviceId), (Mirivan.LiveRoom.VolumeType)volumeType, volume, muted);
+			abi((DeviceStateCallbackRoot*)((byte*)r + 64)).OnAudioVolumeChanged((Mirivan.LiveRoom.AudioDeviceType)deviceType, amb(deviceId), (Mirivan.LiveRoom.VolumeType)volumeType, volume, muted);
 		}
 	}
 
 	internal static unsafe void LiveRoomOnDeviceError(Mirivan.LiveRoom.MirivanLiveRoomCallback* r, sbyte* deviceName, int errorCode)
 	{
 		Mirivan.LiveRoom.MirivanLiveRoomCallback* ptr = (Mirivan.LiveRoom.MirivanLiveRoomCallback*)((byte*)r + 64);
-		if (!object.ReferenceEquals(abj((ce*)ptr), null))
+		if (!object.ReferenceEquals(abj((DeviceStateCallbackRoot*)ptr), null))
 		{
-			abi((ce*)ptr).OnDeviceError(amb(deviceName), errorCode);
+			abi((DeviceStateCallbackRoot*)ptr).OnDeviceError(amb(deviceName), errorCode);
 		}
 	}
 
 	internal static unsafe void LiveRoomOnLiveEvent(Mirivan.LiveRoom.MirivanLiveRoomCallback* r, int @event, MIRIVAN.AV.EventInfo* pInfo)
 	{
-		if (!object.ReferenceEquals(PeekLiveEventCallback((cd*)((byte*)r + 64)), null))
+		if (!object.ReferenceEquals(PeekLiveEventCallback((LiveEventCallbackRoot*)((byte*)r + 64)), null))
 		{
 			// An empty dictionary is passed when pInfo is null or the count is zero.
 			Dictionary<string, string> dictionary = new Dictionary<string, string>();
@@ -745,7 +745,7 @@ internal partial class Module1
 					}
 				}
 			}
-			GetLiveEventCallback((cd*)((byte*)r + 64)).OnLiveEvent(@event, dictionary);
+			GetLiveEventCallback((LiveEventCallbackRoot*)((byte*)r + 64)).OnLiveEvent(@event, dictionary);
 		}
 	}
 }

@@ -16,20 +16,20 @@ internal partial class Module1
         // The player handle is allocated with a null target until a handler is set. Peeking first
         // drops the event when nothing is registered, rather than calling through a null
         // reference.
-        bool flag = !object.ReferenceEquals(PeekPlayerCallback((cc*)mirivanLiveRoomCallback), null);
+        bool flag = !object.ReferenceEquals(PeekPlayerCallback((PlayerCallbackRoot*)mirivanLiveRoomCallback), null);
         if (flag)
         {
-            GetPlayerCallback((cc*)mirivanLiveRoomCallback).OnPlayStateUpdate(stateCode, amb(pszStreamID));
+            GetPlayerCallback((PlayerCallbackRoot*)mirivanLiveRoomCallback).OnPlayStateUpdate(stateCode, amb(pszStreamID));
         }
     }
 
     internal unsafe static void ForwardPlayQualityUpdate(Mirivan.LiveRoom.MirivanLiveRoomCallback* r, sbyte* pszStreamID, int quality, double videoFPS, double videoKBS)
     {
         Mirivan.LiveRoom.MirivanLiveRoomCallback* mirivanLiveRoomCallback = (Mirivan.LiveRoom.MirivanLiveRoomCallback*)((byte*)r + 64);
-        bool flag = !object.ReferenceEquals(PeekPlayerCallback((cc*)mirivanLiveRoomCallback), null);
+        bool flag = !object.ReferenceEquals(PeekPlayerCallback((PlayerCallbackRoot*)mirivanLiveRoomCallback), null);
         if (flag)
         {
-            GetPlayerCallback((cc*)mirivanLiveRoomCallback).OnPlayQualityUpdate(amb(pszStreamID), quality, videoFPS, videoKBS);
+            GetPlayerCallback((PlayerCallbackRoot*)mirivanLiveRoomCallback).OnPlayQualityUpdate(amb(pszStreamID), quality, videoFPS, videoKBS);
         }
     }
 
@@ -44,19 +44,19 @@ internal partial class Module1
             // Invoking the delegate comes first, then the stored sequence is reset to 0 and the
             // delegate target is nulled. This delivers the pending result once and releases the
             // handler, while keeping the handle slot for reuse.
-            GetJoinLiveResultDelegate((cb*)mirivanLiveRoomCallback).Invoke(result, amb(pszFromUserId), amb(pszFromUserName));
+            GetJoinLiveResultDelegate((JoinLiveResultDelegateRoot*)mirivanLiveRoomCallback).Invoke(result, amb(pszFromUserId), amb(pszFromUserName));
             *(int*)((byte*)r + 68) = 0;
-            SetJoinLiveResultDelegate((cb*)mirivanLiveRoomCallback, null);
+            SetJoinLiveResultDelegate((JoinLiveResultDelegateRoot*)mirivanLiveRoomCallback, null);
         }
     }
 
     internal unsafe static void ForwardEndJoinLiveCommand(Mirivan.LiveRoom.MirivanLiveRoomCallback* r, sbyte* pszFromUserId, sbyte* pszFromUserName, sbyte* pszRoomID)
     {
         Mirivan.LiveRoom.MirivanLiveRoomCallback* mirivanLiveRoomCallback = (Mirivan.LiveRoom.MirivanLiveRoomCallback*)((byte*)r + 64);
-        bool flag = !object.ReferenceEquals(PeekPlayerCallback((cc*)mirivanLiveRoomCallback), null);
+        bool flag = !object.ReferenceEquals(PeekPlayerCallback((PlayerCallbackRoot*)mirivanLiveRoomCallback), null);
         if (flag)
         {
-            GetPlayerCallback((cc*)mirivanLiveRoomCallback).OnRecvEndJoinLiveCommand(amb(pszFromUserId), amb(pszFromUserName), amb(pszRoomID));
+            GetPlayerCallback((PlayerCallbackRoot*)mirivanLiveRoomCallback).OnRecvEndJoinLiveCommand(amb(pszFromUserId), amb(pszFromUserName), amb(pszRoomID));
         }
     }
 
@@ -64,20 +64,20 @@ internal partial class Module1
     {
         // This does the same player-handle check as the other player forwarders, but recomputes
         // the offset inline instead of caching the pointer.
-        bool flag = !object.ReferenceEquals(PeekPlayerCallback((cc*)((byte*)r + 64)), null);
+        bool flag = !object.ReferenceEquals(PeekPlayerCallback((PlayerCallbackRoot*)((byte*)r + 64)), null);
         if (flag)
         {
-            GetPlayerCallback((cc*)((byte*)r + 64)).OnInviteJoinLiveRequest(seq, amb(pszFromUserId), amb(pszFromUserName), amb(pszRoomID));
+            GetPlayerCallback((PlayerCallbackRoot*)((byte*)r + 64)).OnInviteJoinLiveRequest(seq, amb(pszFromUserId), amb(pszFromUserName), amb(pszRoomID));
         }
     }
 
     internal unsafe static void ForwardVideoSizeChanged(Mirivan.LiveRoom.MirivanLiveRoomCallback* r, sbyte* pszStreamID, int width, int height)
     {
         Mirivan.LiveRoom.MirivanLiveRoomCallback* mirivanLiveRoomCallback = (Mirivan.LiveRoom.MirivanLiveRoomCallback*)((byte*)r + 64);
-        bool flag = !object.ReferenceEquals(PeekPlayerCallback((cc*)mirivanLiveRoomCallback), null);
+        bool flag = !object.ReferenceEquals(PeekPlayerCallback((PlayerCallbackRoot*)mirivanLiveRoomCallback), null);
         if (flag)
         {
-            GetPlayerCallback((cc*)mirivanLiveRoomCallback).OnVideoSizeChanged(amb(pszStreamID), width, height);
+            GetPlayerCallback((PlayerCallbackRoot*)mirivanLiveRoomCallback).OnVideoSizeChanged(amb(pszStreamID), width, height);
         }
     }
 
@@ -85,7 +85,7 @@ internal partial class Module1
     {
         // A null data pointer is dropped here, as is a missing handler, so the handler never
         // receives an empty buffer address.
-        bool flag = !object.ReferenceEquals(PeekAudioRecordCallback((bx*)((byte*)r + 84)), null) && pData != null;
+        bool flag = !object.ReferenceEquals(PeekAudioRecordCallback((AudioRecordCallbackRoot*)((byte*)r + 84)), null) && pData != null;
         if (flag)
         {
             Mirivan.LiveRoom.MirivanAudioRecordConfig mirivanAudioRecordConfig = new Mirivan.LiveRoom.MirivanAudioRecordConfig();
@@ -98,13 +98,13 @@ internal partial class Module1
             // only for the duration of this callback, so a handler that keeps the data must copy
             // it before returning.
             IntPtr intPtr = new IntPtr((void*)pData);
-            GetAudioRecordCallback((bx*)((byte*)r + 84)).OnAudioRecordCallback(intPtr, dataLen, mirivanAudioRecordConfig, bitDepth);
+            GetAudioRecordCallback((AudioRecordCallbackRoot*)((byte*)r + 84)).OnAudioRecordCallback(intPtr, dataLen, mirivanAudioRecordConfig, bitDepth);
         }
     }
 
     internal unsafe static void ForwardPublishStateUpdate(Mirivan.LiveRoom.MirivanLiveRoomCallback* r, int stateCode, sbyte* pszStreamID, MIRIVAN.COMMON.MirivanPublishingStreamInfo* streamInfo)
     {
-        bool flag = !object.ReferenceEquals(PeekPublisherCallback((bw*)((byte*)r + 84)), null);
+        bool flag = !object.ReferenceEquals(PeekPublisherCallback((PublisherCallbackRoot*)((byte*)r + 84)), null);
         if (flag)
         {
             Mirivan.LiveRoom.MirivanPublishingStreamInfo mirivanPublishingStreamInfo = new Mirivan.LiveRoom.MirivanPublishingStreamInfo();
@@ -155,46 +155,46 @@ internal partial class Module1
                 }
                 while ((uint)num3 < (uint)(*(int*)((byte*)streamInfo + 128)));
             }
-            GetPublisherCallback((bw*)((byte*)r + 84)).OnPublishStateUpdate(stateCode, amb(pszStreamID), mirivanPublishingStreamInfo);
+            GetPublisherCallback((PublisherCallbackRoot*)((byte*)r + 84)).OnPublishStateUpdate(stateCode, amb(pszStreamID), mirivanPublishingStreamInfo);
         }
     }
 
     internal unsafe static void ForwardJoinLiveRequest(Mirivan.LiveRoom.MirivanLiveRoomCallback* r, int seq, sbyte* pszFromUserId, sbyte* pszFromUserName, sbyte* pszRoomID)
     {
-        bool flag = !object.ReferenceEquals(PeekPublisherCallback((bw*)((byte*)r + 84)), null);
+        bool flag = !object.ReferenceEquals(PeekPublisherCallback((PublisherCallbackRoot*)((byte*)r + 84)), null);
         if (flag)
         {
-            GetPublisherCallback((bw*)((byte*)r + 84)).OnJoinLiveRequest(seq, amb(pszFromUserId), amb(pszFromUserName), amb(pszRoomID));
+            GetPublisherCallback((PublisherCallbackRoot*)((byte*)r + 84)).OnJoinLiveRequest(seq, amb(pszFromUserId), amb(pszFromUserName), amb(pszRoomID));
         }
     }
 
     internal unsafe static void ForwardPublishQualityUpdate(Mirivan.LiveRoom.MirivanLiveRoomCallback* r, sbyte* pszStreamID, int quality, double videoFPS, double videoKBS)
     {
         Mirivan.LiveRoom.MirivanLiveRoomCallback* mirivanLiveRoomCallback = (Mirivan.LiveRoom.MirivanLiveRoomCallback*)((byte*)r + 84);
-        bool flag = !object.ReferenceEquals(PeekPublisherCallback((bw*)mirivanLiveRoomCallback), null);
+        bool flag = !object.ReferenceEquals(PeekPublisherCallback((PublisherCallbackRoot*)mirivanLiveRoomCallback), null);
         if (flag)
         {
-            GetPublisherCallback((bw*)mirivanLiveRoomCallback).OnPublishQualityUpdate(amb(pszStreamID), quality, videoFPS, videoKBS);
+            GetPublisherCallback((PublisherCallbackRoot*)mirivanLiveRoomCallback).OnPublishQualityUpdate(amb(pszStreamID), quality, videoFPS, videoKBS);
         }
     }
 
     internal unsafe static void ForwardCaptureVideoSizeChanged(Mirivan.LiveRoom.MirivanLiveRoomCallback* r, MIRIVAN.AV.PublishChannelIndex index, int nWidth, int nHeight)
     {
         Mirivan.LiveRoom.MirivanLiveRoomCallback* mirivanLiveRoomCallback = (Mirivan.LiveRoom.MirivanLiveRoomCallback*)((byte*)r + 84);
-        bool flag = !object.ReferenceEquals(PeekPublisherCallback((bw*)mirivanLiveRoomCallback), null);
+        bool flag = !object.ReferenceEquals(PeekPublisherCallback((PublisherCallbackRoot*)mirivanLiveRoomCallback), null);
         if (flag)
         {
-            GetPublisherCallback((bw*)mirivanLiveRoomCallback).OnCaptureVideoSizeChanged((Mirivan.LiveRoom.PublishChannelIndex)index, nWidth, nHeight);
+            GetPublisherCallback((PublisherCallbackRoot*)mirivanLiveRoomCallback).OnCaptureVideoSizeChanged((Mirivan.LiveRoom.PublishChannelIndex)index, nWidth, nHeight);
         }
     }
 
     internal unsafe static void ForwardCaptureVideoFirstFrame(Mirivan.LiveRoom.MirivanLiveRoomCallback* r, MIRIVAN.AV.PublishChannelIndex idx)
     {
         Mirivan.LiveRoom.MirivanLiveRoomCallback* mirivanLiveRoomCallback = (Mirivan.LiveRoom.MirivanLiveRoomCallback*)((byte*)r + 84);
-        bool flag = !object.ReferenceEquals(PeekPublisherCallback((bw*)mirivanLiveRoomCallback), null);
+        bool flag = !object.ReferenceEquals(PeekPublisherCallback((PublisherCallbackRoot*)mirivanLiveRoomCallback), null);
         if (flag)
         {
-            GetPublisherCallback((bw*)mirivanLiveRoomCallback).OnCaptureVideoFirstFrame((Mirivan.LiveRoom.PublishChannelIndex)idx);
+            GetPublisherCallback((PublisherCallbackRoot*)mirivanLiveRoomCallback).OnCaptureVideoFirstFrame((Mirivan.LiveRoom.PublishChannelIndex)idx);
         }
     }
 
@@ -202,7 +202,7 @@ internal partial class Module1
     {
         // A null pointer or a zero count is dropped before any allocation, so the handler never
         // sees an empty user list.
-        bool flag = pUserInfo != null && userCount != 0u && !object.ReferenceEquals(PeekIMCallback((br*)((byte*)r + 108)), null);
+        bool flag = pUserInfo != null && userCount != 0u && !object.ReferenceEquals(PeekIMCallback((IMCallbackRoot*)((byte*)r + 108)), null);
         if (flag)
         {
             Mirivan.LiveRoom.MirivanUserInfo[] array = new Mirivan.LiveRoom.MirivanUserInfo[(int)userCount];
@@ -226,17 +226,17 @@ internal partial class Module1
                 }
                 while ((uint)num < userCount);
             }
-            GetIMCallback((br*)((byte*)r + 108)).OnUserUpdate(array, (Mirivan.LiveRoom.MirivanUserUpdateType)type);
+            GetIMCallback((IMCallbackRoot*)((byte*)r + 108)).OnUserUpdate(array, (Mirivan.LiveRoom.MirivanUserUpdateType)type);
         }
     }
 
     internal unsafe static void ForwardUpdateOnlineCount(Mirivan.LiveRoom.MirivanLiveRoomCallback* r, int onlineCount, sbyte* pszRoomID)
     {
         Mirivan.LiveRoom.MirivanLiveRoomCallback* mirivanLiveRoomCallback = (Mirivan.LiveRoom.MirivanLiveRoomCallback*)((byte*)r + 108);
-        bool flag = !object.ReferenceEquals(PeekIMCallback((br*)mirivanLiveRoomCallback), null);
+        bool flag = !object.ReferenceEquals(PeekIMCallback((IMCallbackRoot*)mirivanLiveRoomCallback), null);
         if (flag)
         {
-            GetIMCallback((br*)mirivanLiveRoomCallback).OnUpdateOnlineCount(onlineCount, amb(pszRoomID));
+            GetIMCallback((IMCallbackRoot*)mirivanLiveRoomCallback).OnUpdateOnlineCount(onlineCount, amb(pszRoomID));
         }
     }
 
@@ -244,7 +244,7 @@ internal partial class Module1
     {
         // Unlike the user and big-room paths, a zero count is not filtered here. The handler
         // receives an empty array in that case, as long as the pointer is non-null.
-        bool flag = pMessageInfo != null && !object.ReferenceEquals(PeekIMCallback((br*)((byte*)r + 108)), null);
+        bool flag = pMessageInfo != null && !object.ReferenceEquals(PeekIMCallback((IMCallbackRoot*)((byte*)r + 108)), null);
         if (flag)
         {
             Mirivan.LiveRoom.MirivanRoomMessage[] array = new Mirivan.LiveRoom.MirivanRoomMessage[(int)messageCount];
@@ -271,14 +271,14 @@ internal partial class Module1
                 }
                 while ((uint)num < messageCount);
             }
-            GetIMCallback((br*)((byte*)r + 108)).OnRecvRoomMessage(amb(pszRoomID), array);
+            GetIMCallback((IMCallbackRoot*)((byte*)r + 108)).OnRecvRoomMessage(amb(pszRoomID), array);
         }
     }
 
     internal unsafe static void ForwardRecvBigRoomMessage(Mirivan.LiveRoom.MirivanLiveRoomCallback* r, MIRIVAN.ROOM.MirivanBigRoomMessage* pMessageInfo, uint messageCount, sbyte* pszRoomID)
     {
         // A null pointer or a zero count drops the event entirely.
-        bool flag = pMessageInfo != null && messageCount != 0u && !object.ReferenceEquals(PeekIMCallback((br*)((byte*)r + 108)), null);
+        bool flag = pMessageInfo != null && messageCount != 0u && !object.ReferenceEquals(PeekIMCallback((IMCallbackRoot*)((byte*)r + 108)), null);
         if (flag)
         {
             Mirivan.LiveRoom.MirivanBigRoomMessage[] array = new Mirivan.LiveRoom.MirivanBigRoomMessage[(int)messageCount];
@@ -304,14 +304,14 @@ internal partial class Module1
                 }
                 while ((uint)num < messageCount);
             }
-            GetIMCallback((br*)((byte*)r + 108)).OnRecvBigRoomMessage(amb(pszRoomID), array);
+            GetIMCallback((IMCallbackRoot*)((byte*)r + 108)).OnRecvBigRoomMessage(amb(pszRoomID), array);
         }
     }
 
     internal unsafe static void ForwardRecvReliableMessage(Mirivan.LiveRoom.MirivanLiveRoomCallback* r, sbyte* pszRoomID, MIRIVAN.ROOM.MirivanReliableMessage* message)
     {
         Mirivan.LiveRoom.MirivanLiveRoomCallback* mirivanLiveRoomCallback = (Mirivan.LiveRoom.MirivanLiveRoomCallback*)((byte*)r + 136);
-        bool flag = !object.ReferenceEquals(PeekReliableMessageCallback((bk*)mirivanLiveRoomCallback), null);
+        bool flag = !object.ReferenceEquals(PeekReliableMessageCallback((ReliableMessageCallbackRoot*)mirivanLiveRoomCallback), null);
         if (flag)
         {
             Mirivan.LiveRoom.MirivanReliableMessage mirivanReliableMessage = new Mirivan.LiveRoom.MirivanReliableMessage();
@@ -324,7 +324,7 @@ internal partial class Module1
             mirivanReliableMessage.type = amb((sbyte*)(*(int*)message));
             mirivanReliableMessage.seq = (uint)(*(int*)((byte*)message + 4));
             mirivanReliableMessage.sendTime = (ulong)(*(long*)((byte*)message + 24));
-            GetReliableMessageCallback((bk*)mirivanLiveRoomCallback).OnRecvReliableMessage(amb(pszRoomID), mirivanReliableMessage);
+            GetReliableMessageCallback((ReliableMessageCallbackRoot*)mirivanLiveRoomCallback).OnRecvReliableMessage(amb(pszRoomID), mirivanReliableMessage);
         }
     }
 
@@ -354,7 +354,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal unsafe static Mirivan.LiveRoom.OnReliableMessageDelegate GetReliableMessageDelegate(bj* r)
+    internal unsafe static Mirivan.LiveRoom.OnReliableMessageDelegate GetReliableMessageDelegate(ReliableMessageDelegateRoot* r)
     {
         // The slot stores a GCHandle as a 32-bit value. If the slot was zeroed by a Free call,
         // converting it back to a GCHandle throws, so a Get must never follow a Free.
@@ -364,7 +364,7 @@ internal partial class Module1
     }
 
     [SecurityCritical, DebuggerStepThrough]
-    internal unsafe static void FreeReliableMessageDelegate(bj* r)
+    internal unsafe static void FreeReliableMessageDelegate(ReliableMessageDelegateRoot* r)
     {
         IntPtr target = new IntPtr(*(int*)r);
         GCHandle gCHandle = (GCHandle)target;
@@ -375,7 +375,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal unsafe static Mirivan.LiveRoom.IMirivanReliableMessageCallback GetReliableMessageCallback(bk* r)
+    internal unsafe static Mirivan.LiveRoom.IMirivanReliableMessageCallback GetReliableMessageCallback(ReliableMessageCallbackRoot* r)
     {
         IntPtr target = new IntPtr(*(int*)r);
         GCHandle gCHandle = (GCHandle)target;
@@ -383,7 +383,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal unsafe static Mirivan.LiveRoom.IMirivanReliableMessageCallback PeekReliableMessageCallback(bk* r)
+    internal unsafe static Mirivan.LiveRoom.IMirivanReliableMessageCallback PeekReliableMessageCallback(ReliableMessageCallbackRoot* r)
     {
         IntPtr target = new IntPtr(*(int*)r);
         GCHandle gCHandle = (GCHandle)target;
@@ -391,7 +391,7 @@ internal partial class Module1
     }
 
     [SecurityCritical, DebuggerStepThrough]
-    internal unsafe static bk* SetReliableMessageCallback(bk* r, Mirivan.LiveRoom.IMirivanReliableMessageCallback t)
+    internal unsafe static ReliableMessageCallbackRoot* SetReliableMessageCallback(ReliableMessageCallbackRoot* r, Mirivan.LiveRoom.IMirivanReliableMessageCallback t)
     {
         IntPtr target = new IntPtr(*(int*)r);
         GCHandle gCHandle = (GCHandle)target;
@@ -402,7 +402,7 @@ internal partial class Module1
     }
 
     [SecurityCritical, DebuggerStepThrough]
-    internal unsafe static void FreeReliableMessageCallback(bk* r)
+    internal unsafe static void FreeReliableMessageCallback(ReliableMessageCallbackRoot* r)
     {
         IntPtr target = new IntPtr(*(int*)r);
         GCHandle gCHandle = (GCHandle)target;
@@ -417,7 +417,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal unsafe static Mirivan.LiveRoom.OnRelayDelegate GetRelayDelegate(bm* r)
+    internal unsafe static Mirivan.LiveRoom.OnRelayDelegate GetRelayDelegate(RelayDelegateRoot* r)
     {
         IntPtr target = new IntPtr(*(int*)r);
         GCHandle gCHandle = (GCHandle)target;
@@ -425,7 +425,7 @@ internal partial class Module1
     }
 
     [SecurityCritical, DebuggerStepThrough]
-    internal unsafe static void FreeRelayDelegate(bm* r)
+    internal unsafe static void FreeRelayDelegate(RelayDelegateRoot* r)
     {
         IntPtr target = new IntPtr(*(int*)r);
         GCHandle gCHandle = (GCHandle)target;
@@ -440,7 +440,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal unsafe static Mirivan.LiveRoom.OnBigRoomMessageDelegate GetBigRoomMessageDelegate(bo* r)
+    internal unsafe static Mirivan.LiveRoom.OnBigRoomMessageDelegate GetBigRoomMessageDelegate(BigRoomMessageDelegateRoot* r)
     {
         IntPtr target = new IntPtr(*(int*)r);
         GCHandle gCHandle = (GCHandle)target;
@@ -448,7 +448,7 @@ internal partial class Module1
     }
 
     [SecurityCritical, DebuggerStepThrough]
-    internal unsafe static void FreeBigRoomMessageDelegate(bo* r)
+    internal unsafe static void FreeBigRoomMessageDelegate(BigRoomMessageDelegateRoot* r)
     {
         IntPtr target = new IntPtr(*(int*)r);
         GCHandle gCHandle = (GCHandle)target;
@@ -463,7 +463,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal unsafe static Mirivan.LiveRoom.OnRoomMessageDelegate GetRoomMessageDelegate(bq* r)
+    internal unsafe static Mirivan.LiveRoom.OnRoomMessageDelegate GetRoomMessageDelegate(RoomMessageDelegateRoot* r)
     {
         IntPtr target = new IntPtr(*(int*)r);
         GCHandle gCHandle = (GCHandle)target;
@@ -471,7 +471,7 @@ internal partial class Module1
     }
 
     [SecurityCritical, DebuggerStepThrough]
-    internal unsafe static void FreeRoomMessageDelegate(bq* r)
+    internal unsafe static void FreeRoomMessageDelegate(RoomMessageDelegateRoot* r)
     {
         IntPtr target = new IntPtr(*(int*)r);
         GCHandle gCHandle = (GCHandle)target;
@@ -480,7 +480,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal unsafe static Mirivan.LiveRoom.IMirivanIMCallback GetIMCallback(br* r)
+    internal unsafe static Mirivan.LiveRoom.IMirivanIMCallback GetIMCallback(IMCallbackRoot* r)
     {
         IntPtr target = new IntPtr(*(int*)r);
         GCHandle gCHandle = (GCHandle)target;
@@ -488,7 +488,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal unsafe static Mirivan.LiveRoom.IMirivanIMCallback PeekIMCallback(br* r)
+    internal unsafe static Mirivan.LiveRoom.IMirivanIMCallback PeekIMCallback(IMCallbackRoot* r)
     {
         IntPtr target = new IntPtr(*(int*)r);
         GCHandle gCHandle = (GCHandle)target;
@@ -496,7 +496,7 @@ internal partial class Module1
     }
 
     [SecurityCritical, DebuggerStepThrough]
-    internal unsafe static br* SetIMCallback(br* r, Mirivan.LiveRoom.IMirivanIMCallback t)
+    internal unsafe static IMCallbackRoot* SetIMCallback(IMCallbackRoot* r, Mirivan.LiveRoom.IMirivanIMCallback t)
     {
         IntPtr target = new IntPtr(*(int*)r);
         GCHandle gCHandle = (GCHandle)target;
@@ -505,7 +505,7 @@ internal partial class Module1
     }
 
     [SecurityCritical, DebuggerStepThrough]
-    internal unsafe static void FreeIMCallback(br* r)
+    internal unsafe static void FreeIMCallback(IMCallbackRoot* r)
     {
         IntPtr target = new IntPtr(*(int*)r);
         GCHandle gCHandle = (GCHandle)target;
@@ -520,7 +520,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal unsafe static Mirivan.LiveRoom.OnInviteJoinLiveDelegate GetInviteJoinLiveDelegate(bt* r)
+    internal unsafe static Mirivan.LiveRoom.OnInviteJoinLiveDelegate GetInviteJoinLiveDelegate(InviteJoinLiveDelegateRoot* r)
     {
         IntPtr target = new IntPtr(*(int*)r);
         GCHandle gCHandle = (GCHandle)target;
@@ -528,7 +528,7 @@ internal partial class Module1
     }
 
     [SecurityCritical, DebuggerStepThrough]
-    internal unsafe static bt* SetInviteJoinLiveDelegate(bt* r, Mirivan.LiveRoom.OnInviteJoinLiveDelegate t)
+    internal unsafe static InviteJoinLiveDelegateRoot* SetInviteJoinLiveDelegate(InviteJoinLiveDelegateRoot* r, Mirivan.LiveRoom.OnInviteJoinLiveDelegate t)
     {
         IntPtr target = new IntPtr(*(int*)r);
         GCHandle gCHandle = (GCHandle)target;
@@ -543,7 +543,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal unsafe static Mirivan.LiveRoom.OnPreviewSnapshotDeleage GetPreviewSnapshotDelegate(bv* r)
+    internal unsafe static Mirivan.LiveRoom.OnPreviewSnapshotDeleage GetPreviewSnapshotDelegate(PreviewSnapshotDelegateRoot* r)
     {
         IntPtr target = new IntPtr(*(int*)r);
         GCHandle gCHandle = (GCHandle)target;
@@ -551,7 +551,7 @@ internal partial class Module1
     }
 
     [SecurityCritical, DebuggerStepThrough]
-    internal unsafe static void FreePreviewSnapshotDelegate(bv* r)
+    internal unsafe static void FreePreviewSnapshotDelegate(PreviewSnapshotDelegateRoot* r)
     {
         IntPtr target = new IntPtr(*(int*)r);
         GCHandle gCHandle = (GCHandle)target;
@@ -560,7 +560,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal unsafe static Mirivan.LiveRoom.IMirivanLivePublisherCallback GetPublisherCallback(bw* r)
+    internal unsafe static Mirivan.LiveRoom.IMirivanLivePublisherCallback GetPublisherCallback(PublisherCallbackRoot* r)
     {
         IntPtr target = new IntPtr(*(int*)r);
         GCHandle gCHandle = (GCHandle)target;
@@ -568,7 +568,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal unsafe static Mirivan.LiveRoom.IMirivanLivePublisherCallback PeekPublisherCallback(bw* r)
+    internal unsafe static Mirivan.LiveRoom.IMirivanLivePublisherCallback PeekPublisherCallback(PublisherCallbackRoot* r)
     {
         IntPtr target = new IntPtr(*(int*)r);
         GCHandle gCHandle = (GCHandle)target;
@@ -576,7 +576,7 @@ internal partial class Module1
     }
 
     [SecurityCritical, DebuggerStepThrough]
-    internal unsafe static bw* SetPublisherCallback(bw* r, Mirivan.LiveRoom.IMirivanLivePublisherCallback t)
+    internal unsafe static PublisherCallbackRoot* SetPublisherCallback(PublisherCallbackRoot* r, Mirivan.LiveRoom.IMirivanLivePublisherCallback t)
     {
         IntPtr target = new IntPtr(*(int*)r);
         GCHandle gCHandle = (GCHandle)target;
@@ -585,7 +585,7 @@ internal partial class Module1
     }
 
     [SecurityCritical, DebuggerStepThrough]
-    internal unsafe static void FreePublisherCallback(bw* r)
+    internal unsafe static void FreePublisherCallback(PublisherCallbackRoot* r)
     {
         IntPtr target = new IntPtr(*(int*)r);
         GCHandle gCHandle = (GCHandle)target;
@@ -594,7 +594,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal unsafe static Mirivan.LiveRoom.IMirivanAudioRecordCallback GetAudioRecordCallback(bx* r)
+    internal unsafe static Mirivan.LiveRoom.IMirivanAudioRecordCallback GetAudioRecordCallback(AudioRecordCallbackRoot* r)
     {
         IntPtr target = new IntPtr(*(int*)r);
         GCHandle gCHandle = (GCHandle)target;
@@ -602,7 +602,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal unsafe static Mirivan.LiveRoom.IMirivanAudioRecordCallback PeekAudioRecordCallback(bx* r)
+    internal unsafe static Mirivan.LiveRoom.IMirivanAudioRecordCallback PeekAudioRecordCallback(AudioRecordCallbackRoot* r)
     {
         IntPtr target = new IntPtr(*(int*)r);
         GCHandle gCHandle = (GCHandle)target;
@@ -610,7 +610,7 @@ internal partial class Module1
     }
 
     [SecurityCritical, DebuggerStepThrough]
-    internal unsafe static bx* SetAudioRecordCallback(bx* r, Mirivan.LiveRoom.IMirivanAudioRecordCallback t)
+    internal unsafe static AudioRecordCallbackRoot* SetAudioRecordCallback(AudioRecordCallbackRoot* r, Mirivan.LiveRoom.IMirivanAudioRecordCallback t)
     {
         IntPtr target = new IntPtr(*(int*)r);
         GCHandle gCHandle = (GCHandle)target;
@@ -619,7 +619,7 @@ internal partial class Module1
     }
 
     [SecurityCritical, DebuggerStepThrough]
-    internal unsafe static void FreeAudioRecordCallback(bx* r)
+    internal unsafe static void FreeAudioRecordCallback(AudioRecordCallbackRoot* r)
     {
         IntPtr target = new IntPtr(*(int*)r);
         GCHandle gCHandle = (GCHandle)target;
@@ -628,7 +628,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical, DebuggerStepThrough]
-    internal unsafe static bx* InitAudioRecordCallback(bx* r)
+    internal unsafe static AudioRecordCallbackRoot* InitAudioRecordCallback(AudioRecordCallbackRoot* r)
     {
         // The handle is allocated with a null target, so Peek returns null until a handler is set.
         // The handle must later be released with the matching Free call, or it stays alive.
@@ -644,7 +644,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal unsafe static Mirivan.LiveRoom.OnSnapShotDeleage GetSnapshotDelegate(ca* r)
+    internal unsafe static Mirivan.LiveRoom.OnSnapShotDeleage GetSnapshotDelegate(SnapshotDelegateRoot* r)
     {
         IntPtr target = new IntPtr(*(int*)r);
         GCHandle gCHandle = (GCHandle)target;
@@ -652,7 +652,7 @@ internal partial class Module1
     }
 
     [SecurityCritical, DebuggerStepThrough]
-    internal unsafe static void FreeSnapshotDelegate(ca* r)
+    internal unsafe static void FreeSnapshotDelegate(SnapshotDelegateRoot* r)
     {
         IntPtr target = new IntPtr(*(int*)r);
         GCHandle gCHandle = (GCHandle)target;
@@ -661,7 +661,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal unsafe static Mirivan.LiveRoom.OnJoinLiveResultDelegate GetJoinLiveResultDelegate(cb* r)
+    internal unsafe static Mirivan.LiveRoom.OnJoinLiveResultDelegate GetJoinLiveResultDelegate(JoinLiveResultDelegateRoot* r)
     {
         IntPtr target = new IntPtr(*(int*)r);
         GCHandle gCHandle = (GCHandle)target;
@@ -669,7 +669,7 @@ internal partial class Module1
     }
 
     [SecurityCritical, DebuggerStepThrough]
-    internal unsafe static cb* SetJoinLiveResultDelegate(cb* r, Mirivan.LiveRoom.OnJoinLiveResultDelegate t)
+    internal unsafe static JoinLiveResultDelegateRoot* SetJoinLiveResultDelegate(JoinLiveResultDelegateRoot* r, Mirivan.LiveRoom.OnJoinLiveResultDelegate t)
     {
         IntPtr target = new IntPtr(*(int*)r);
         GCHandle gCHandle = (GCHandle)target;
@@ -678,7 +678,7 @@ internal partial class Module1
     }
 
     [SecurityCritical, DebuggerStepThrough]
-    internal unsafe static void FreeJoinLiveResultDelegate(cb* r)
+    internal unsafe static void FreeJoinLiveResultDelegate(JoinLiveResultDelegateRoot* r)
     {
         IntPtr target = new IntPtr(*(int*)r);
         GCHandle gCHandle = (GCHandle)target;
@@ -687,7 +687,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical, DebuggerStepThrough]
-    internal unsafe static cb* InitJoinLiveResultDelegate(cb* r)
+    internal unsafe static JoinLiveResultDelegateRoot* InitJoinLiveResultDelegate(JoinLiveResultDelegateRoot* r)
     {
         // The join-result handle starts empty. ForwardJoinLiveResponse resets it to null after
         // each delivery rather than freeing it.
@@ -697,7 +697,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal unsafe static Mirivan.LiveRoom.IMirivanLivePlayerCallback GetPlayerCallback(cc* r)
+    internal unsafe static Mirivan.LiveRoom.IMirivanLivePlayerCallback GetPlayerCallback(PlayerCallbackRoot* r)
     {
         IntPtr target = new IntPtr(*(int*)r);
         GCHandle gCHandle = (GCHandle)target;
@@ -705,7 +705,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal unsafe static Mirivan.LiveRoom.IMirivanLivePlayerCallback PeekPlayerCallback(cc* r)
+    internal unsafe static Mirivan.LiveRoom.IMirivanLivePlayerCallback PeekPlayerCallback(PlayerCallbackRoot* r)
     {
         IntPtr target = new IntPtr(*(int*)r);
         GCHandle gCHandle = (GCHandle)target;
@@ -713,7 +713,7 @@ internal partial class Module1
     }
 
     [SecurityCritical, DebuggerStepThrough]
-    internal unsafe static cc* SetPlayerCallback(cc* r, Mirivan.LiveRoom.IMirivanLivePlayerCallback t)
+    internal unsafe static PlayerCallbackRoot* SetPlayerCallback(PlayerCallbackRoot* r, Mirivan.LiveRoom.IMirivanLivePlayerCallback t)
     {
         IntPtr target = new IntPtr(*(int*)r);
         GCHandle gCHandle = (GCHandle)target;
@@ -722,7 +722,7 @@ internal partial class Module1
     }
 
     [SecurityCritical, DebuggerStepThrough]
-    internal unsafe static void FreePlayerCallback(cc* r)
+    internal unsafe static void FreePlayerCallback(PlayerCallbackRoot* r)
     {
         IntPtr target = new IntPtr(*(int*)r);
         GCHandle gCHandle = (GCHandle)target;
@@ -731,7 +731,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal unsafe static Mirivan.LiveRoom.IMirivanLiveEventCallback GetLiveEventCallback(cd* r)
+    internal unsafe static Mirivan.LiveRoom.IMirivanLiveEventCallback GetLiveEventCallback(LiveEventCallbackRoot* r)
     {
         IntPtr target = new IntPtr(*(int*)r);
         GCHandle gCHandle = (GCHandle)target;
@@ -739,7 +739,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal unsafe static Mirivan.LiveRoom.IMirivanLiveEventCallback PeekLiveEventCallback(cd* r)
+    internal unsafe static Mirivan.LiveRoom.IMirivanLiveEventCallback PeekLiveEventCallback(LiveEventCallbackRoot* r)
     {
         IntPtr target = new IntPtr(*(int*)r);
         GCHandle gCHandle = (GCHandle)target;

@@ -15,7 +15,7 @@ internal partial class Module1
 {
   [DebuggerStepThrough]
   [SecurityCritical]
-  internal static unsafe cd* abg(cd* r, IMirivanLiveEventCallback t)
+  internal static unsafe LiveEventCallbackRoot* abg(LiveEventCallbackRoot* r, IMirivanLiveEventCallback t)
   {
     // The slot holds the handle as a 32-bit int. Rebuilding the GCHandle from it relies on a
     // 32-bit process, where a pointer fits in an int.
@@ -34,7 +34,7 @@ internal partial class Module1
   /// </summary>
   [DebuggerStepThrough]
   [SecurityCritical]
-  internal static unsafe void abh(cd* r)
+  internal static unsafe void abh(LiveEventCallbackRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -47,7 +47,7 @@ internal partial class Module1
   /// allocated reads as zero and throws on the cast.
   /// </summary>
   [SecuritySafeCritical]
-  internal static unsafe IMirivanDeviceStateCallback abi(ce* r)
+  internal static unsafe IMirivanDeviceStateCallback abi(DeviceStateCallbackRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -55,7 +55,7 @@ internal partial class Module1
   }
 
   [SecuritySafeCritical]
-  internal static unsafe IMirivanDeviceStateCallback abj(ce* r)
+  internal static unsafe IMirivanDeviceStateCallback abj(DeviceStateCallbackRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -64,7 +64,7 @@ internal partial class Module1
 
   [DebuggerStepThrough]
   [SecurityCritical]
-  internal static unsafe ce* abk(ce* r, IMirivanDeviceStateCallback t)
+  internal static unsafe DeviceStateCallbackRoot* abk(DeviceStateCallbackRoot* r, IMirivanDeviceStateCallback t)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -74,7 +74,7 @@ internal partial class Module1
 
   [DebuggerStepThrough]
   [SecurityCritical]
-  internal static unsafe void abl(ce* r)
+  internal static unsafe void abl(DeviceStateCallbackRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -83,7 +83,7 @@ internal partial class Module1
   }
 
   [SecuritySafeCritical]
-  internal static unsafe IMirivanEngineCallback abm(cf* r)
+  internal static unsafe IMirivanEngineCallback abm(EngineCallbackRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -91,7 +91,7 @@ internal partial class Module1
   }
 
   [SecuritySafeCritical]
-  internal static unsafe IMirivanEngineCallback abn(cf* r)
+  internal static unsafe IMirivanEngineCallback abn(EngineCallbackRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -100,7 +100,7 @@ internal partial class Module1
 
   [DebuggerStepThrough]
   [SecurityCritical]
-  internal static unsafe cf* abo(cf* r, IMirivanEngineCallback t)
+  internal static unsafe EngineCallbackRoot* abo(EngineCallbackRoot* r, IMirivanEngineCallback t)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -110,7 +110,7 @@ internal partial class Module1
 
   [SecurityCritical]
   [DebuggerStepThrough]
-  internal static unsafe void abp(cf* r)
+  internal static unsafe void abp(EngineCallbackRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -125,7 +125,7 @@ internal partial class Module1
   }
 
   [SecuritySafeCritical]
-  internal static unsafe OnCustomCommandDelegate abu(ch* r)
+  internal static unsafe OnCustomCommandDelegate abu(CustomCommandDelegateRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -133,7 +133,7 @@ internal partial class Module1
   }
 
   [SecuritySafeCritical]
-  internal static unsafe OnCustomCommandDelegate abv(ch* r)
+  internal static unsafe OnCustomCommandDelegate abv(CustomCommandDelegateRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -142,7 +142,7 @@ internal partial class Module1
 
   [DebuggerStepThrough]
   [SecurityCritical]
-  internal static unsafe void abw(ch* r)
+  internal static unsafe void abw(CustomCommandDelegateRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -156,7 +156,7 @@ internal partial class Module1
   /// other.
   /// </summary>
   [SpecialName]
-  internal static unsafe ch* abx(ch* t, ch* r)
+  internal static unsafe CustomCommandDelegateRoot* abx(CustomCommandDelegateRoot* t, CustomCommandDelegateRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     IntPtr intPtr;
@@ -169,7 +169,7 @@ internal partial class Module1
   }
 
   [SecuritySafeCritical]
-  internal static unsafe object aby(ci* r)
+  internal static unsafe object aby(LockRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -178,7 +178,7 @@ internal partial class Module1
 
   [DebuggerStepThrough]
   [SecurityCritical]
-  internal static unsafe ci* abz(ci* r, object t)
+  internal static unsafe LockRoot* abz(LockRoot* r, object t)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -188,7 +188,7 @@ internal partial class Module1
 
   [SecurityCritical]
   [DebuggerStepThrough]
-  internal static unsafe void aca(ci* r)
+  internal static unsafe void aca(LockRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -202,7 +202,7 @@ internal partial class Module1
   /// </summary>
   [DebuggerStepThrough]
   [SecuritySafeCritical]
-  internal static unsafe ci* acb(ci* r)
+  internal static unsafe LockRoot* acb(LockRoot* r)
   {
     IntPtr ptr = (IntPtr) GCHandle.Alloc((object) null);
     *(int*) r = (int) ptr.ToPointer();
@@ -216,7 +216,7 @@ internal partial class Module1
   }
 
   [SecuritySafeCritical]
-  internal static unsafe OnLoginRoomDelegate acg(ck* r)
+  internal static unsafe OnLoginRoomDelegate acg(LoginRoomDelegateRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -225,7 +225,7 @@ internal partial class Module1
 
   [DebuggerStepThrough]
   [SecurityCritical]
-  internal static unsafe void ach(ck* r)
+  internal static unsafe void ach(LoginRoomDelegateRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -234,7 +234,7 @@ internal partial class Module1
   }
 
   [SpecialName]
-  internal static unsafe ck* aci(ck* t, ck* r)
+  internal static unsafe LoginRoomDelegateRoot* aci(LoginRoomDelegateRoot* t, LoginRoomDelegateRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     IntPtr intPtr;
@@ -245,7 +245,7 @@ internal partial class Module1
   }
 
   [SecuritySafeCritical]
-  internal static unsafe IMirivanRoomCallback acj(cl* r)
+  internal static unsafe IMirivanRoomCallback acj(RoomCallbackRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -253,7 +253,7 @@ internal partial class Module1
   }
 
   [SecuritySafeCritical]
-  internal static unsafe IMirivanRoomCallback ack(cl* r)
+  internal static unsafe IMirivanRoomCallback ack(RoomCallbackRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -262,7 +262,7 @@ internal partial class Module1
 
   [SecurityCritical]
   [DebuggerStepThrough]
-  internal static unsafe cl* acl(cl* r, IMirivanRoomCallback t)
+  internal static unsafe RoomCallbackRoot* acl(RoomCallbackRoot* r, IMirivanRoomCallback t)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -272,7 +272,7 @@ internal partial class Module1
 
   [DebuggerStepThrough]
   [SecurityCritical]
-  internal static unsafe void acm(cl* r)
+  internal static unsafe void acm(RoomCallbackRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -311,7 +311,7 @@ internal partial class Module1
       std.dg* dgPtr = (std.dg*) ((byte*) _Rootnode + 16);
       // The value stored at offset 16 holds a managed handle 4 bytes in. It is released before its
       // 24-byte node is freed, or the handle would be lost.
-      Module1.FreeReliableMessageDelegate((bj*) ((byte*) dgPtr + 4));
+      Module1.FreeReliableMessageDelegate((ReliableMessageDelegateRoot*) ((byte*) dgPtr + 4));
       Module1.Deallocate((void*) _Rootnode, 1U, 24U);
       _Rootnode = cpPtr2;
       cpPtr1 = cpPtr2;
@@ -338,7 +338,7 @@ internal partial class Module1
       Module1.acv(r, *((std.cr**) crPtr1 + 2));
       std.cr* crPtr2 = *(std.cr**) crPtr1;
       std.dj* djPtr = (std.dj*) ((byte*) _Rootnode + 16);
-      Module1.FreeRelayDelegate((bm*) ((byte*) djPtr + 4));
+      Module1.FreeRelayDelegate((RelayDelegateRoot*) ((byte*) djPtr + 4));
       Module1.Deallocate((void*) _Rootnode, 1U, 24U);
       _Rootnode = crPtr2;
       crPtr1 = crPtr2;
@@ -361,7 +361,7 @@ internal partial class Module1
       Module1.acy(r, *((std.ct**) ctPtr1 + 2));
       std.ct* ctPtr2 = *(std.ct**) ctPtr1;
       std.dm* dmPtr = (std.dm*) ((byte*) _Rootnode + 16);
-      Module1.FreeBigRoomMessageDelegate((bo*) ((byte*) dmPtr + 4));
+      Module1.FreeBigRoomMessageDelegate((BigRoomMessageDelegateRoot*) ((byte*) dmPtr + 4));
       Module1.Deallocate((void*) _Rootnode, 1U, 24U);
       _Rootnode = ctPtr2;
       ctPtr1 = ctPtr2;
@@ -384,7 +384,7 @@ internal partial class Module1
       Module1.adb(r, *((std.cv**) cvPtr1 + 2));
       std.cv* cvPtr2 = *(std.cv**) cvPtr1;
       std.dq* dqPtr = (std.dq*) ((byte*) _Rootnode + 16);
-      Module1.FreeRoomMessageDelegate((bq*) ((byte*) dqPtr + 4));
+      Module1.FreeRoomMessageDelegate((RoomMessageDelegateRoot*) ((byte*) dqPtr + 4));
       Module1.Deallocate((void*) _Rootnode, 1U, 24U);
       _Rootnode = cvPtr2;
       cvPtr1 = cvPtr2;
@@ -407,7 +407,7 @@ internal partial class Module1
       Module1.adf(r, *((std.cz**) czPtr1 + 2));
       std.cz* czPtr2 = *(std.cz**) czPtr1;
       std.dt* dtPtr = (std.dt*) ((byte*) _Rootnode + 16);
-      Module1.ahu((bt*) ((byte*) dtPtr + 4));
+      Module1.ahu((InviteJoinLiveDelegateRoot*) ((byte*) dtPtr + 4));
       Module1.Deallocate((void*) _Rootnode, 1U, 24U);
       _Rootnode = czPtr2;
       czPtr1 = czPtr2;
@@ -430,7 +430,7 @@ internal partial class Module1
       Module1.adi(r, *((std.cx**) cxPtr1 + 2));
       std.cx* cxPtr2 = *(std.cx**) cxPtr1;
       std.dw* dwPtr = (std.dw*) ((byte*) _Rootnode + 16);
-      Module1.FreePreviewSnapshotDelegate((bv*) ((byte*) dwPtr + 4));
+      Module1.FreePreviewSnapshotDelegate((PreviewSnapshotDelegateRoot*) ((byte*) dwPtr + 4));
       Module1.Deallocate((void*) _Rootnode, 1U, 24U);
       _Rootnode = cxPtr2;
       cxPtr1 = cxPtr2;
@@ -465,7 +465,7 @@ internal partial class Module1
       Module1.ado(r, *((std.dd**) ddPtr1 + 2));
       std.dd* ddPtr2 = *(std.dd**) ddPtr1;
       std.ec* ecPtr = (std.ec*) ((byte*) _Rootnode + 16);
-      Module1.abw((ch*) ((byte*) ecPtr + 4));
+      Module1.abw((CustomCommandDelegateRoot*) ((byte*) ecPtr + 4));
       Module1.Deallocate((void*) _Rootnode, 1U, 24U);
       _Rootnode = ddPtr2;
       ddPtr1 = ddPtr2;
@@ -479,7 +479,7 @@ internal partial class Module1
   }
 
   [SecuritySafeCritical]
-  internal static unsafe OnLoginRoomDelegate ads(ck* r)
+  internal static unsafe OnLoginRoomDelegate ads(LoginRoomDelegateRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -612,7 +612,7 @@ internal partial class Module1
 
   [DebuggerStepThrough]
   [SecurityCritical]
-  internal static unsafe void ahu(bt* r)
+  internal static unsafe void ahu(InviteJoinLiveDelegateRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -627,55 +627,55 @@ internal partial class Module1
   internal static unsafe void air(std.bi* r, std.cp* _Newnode)
   {
     std.dg* dgPtr = (std.dg*) ((byte*) _Newnode + 16);
-    Module1.FreeReliableMessageDelegate((bj*) ((byte*) dgPtr + 4));
+    Module1.FreeReliableMessageDelegate((ReliableMessageDelegateRoot*) ((byte*) dgPtr + 4));
     Module1.Deallocate((void*) _Newnode, 1U, 24U);
   }
 
   internal static unsafe void ait(std.bl* r, std.cr* _Newnode)
   {
     std.dj* djPtr = (std.dj*) ((byte*) _Newnode + 16);
-    Module1.FreeRelayDelegate((bm*) ((byte*) djPtr + 4));
+    Module1.FreeRelayDelegate((RelayDelegateRoot*) ((byte*) djPtr + 4));
     Module1.Deallocate((void*) _Newnode, 1U, 24U);
   }
 
   internal static unsafe void aiv(std.bn* r, std.ct* _Newnode)
   {
     std.dm* dmPtr = (std.dm*) ((byte*) _Newnode + 16);
-    Module1.FreeBigRoomMessageDelegate((bo*) ((byte*) dmPtr + 4));
+    Module1.FreeBigRoomMessageDelegate((BigRoomMessageDelegateRoot*) ((byte*) dmPtr + 4));
     Module1.Deallocate((void*) _Newnode, 1U, 24U);
   }
 
   internal static unsafe void aix(std.bp* r, std.cv* _Newnode)
   {
     std.dq* dqPtr = (std.dq*) ((byte*) _Newnode + 16);
-    Module1.FreeRoomMessageDelegate((bq*) ((byte*) dqPtr + 4));
+    Module1.FreeRoomMessageDelegate((RoomMessageDelegateRoot*) ((byte*) dqPtr + 4));
     Module1.Deallocate((void*) _Newnode, 1U, 24U);
   }
 
   internal static unsafe void aiz(std.bs* r, std.cz* _Newnode)
   {
     std.dt* dtPtr = (std.dt*) ((byte*) _Newnode + 16);
-    Module1.ahu((bt*) ((byte*) dtPtr + 4));
+    Module1.ahu((InviteJoinLiveDelegateRoot*) ((byte*) dtPtr + 4));
     Module1.Deallocate((void*) _Newnode, 1U, 24U);
   }
 
   internal static unsafe void ajb(std.bu* r, std.cx* _Newnode)
   {
     std.dw* dwPtr = (std.dw*) ((byte*) _Newnode + 16);
-    Module1.FreePreviewSnapshotDelegate((bv*) ((byte*) dwPtr + 4));
+    Module1.FreePreviewSnapshotDelegate((PreviewSnapshotDelegateRoot*) ((byte*) dwPtr + 4));
     Module1.Deallocate((void*) _Newnode, 1U, 24U);
   }
 
   internal static unsafe void ajf(std.cg* r, std.dd* _Newnode)
   {
     std.ec* ecPtr = (std.ec*) ((byte*) _Newnode + 16);
-    Module1.abw((ch*) ((byte*) ecPtr + 4));
+    Module1.abw((CustomCommandDelegateRoot*) ((byte*) ecPtr + 4));
     Module1.Deallocate((void*) _Newnode, 1U, 24U);
   }
 
   [SecuritySafeCritical]
   [DebuggerStepThrough]
-  internal static unsafe bj* akj(bj* r)
+  internal static unsafe ReliableMessageDelegateRoot* akj(ReliableMessageDelegateRoot* r)
   {
     IntPtr ptr = (IntPtr) GCHandle.Alloc((object) null);
     *(int*) r = (int) ptr.ToPointer();
@@ -684,7 +684,7 @@ internal partial class Module1
 
   [SecuritySafeCritical]
   [DebuggerStepThrough]
-  internal static unsafe bm* akk(bm* r)
+  internal static unsafe RelayDelegateRoot* akk(RelayDelegateRoot* r)
   {
     IntPtr ptr = (IntPtr) GCHandle.Alloc((object) null);
     *(int*) r = (int) ptr.ToPointer();
@@ -693,7 +693,7 @@ internal partial class Module1
 
   [SecuritySafeCritical]
   [DebuggerStepThrough]
-  internal static unsafe bo* akl(bo* r)
+  internal static unsafe BigRoomMessageDelegateRoot* akl(BigRoomMessageDelegateRoot* r)
   {
     IntPtr ptr = (IntPtr) GCHandle.Alloc((object) null);
     *(int*) r = (int) ptr.ToPointer();
@@ -702,7 +702,7 @@ internal partial class Module1
 
   [DebuggerStepThrough]
   [SecuritySafeCritical]
-  internal static unsafe bq* akm(bq* r)
+  internal static unsafe RoomMessageDelegateRoot* akm(RoomMessageDelegateRoot* r)
   {
     IntPtr ptr = (IntPtr) GCHandle.Alloc((object) null);
     *(int*) r = (int) ptr.ToPointer();
@@ -711,7 +711,7 @@ internal partial class Module1
 
   [DebuggerStepThrough]
   [SecuritySafeCritical]
-  internal static unsafe bt* akn(bt* r)
+  internal static unsafe InviteJoinLiveDelegateRoot* akn(InviteJoinLiveDelegateRoot* r)
   {
     IntPtr ptr = (IntPtr) GCHandle.Alloc((object) null);
     *(int*) r = (int) ptr.ToPointer();
@@ -720,7 +720,7 @@ internal partial class Module1
 
   [SecuritySafeCritical]
   [DebuggerStepThrough]
-  internal static unsafe bv* ako(bv* r)
+  internal static unsafe PreviewSnapshotDelegateRoot* ako(PreviewSnapshotDelegateRoot* r)
   {
     IntPtr ptr = (IntPtr) GCHandle.Alloc((object) null);
     *(int*) r = (int) ptr.ToPointer();
@@ -729,7 +729,7 @@ internal partial class Module1
 
   [DebuggerStepThrough]
   [SecuritySafeCritical]
-  internal static unsafe ca* akp(ca* r)
+  internal static unsafe SnapshotDelegateRoot* akp(SnapshotDelegateRoot* r)
   {
     IntPtr ptr = (IntPtr) GCHandle.Alloc((object) null);
     *(int*) r = (int) ptr.ToPointer();
@@ -738,7 +738,7 @@ internal partial class Module1
 
   [SecuritySafeCritical]
   [DebuggerStepThrough]
-  internal static unsafe ch* abx(ch* r)
+  internal static unsafe CustomCommandDelegateRoot* abx(CustomCommandDelegateRoot* r)
   {
     IntPtr ptr = (IntPtr) GCHandle.Alloc((object) null);
     *(int*) r = (int) ptr.ToPointer();
@@ -747,7 +747,7 @@ internal partial class Module1
 
   [DebuggerStepThrough]
   [SecuritySafeCritical]
-  internal static unsafe ck* aci(ck* r)
+  internal static unsafe LoginRoomDelegateRoot* aci(LoginRoomDelegateRoot* r)
   {
     IntPtr ptr = (IntPtr) GCHandle.Alloc((object) null);
     *(int*) r = (int) ptr.ToPointer();
@@ -779,7 +779,7 @@ internal partial class Module1
   }
 
   [SecuritySafeCritical]
-  internal static unsafe IMirivanMediaSideCallback ald(ft* r)
+  internal static unsafe IMirivanMediaSideCallback ald(MediaSideCallbackRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -787,7 +787,7 @@ internal partial class Module1
   }
 
   [SecuritySafeCritical]
-  internal static unsafe IMirivanMediaSideCallback ale(ft* r)
+  internal static unsafe IMirivanMediaSideCallback ale(MediaSideCallbackRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -796,7 +796,7 @@ internal partial class Module1
 
   [SecurityCritical]
   [DebuggerStepThrough]
-  internal static unsafe ft* alf(ft* r, IMirivanMediaSideCallback t)
+  internal static unsafe MediaSideCallbackRoot* alf(MediaSideCallbackRoot* r, IMirivanMediaSideCallback t)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -806,7 +806,7 @@ internal partial class Module1
 
   [SecurityCritical]
   [DebuggerStepThrough]
-  internal static unsafe void alg(ft* r)
+  internal static unsafe void alg(MediaSideCallbackRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -848,7 +848,7 @@ internal partial class Module1
   /// </summary>
   internal static unsafe void alo(MirivanMixStreamCallback* r, MirivanMixStreamResult* result, sbyte* pszMixStreamID, int seq)
   {
-    fw* fwPtr1 = (fw*) ((byte*) r + 8);
+    MixStreamCallbackRoot* fwPtr1 = (MixStreamCallbackRoot*) ((byte*) r + 8);
     if (null != (object) Module1.alw(fwPtr1))
     {
       MirivanMixStreamInfo mirivanMixStreamInfo = new MirivanMixStreamInfo();
@@ -910,7 +910,7 @@ internal partial class Module1
       // The request sequence is passed back unchanged so the listener can match it with its
       // request.
       mirivanMixStreamInfo.requestSeq = seq;
-      fw* fwPtr2 = (fw*) ((byte*) r + 8);
+      MixStreamCallbackRoot* fwPtr2 = (MixStreamCallbackRoot*) ((byte*) r + 8);
       int intResult = *(int*) result;
       string mixStreamId = Module1.amb(pszMixStreamID);
       MirivanMixStreamInfo mixStreamInfo = mirivanMixStreamInfo;
@@ -925,7 +925,7 @@ internal partial class Module1
   /// </summary>
   internal static unsafe void alp(MirivanMixStreamCallback* r, SoundLevelInfo* volumeList, int listSize)
   {
-    fv* fvPtr = (fv*) ((byte*) r + 8);
+    SoundLevelCallbackRoot* fvPtr = (SoundLevelCallbackRoot*) ((byte*) r + 8);
     // With no listener set, nothing is allocated or read from volumeList.
     if (null == (object) Module1.als(fvPtr))
       return;
@@ -945,7 +945,7 @@ internal partial class Module1
   }
 
   [SecuritySafeCritical]
-  internal static unsafe IMirivanSoundLevelInMixedStream alr(fv* r)
+  internal static unsafe IMirivanSoundLevelInMixedStream alr(SoundLevelCallbackRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -953,7 +953,7 @@ internal partial class Module1
   }
 
   [SecuritySafeCritical]
-  internal static unsafe IMirivanSoundLevelInMixedStream als(fv* r)
+  internal static unsafe IMirivanSoundLevelInMixedStream als(SoundLevelCallbackRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -962,7 +962,7 @@ internal partial class Module1
 
   [DebuggerStepThrough]
   [SecurityCritical]
-  internal static unsafe fv* alt(fv* r, IMirivanSoundLevelInMixedStream t)
+  internal static unsafe SoundLevelCallbackRoot* alt(SoundLevelCallbackRoot* r, IMirivanSoundLevelInMixedStream t)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -972,7 +972,7 @@ internal partial class Module1
 
   [DebuggerStepThrough]
   [SecurityCritical]
-  internal static unsafe void alu(fv* r)
+  internal static unsafe void alu(SoundLevelCallbackRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;

@@ -121,7 +121,7 @@ internal partial class Module1
         return (Dictionary<object, Delegate>)((GCHandle)new IntPtr(*(int*)map)).Target;
     }
 
-    internal static unsafe void MapPut(void* map, ci* mutex, object key, Delegate value)
+    internal static unsafe void MapPut(void* map, LockRoot* mutex, object key, Delegate value)
     {
         using (new Mirivan.LiveRoom.Lock(aby(mutex)))
         {
@@ -132,7 +132,7 @@ internal partial class Module1
     /// <summary>
     /// Removes and returns the delegate stored under the key, or null.
     /// </summary>
-    internal static unsafe Delegate MapTake(void* map, ci* mutex, object key)
+    internal static unsafe Delegate MapTake(void* map, LockRoot* mutex, object key)
     {
         using (new Mirivan.LiveRoom.Lock(aby(mutex)))
         {
@@ -431,7 +431,7 @@ internal partial class Module1
     {
         *(int*)r = 0;
         MapInit((byte*)r + 4);
-        acb((ci*)((byte*)r + 12));
+        acb((LockRoot*)((byte*)r + 12));
         axp((MIRIVAN.LICENSE.IMirivanLicenseCallback*)r);
         return r;
     }
@@ -440,28 +440,28 @@ internal partial class Module1
     {
         axp(null);
         SlotFree((byte*)r + 4);
-        aca((ci*)((byte*)r + 12));
+        aca((LockRoot*)((byte*)r + 12));
     }
 
     internal static unsafe void AddLicenseRequest(Mirivan.License.MirivanLicenseCallback* r, int requestID, Mirivan.License.OnRequestLicenseDelegate d)
     {
-        MapPut((byte*)r + 4, (ci*)((byte*)r + 12), requestID, d);
+        MapPut((byte*)r + 4, (LockRoot*)((byte*)r + 12), requestID, d);
     }
 
     [SecuritySafeCritical]
-    internal static unsafe Mirivan.MixStream.IMirivanMixStreamCallback alv(fw* r)
+    internal static unsafe Mirivan.MixStream.IMirivanMixStreamCallback alv(MixStreamCallbackRoot* r)
     {
         return (Mirivan.MixStream.IMirivanMixStreamCallback)((GCHandle)new IntPtr(*(int*)r)).Target;
     }
 
     [SecuritySafeCritical]
-    internal static unsafe Mirivan.MixStream.IMirivanMixStreamCallback alw(fw* r)
+    internal static unsafe Mirivan.MixStream.IMirivanMixStreamCallback alw(MixStreamCallbackRoot* r)
     {
         return (Mirivan.MixStream.IMirivanMixStreamCallback)((GCHandle)new IntPtr(*(int*)r)).Target;
     }
 
     [SecurityCritical]
-    internal static unsafe fw* AssignMixStreamCallback(fw* r, Mirivan.MixStream.IMirivanMixStreamCallback t)
+    internal static unsafe MixStreamCallbackRoot* AssignMixStreamCallback(MixStreamCallbackRoot* r, Mirivan.MixStream.IMirivanMixStreamCallback t)
     {
         GCHandle handle = (GCHandle)new IntPtr(*(int*)r);
         handle.Target = t;

@@ -1,30 +1,30 @@
-internal struct d { }    // Mirivan.AudioAux.IMirivanAuxCallback
-internal struct s { }    // Mirivan.AudioCrypt.IMirivanAudioCryptCallback
-internal struct w { }    // Mirivan.AudioDevice.MirivanAudioDataImpletion
-internal struct x { }    // Mirivan.AudioPrep.IMirivanAudioPrepCallback
-internal struct bj { }   // OnReliableMessageDelegate
-internal struct bk { }   // IMirivanReliableMessageCallback
-internal struct bm { }   // OnRelayDelegate
-internal struct bo { }   // OnBigRoomMessageDelegate
-internal struct bq { }   // OnRoomMessageDelegate
-internal struct br { }   // IMirivanIMCallback
-internal struct bt { }   // OnInviteJoinLiveDelegate
-internal struct bv { }   // OnPreviewSnapshotDeleage
-internal struct bw { }   // IMirivanLivePublisherCallback
-internal struct bx { }   // IMirivanAudioRecordCallback
-internal struct ca { }   // OnSnapShotDeleage
-internal struct cb { }   // OnJoinLiveResultDelegate
-internal struct cc { }   // IMirivanLivePlayerCallback
-internal struct cd { }   // IMirivanLiveEventCallback
-internal struct ce { }   // IMirivanDeviceStateCallback
-internal struct cf { }   // IMirivanEngineCallback
-internal struct ch { }   // OnCustomCommandDelegate
-internal struct ci { }   // a lock object
-internal struct ck { }   // OnLoginRoomDelegate
-internal struct cl { }   // IMirivanRoomCallback
-internal struct ft { }   // Mirivan.MediaSide.IMirivanMediaSideCallback
-internal struct fv { }   // Mirivan.MixStream.IMirivanSoundLevelInMixedStream
-internal struct fw { }   // Mirivan.MixStream.IMirivanMixStreamCallback
+internal struct AuxCallbackRoot { }    // Mirivan.AudioAux.IMirivanAuxCallback
+internal struct CryptCallbackRoot { }    // Mirivan.AudioCrypt.IMirivanAudioCryptCallback
+internal struct AudioDataRoot { }    // Mirivan.AudioDevice.MirivanAudioDataImpletion
+internal struct PrepCallbackRoot { }    // Mirivan.AudioPrep.IMirivanAudioPrepCallback
+internal struct ReliableMessageDelegateRoot { }   // OnReliableMessageDelegate
+internal struct ReliableMessageCallbackRoot { }   // IMirivanReliableMessageCallback
+internal struct RelayDelegateRoot { }   // OnRelayDelegate
+internal struct BigRoomMessageDelegateRoot { }   // OnBigRoomMessageDelegate
+internal struct RoomMessageDelegateRoot { }   // OnRoomMessageDelegate
+internal struct IMCallbackRoot { }   // IMirivanIMCallback
+internal struct InviteJoinLiveDelegateRoot { }   // OnInviteJoinLiveDelegate
+internal struct PreviewSnapshotDelegateRoot { }   // OnPreviewSnapshotDeleage
+internal struct PublisherCallbackRoot { }   // IMirivanLivePublisherCallback
+internal struct AudioRecordCallbackRoot { }   // IMirivanAudioRecordCallback
+internal struct SnapshotDelegateRoot { }   // OnSnapShotDeleage
+internal struct JoinLiveResultDelegateRoot { }   // OnJoinLiveResultDelegate
+internal struct PlayerCallbackRoot { }   // IMirivanLivePlayerCallback
+internal struct LiveEventCallbackRoot { }   // IMirivanLiveEventCallback
+internal struct DeviceStateCallbackRoot { }   // IMirivanDeviceStateCallback
+internal struct EngineCallbackRoot { }   // IMirivanEngineCallback
+internal struct CustomCommandDelegateRoot { }   // OnCustomCommandDelegate
+internal struct LockRoot { }   // a lock object
+internal struct LoginRoomDelegateRoot { }   // OnLoginRoomDelegate
+internal struct RoomCallbackRoot { }   // IMirivanRoomCallback
+internal struct MediaSideCallbackRoot { }   // Mirivan.MediaSide.IMirivanMediaSideCallback
+internal struct SoundLevelCallbackRoot { }   // Mirivan.MixStream.IMirivanSoundLevelInMixedStream
+internal struct MixStreamCallbackRoot { }   // Mirivan.MixStream.IMirivanMixStreamCallback
 internal struct RenderCallbackRoot { } // Mirivan.VideoRender.IMirivanRenderCallback
 
 /// <summary> Opaque native play-extra-info object (mirivan_stream_extra_info_*). </summary>

@@ -11,7 +11,7 @@ namespace Mirivan.AudioAux
         void OnAuxCallback(ref AuxDataEx data);
     }
 
-    /// <summary> slot d at 4. </summary>
+    /// <summary> slot AuxCallbackRoot at 4. </summary>
     [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct MirivanAudioAuxCallback { }
 }
 
@@ -19,7 +19,7 @@ namespace Mirivan.AudioCrypt
 {
     public interface IMirivanAudioCryptCallback { }
 
-    /// <summary> slot s at 4. </summary>
+    /// <summary> slot CryptCallbackRoot at 4. </summary>
     [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct MirivanAudioCryptCallback { }
 }
 
@@ -44,7 +44,7 @@ namespace Mirivan.MediaSide
 {
     public interface IMirivanMediaSideCallback { }
 
-    /// <summary> slot ft at 4. </summary>
+    /// <summary> slot MediaSideCallbackRoot at 4. </summary>
     [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct MirivanMediaSideCallback { }
 }
 
@@ -60,7 +60,7 @@ namespace Mirivan.MixStream
         void OnSoundLevelInMixedPlayStream(MirivanMixSoundLevelInfo[] soundLevelList);
     }
 
-    /// <summary> two vptrs (mix stream at 0, sound level at 4), slot fw at 8, slot fv at 12. </summary>
+    /// <summary> two vptrs (mix stream at 0, sound level at 4), slot MixStreamCallbackRoot at 8, slot SoundLevelCallbackRoot at 12. </summary>
     [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct MirivanMixStreamCallback { }
 }
 
@@ -74,7 +74,7 @@ namespace Mirivan.License
 {
     public delegate void OnRequestLicenseDelegate(int errorCode, int requestID);
 
-    /// <summary> result map at 4, lock slot ci at 12. </summary>
+    /// <summary> result map at 4, lock slot LockRoot at 12. </summary>
     [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct MirivanLicenseCallback { }
 }
 

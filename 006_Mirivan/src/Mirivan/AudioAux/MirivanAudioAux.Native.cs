@@ -10,7 +10,7 @@ namespace Mirivan.AudioAux
             if (m_pCallback != null)
             {
                 Module1.ask(null);
-                Module1.AuxCallbackRootFree((d*)((byte*)m_pCallback + 4));
+                Module1.AuxCallbackRootFree((AuxCallbackRoot*)((byte*)m_pCallback + 4));
                 Module1.delete(m_pCallback, 8);
                 m_pCallback = null;
             }

@@ -60,7 +60,7 @@ namespace Mirivan.AudioAux
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool SetAuxCallback(IMirivanAuxCallback callback)
         {
-            Module1.AuxCallbackRootAssign((d*)((byte*)m_pCallback + 4), (IMirivanAuxCallback)(callback));
+            Module1.AuxCallbackRootAssign((AuxCallbackRoot*)((byte*)m_pCallback + 4), (IMirivanAuxCallback)(callback));
             return true;
         }
         #endregion

@@ -45,7 +45,7 @@ namespace Mirivan.AudioCrypt
         {
             // Construction must have produced a non-null block, because the callback is written
             // four bytes into it.
-            Module1.CryptCallbackRootAssign((s*)((byte*)m_pCallback + 4), (IMirivanAudioCryptCallback)(callback));
+            Module1.CryptCallbackRootAssign((CryptCallbackRoot*)((byte*)m_pCallback + 4), (IMirivanAudioCryptCallback)(callback));
         }
 
 

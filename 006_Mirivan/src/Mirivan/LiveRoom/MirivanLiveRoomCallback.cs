@@ -12,33 +12,33 @@ namespace Mirivan.LiveRoom
     [StructLayout(LayoutKind.Explicit, Size = 188)]
     internal struct MirivanLiveRoomCallback
     {
-        [FieldOffset(40)] public cl roomCallback;
+        [FieldOffset(40)] public RoomCallbackRoot roomCallback;
         [FieldOffset(44)] public std.cj loginMap;
-        [FieldOffset(52)] public ci loginCallback;
+        [FieldOffset(52)] public LockRoot loginCallback;
         [FieldOffset(56)] public std.cg commandMap;
-        [FieldOffset(64)] public ci commandCallback;
-        [FieldOffset(68)] public cd liveEventCallback;
-        [FieldOffset(72)] public ce avDeviceEventCallback;
-        [FieldOffset(76)] public cf avEngineCallback;
-        [FieldOffset(80)] public cc livePlayerCallback;
+        [FieldOffset(64)] public LockRoot commandCallback;
+        [FieldOffset(68)] public LiveEventCallbackRoot liveEventCallback;
+        [FieldOffset(72)] public DeviceStateCallbackRoot avDeviceEventCallback;
+        [FieldOffset(76)] public EngineCallbackRoot avEngineCallback;
+        [FieldOffset(80)] public PlayerCallbackRoot livePlayerCallback;
         [FieldOffset(84)] public int SeqOfJoinLive;
-        [FieldOffset(88)] public cb joinLiveCallback;
+        [FieldOffset(88)] public JoinLiveResultDelegateRoot joinLiveCallback;
         [FieldOffset(92)] public std.bz snapShotMap;
-        [FieldOffset(100)] public ci snapShotCallback;
-        [FieldOffset(104)] public bw livePublisherCallback;
-        [FieldOffset(108)] public bx audioRecordCallback;
+        [FieldOffset(100)] public LockRoot snapShotCallback;
+        [FieldOffset(104)] public PublisherCallbackRoot livePublisherCallback;
+        [FieldOffset(108)] public AudioRecordCallbackRoot audioRecordCallback;
         [FieldOffset(112)] public std.bu previewSnapShotMap;
-        [FieldOffset(120)] public ci previewSnapShotCallback;
+        [FieldOffset(120)] public LockRoot previewSnapShotCallback;
         [FieldOffset(124)] public std.bs inviteJoinLiveMap;
-        [FieldOffset(132)] public ci inviteJoinLiveCallback;
-        [FieldOffset(136)] public br iMCallback;
+        [FieldOffset(132)] public LockRoot inviteJoinLiveCallback;
+        [FieldOffset(136)] public IMCallbackRoot iMCallback;
         [FieldOffset(140)] public std.bp roomMessageMap;
         [FieldOffset(148)] public std.bn bigRoomMessageMap;
-        [FieldOffset(156)] public ci roomMessageCallback;
+        [FieldOffset(156)] public LockRoot roomMessageCallback;
         [FieldOffset(160)] public std.bl relayMap;
-        [FieldOffset(168)] public ci relayCallback;
-        [FieldOffset(172)] public bk reliableMessageCallback;
+        [FieldOffset(168)] public LockRoot relayCallback;
+        [FieldOffset(172)] public ReliableMessageCallbackRoot reliableMessageCallback;
         [FieldOffset(176)] public std.bi reliableMessageMap;
-        [FieldOffset(184)] public ci reliableCallback;
+        [FieldOffset(184)] public LockRoot reliableCallback;
     }
 }

@@ -17,7 +17,7 @@ namespace Mirivan.MediaSide
             if (m_pCallback != null)
             {
                 Module1.axe(null);
-                Module1.alg((ft*)((byte*)m_pCallback + 4));
+                Module1.alg((MediaSideCallbackRoot*)((byte*)m_pCallback + 4));
                 Module1.delete(m_pCallback, 8);
                 m_pCallback = null;
             }

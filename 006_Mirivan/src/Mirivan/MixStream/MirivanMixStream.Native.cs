@@ -82,7 +82,7 @@ namespace Mirivan.MixStream
             {
                 Module1.axj(null);
                 Module1.SlotFree((byte*)m_pCallback + 8);
-                Module1.alu((fv*)((byte*)m_pCallback + 12));
+                Module1.alu((SoundLevelCallbackRoot*)((byte*)m_pCallback + 12));
                 Module1.delete(m_pCallback);
                 m_pCallback = null;
             }

@@ -38,7 +38,7 @@ namespace Mirivan.MixStream
         {
             // Offset 8 must stay in step with the 16-byte layout allocated in the constructor.
             // This always returns true.
-            Module1.AssignMixStreamCallback((fw*)((byte*)m_pCallback + 8), callback);
+            Module1.AssignMixStreamCallback((MixStreamCallbackRoot*)((byte*)m_pCallback + 8), callback);
             return true;
         }
 
@@ -46,7 +46,7 @@ namespace Mirivan.MixStream
         public unsafe bool SetSoundLevelInMixedStreamCallback(IMirivanSoundLevelInMixedStream callback)
         {
             // Offset 12 is the last 4 bytes of the 16-byte block. This always returns true.
-            Module1.alt((fv*)((byte*)m_pCallback + 12), callback);
+            Module1.alt((SoundLevelCallbackRoot*)((byte*)m_pCallback + 12), callback);
             return true;
         }
 
