@@ -1,4 +1,4 @@
-/* Stands in for the native video SDK (MirivanSDK) that 006_Mirivan wraps. */
+/* Stands in for the native video SDK (MirivanSDK) that Mirivan wraps. */
 #define _GNU_SOURCE
 #include <dirent.h>
 #include <dlfcn.h>
@@ -19,7 +19,7 @@
  * process; devices, their volumes and the settings are shared. Answers come later, each from a
  * thread of its own, through the wrapper's forwarders in Module1. An engine thread gives blank
  * frames to the external renderer, pulls aux audio and watches the device lists.
- * Built by 006_Mirivan/Mirivan.csproj as libMirivanSDK.so beside Mirivan.dll (Linux, Mono only).
+ * Built by Mirivan/Mirivan.csproj as libMirivanSDK.so beside Mirivan.dll (Linux, Mono only).
  *
  * Exports: each entry point the wrapper calls by a long name has that name; the others keep the
  * wrapper's short extern names. The wrapper's structs use the SDK's 32-bit layouts; where they

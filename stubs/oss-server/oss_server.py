@@ -1,5 +1,5 @@
 #!/usr/bin/env python3
-"""Stands in for the STS token service and the object store of 003_CalvivelOSSProvider: one local HTTP server."""
+"""Stands in for the STS token service and the object store of Calvivel.OSS.Provider: one local HTTP server."""
 import argparse, base64, hashlib, hmac, json, os, secrets, time, uuid
 from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
 from urllib.parse import parse_qs, unquote, urlsplit
