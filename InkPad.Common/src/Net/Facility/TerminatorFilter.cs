@@ -10,9 +10,9 @@ namespace InkPad.Common.Net.Facility
         public byte[] Terminator { get; set; }
 
         /// <summary>
-        /// Default cap of 100 MB (104857600 bytes), the same value as StaticValue.MaxLength.
+        /// Default cap of 100 MB (104857600 bytes).
         /// </summary>
-        private int _MaxBufferSize = 104857600;
+        private int _MaxBufferSize = StaticValue.MaxLength;
 
         List<byte> _DataBuffer = null;
         private object _LockerReceive = new object();
