@@ -86,9 +86,9 @@ namespace ZenveDex.Views.Video
         private void OnViewLoaded(object sender, RoutedEventArgs e)
         {
             // The bitmap is the primary screen size in device-independent units at 96 DPI. Owner
-            // must be set and be a Visual, or the cast or render fails.
+            // must be set, or the render fails.
             RenderTargetBitmap bmp = new RenderTargetBitmap((int)SystemParameters.PrimaryScreenWidth, (int)SystemParameters.PrimaryScreenHeight, 96, 96, PixelFormats.Pbgra32);
-            bmp.Render((Visual)this._View.Owner);
+            bmp.Render(this._View.Owner);
 
             ImageBrush brush = new ImageBrush(bmp) { Stretch = Stretch.None };
             brush.Freeze();
