@@ -17,7 +17,7 @@
  * One session per application domain (SDK init, user, room, published and played streams,
  * preview, callbacks), as the SDK keeps one per process, so the clients of a room can meet in one
  * process; devices, their volumes and the settings are shared. Answers come later, each from a
- * thread of its own, through the wrapper's forwarders in Module1. An engine thread gives blank
+ * thread of its own, through the wrapper's forwarders in NativeMethods. An engine thread gives blank
  * frames to the external renderer, pulls aux audio and watches the device lists.
  * Built by Mirivan/Mirivan.csproj as libMirivanSDK.so beside Mirivan.dll (Linux, Mono only).
  *
@@ -91,7 +91,7 @@ static void *calling_domain(void)
 
 static __thread void *t_thread; /* the runtime's thread of an SDK thread that called back */
 
-/* Invokes the static Module1.<name> of the Mirivan assembly loaded in that domain; pointers go
+/* Invokes the static NativeMethods.<name> of the Mirivan assembly loaded in that domain; pointers go
  * in args as they are, ints and other values by address. Called on the SDK's own threads only,
  * which attach to the runtime on their first call and leave it when they end (leave_runtime). */
 static void forward(void *domain, const char *name, int nargs, void **args)
@@ -110,7 +110,7 @@ static void forward(void *domain, const char *name, int nargs, void **args)
     t_thread = attach(domain); /* an attached thread moves to the domain */
     void *assembly = assembly_open(domain, "Mirivan"); /* the one loaded in that domain */
     void *image = assembly ? assembly_image(assembly) : NULL;
-    void *klass = image ? class_from_name(image, "", "Module1") : NULL;
+    void *klass = image ? class_from_name(image, "", "NativeMethods") : NULL;
     void *method = klass ? method_from_name(klass, name, nargs) : NULL;
     if (method != NULL) {
         void *exception = NULL;
@@ -118,7 +118,7 @@ static void forward(void *domain, const char *name, int nargs, void **args)
         if (exception != NULL && print_exception != NULL)
             print_exception(exception);
     } else {
-        fprintf(stderr, "MirivanSDK stand-in: Module1.%s not found\n", name);
+        fprintf(stderr, "MirivanSDK stand-in: NativeMethods.%s not found\n", name);
     }
 }
 

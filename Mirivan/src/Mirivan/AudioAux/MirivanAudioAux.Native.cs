@@ -9,9 +9,9 @@ namespace Mirivan.AudioAux
         {
             if (m_pCallback != null)
             {
-                Module1.ask(null);
-                Module1.AuxCallbackRootFree((AuxCallbackRoot*)((byte*)m_pCallback + 4));
-                Module1.delete(m_pCallback, 8);
+                NativeMethods.ask(null);
+                NativeMethods.AuxCallbackRootFree((AuxCallbackRoot*)((byte*)m_pCallback + 4));
+                NativeMethods.delete(m_pCallback, 8);
                 m_pCallback = null;
             }
         }

@@ -17,17 +17,17 @@ namespace Mirivan.AudioAux
         public unsafe MirivanAudioAux()
         {
             m_pCallback = null;
-            MirivanAudioAuxCallback* typedptr = (MirivanAudioAuxCallback*)Module1.@new(8);
+            MirivanAudioAuxCallback* typedptr = (MirivanAudioAuxCallback*)NativeMethods.@new(8);
             try
             {
                 if (typedptr != null)
-                    m_pCallback = Module1.sp((MirivanAudioAuxCallback*)typedptr);
+                    m_pCallback = NativeMethods.sp((MirivanAudioAuxCallback*)typedptr);
                 else
                     m_pCallback = null;
             }
             catch
             {
-                Module1.delete(typedptr, 8);
+                NativeMethods.delete(typedptr, 8);
                 throw;
             }
         }
@@ -41,16 +41,16 @@ namespace Mirivan.AudioAux
         [return: MarshalAs(UnmanagedType.U1)]
         public bool EnableAux([MarshalAs(UnmanagedType.U1)] bool enable)
         {
-            return Module1.asl(enable);
+            return NativeMethods.asl(enable);
         }
         [return: MarshalAs(UnmanagedType.U1)]
         public bool MuteAux([MarshalAs(UnmanagedType.U1)] bool mute)
         {
-            return Module1.asi(mute);
+            return NativeMethods.asi(mute);
         }
         public void SetAuxVolume(int volume)
         {
-            Module1.asj(volume);
+            NativeMethods.asj(volume);
         }
 
         /// <summary>
@@ -60,7 +60,7 @@ namespace Mirivan.AudioAux
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool SetAuxCallback(IMirivanAuxCallback callback)
         {
-            Module1.AuxCallbackRootAssign((AuxCallbackRoot*)((byte*)m_pCallback + 4), (IMirivanAuxCallback)(callback));
+            NativeMethods.AuxCallbackRootAssign((AuxCallbackRoot*)((byte*)m_pCallback + 4), (IMirivanAuxCallback)(callback));
             return true;
         }
         #endregion

@@ -9,9 +9,9 @@ namespace Mirivan.AudioCrypt
         {
             if (m_pCallback != null)
             {
-                Module1.asn(null);
-                Module1.CryptCallbackRootFree((CryptCallbackRoot*)((byte*)m_pCallback + 4));
-                Module1.delete(m_pCallback, 8);
+                NativeMethods.asn(null);
+                NativeMethods.CryptCallbackRootFree((CryptCallbackRoot*)((byte*)m_pCallback + 4));
+                NativeMethods.delete(m_pCallback, 8);
                 m_pCallback = null;
             }
         }

@@ -18,17 +18,17 @@ namespace Mirivan.AudioCrypt
         public unsafe MirivanAudioCrypt()
         {
             m_pCallback = null;
-            MirivanAudioCryptCallback* typedptr = (MirivanAudioCryptCallback*)Module1.@new(8);
+            MirivanAudioCryptCallback* typedptr = (MirivanAudioCryptCallback*)NativeMethods.@new(8);
             try
             {
                 if (typedptr != null)
-                    m_pCallback = Module1.sz((MirivanAudioCryptCallback*)typedptr);
+                    m_pCallback = NativeMethods.sz((MirivanAudioCryptCallback*)typedptr);
                 else
                     m_pCallback = null;
             }
             catch
             {
-                Module1.delete(typedptr, 8);
+                NativeMethods.delete(typedptr, 8);
                 throw;
             }
         }
@@ -38,14 +38,14 @@ namespace Mirivan.AudioCrypt
 
         public void EnableAudioEncryptDecrypt([MarshalAs(UnmanagedType.U1)] bool enable)
         {
-            Module1.aso(enable);
+            NativeMethods.aso(enable);
         }
 
         public unsafe void SetAudioEncryptDecryptCallback(IMirivanAudioCryptCallback callback)
         {
             // Construction must have produced a non-null block, because the callback is written
             // four bytes into it.
-            Module1.CryptCallbackRootAssign((CryptCallbackRoot*)((byte*)m_pCallback + 4), (IMirivanAudioCryptCallback)(callback));
+            NativeMethods.CryptCallbackRootAssign((CryptCallbackRoot*)((byte*)m_pCallback + 4), (IMirivanAudioCryptCallback)(callback));
         }
 
 

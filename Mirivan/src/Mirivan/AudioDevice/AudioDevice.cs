@@ -70,7 +70,7 @@ namespace Mirivan.AudioDevice
         /// </summary>
         private unsafe AudioFrame* ConvertFromMirivanAudioFrame(AudioFrame* r, MirivanAudioFrame audio)
         {
-            Module1.AudioFrameInit((AudioFrame*)r);
+            NativeMethods.AudioFrameInit((AudioFrame*)r);
             *(int*)r = (int)audio.frameType;
             *(int*)((byte*)r + 4) = audio.samples;
             *(int*)((byte*)r + 8) = audio.bytesPerSample;

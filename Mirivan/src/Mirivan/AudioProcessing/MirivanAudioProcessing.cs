@@ -20,7 +20,7 @@ namespace Mirivan.AudioProcessing
         [return: MarshalAs(UnmanagedType.U1)]
         public static bool EnableVirtualStereo([MarshalAs(UnmanagedType.U1)] bool enable,int angle)
         {
-            return Module1.asr(enable, angle);
+            return NativeMethods.asr(enable, angle);
         }
 
         /// <summary>
@@ -30,7 +30,7 @@ namespace Mirivan.AudioProcessing
         [return: MarshalAs(UnmanagedType.U1)]
         public static bool EnableReverb([MarshalAs(UnmanagedType.U1)] bool enable, MirivanAudioReverbMode mode)
         {
-            return Module1.ass(enable, (MirivanAVAPIAudioReverbMode)mode);
+            return NativeMethods.ass(enable, (MirivanAVAPIAudioReverbMode)mode);
         }
 
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)

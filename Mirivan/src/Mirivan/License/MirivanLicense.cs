@@ -51,24 +51,24 @@ namespace Mirivan.License
             m_pLicenseMutex = new object();
             MirivanLicenseCallback* callback;
             // 16-byte native callback; the managed mutex root sits at offset 12.
-            MirivanLicenseCallback* memory = (MirivanLicenseCallback*)Module1.@new(16u);
+            MirivanLicenseCallback* memory = (MirivanLicenseCallback*)NativeMethods.@new(16u);
             bool constructed = false;
             try
             {
-                callback = memory != null ? Module1.ConstructLicenseCallback(memory) : null;
+                callback = memory != null ? NativeMethods.ConstructLicenseCallback(memory) : null;
                 constructed = true;
             }
             finally
             {
                 if (!constructed)
                 {
-                    Module1.delete(memory, 16u);
+                    NativeMethods.delete(memory, 16u);
                 }
             }
             m_pCallback = callback;
             // Binds the managed lock object into the root at offset 12. It needs the constructed
             // callback, so it comes after the try block.
-            Module1.abz((LockRoot*)((byte*)callback + 12), m_pLicenseMutex);
+            NativeMethods.abz((LockRoot*)((byte*)callback + 12), m_pLicenseMutex);
         }
 
         private unsafe void ReleaseCallback()
@@ -78,8 +78,8 @@ namespace Mirivan.License
             {
                 // Destruct before freeing the 16 bytes. Resetting to null makes a second call a
                 // no-op.
-                Module1.DestructLicenseCallback(callback);
-                Module1.delete(callback, 16u);
+                NativeMethods.DestructLicenseCallback(callback);
+                NativeMethods.delete(callback, 16u);
             }
             m_pCallback = null;
         }
@@ -87,8 +87,8 @@ namespace Mirivan.License
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool RequestLicense(string roomID, string userID, string tempToken, OnRequestLicenseDelegate @delegate)
         {
-            sbyte* optr = Module1.cstr_from_csstr(roomID);
-            int num = Module1.RequestLicense(optr, Module1.cstr_from_csstr(userID), Module1.cstr_from_csstr(tempToken));
+            sbyte* optr = NativeMethods.cstr_from_csstr(roomID);
+            int num = NativeMethods.RequestLicense(optr, NativeMethods.cstr_from_csstr(userID), NativeMethods.cstr_from_csstr(tempToken));
             // The native call returns a request id. Zero or negative means rejected, and the
             // delegate is then not stored.
             if (num <= 0)
@@ -96,7 +96,7 @@ namespace Mirivan.License
                 return false;
             }
             // The delegate is stored under the returned request id.
-            Module1.AddLicenseRequest(m_pCallback, num, @delegate);
+            NativeMethods.AddLicenseRequest(m_pCallback, num, @delegate);
             return true;
         }
 

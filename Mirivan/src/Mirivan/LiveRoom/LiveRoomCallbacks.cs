@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace Mirivan.LiveRoom
 {
-    // The shapes follow the forwarders in Module1 that call them.
+    // The shapes follow the forwarders in NativeMethods that call them.
 
     public interface IMirivanRoomCallback
     {

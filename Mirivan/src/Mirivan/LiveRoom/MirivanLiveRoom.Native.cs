@@ -17,7 +17,7 @@ namespace Mirivan.LiveRoom
                 RegisterCallbacks((byte*)m_pCallback);
                 fixed (byte* sign = appSign)
                 {
-                    return Module1.aue(appID, sign, appSign == null ? 0 : appSign.Length);
+                    return NativeMethods.aue(appID, sign, appSign == null ? 0 : appSign.Length);
                 }
             }
         }
@@ -30,12 +30,12 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                Module1.SetLoginCallback(m_pCallback, roomID, _delegate);
-                if (Module1.awr(Module1.cstr_from_csstr(roomID), (int)role, Module1.cstr_from_csstr(roomName)))
+                NativeMethods.SetLoginCallback(m_pCallback, roomID, _delegate);
+                if (NativeMethods.awr(NativeMethods.cstr_from_csstr(roomID), (int)role, NativeMethods.cstr_from_csstr(roomName)))
                 {
                     return true;
                 }
-                Module1.MapTake(&m_pCallback->loginMap, &m_pCallback->loginCallback, roomID);
+                NativeMethods.MapTake(&m_pCallback->loginMap, &m_pCallback->loginCallback, roomID);
                 return false;
             }
         }
@@ -45,8 +45,8 @@ namespace Mirivan.LiveRoom
             unsafe
             {
                 int count = 0;
-                MIRIVAN.AV.DeviceInfo* list = Module1.avr((MIRIVAN.AV.AudioDeviceType)deviceType, &count);
-                return Module1.ConvertDeviceList(list, count);
+                MIRIVAN.AV.DeviceInfo* list = NativeMethods.avr((MIRIVAN.AV.AudioDeviceType)deviceType, &count);
+                return NativeMethods.ConvertDeviceList(list, count);
             }
         }
 
@@ -55,8 +55,8 @@ namespace Mirivan.LiveRoom
             unsafe
             {
                 int count = 0;
-                MIRIVAN.AV.DeviceInfo* list = Module1.asy(&count);
-                return Module1.ConvertDeviceList(list, count);
+                MIRIVAN.AV.DeviceInfo* list = NativeMethods.asy(&count);
+                return NativeMethods.ConvertDeviceList(list, count);
             }
         }
 
@@ -65,7 +65,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                Module1.SetAudioRecordCallback(&m_pCallback->audioRecordCallback, callback);
+                NativeMethods.SetAudioRecordCallback(&m_pCallback->audioRecordCallback, callback);
             }
             return true;
         }
@@ -76,16 +76,16 @@ namespace Mirivan.LiveRoom
         /// </summary>
         private static unsafe void RegisterCallbacks(byte* block)
         {
-            Module1.awq((MIRIVAN.LIVEROOM.IRoomCallback*)block);
-            Module1.avl((MIRIVAN.AV.IMirivanLiveEventCallback*)SubObject(block, 4));
-            Module1.axc((MIRIVAN.AV.IMirivanDeviceStateCallback*)SubObject(block, 8));
-            Module1.aun((MIRIVAN.LIVEROOM.IAVEngineCallback*)SubObject(block, 12));
-            Module1.ave((MIRIVAN.LIVEROOM.ILivePlayerCallback*)SubObject(block, 16));
-            Module1.awm((MIRIVAN.LIVEROOM.ILivePublisherCallback*)SubObject(block, 20));
-            Module1.auo((MIRIVAN.AV.IMirivanAudioRecordCallback*)SubObject(block, 24));
-            Module1.awc((MIRIVAN.LIVEROOM.IIMCallback*)SubObject(block, 28));
-            Module1.avq((MIRIVAN.LIVEROOM.IRelayCallback*)SubObject(block, 32));
-            Module1.auf((MIRIVAN.LIVEROOM.IReliableMessageCallback*)SubObject(block, 36));
+            NativeMethods.awq((MIRIVAN.LIVEROOM.IRoomCallback*)block);
+            NativeMethods.avl((MIRIVAN.AV.IMirivanLiveEventCallback*)SubObject(block, 4));
+            NativeMethods.axc((MIRIVAN.AV.IMirivanDeviceStateCallback*)SubObject(block, 8));
+            NativeMethods.aun((MIRIVAN.LIVEROOM.IAVEngineCallback*)SubObject(block, 12));
+            NativeMethods.ave((MIRIVAN.LIVEROOM.ILivePlayerCallback*)SubObject(block, 16));
+            NativeMethods.awm((MIRIVAN.LIVEROOM.ILivePublisherCallback*)SubObject(block, 20));
+            NativeMethods.auo((MIRIVAN.AV.IMirivanAudioRecordCallback*)SubObject(block, 24));
+            NativeMethods.awc((MIRIVAN.LIVEROOM.IIMCallback*)SubObject(block, 28));
+            NativeMethods.avq((MIRIVAN.LIVEROOM.IRelayCallback*)SubObject(block, 32));
+            NativeMethods.auf((MIRIVAN.LIVEROOM.IReliableMessageCallback*)SubObject(block, 36));
         }
 
         private static unsafe byte* SubObject(byte* block, int offset)
@@ -103,8 +103,8 @@ namespace Mirivan.LiveRoom
                 if (m_pCallback != null)
                 {
                     RegisterCallbacks(null);
-                    Module1.DestructLiveRoomCallback(m_pCallback);
-                    Module1.delete(m_pCallback, 0xBC);
+                    NativeMethods.DestructLiveRoomCallback(m_pCallback);
+                    NativeMethods.delete(m_pCallback, 0xBC);
                     m_pCallback = null;
                 }
             }

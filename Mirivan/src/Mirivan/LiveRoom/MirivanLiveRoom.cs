@@ -26,12 +26,12 @@ namespace Mirivan.LiveRoom
 
         unsafe public static string Version()
         {
-            return Module1.amb(Module1.GetVersion());
+            return NativeMethods.amb(NativeMethods.GetVersion());
         }
 
         unsafe public static string Version2()
         {
-            return Module1.amb(Module1.GetVersion2());
+            return NativeMethods.amb(NativeMethods.GetVersion2());
         }
 
         /// <summary>
@@ -41,39 +41,39 @@ namespace Mirivan.LiveRoom
         [return: MarshalAs(UnmanagedType.I1)]
         unsafe public static bool SetLogDir(String logDir)
         {
-            return Module1.SetLogDir(Module1.cstr_from_csstr(logDir));
+            return NativeMethods.SetLogDir(NativeMethods.cstr_from_csstr(logDir));
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         unsafe public static bool SetLogDirAndSize(String logDir, ulong logFileSize)
         {
-            return Module1.SetLogDirAndSize(Module1.cstr_from_csstr(logDir), logFileSize);
+            return NativeMethods.SetLogDirAndSize(NativeMethods.cstr_from_csstr(logDir), logFileSize);
         }
 
         public static void UploadLog()
         {
-            Module1.UploadLog();
+            NativeMethods.UploadLog();
         }
 
         public static void SetVerbose([MarshalAs(UnmanagedType.I1)] bool verbose)
         {
-            Module1.SetVerbose(verbose);
+            NativeMethods.SetVerbose(verbose);
         }
 
         public static void SetUseTestEnv([MarshalAs(UnmanagedType.I1)]bool testEnv)
         {
-            Module1.SetUseTestEnv((bool)testEnv);
+            NativeMethods.SetUseTestEnv((bool)testEnv);
         }
 
         unsafe public static void SetPlatformInfo(String info)
         {
-            Module1.SetPlatformInfo(Module1.cstr_from_csstr(info));
+            NativeMethods.SetPlatformInfo(NativeMethods.cstr_from_csstr(info));
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public static bool SetBusinessType(int type)
         {
-            return Module1.SetBusinessType(type);
+            return NativeMethods.SetBusinessType(type);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
@@ -83,10 +83,10 @@ namespace Mirivan.LiveRoom
             {
                 // Both strings are converted before the single native call, which receives the ID
                 // first and the name second.
-                sbyte* _userid = Module1.cstr_from_csstr(userID);
-                sbyte* _username = Module1.cstr_from_csstr(userName);
+                sbyte* _userid = NativeMethods.cstr_from_csstr(userID);
+                sbyte* _username = NativeMethods.cstr_from_csstr(userName);
 
-                return Module1.SetUser(_userid, _username);
+                return NativeMethods.SetUser(_userid, _username);
             }
         }
 
@@ -94,7 +94,7 @@ namespace Mirivan.LiveRoom
         [return: MarshalAs(UnmanagedType.I1)]
         public bool UnInitSDK()
         {
-            return Module1.UnInitSDK();
+            return NativeMethods.UnInitSDK();
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
@@ -104,19 +104,19 @@ namespace Mirivan.LiveRoom
             {
                 // The interface is stored in the room slot inside the native callback block. This
                 // always reports true, because the native setter returns nothing that is checked.
-                Module1.acl(&m_pCallback->roomCallback, callback);
+                NativeMethods.acl(&m_pCallback->roomCallback, callback);
             }
             return true;
         }
 
         public void SetRoomConfig([MarshalAs(UnmanagedType.I1)] bool audienceCreateRoom, [MarshalAs(UnmanagedType.I1)] bool userStateUpdate)
         {
-            Module1.SetRoomConfig(audienceCreateRoom, userStateUpdate);
+            NativeMethods.SetRoomConfig(audienceCreateRoom, userStateUpdate);
         }
 
         unsafe public void SetCustomToken(String thirdPartyToken)
         {
-            Module1.SetCustomToken(Module1.cstr_from_csstr(thirdPartyToken));
+            NativeMethods.SetCustomToken(NativeMethods.cstr_from_csstr(thirdPartyToken));
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
@@ -132,10 +132,10 @@ namespace Mirivan.LiveRoom
             {
                 // The stored login callback is cleared before the native logout, so a login result
                 // that arrives afterwards is not passed to the delegate given to LoginRoom.
-                Module1.ClearLoginCallback(m_pCallback);
+                NativeMethods.ClearLoginCallback(m_pCallback);
             }
 
-            return Module1.LogoutRoom();
+            return NativeMethods.LogoutRoom();
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
@@ -146,7 +146,7 @@ namespace Mirivan.LiveRoom
             {
                 unsafe
                 {
-                    sbyte* _content_ptr = Module1.cstr_from_csstr(content);
+                    sbyte* _content_ptr = NativeMethods.cstr_from_csstr(content);
                     
                     int ret = -1;
                     if (memberList.Length > 0)
@@ -154,7 +154,7 @@ namespace Mirivan.LiveRoom
                         // The buffer holds one native MirivanUser per member. The native heap
                         // allocates it, and it is released by the Free call below on every path,
                         // including after a validation failure.
-                        sbyte* _member_list_content = (sbyte*)Module1.zenvetix_FallocatorPtrWrapper((uint)(memberList.Length * sizeof(MIRIVAN.ROOM.MirivanUser)));
+                        sbyte* _member_list_content = (sbyte*)NativeMethods.zenvetix_FallocatorPtrWrapper((uint)(memberList.Length * sizeof(MIRIVAN.ROOM.MirivanUser)));
                         MIRIVAN.ROOM.MirivanUser* _member_list_ptr = (MIRIVAN.ROOM.MirivanUser*)_member_list_content;
 
                         bool bBreak = false;
@@ -172,7 +172,7 @@ namespace Mirivan.LiveRoom
                             // The ID is copied to offset 0 of the current entry. For an ID of
                             // length 5, bytes 0 to 4 hold the characters and the rest of the 64
                             // bytes is zero-filled by the copy.
-                            Module1.strncpy((sbyte*)_member_list_ptr, Module1.cstr_from_csstr(user.userID), 64);
+                            NativeMethods.strncpy((sbyte*)_member_list_ptr, NativeMethods.cstr_from_csstr(user.userID), 64);
                             // The name follows the same 1 to 63 rule as the ID. It is checked only
                             // after the ID has already been copied into the buffer, which is
                             // harmless because the buffer is freed when the loop breaks.
@@ -183,7 +183,7 @@ namespace Mirivan.LiveRoom
                             }
 
                             // The name goes right after the 64-byte ID field of the same entry.
-                            Module1.strncpy((sbyte*)_member_list_ptr + 64, Module1.cstr_from_csstr(user.userName), 256);
+                            NativeMethods.strncpy((sbyte*)_member_list_ptr + 64, NativeMethods.cstr_from_csstr(user.userName), 256);
 
                             // The pointer advances by sizeof(MirivanUser) per member. Entry i
                             // therefore starts at i times that size from the base of the buffer,
@@ -198,20 +198,20 @@ namespace Mirivan.LiveRoom
                             // The base address and the member count are passed, not the advanced
                             // pointer. The return value is the sequence that identifies this
                             // command's result.
-                            ret = Module1.SendCustomCommand((MIRIVAN.ROOM.MirivanUser*)_member_list_content, (uint)memberList.Length, _content_ptr);
+                            ret = NativeMethods.SendCustomCommand((MIRIVAN.ROOM.MirivanUser*)_member_list_content, (uint)memberList.Length, _content_ptr);
                         }
                         else
                         {
                             ret = -1;
                         }
 
-                        Module1.Free(_member_list_content);
+                        NativeMethods.Free(_member_list_content);
                         // The result delegate is stored under the returned sequence only after a
                         // send that did not fail. A result is then matched to the call that
                         // produced it.
                         if (ret != -1)
                         {
-                            Module1.SetCustomCommandCallback(m_pCallback, ret, _delegate);
+                            NativeMethods.SetCustomCommandCallback(m_pCallback, ret, _delegate);
                             
                             return true;
                         }
@@ -229,7 +229,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                Module1.abg(&m_pCallback->liveEventCallback, callback);
+                NativeMethods.abg(&m_pCallback->liveEventCallback, callback);
             }
             return true;
         }
@@ -239,7 +239,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                Module1.abk(&m_pCallback->avDeviceEventCallback, callback);
+                NativeMethods.abk(&m_pCallback->avDeviceEventCallback, callback);
             }
             return true;
         }
@@ -249,7 +249,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                Module1.abo(&m_pCallback->avEngineCallback, callback);
+                NativeMethods.abo(&m_pCallback->avEngineCallback, callback);
             }
             return true;
         }
@@ -259,7 +259,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                return Module1.SetAudioDevice((MIRIVAN.AV.AudioDeviceType)deviceType, Module1.cstr_from_csstr(deviceId));
+                return NativeMethods.SetAudioDevice((MIRIVAN.AV.AudioDeviceType)deviceType, NativeMethods.cstr_from_csstr(deviceId));
             }
         }
 
@@ -268,7 +268,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                return Module1.SetVideoDevice(Module1.cstr_from_csstr(deviceId), (MIRIVAN.AV.PublishChannelIndex)index);
+                return NativeMethods.SetVideoDevice(NativeMethods.cstr_from_csstr(deviceId), (MIRIVAN.AV.PublishChannelIndex)index);
             }
         }
 
@@ -278,20 +278,20 @@ namespace Mirivan.LiveRoom
             unsafe
             {
                 // Overloads without a channel index always target PublishChannelIndex.Main.
-                return Module1.SetVideoDevice(Module1.cstr_from_csstr(deviceId), MIRIVAN.AV.PublishChannelIndex.Main);
+                return NativeMethods.SetVideoDevice(NativeMethods.cstr_from_csstr(deviceId), MIRIVAN.AV.PublishChannelIndex.Main);
             }
         }
 
         public void EnableMixSystemPlayout([MarshalAs(UnmanagedType.I1)] bool enable)
         {
-            Module1.EnableMixSystemPlayout(enable);
+            NativeMethods.EnableMixSystemPlayout(enable);
         }
 
         public int GetMicDeviceVolume(String deviceId)
         {
             unsafe
             {
-                return Module1.GetMicDeviceVolume(Module1.cstr_from_csstr(deviceId));
+                return NativeMethods.GetMicDeviceVolume(NativeMethods.cstr_from_csstr(deviceId));
             }
         }
 
@@ -299,7 +299,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                Module1.SetMicDeviceVolume(Module1.cstr_from_csstr(deviceId), volume);
+                NativeMethods.SetMicDeviceVolume(NativeMethods.cstr_from_csstr(deviceId), volume);
             }
         }
 
@@ -308,7 +308,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                return Module1.GetMicDeviceMute(Module1.cstr_from_csstr(deviceId));
+                return NativeMethods.GetMicDeviceMute(NativeMethods.cstr_from_csstr(deviceId));
             }
         }
 
@@ -316,7 +316,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                Module1.SetMicDeviceMute(Module1.cstr_from_csstr(deviceId), mute);
+                NativeMethods.SetMicDeviceMute(NativeMethods.cstr_from_csstr(deviceId), mute);
             }
         }
 
@@ -324,7 +324,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                return Module1.GetSpeakerDeviceVolume(Module1.cstr_from_csstr(deviceId));
+                return NativeMethods.GetSpeakerDeviceVolume(NativeMethods.cstr_from_csstr(deviceId));
             }
         }
 
@@ -332,7 +332,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                Module1.SetSpeakerDeviceVolume(Module1.cstr_from_csstr(deviceId), volume);
+                NativeMethods.SetSpeakerDeviceVolume(NativeMethods.cstr_from_csstr(deviceId), volume);
             }
         }
 
@@ -340,7 +340,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                return Module1.GetSpeakerSimpleVolume(Module1.cstr_from_csstr(deviceId));
+                return NativeMethods.GetSpeakerSimpleVolume(NativeMethods.cstr_from_csstr(deviceId));
             }
         }
 
@@ -348,7 +348,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                Module1.SetSpeakerSimpleVolume(Module1.cstr_from_csstr(deviceId), volume);
+                NativeMethods.SetSpeakerSimpleVolume(NativeMethods.cstr_from_csstr(deviceId), volume);
             }
         }
 
@@ -357,7 +357,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                return Module1.GetSpeakerDeviceMute(Module1.cstr_from_csstr(deviceId));
+                return NativeMethods.GetSpeakerDeviceMute(NativeMethods.cstr_from_csstr(deviceId));
             }
         }
 
@@ -365,7 +365,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                Module1.SetSpeakerDeviceMute(Module1.cstr_from_csstr(deviceId), mute);
+                NativeMethods.SetSpeakerDeviceMute(NativeMethods.cstr_from_csstr(deviceId), mute);
             }
         }
 
@@ -374,7 +374,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                return Module1.GetSpeakerSimpleMute(Module1.cstr_from_csstr(deviceId));
+                return NativeMethods.GetSpeakerSimpleMute(NativeMethods.cstr_from_csstr(deviceId));
             }
         }
 
@@ -382,7 +382,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                Module1.SetSpeakerSimpleMute(Module1.cstr_from_csstr(deviceId), mute);
+                NativeMethods.SetSpeakerSimpleMute(NativeMethods.cstr_from_csstr(deviceId), mute);
             }
         }
 
@@ -391,7 +391,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                return Module1.SetAudioVolumeNotify((MIRIVAN.AV.AudioDeviceType)deviceType, Module1.cstr_from_csstr(deviceId));
+                return NativeMethods.SetAudioVolumeNotify((MIRIVAN.AV.AudioDeviceType)deviceType, NativeMethods.cstr_from_csstr(deviceId));
             }
         }
 
@@ -400,7 +400,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                return Module1.StopAudioVolumeNotify((MIRIVAN.AV.AudioDeviceType)deviceType, Module1.cstr_from_csstr(deviceId));
+                return NativeMethods.StopAudioVolumeNotify((MIRIVAN.AV.AudioDeviceType)deviceType, NativeMethods.cstr_from_csstr(deviceId));
             }
         }
 
@@ -408,7 +408,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                Module1.SetConfig(Module1.cstr_from_csstr(config));
+                NativeMethods.SetConfig(NativeMethods.cstr_from_csstr(config));
             }
         }
         
@@ -417,7 +417,7 @@ namespace Mirivan.LiveRoom
         /// </summary>
         public static int GetMaxPlayChannelCount()
         {
-            return Module1.GetMaxPlayChannelCount();
+            return NativeMethods.GetMaxPlayChannelCount();
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
@@ -425,7 +425,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                Module1.SetPlayerCallback(&this.m_pCallback->livePlayerCallback, callback);
+                NativeMethods.SetPlayerCallback(&this.m_pCallback->livePlayerCallback, callback);
             }
             return true;
         }
@@ -437,7 +437,7 @@ namespace Mirivan.LiveRoom
             {
                 // A native extra-info object is always created, even when info is null. Playback
                 // then gets an empty object instead of a null pointer.
-                MirivanStreamExtraPlayInfo* _info = Module1.mirivan_stream_extra_info_create();
+                MirivanStreamExtraPlayInfo* _info = NativeMethods.mirivan_stream_extra_info_create();
                 // When info is given, rtmpUrls and flvUrls must be non-null arrays. Empty arrays
                 // add no URLs.
                 if (info != null)
@@ -446,23 +446,23 @@ namespace Mirivan.LiveRoom
                     // default params.
                     if (info.@params.Length != 0)
                     {
-                        Module1.mirivan_stream_extra_info_set_params(_info, Module1.cstr_from_csstr(info.@params));
+                        NativeMethods.mirivan_stream_extra_info_set_params(_info, NativeMethods.cstr_from_csstr(info.@params));
                     }
 
                     for (var i = 0; i < info.rtmpUrls.Length; ++i)
                     {
-                        Module1.mirivan_stream_extra_info_add_rtmp_url(_info, Module1.cstr_from_csstr(info.rtmpUrls[i]));
+                        NativeMethods.mirivan_stream_extra_info_add_rtmp_url(_info, NativeMethods.cstr_from_csstr(info.rtmpUrls[i]));
                     }
 
                     for (var j = 0; j < info.flvUrls.Length; ++j)
                     {
-                        Module1.mirivan_stream_extra_info_add_flv_url(_info, Module1.cstr_from_csstr(info.flvUrls[j]));
+                        NativeMethods.mirivan_stream_extra_info_add_flv_url(_info, NativeMethods.cstr_from_csstr(info.flvUrls[j]));
                     }
                 }
-                bool bReturn = Module1.StartPlayingStream(Module1.cstr_from_csstr(streamID), view.ToPointer(), _info);
+                bool bReturn = NativeMethods.StartPlayingStream(NativeMethods.cstr_from_csstr(streamID), view.ToPointer(), _info);
                 // The extra-info object is destroyed as soon as the start call returns, whatever
                 // that call returned. It exists only for the duration of the call.
-                Module1.mirivan_stream_extra_info_destroy(_info);
+                NativeMethods.mirivan_stream_extra_info_destroy(_info);
 
                 return bReturn;
             }
@@ -481,7 +481,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                return Module1.UpdatePlayView(view.ToPointer(), Module1.cstr_from_csstr(streamID));
+                return NativeMethods.UpdatePlayView(view.ToPointer(), NativeMethods.cstr_from_csstr(streamID));
             }
         }
 
@@ -490,7 +490,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                return Module1.StopPlayingStream(Module1.cstr_from_csstr(streamID));
+                return NativeMethods.StopPlayingStream(NativeMethods.cstr_from_csstr(streamID));
             }
         }
         
@@ -507,13 +507,13 @@ namespace Mirivan.LiveRoom
                 }
                 // A positive value is taken as a valid request sequence. Zero or a negative value
                 // means the request was not sent, and no callback is stored.
-                int seq = Module1.GetJoinLiveUserID();
+                int seq = NativeMethods.GetJoinLiveUserID();
                 if (seq > 0)
                 {
                     // The sequence is saved with the callback block before the delegate is set, so
                     // the join-live result can be matched to this request.
                     m_pCallback->SeqOfJoinLive = seq;
-                    Module1.SetJoinLiveResultDelegate(&m_pCallback->joinLiveCallback, _delegate);
+                    NativeMethods.SetJoinLiveResultDelegate(&m_pCallback->joinLiveCallback, _delegate);
 
                     return true;
                 }
@@ -528,19 +528,19 @@ namespace Mirivan.LiveRoom
             // This forwards to the native SetRespondJoinLiveReq, while RespondJoinLiveRequest
             // below forwards to the native RespondInviteJoinLiveRequest. The two public names do
             // not match the native calls they reach.
-            return Module1.SetRespondJoinLiveReq(seq, rspResult);
+            return NativeMethods.SetRespondJoinLiveReq(seq, rspResult);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool EnableSpeaker([MarshalAs(UnmanagedType.I1)] bool enable)
         {
-            return Module1.EnableSpeaker(enable);
+            return NativeMethods.EnableSpeaker(enable);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool SetBuiltInSpeakerOn([MarshalAs(UnmanagedType.I1)] bool on)
         {
-            return Module1.SetBuiltInSpeakerOn(on);
+            return NativeMethods.SetBuiltInSpeakerOn(on);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
@@ -548,7 +548,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                return Module1.SetPlayVolume(volume, Module1.cstr_from_csstr(streamID));
+                return NativeMethods.SetPlayVolume(volume, NativeMethods.cstr_from_csstr(streamID));
             }
         }
 
@@ -559,7 +559,7 @@ namespace Mirivan.LiveRoom
             {
                 // A null stream ID pointer is passed here instead of a converted string. This is
                 // what sets the volume without naming a stream.
-                return Module1.SetPlayVolume(volume, (sbyte*)IntPtr.Zero);
+                return NativeMethods.SetPlayVolume(volume, (sbyte*)IntPtr.Zero);
             }
         }
 
@@ -567,7 +567,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                return Module1.GetSoundLevel(Module1.cstr_from_csstr(streamID));
+                return NativeMethods.GetSoundLevel(NativeMethods.cstr_from_csstr(streamID));
             }
         }
 
@@ -576,7 +576,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                return Module1.SetViewMode((MIRIVAN.LIVEROOM.MirivanVideoViewMode)mode, Module1.cstr_from_csstr(streamID));
+                return NativeMethods.SetViewMode((MIRIVAN.LIVEROOM.MirivanVideoViewMode)mode, NativeMethods.cstr_from_csstr(streamID));
             }
         }
 
@@ -587,7 +587,7 @@ namespace Mirivan.LiveRoom
             {
                 // The native call returns an int, and only the value 1 maps to true. Every other
                 // value, including other positive ones, is reported as failure.
-                return (Module1.ActivateAudioPlayStream(Module1.cstr_from_csstr(streamID), active) == 1) ? true : false;
+                return (NativeMethods.ActivateAudioPlayStream(NativeMethods.cstr_from_csstr(streamID), active) == 1) ? true : false;
             }
         }
  
@@ -597,7 +597,7 @@ namespace Mirivan.LiveRoom
             unsafe
             {
                 // Only a native result of 1 counts as success, as with the audio variant.
-                return (Module1.ActivateVideoPlayStream(Module1.cstr_from_csstr(streamID), active, (MIRIVAN.AV.VideoStreamLayer)videoLayer) == 1) ? true : false;
+                return (NativeMethods.ActivateVideoPlayStream(NativeMethods.cstr_from_csstr(streamID), active, (MIRIVAN.AV.VideoStreamLayer)videoLayer) == 1) ? true : false;
             }
         }
 
@@ -607,14 +607,14 @@ namespace Mirivan.LiveRoom
             unsafe
             {
                 // Uses the Auto video layer when the caller names none.
-                return (Module1.ActivateVideoPlayStream(Module1.cstr_from_csstr(streamID), active, MIRIVAN.AV.VideoStreamLayer.Auto) == 1) ? true : false;
+                return (NativeMethods.ActivateVideoPlayStream(NativeMethods.cstr_from_csstr(streamID), active, MIRIVAN.AV.VideoStreamLayer.Auto) == 1) ? true : false;
             }
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool SetPlayQualityMonitorCycle(UInt32 timeInMS)
         {
-            return Module1.SetPlayQualityMonitorCycle(timeInMS);
+            return NativeMethods.SetPlayQualityMonitorCycle(timeInMS);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
@@ -627,7 +627,7 @@ namespace Mirivan.LiveRoom
 
             // A null config returns false before the native call. The mask is passed as an
             // unsigned 32-bit value.
-            return Module1.EnableSelectedAudioRecord((UInt32)config.mask, config.sampleRate, config.channels);
+            return NativeMethods.EnableSelectedAudioRecord((UInt32)config.mask, config.sampleRate, config.channels);
         }
         
         [return: MarshalAs(UnmanagedType.I1)]
@@ -635,7 +635,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                Module1.SetPublisherCallback(&m_pCallback->livePublisherCallback, callback);
+                NativeMethods.SetPublisherCallback(&m_pCallback->livePublisherCallback, callback);
             }
             return true;
         }
@@ -645,7 +645,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                return Module1.SetPreviewView(view.ToPointer(), (MIRIVAN.AV.PublishChannelIndex)index);
+                return NativeMethods.SetPreviewView(view.ToPointer(), (MIRIVAN.AV.PublishChannelIndex)index);
             }
         }
 
@@ -654,32 +654,32 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                return Module1.SetPreviewView(view.ToPointer(), MIRIVAN.AV.PublishChannelIndex.Main);
+                return NativeMethods.SetPreviewView(view.ToPointer(), MIRIVAN.AV.PublishChannelIndex.Main);
             }
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool StartPreview(PublishChannelIndex index)
         {
-            return Module1.StartPreview((MIRIVAN.AV.PublishChannelIndex)index);
+            return NativeMethods.StartPreview((MIRIVAN.AV.PublishChannelIndex)index);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool StartPreview()
         {
-            return Module1.StartPreview(MIRIVAN.AV.PublishChannelIndex.Main);
+            return NativeMethods.StartPreview(MIRIVAN.AV.PublishChannelIndex.Main);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool StopPreview(PublishChannelIndex index)
         {
-            return Module1.StopPreview((MIRIVAN.AV.PublishChannelIndex)index);
+            return NativeMethods.StopPreview((MIRIVAN.AV.PublishChannelIndex)index);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool StopPreview()
         {
-            return Module1.StopPreview(MIRIVAN.AV.PublishChannelIndex.Main);
+            return NativeMethods.StopPreview(MIRIVAN.AV.PublishChannelIndex.Main);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
@@ -687,7 +687,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                return Module1.SetPublishStreamExtraInfo(Module1.cstr_from_csstr(streamExtraInfo), (MIRIVAN.AV.PublishChannelIndex)index);
+                return NativeMethods.SetPublishStreamExtraInfo(NativeMethods.cstr_from_csstr(streamExtraInfo), (MIRIVAN.AV.PublishChannelIndex)index);
             }
         }
 
@@ -696,7 +696,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                return Module1.SetPublishStreamExtraInfo(Module1.cstr_from_csstr(streamExtraInfo), MIRIVAN.AV.PublishChannelIndex.Main);
+                return NativeMethods.SetPublishStreamExtraInfo(NativeMethods.cstr_from_csstr(streamExtraInfo), MIRIVAN.AV.PublishChannelIndex.Main);
             }
         }
 
@@ -704,7 +704,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                Module1.SetCustomPublishTarget(Module1.cstr_from_csstr(customPublishTarget), (MIRIVAN.AV.PublishChannelIndex)index);
+                NativeMethods.SetCustomPublishTarget(NativeMethods.cstr_from_csstr(customPublishTarget), (MIRIVAN.AV.PublishChannelIndex)index);
             }
         }
 
@@ -712,7 +712,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                Module1.SetCustomPublishTarget(Module1.cstr_from_csstr(customPublishTarget), MIRIVAN.AV.PublishChannelIndex.Main);
+                NativeMethods.SetCustomPublishTarget(NativeMethods.cstr_from_csstr(customPublishTarget), MIRIVAN.AV.PublishChannelIndex.Main);
             }
         }
 
@@ -720,7 +720,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                Module1.StartPublishing(Module1.cstr_from_csstr(title), Module1.cstr_from_csstr(streamID), (int)flag, Module1.cstr_from_csstr(_params), (MIRIVAN.AV.PublishChannelIndex)index);
+                NativeMethods.StartPublishing(NativeMethods.cstr_from_csstr(title), NativeMethods.cstr_from_csstr(streamID), (int)flag, NativeMethods.cstr_from_csstr(_params), (MIRIVAN.AV.PublishChannelIndex)index);
             }
         }
 
@@ -728,7 +728,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                Module1.StartPublishing(Module1.cstr_from_csstr(title), Module1.cstr_from_csstr(streamID), (int)flag, Module1.cstr_from_csstr(_params), MIRIVAN.AV.PublishChannelIndex.Main);
+                NativeMethods.StartPublishing(NativeMethods.cstr_from_csstr(title), NativeMethods.cstr_from_csstr(streamID), (int)flag, NativeMethods.cstr_from_csstr(_params), MIRIVAN.AV.PublishChannelIndex.Main);
             }
         }
 
@@ -736,7 +736,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                Module1.StopPublishing(0, null, (MIRIVAN.AV.PublishChannelIndex)index);
+                NativeMethods.StopPublishing(0, null, (MIRIVAN.AV.PublishChannelIndex)index);
             }
         }
 
@@ -744,7 +744,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                Module1.StopPublishing(0, null, MIRIVAN.AV.PublishChannelIndex.Main);
+                NativeMethods.StopPublishing(0, null, MIRIVAN.AV.PublishChannelIndex.Main);
             }
         }
 
@@ -753,7 +753,7 @@ namespace Mirivan.LiveRoom
         {
             // This forwards to the native RespondInviteJoinLiveRequest. See
             // RespondInviteJoinLiveRequest above for the other mapping.
-            return Module1.RespondInviteJoinLiveRequest(seq, result);
+            return NativeMethods.RespondInviteJoinLiveRequest(seq, result);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
@@ -768,13 +768,13 @@ namespace Mirivan.LiveRoom
 
             unsafe
             {
-                int seq = Module1.InviteJoinLive(Module1.cstr_from_csstr(userID));
+                int seq = NativeMethods.InviteJoinLive(NativeMethods.cstr_from_csstr(userID));
 
                 if (seq > 0)
                 {
                     // The result is keyed by the invite sequence, so several invites can be
                     // pending at once.
-                    Module1.SetInviteJoinLiveCallback(m_pCallback, seq, _delegate);
+                    NativeMethods.SetInviteJoinLiveCallback(m_pCallback, seq, _delegate);
 
                     return true;
                 }
@@ -788,7 +788,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                int seq = Module1.EndJoinLive(Module1.cstr_from_csstr(userID));
+                int seq = NativeMethods.EndJoinLive(NativeMethods.cstr_from_csstr(userID));
 
                 if (seq > 0)
                 {
@@ -798,7 +798,7 @@ namespace Mirivan.LiveRoom
                     {
                         // This reuses the custom-command callback slot, so the result arrives
                         // through the same path as SendCustomCommand.
-                        Module1.SetCustomCommandCallback(m_pCallback, seq, _delegate);
+                        NativeMethods.SetCustomCommandCallback(m_pCallback, seq, _delegate);
                     }
 
                     return true;
@@ -811,73 +811,73 @@ namespace Mirivan.LiveRoom
         [return: MarshalAs(UnmanagedType.I1)]
         public bool SetVideoBitrate(int bitrate, PublishChannelIndex index)
         {
-            return Module1.SetVideoBitrate(bitrate, (MIRIVAN.AV.PublishChannelIndex)index);
+            return NativeMethods.SetVideoBitrate(bitrate, (MIRIVAN.AV.PublishChannelIndex)index);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool SetVideoBitrate(int bitrate)
         {
-            return Module1.SetVideoBitrate(bitrate, MIRIVAN.AV.PublishChannelIndex.Main);
+            return NativeMethods.SetVideoBitrate(bitrate, MIRIVAN.AV.PublishChannelIndex.Main);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool SetVideoFPS(int fps, PublishChannelIndex index)
         {
-            return Module1.SetVideoFPS(fps, (MIRIVAN.AV.PublishChannelIndex)index);
+            return NativeMethods.SetVideoFPS(fps, (MIRIVAN.AV.PublishChannelIndex)index);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool SetVideoFPS(int fps)
         {
-            return Module1.SetVideoFPS(fps, MIRIVAN.AV.PublishChannelIndex.Main);
+            return NativeMethods.SetVideoFPS(fps, MIRIVAN.AV.PublishChannelIndex.Main);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool SetVideoEncodeResolution(int width, int height, PublishChannelIndex index)
         {
-            return Module1.SetVideoEncodeResolution(width, height, (MIRIVAN.AV.PublishChannelIndex)index);
+            return NativeMethods.SetVideoEncodeResolution(width, height, (MIRIVAN.AV.PublishChannelIndex)index);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool SetVideoEncodeResolution(int width, int height)
         {
-            return Module1.SetVideoEncodeResolution(width, height, MIRIVAN.AV.PublishChannelIndex.Main);
+            return NativeMethods.SetVideoEncodeResolution(width, height, MIRIVAN.AV.PublishChannelIndex.Main);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool SetVideoCaptureResolution(int width, int height, PublishChannelIndex index)
         {
-            return Module1.SetVideoCaptureResolution(width, height, (MIRIVAN.AV.PublishChannelIndex)index);
+            return NativeMethods.SetVideoCaptureResolution(width, height, (MIRIVAN.AV.PublishChannelIndex)index);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool SetVideoCaptureResolution(int width, int height)
         {
-            return Module1.SetVideoCaptureResolution(width, height, MIRIVAN.AV.PublishChannelIndex.Main);
+            return NativeMethods.SetVideoCaptureResolution(width, height, MIRIVAN.AV.PublishChannelIndex.Main);
         }
        
         [return: MarshalAs(UnmanagedType.I1)]
         public bool SetPreviewViewMode(MirivanVideoViewMode mode, PublishChannelIndex index)
         {
-            return Module1.SetPreviewViewMode((MIRIVAN.LIVEROOM.MirivanVideoViewMode)mode, (MIRIVAN.AV.PublishChannelIndex)index);
+            return NativeMethods.SetPreviewViewMode((MIRIVAN.LIVEROOM.MirivanVideoViewMode)mode, (MIRIVAN.AV.PublishChannelIndex)index);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool SetPreviewViewMode(MirivanVideoViewMode mode)
         {
-            return Module1.SetPreviewViewMode((MIRIVAN.LIVEROOM.MirivanVideoViewMode)mode, MIRIVAN.AV.PublishChannelIndex.Main);
+            return NativeMethods.SetPreviewViewMode((MIRIVAN.LIVEROOM.MirivanVideoViewMode)mode, MIRIVAN.AV.PublishChannelIndex.Main);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool EnableMic([MarshalAs(UnmanagedType.I1)] bool enable)
         {
-            return Module1.EnableMic(enable);
+            return NativeMethods.EnableMic(enable);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool SetAudioBitrate(int bitrate)
         {
-            return Module1.SetAudioBitrate(bitrate);
+            return NativeMethods.SetAudioBitrate(bitrate);
         }
 
         /// <summary>
@@ -886,31 +886,31 @@ namespace Mirivan.LiveRoom
         /// </summary>
         public static void SetAudioDeviceMode(MirivanAudioDeviceMode mode)
         {
-            Module1.SetAudioDeviceMode((MIRIVAN.AV.MirivanAVAPIAudioDeviceMode)mode);
+            NativeMethods.SetAudioDeviceMode((MIRIVAN.AV.MirivanAVAPIAudioDeviceMode)mode);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool EnableAGC([MarshalAs(UnmanagedType.I1)] bool enable)
         {
-            return Module1.EnableAGC(enable);
+            return NativeMethods.EnableAGC(enable);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool EnableAEC([MarshalAs(UnmanagedType.I1)] bool enable)
         {
-            return Module1.EnableAEC(enable);
+            return NativeMethods.EnableAEC(enable);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool EnableCamera([MarshalAs(UnmanagedType.I1)] bool enable, PublishChannelIndex index)
         {
-            return Module1.EnableCamera(enable, (MIRIVAN.AV.PublishChannelIndex)index);
+            return NativeMethods.EnableCamera(enable, (MIRIVAN.AV.PublishChannelIndex)index);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool EnableCamera([MarshalAs(UnmanagedType.I1)] bool enable)
         {
-            return Module1.EnableCamera(enable, MIRIVAN.AV.PublishChannelIndex.Main);
+            return NativeMethods.EnableCamera(enable, MIRIVAN.AV.PublishChannelIndex.Main);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
@@ -918,14 +918,14 @@ namespace Mirivan.LiveRoom
         {
             // The native snapshot is requested first. The delegate is stored only if the request
             // was accepted, so a rejected request leaves the existing callback slot untouched.
-            bool bRet = Module1.TakeSnapshotPreview((MIRIVAN.AV.PublishChannelIndex)index);
+            bool bRet = NativeMethods.TakeSnapshotPreview((MIRIVAN.AV.PublishChannelIndex)index);
             unsafe
             {
                 if (bRet)
                 {
                     // The snapshot result is keyed by the channel index, not by a sequence.
                     // Requests on different channels are told apart only by their index.
-                    Module1.SetTakePreviewSnapshotCallback(m_pCallback, (int)index, _delegate);
+                    NativeMethods.SetTakePreviewSnapshotCallback(m_pCallback, (int)index, _delegate);
                 }
             }
 
@@ -935,14 +935,14 @@ namespace Mirivan.LiveRoom
         [return: MarshalAs(UnmanagedType.I1)]
         public bool TakeSnapshotPreview(OnPreviewSnapshotDeleage _delegate)
         {
-            bool bRet = Module1.TakeSnapshotPreview(MIRIVAN.AV.PublishChannelIndex.Main);
+            bool bRet = NativeMethods.TakeSnapshotPreview(MIRIVAN.AV.PublishChannelIndex.Main);
             unsafe
             {
                 if (bRet)
                 {
                     // Keyed by the Main channel index so it matches the result of the Main-channel
                     // snapshot requested above.
-                    Module1.SetTakePreviewSnapshotCallback(m_pCallback, (Int32)MIRIVAN.AV.PublishChannelIndex.Main, _delegate);
+                    NativeMethods.SetTakePreviewSnapshotCallback(m_pCallback, (Int32)MIRIVAN.AV.PublishChannelIndex.Main, _delegate);
                 }
             }
 
@@ -952,24 +952,24 @@ namespace Mirivan.LiveRoom
         [return: MarshalAs(UnmanagedType.I1)]
         public bool EnableLoopback([MarshalAs(UnmanagedType.I1)] bool enable)
         {
-            return Module1.EnableLoopback(enable);
+            return NativeMethods.EnableLoopback(enable);
         }
 
         public void SetLoopbackVolume(int volume)
         {
-            Module1.SetLoopbackVolume(volume);
+            NativeMethods.SetLoopbackVolume(volume);
         }
 
         public float GetCaptureSoundLevel()
         {
-            return Module1.GetCaptureSoundLevel();
+            return NativeMethods.GetCaptureSoundLevel();
         }
         
         public void SetWaterMarkImagePath(String filePath, PublishChannelIndex index)
         {
             unsafe
             {
-                Module1.SetWaterMarkImagePath(Module1.cstr_from_csstr(filePath), (MIRIVAN.AV.PublishChannelIndex)index);
+                NativeMethods.SetWaterMarkImagePath(NativeMethods.cstr_from_csstr(filePath), (MIRIVAN.AV.PublishChannelIndex)index);
             }
         }
 
@@ -977,126 +977,126 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                Module1.SetWaterMarkImagePath(Module1.cstr_from_csstr(filePath), MIRIVAN.AV.PublishChannelIndex.Main);
+                NativeMethods.SetWaterMarkImagePath(NativeMethods.cstr_from_csstr(filePath), MIRIVAN.AV.PublishChannelIndex.Main);
             }
         }
 
         public void SetPublishWaterMarkRect(int left, int top, int right, int bottom, PublishChannelIndex index)
         {
-            Module1.SetPublishWaterMarkRect(left, top, right, bottom, (MIRIVAN.AV.PublishChannelIndex)index);
+            NativeMethods.SetPublishWaterMarkRect(left, top, right, bottom, (MIRIVAN.AV.PublishChannelIndex)index);
         }
 
         public void SetPublishWaterMarkRect(int left, int top, int right, int bottom)
         {
-            Module1.SetPublishWaterMarkRect(left, top, right, bottom, MIRIVAN.AV.PublishChannelIndex.Main);
+            NativeMethods.SetPublishWaterMarkRect(left, top, right, bottom, MIRIVAN.AV.PublishChannelIndex.Main);
         }
 
         public void SetPreviewWaterMarkRect(int left, int top, int right, int bottom, PublishChannelIndex index)
         {
-            Module1.SetPreviewWaterMarkRect(left, top, right, bottom, (MIRIVAN.AV.PublishChannelIndex)index);
+            NativeMethods.SetPreviewWaterMarkRect(left, top, right, bottom, (MIRIVAN.AV.PublishChannelIndex)index);
         }
 
         public void SetPreviewWaterMarkRect(int left, int top, int right, int bottom)
         {
-            Module1.SetPreviewWaterMarkRect(left, top, right, bottom, MIRIVAN.AV.PublishChannelIndex.Main);
+            NativeMethods.SetPreviewWaterMarkRect(left, top, right, bottom, MIRIVAN.AV.PublishChannelIndex.Main);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool SetVideoCodecId(MirivanVideoCodecAvc codecId, PublishChannelIndex index)
         {
-            return Module1.SetVideoCodecId((MIRIVAN.AV.MirivanVideoCodecAvc)codecId, (MIRIVAN.AV.PublishChannelIndex)index);
+            return NativeMethods.SetVideoCodecId((MIRIVAN.AV.MirivanVideoCodecAvc)codecId, (MIRIVAN.AV.PublishChannelIndex)index);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool SetVideoCodecId(MirivanVideoCodecAvc codecId)
         {
-            return Module1.SetVideoCodecId((MIRIVAN.AV.MirivanVideoCodecAvc)codecId, MIRIVAN.AV.PublishChannelIndex.Main);
+            return NativeMethods.SetVideoCodecId((MIRIVAN.AV.MirivanVideoCodecAvc)codecId, MIRIVAN.AV.PublishChannelIndex.Main);
         }
 
         public void SetVideoEncoderRateControlConfig(MirivanVideoEncoderRateControlStrategy strategy, int encoderCRF, PublishChannelIndex index)
         {
-            Module1.SetVideoEncoderRateControlConfig((MIRIVAN.AV.MirivanVideoEncoderRateControlStrategy)strategy, encoderCRF, (MIRIVAN.AV.PublishChannelIndex)index);
+            NativeMethods.SetVideoEncoderRateControlConfig((MIRIVAN.AV.MirivanVideoEncoderRateControlStrategy)strategy, encoderCRF, (MIRIVAN.AV.PublishChannelIndex)index);
         }
 
         public void SetVideoEncoderRateControlConfig(MirivanVideoEncoderRateControlStrategy strategy, int encoderCRF)
         {
-            Module1.SetVideoEncoderRateControlConfig((MIRIVAN.AV.MirivanVideoEncoderRateControlStrategy)strategy, encoderCRF, MIRIVAN.AV.PublishChannelIndex.Main);
+            NativeMethods.SetVideoEncoderRateControlConfig((MIRIVAN.AV.MirivanVideoEncoderRateControlStrategy)strategy, encoderCRF, MIRIVAN.AV.PublishChannelIndex.Main);
         }
 
         public void EnableCheckPoc([MarshalAs(UnmanagedType.I1)] bool enable)
         {
-            Module1.EnableCheckPoc(enable);
+            NativeMethods.EnableCheckPoc(enable);
         }
 
         public void SetCapturePipelineScaleMode(MirivanCapturePipelineScaleMode mode)
         {
-            Module1.SetCapturePipelineScaleMode((MIRIVAN.AV.MirivanCapturePipelineScaleMode)mode);
+            NativeMethods.SetCapturePipelineScaleMode((MIRIVAN.AV.MirivanCapturePipelineScaleMode)mode);
         }
 
         public void SetLatencyMode(MirivanLatencyMode mode)
         {
-            Module1.SetLatencyMode((MIRIVAN.AV.MirivanAVAPILatencyMode)mode);
+            NativeMethods.SetLatencyMode((MIRIVAN.AV.MirivanAVAPILatencyMode)mode);
         }
 
         public void SetAudioChannelCount(int count)
         {
-            Module1.SetAudioChannelCount(count);
+            NativeMethods.SetAudioChannelCount(count);
         }
 
         public void EnableDTX([MarshalAs(UnmanagedType.I1)] bool enable)
         {
-            Module1.EnableDTX(enable);
+            NativeMethods.EnableDTX(enable);
         }
 
         public void EnableVAD([MarshalAs(UnmanagedType.I1)] bool enable)
         {
-            Module1.EnableVAD(enable);
+            NativeMethods.EnableVAD(enable);
         }
 
         public void EnableTrafficControl(int properties, [MarshalAs(UnmanagedType.I1)] bool enable)
         {
-            Module1.EnableTrafficControl(properties, enable);
+            NativeMethods.EnableTrafficControl(properties, enable);
         }
 
         public void SetMinVideoBitrateForTrafficControl(int bitrate, MirivanTrafficControlMinVideoBitrateMode mode)
         {
-            Module1.SetMinVideoBitrateForTrafficControl(bitrate, (MIRIVAN.AV.MirivanTrafficControlMinVideoBitrateMode)mode);
+            NativeMethods.SetMinVideoBitrateForTrafficControl(bitrate, (MIRIVAN.AV.MirivanTrafficControlMinVideoBitrateMode)mode);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool EnableNoiseSuppress([MarshalAs(UnmanagedType.I1)] bool enable)
         {
-            return Module1.EnableNoiseSuppress(enable);
+            return NativeMethods.EnableNoiseSuppress(enable);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool EnableAudioCaptureStereo(int captureType)
         {
-            return Module1.EnableAudioCaptureStereo(captureType);
+            return NativeMethods.EnableAudioCaptureStereo(captureType);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool EnablePreviewMirror([MarshalAs(UnmanagedType.I1)] bool enable, PublishChannelIndex index)
         {
-            return Module1.EnablePreviewMirror(enable, (MIRIVAN.AV.PublishChannelIndex)index);
+            return NativeMethods.EnablePreviewMirror(enable, (MIRIVAN.AV.PublishChannelIndex)index);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool EnablePreviewMirror([MarshalAs(UnmanagedType.I1)] bool enable)
         {
-            return Module1.EnablePreviewMirror(enable, MIRIVAN.AV.PublishChannelIndex.Main);
+            return NativeMethods.EnablePreviewMirror(enable, MIRIVAN.AV.PublishChannelIndex.Main);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool SetVideoMirrorMode(MirivanVideoMirrorMode mode, PublishChannelIndex index)
         {
-            return Module1.SetVideoMirrorMode((MIRIVAN.AV.MirivanVideoMirrorMode)mode, (MIRIVAN.AV.PublishChannelIndex)index);
+            return NativeMethods.SetVideoMirrorMode((MIRIVAN.AV.MirivanVideoMirrorMode)mode, (MIRIVAN.AV.PublishChannelIndex)index);
         }
 
         [return: MarshalAs(UnmanagedType.I1)]
         public bool SetVideoMirrorMode(MirivanVideoMirrorMode mode)
         {
-            return Module1.SetVideoMirrorMode((MIRIVAN.AV.MirivanVideoMirrorMode)mode, MIRIVAN.AV.PublishChannelIndex.Main);
+            return NativeMethods.SetVideoMirrorMode((MIRIVAN.AV.MirivanVideoMirrorMode)mode, MIRIVAN.AV.PublishChannelIndex.Main);
         }
 
         // for message
@@ -1107,7 +1107,7 @@ namespace Mirivan.LiveRoom
             {
                 // Stores the IM interface in its slot inside the callback block and always returns
                 // true.
-                Module1.SetIMCallback(&m_pCallback->iMCallback, callback);
+                NativeMethods.SetIMCallback(&m_pCallback->iMCallback, callback);
             }
             return true;
         }
@@ -1117,12 +1117,12 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                int ret = Module1.SendRoomMessage((MIRIVAN.ROOM.MirivanMessageType)type, (MIRIVAN.ROOM.MirivanMessageCategory)category, (MIRIVAN.ROOM.MirivanMessagePriority)priority, Module1.cstr_from_csstr(content));
+                int ret = NativeMethods.SendRoomMessage((MIRIVAN.ROOM.MirivanMessageType)type, (MIRIVAN.ROOM.MirivanMessageCategory)category, (MIRIVAN.ROOM.MirivanMessagePriority)priority, NativeMethods.cstr_from_csstr(content));
                 // A positive return is the message sequence used to key the result delegate. Zero
                 // or a negative value returns false and stores nothing.
                 if (ret > 0)
                 {
-                    Module1.setRoomMessageCallback(m_pCallback, ret, _delegate);
+                    NativeMethods.setRoomMessageCallback(m_pCallback, ret, _delegate);
 
                     return true;
                 }
@@ -1136,11 +1136,11 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                int ret = Module1.SendBigRoomMessage((MIRIVAN.ROOM.MirivanMessageType)type, (MIRIVAN.ROOM.MirivanMessageCategory)category, Module1.cstr_from_csstr(content));
+                int ret = NativeMethods.SendBigRoomMessage((MIRIVAN.ROOM.MirivanMessageType)type, (MIRIVAN.ROOM.MirivanMessageCategory)category, NativeMethods.cstr_from_csstr(content));
                 // Same rule as room messages: only a positive sequence registers the delegate.
                 if (ret > 0)
                 {
-                    Module1.SetBigRoomMessageCallback(m_pCallback, ret, _delegate);
+                    NativeMethods.SetBigRoomMessageCallback(m_pCallback, ret, _delegate);
 
                     return true;
                 }
@@ -1154,12 +1154,12 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                int ret = Module1.SendRelayData((MIRIVAN.ROOM.MirivanRelayType)type, Module1.cstr_from_csstr(data));
+                int ret = NativeMethods.SendRelayData((MIRIVAN.ROOM.MirivanRelayType)type, NativeMethods.cstr_from_csstr(data));
                 // The relay result delegate is stored under the positive sequence. Any other
                 // return leaves no callback behind.
                 if (ret > 0)
                 {
-                    Module1.SetRelayCallback(m_pCallback, ret, _delegate);
+                    NativeMethods.SetRelayCallback(m_pCallback, ret, _delegate);
 
                     return true;
                 }
@@ -1173,12 +1173,12 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                int ret = Module1.SendReliableMessage(Module1.cstr_from_csstr(content), Module1.cstr_from_csstr(type), lastMsgSeq);
+                int ret = NativeMethods.SendReliableMessage(NativeMethods.cstr_from_csstr(content), NativeMethods.cstr_from_csstr(type), lastMsgSeq);
                 // Only a positive sequence registers the reliable-message delegate. lastMsgSeq is
                 // passed through unchanged.
                 if (ret > 0)
                 {
-                    Module1.SetReliableMessageCallback(m_pCallback, ret, _delegate);
+                    NativeMethods.SetReliableMessageCallback(m_pCallback, ret, _delegate);
 
                     return true;
                 }
@@ -1195,7 +1195,7 @@ namespace Mirivan.LiveRoom
                 // This overload takes an interface and fills the reliable-message slot. The Send
                 // path fills per-sequence delegates through the overload of the same name that
                 // takes m_pCallback.
-                Module1.SetReliableMessageCallback(&m_pCallback->reliableMessageCallback, callback);
+                NativeMethods.SetReliableMessageCallback(&m_pCallback->reliableMessageCallback, callback);
             }
             return true;
         }
@@ -1207,7 +1207,7 @@ namespace Mirivan.LiveRoom
                 // The native memory for the callback block is allocated first and then constructed
                 // in place. The size given here must stay equal to the size passed to
                 // delete in the finally block.
-                MirivanLiveRoomCallback* pMemory = (MirivanLiveRoomCallback*)(Module1.@new(0xBC));
+                MirivanLiveRoomCallback* pMemory = (MirivanLiveRoomCallback*)(NativeMethods.@new(0xBC));
                 bool bConstructed = false;
                 // If in-place construction throws, bConstructed stays false and the raw allocation
                 // is released, so a failed constructor frees it.
@@ -1215,28 +1215,28 @@ namespace Mirivan.LiveRoom
                 {
                     // A failed allocation leaves m_pCallback as a null pointer instead of
                     // constructing into it.
-                    m_pCallback = pMemory != null ? Module1.zenvetix_Nnew(pMemory) : (MirivanLiveRoomCallback*)0;
+                    m_pCallback = pMemory != null ? NativeMethods.zenvetix_Nnew(pMemory) : (MirivanLiveRoomCallback*)0;
                     bConstructed = true;
                 }
                 finally
                 {
                     if (!bConstructed)
                     {
-                        Module1.delete(pMemory, 0xBC);
+                        NativeMethods.delete(pMemory, 0xBC);
                     }
                 }
 
                 // Each result callback slot gets its own lock object. Field initializers run
                 // before this constructor body, so all of these objects already exist when they
                 // are passed in.
-                Module1.abz(&m_pCallback->loginCallback, m_pLoginMutex);
-                Module1.abz(&m_pCallback->commandCallback, m_pCustomCommandMutex);
-                Module1.abz(&m_pCallback->snapShotCallback, m_pSnapShotMutex);
-                Module1.abz(&m_pCallback->inviteJoinLiveCallback, m_pInviteJoinLiveMutex);
-                Module1.abz(&m_pCallback->previewSnapShotCallback, m_pSnapShotPreviewMutex);
-                Module1.abz(&m_pCallback->roomMessageCallback, m_pRoomMessageMutex);
-                Module1.abz(&m_pCallback->relayCallback, m_pRelayMutex);
-                Module1.abz(&m_pCallback->reliableCallback, m_pReliableMutex);
+                NativeMethods.abz(&m_pCallback->loginCallback, m_pLoginMutex);
+                NativeMethods.abz(&m_pCallback->commandCallback, m_pCustomCommandMutex);
+                NativeMethods.abz(&m_pCallback->snapShotCallback, m_pSnapShotMutex);
+                NativeMethods.abz(&m_pCallback->inviteJoinLiveCallback, m_pInviteJoinLiveMutex);
+                NativeMethods.abz(&m_pCallback->previewSnapShotCallback, m_pSnapShotPreviewMutex);
+                NativeMethods.abz(&m_pCallback->roomMessageCallback, m_pRoomMessageMutex);
+                NativeMethods.abz(&m_pCallback->relayCallback, m_pRelayMutex);
+                NativeMethods.abz(&m_pCallback->reliableCallback, m_pReliableMutex);
             }
         }
 

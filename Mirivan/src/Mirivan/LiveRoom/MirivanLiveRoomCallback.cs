@@ -6,7 +6,7 @@ namespace Mirivan.LiveRoom
     /// The native callback block of one MirivanLiveRoom (188 bytes, 32-bit layout). Bytes 0-39
     /// are the ten interface sub-objects the SDK is given (0 room, 4 live event, 8 device state,
     /// 12 engine, 16 player, 20 publisher, 24 audio record, 28 IM, 32 relay, 36 reliable
-    /// message); each forwarder in Module1 gets its sub-object and adds its own offset. The
+    /// message); each forwarder in NativeMethods gets its sub-object and adds its own offset. The
     /// rest are GCHandle slots and result maps (a GCHandle to a dictionary in 8 bytes).
     /// </summary>
     [StructLayout(LayoutKind.Explicit, Size = 188)]

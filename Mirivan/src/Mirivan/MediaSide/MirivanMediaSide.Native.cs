@@ -8,7 +8,7 @@ namespace Mirivan.MediaSide
         {
             fixed (byte* bytes = data)
             {
-                Module1.axg(bytes, data == null ? 0 : data.Length, packet, (MIRIVAN.AV.PublishChannelIndex)index);
+                NativeMethods.axg(bytes, data == null ? 0 : data.Length, packet, (MIRIVAN.AV.PublishChannelIndex)index);
             }
         }
 
@@ -16,9 +16,9 @@ namespace Mirivan.MediaSide
         {
             if (m_pCallback != null)
             {
-                Module1.axe(null);
-                Module1.alg((MediaSideCallbackRoot*)((byte*)m_pCallback + 4));
-                Module1.delete(m_pCallback, 8);
+                NativeMethods.axe(null);
+                NativeMethods.alg((MediaSideCallbackRoot*)((byte*)m_pCallback + 4));
+                NativeMethods.delete(m_pCallback, 8);
                 m_pCallback = null;
             }
         }

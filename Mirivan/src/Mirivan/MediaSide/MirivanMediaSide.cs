@@ -17,12 +17,12 @@ namespace Mirivan.MediaSide
             m_pCallback = null;
             // 8-byte raw native block, constructed in place below; the callback root sits at byte
             // offset 4 in it.
-            MirivanMediaSideCallback* memory = (MirivanMediaSideCallback*)Module1.@new(8u);
+            MirivanMediaSideCallback* memory = (MirivanMediaSideCallback*)NativeMethods.@new(8u);
             bool constructed = false;
             MirivanMediaSideCallback* callback;
             try
             {
-                callback = memory != null ? Module1.ConstructMediaSideCallback(memory) : null;
+                callback = memory != null ? NativeMethods.ConstructMediaSideCallback(memory) : null;
                 constructed = true;
             }
             finally
@@ -31,7 +31,7 @@ namespace Mirivan.MediaSide
                 // here; on success ownership passes to m_pCallback.
                 if (!constructed)
                 {
-                    Module1.delete(memory);
+                    NativeMethods.delete(memory);
                 }
             }
             m_pCallback = callback;
@@ -39,7 +39,7 @@ namespace Mirivan.MediaSide
 
         public void SetMediaSideFlags([MarshalAs(UnmanagedType.U1)] bool start, [MarshalAs(UnmanagedType.U1)] bool onlyAudioPublish, int mediaInfoType, int seiSendType, Mirivan.LiveRoom.PublishChannelIndex index)
         {
-            Module1.SetMediaSideFlags(start, onlyAudioPublish, mediaInfoType, seiSendType, (MIRIVAN.AV.PublishChannelIndex)index);
+            NativeMethods.SetMediaSideFlags(start, onlyAudioPublish, mediaInfoType, seiSendType, (MIRIVAN.AV.PublishChannelIndex)index);
         }
 
         /// <summary>
@@ -47,7 +47,7 @@ namespace Mirivan.MediaSide
         /// </summary>
         public void SetMediaSideFlags([MarshalAs(UnmanagedType.U1)] bool start, [MarshalAs(UnmanagedType.U1)] bool onlyAudioPublish)
         {
-            Module1.SetMediaSideFlags(start, onlyAudioPublish, 0, 0, MIRIVAN.AV.PublishChannelIndex.PUBLISH_CHN_MAIN);
+            NativeMethods.SetMediaSideFlags(start, onlyAudioPublish, 0, 0, MIRIVAN.AV.PublishChannelIndex.PUBLISH_CHN_MAIN);
         }
 
         public void SendMediaSideInfo(byte[] data, [MarshalAs(UnmanagedType.U1)] bool packet)
@@ -60,7 +60,7 @@ namespace Mirivan.MediaSide
         {
             // Offset 4 must match the 8-byte layout built in the constructor. This always returns
             // true.
-            Module1.alf((MediaSideCallbackRoot*)((byte*)m_pCallback + 4), callback);
+            NativeMethods.alf((MediaSideCallbackRoot*)((byte*)m_pCallback + 4), callback);
             return true;
         }
 

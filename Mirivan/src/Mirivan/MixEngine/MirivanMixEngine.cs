@@ -19,7 +19,7 @@ namespace Mirivan.MixEngine
         public static bool EnableMixEnginePlayout([MarshalAs(UnmanagedType.U1)] bool enable)
         {
             // Native status 0 means success; any other code becomes false.
-            return Module1.EnableMixEnginePlayout(enable) == 0;
+            return NativeMethods.EnableMixEnginePlayout(enable) == 0;
         }
 
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)

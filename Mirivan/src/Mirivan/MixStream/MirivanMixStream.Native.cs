@@ -8,14 +8,14 @@ namespace Mirivan.MixStream
         /// <summary>
         /// Asks the SDK to mix the input streams into config.outputStream. The result arrives at
         /// IMirivanMixStreamCallback.OnMixStreamConfigUpdated with seq as its requestSeq.
-        /// The native config (576 bytes, see Module1.alh) keeps its lists in four-byte pointers,
+        /// The native config (576 bytes, see NativeMethods.alh) keeps its lists in four-byte pointers,
         /// as the SDK's 32-bit layout has them; the SDK's allocator (@new) gives addresses that fit.
         /// </summary>
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool MixStream(MirivanCompleteMixStreamConfig config, int seq)
         {
             MIRIVAN.AV.MirivanCompleteMixStreamConfig native;
-            byte* p = (byte*)Module1.alh(&native);
+            byte* p = (byte*)NativeMethods.alh(&native);
             CopyText(p, config.outputStream, 512);
             p[512] = (byte)(config.outputIsUrl ? 1 : 0);
             *(int*)(p + 516) = config.outputFps;
@@ -26,7 +26,7 @@ namespace Mirivan.MixStream
             *(int*)(p + 536) = config.outputAudioConfig;
             // Each input: streamID char[512], soundLevelID, then top, left, bottom, right.
             int inputCount = config.inputStreamList == null ? 0 : config.inputStreamList.Length;
-            byte* inputs = inputCount == 0 ? null : (byte*)Module1.@new((uint)(inputCount * 532));
+            byte* inputs = inputCount == 0 ? null : (byte*)NativeMethods.@new((uint)(inputCount * 532));
             for (int i = 0; i < inputCount; i++)
             {
                 MirivanMixStreamConfig input = config.inputStreamList[i];
@@ -41,7 +41,7 @@ namespace Mirivan.MixStream
             *(int*)(p + 540) = (int)inputs;
             *(int*)(p + 544) = inputCount;
             int userDataLength = config.userData == null ? 0 : config.userData.Length;
-            byte* userData = userDataLength == 0 ? null : (byte*)Module1.@new((uint)userDataLength);
+            byte* userData = userDataLength == 0 ? null : (byte*)NativeMethods.@new((uint)userDataLength);
             if (userData != null)
             {
                 Marshal.Copy(config.userData, 0, (System.IntPtr)userData, userDataLength);
@@ -50,18 +50,18 @@ namespace Mirivan.MixStream
             *(int*)(p + 552) = userDataLength;
             *(int*)(p + 556) = config.channels;
             *(int*)(p + 560) = config.outputBackgroundColor;
-            byte* image = config.outputBackgroundImage == null ? null : (byte*)Module1.@new((uint)Encoding.UTF8.GetByteCount(config.outputBackgroundImage) + 1U);
+            byte* image = config.outputBackgroundImage == null ? null : (byte*)NativeMethods.@new((uint)Encoding.UTF8.GetByteCount(config.outputBackgroundImage) + 1U);
             if (image != null)
             {
                 CopyText(image, config.outputBackgroundImage, Encoding.UTF8.GetByteCount(config.outputBackgroundImage) + 1);
             }
             *(int*)(p + 564) = (int)image;
             p[568] = (byte)(config.withSoundLevelInfo ? 1 : 0);
-            bool result = Module1.axi(&native, seq);
+            bool result = NativeMethods.axi(&native, seq);
             // The SDK copies the config during the call.
-            if (inputs != null) Module1.delete(inputs);
-            if (userData != null) Module1.delete(userData);
-            if (image != null) Module1.delete(image);
+            if (inputs != null) NativeMethods.delete(inputs);
+            if (userData != null) NativeMethods.delete(userData);
+            if (image != null) NativeMethods.delete(image);
             return result;
         }
 
@@ -80,10 +80,10 @@ namespace Mirivan.MixStream
         {
             if (m_pCallback != null)
             {
-                Module1.axj(null);
-                Module1.SlotFree((byte*)m_pCallback + 8);
-                Module1.alu((SoundLevelCallbackRoot*)((byte*)m_pCallback + 12));
-                Module1.delete(m_pCallback);
+                NativeMethods.axj(null);
+                NativeMethods.SlotFree((byte*)m_pCallback + 8);
+                NativeMethods.alu((SoundLevelCallbackRoot*)((byte*)m_pCallback + 12));
+                NativeMethods.delete(m_pCallback);
                 m_pCallback = null;
             }
         }

@@ -13,12 +13,12 @@ namespace Mirivan.MixStream
             m_pCallback = null;
             // 16-byte native block with two callback roots: mixed-stream events at offset 8 and
             // sound levels at offset 12.
-            MirivanMixStreamCallback* memory = (MirivanMixStreamCallback*)Module1.@new(16u);
+            MirivanMixStreamCallback* memory = (MirivanMixStreamCallback*)NativeMethods.@new(16u);
             bool constructed = false;
             MirivanMixStreamCallback* callback;
             try
             {
-                callback = memory != null ? Module1.ConstructMixStreamCallback(memory) : null;
+                callback = memory != null ? NativeMethods.ConstructMixStreamCallback(memory) : null;
                 constructed = true;
             }
             finally
@@ -27,7 +27,7 @@ namespace Mirivan.MixStream
                 // not leak.
                 if (!constructed)
                 {
-                    Module1.delete(memory);
+                    NativeMethods.delete(memory);
                 }
             }
             m_pCallback = callback;
@@ -38,7 +38,7 @@ namespace Mirivan.MixStream
         {
             // Offset 8 must stay in step with the 16-byte layout allocated in the constructor.
             // This always returns true.
-            Module1.AssignMixStreamCallback((MixStreamCallbackRoot*)((byte*)m_pCallback + 8), callback);
+            NativeMethods.AssignMixStreamCallback((MixStreamCallbackRoot*)((byte*)m_pCallback + 8), callback);
             return true;
         }
 
@@ -46,7 +46,7 @@ namespace Mirivan.MixStream
         public unsafe bool SetSoundLevelInMixedStreamCallback(IMirivanSoundLevelInMixedStream callback)
         {
             // Offset 12 is the last 4 bytes of the 16-byte block. This always returns true.
-            Module1.alt((SoundLevelCallbackRoot*)((byte*)m_pCallback + 12), callback);
+            NativeMethods.alt((SoundLevelCallbackRoot*)((byte*)m_pCallback + 12), callback);
             return true;
         }
 

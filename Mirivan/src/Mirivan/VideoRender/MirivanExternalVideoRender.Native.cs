@@ -6,9 +6,9 @@ namespace Mirivan.VideoRender
         {
             if (m_pCallback != null)
             {
-                Module1.axm(null);
-                Module1.SlotFree((byte*)m_pCallback + 4);
-                Module1.delete(m_pCallback, 8);
+                NativeMethods.axm(null);
+                NativeMethods.SlotFree((byte*)m_pCallback + 4);
+                NativeMethods.delete(m_pCallback, 8);
                 m_pCallback = null;
             }
         }

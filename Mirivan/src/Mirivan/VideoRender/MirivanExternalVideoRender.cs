@@ -13,12 +13,12 @@ namespace Mirivan.VideoRender
         {
             m_pCallback = null;
             // 8-byte raw native block; the render callback root sits at byte offset 4.
-            MirivanVideoRenderCallback* memory = (MirivanVideoRenderCallback*)Module1.@new(8u);
+            MirivanVideoRenderCallback* memory = (MirivanVideoRenderCallback*)NativeMethods.@new(8u);
             bool constructed = false;
             MirivanVideoRenderCallback* callback;
             try
             {
-                callback = memory != null ? Module1.ConstructVideoRenderCallback(memory) : null;
+                callback = memory != null ? NativeMethods.ConstructVideoRenderCallback(memory) : null;
                 constructed = true;
             }
             finally
@@ -27,7 +27,7 @@ namespace Mirivan.VideoRender
                 {
                     // Sized delete with the same 8 bytes as the allocation; runs only when the
                     // in-place constructor threw.
-                    Module1.delete(memory, 8u);
+                    NativeMethods.delete(memory, 8u);
                 }
             }
             m_pCallback = callback;
@@ -37,7 +37,7 @@ namespace Mirivan.VideoRender
         public unsafe bool SetExternalVideoRenderCallback(IMirivanRenderCallback callback)
         {
             // Offset 4 must match the 8-byte block from the constructor. This always returns true.
-            Module1.AssignRenderCallback((RenderCallbackRoot*)((byte*)m_pCallback + 4), callback);
+            NativeMethods.AssignRenderCallback((RenderCallbackRoot*)((byte*)m_pCallback + 4), callback);
             return true;
         }
 
@@ -46,7 +46,7 @@ namespace Mirivan.VideoRender
         {
             // The wrapper enum is cast straight to the native one, so both must keep the same
             // numeric values.
-            return Module1.EnableExternalRender(enable, (MIRIVAN.AV.VideoExternalRenderType)type);
+            return NativeMethods.EnableExternalRender(enable, (MIRIVAN.AV.VideoExternalRenderType)type);
         }
 
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)

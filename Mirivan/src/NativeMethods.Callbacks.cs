@@ -5,7 +5,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Security;
 
-internal partial class Module1
+internal partial class NativeMethods
 {
 
 	[DllImport("MirivanSDK", EntryPoint = "mirivan_delete_sized", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
@@ -408,7 +408,7 @@ internal partial class Module1
 		// Dividing by _Sz assumes _Sz is nonzero.
 		if (uint.MaxValue / _Sz < _Count)
 		{
-			Module1.asw();
+			NativeMethods.asw();
 		}
 		void* result;
 		uint num = _Count * _Sz;
@@ -423,12 +423,12 @@ internal partial class Module1
 			uint num2 = num + 35U;
 			if (num2 <= num)
 			{
-				Module1.asw();
+				NativeMethods.asw();
 			}
-			void* num3 = Module1.@new(num2);
+			void* num3 = NativeMethods.@new(num2);
 			if (num3 == null)
 			{
-				Module1._invalid_parameter_noinfo_noreturn();
+				NativeMethods._invalid_parameter_noinfo_noreturn();
 			}
 			// Round up to the next 32-byte boundary inside the block. The 35 spare bytes leave
 			// room for a 4-byte back pointer below the result plus up to 31 bytes of padding.
@@ -439,10 +439,10 @@ internal partial class Module1
 		}
 		else
 		{
-			result = Module1.@new(num);
+			result = NativeMethods.@new(num);
 			if (result == null)
 			{
-				Module1._invalid_parameter_noinfo_noreturn();
+				NativeMethods._invalid_parameter_noinfo_noreturn();
 			}
 		}
 		return result;
@@ -456,7 +456,7 @@ internal partial class Module1
 	{
 		if (_Count > uint.MaxValue / _Sz)
 		{
-			Module1._invalid_parameter_noinfo_noreturn();
+			NativeMethods._invalid_parameter_noinfo_noreturn();
 		}
 		// The 4096-byte threshold and the count and size must match the Allocate call exactly.
 		// Otherwise an aligned pointer reaches delete directly, or a plain pointer is treated as
@@ -465,7 +465,7 @@ internal partial class Module1
 		{
 			if (((uint)_Ptr & 31) != 0)
 			{
-				Module1._invalid_parameter_noinfo_noreturn();
+				NativeMethods._invalid_parameter_noinfo_noreturn();
 			}
 			// Reads the raw block address that Allocate stored just below the aligned pointer. The
 			// checks that follow require it to sit between 4 and 35 bytes before _Ptr, which is
@@ -473,20 +473,20 @@ internal partial class Module1
 			uint num = (uint)(*(int*)((byte*)_Ptr - 4));
 			if (num >= (uint)_Ptr)
 			{
-				Module1._invalid_parameter_noinfo_noreturn();
+				NativeMethods._invalid_parameter_noinfo_noreturn();
 			}
 			uint num2 = (uint)_Ptr - num;
 			if (4U > num2)
 			{
-				Module1._invalid_parameter_noinfo_noreturn();
+				NativeMethods._invalid_parameter_noinfo_noreturn();
 			}
 			if (num2 > 35U)
 			{
-				Module1._invalid_parameter_noinfo_noreturn();
+				NativeMethods._invalid_parameter_noinfo_noreturn();
 			}
 			_Ptr = (void*)num;
 		}
-		Module1.delete(_Ptr);
+		NativeMethods.delete(_Ptr);
 	}
 
 	/// <summary>

@@ -3,7 +3,7 @@ using System.Runtime.CompilerServices;
 using System.Security;
 using MIRIVAN.AV;
 
-unsafe partial class Module1
+unsafe partial class NativeMethods
 {
     /// <summary>
     /// Each bool here and below is marshalled as UnmanagedType.U1, a single byte matching a native

@@ -11,7 +11,7 @@ using IMirivanLiveEventCallback = Mirivan.LiveRoom.IMirivanLiveEventCallback;
 using IMirivanDeviceStateCallback = Mirivan.LiveRoom.IMirivanDeviceStateCallback;
 using MirivanCompleteMixStreamConfig = MIRIVAN.AV.MirivanCompleteMixStreamConfig;
 
-internal partial class Module1
+internal partial class NativeMethods
 {
   [DebuggerStepThrough]
   [SecurityCritical]
@@ -289,7 +289,7 @@ internal partial class Module1
   /// </summary>
   internal static unsafe void acq(std.dh* r)
   {
-    Module1.Deallocate((void*) *(int*) r, 1U, 24U);
+    NativeMethods.Deallocate((void*) *(int*) r, 1U, 24U);
   }
 
   /// <summary>
@@ -304,15 +304,15 @@ internal partial class Module1
       return;
     do
     {
-      Module1.acs(r, *((std.cp**) cpPtr1 + 2));
+      NativeMethods.acs(r, *((std.cp**) cpPtr1 + 2));
       // The left child must be read before the node is freed below, because the node's memory is
       // gone after the free.
       std.cp* cpPtr2 = *(std.cp**) cpPtr1;
       std.dg* dgPtr = (std.dg*) ((byte*) _Rootnode + 16);
       // The value stored at offset 16 holds a managed handle 4 bytes in. It is released before its
       // 24-byte node is freed, or the handle would be lost.
-      Module1.FreeReliableMessageDelegate((ReliableMessageDelegateRoot*) ((byte*) dgPtr + 4));
-      Module1.Deallocate((void*) _Rootnode, 1U, 24U);
+      NativeMethods.FreeReliableMessageDelegate((ReliableMessageDelegateRoot*) ((byte*) dgPtr + 4));
+      NativeMethods.Deallocate((void*) _Rootnode, 1U, 24U);
       _Rootnode = cpPtr2;
       cpPtr1 = cpPtr2;
     }
@@ -321,7 +321,7 @@ internal partial class Module1
 
   internal static unsafe void act(std.dk* r)
   {
-    Module1.Deallocate((void*) *(int*) r, 1U, 24U);
+    NativeMethods.Deallocate((void*) *(int*) r, 1U, 24U);
   }
 
   /// <summary>
@@ -335,11 +335,11 @@ internal partial class Module1
       return;
     do
     {
-      Module1.acv(r, *((std.cr**) crPtr1 + 2));
+      NativeMethods.acv(r, *((std.cr**) crPtr1 + 2));
       std.cr* crPtr2 = *(std.cr**) crPtr1;
       std.dj* djPtr = (std.dj*) ((byte*) _Rootnode + 16);
-      Module1.FreeRelayDelegate((RelayDelegateRoot*) ((byte*) djPtr + 4));
-      Module1.Deallocate((void*) _Rootnode, 1U, 24U);
+      NativeMethods.FreeRelayDelegate((RelayDelegateRoot*) ((byte*) djPtr + 4));
+      NativeMethods.Deallocate((void*) _Rootnode, 1U, 24U);
       _Rootnode = crPtr2;
       crPtr1 = crPtr2;
     }
@@ -348,7 +348,7 @@ internal partial class Module1
 
   internal static unsafe void acw(std.dn* r)
   {
-    Module1.Deallocate((void*) *(int*) r, 1U, 24U);
+    NativeMethods.Deallocate((void*) *(int*) r, 1U, 24U);
   }
 
   internal static unsafe void acy(std.bn* r, std.ct* _Rootnode)
@@ -358,11 +358,11 @@ internal partial class Module1
       return;
     do
     {
-      Module1.acy(r, *((std.ct**) ctPtr1 + 2));
+      NativeMethods.acy(r, *((std.ct**) ctPtr1 + 2));
       std.ct* ctPtr2 = *(std.ct**) ctPtr1;
       std.dm* dmPtr = (std.dm*) ((byte*) _Rootnode + 16);
-      Module1.FreeBigRoomMessageDelegate((BigRoomMessageDelegateRoot*) ((byte*) dmPtr + 4));
-      Module1.Deallocate((void*) _Rootnode, 1U, 24U);
+      NativeMethods.FreeBigRoomMessageDelegate((BigRoomMessageDelegateRoot*) ((byte*) dmPtr + 4));
+      NativeMethods.Deallocate((void*) _Rootnode, 1U, 24U);
       _Rootnode = ctPtr2;
       ctPtr1 = ctPtr2;
     }
@@ -371,7 +371,7 @@ internal partial class Module1
 
   internal static unsafe void acz(std.dr* r)
   {
-    Module1.Deallocate((void*) *(int*) r, 1U, 24U);
+    NativeMethods.Deallocate((void*) *(int*) r, 1U, 24U);
   }
 
   internal static unsafe void adb(std.bp* r, std.cv* _Rootnode)
@@ -381,11 +381,11 @@ internal partial class Module1
       return;
     do
     {
-      Module1.adb(r, *((std.cv**) cvPtr1 + 2));
+      NativeMethods.adb(r, *((std.cv**) cvPtr1 + 2));
       std.cv* cvPtr2 = *(std.cv**) cvPtr1;
       std.dq* dqPtr = (std.dq*) ((byte*) _Rootnode + 16);
-      Module1.FreeRoomMessageDelegate((RoomMessageDelegateRoot*) ((byte*) dqPtr + 4));
-      Module1.Deallocate((void*) _Rootnode, 1U, 24U);
+      NativeMethods.FreeRoomMessageDelegate((RoomMessageDelegateRoot*) ((byte*) dqPtr + 4));
+      NativeMethods.Deallocate((void*) _Rootnode, 1U, 24U);
       _Rootnode = cvPtr2;
       cvPtr1 = cvPtr2;
     }
@@ -394,7 +394,7 @@ internal partial class Module1
 
   internal static unsafe void adc(std.du* r)
   {
-    Module1.Deallocate((void*) *(int*) r, 1U, 24U);
+    NativeMethods.Deallocate((void*) *(int*) r, 1U, 24U);
   }
 
   internal static unsafe void adf(std.bs* r, std.cz* _Rootnode)
@@ -404,11 +404,11 @@ internal partial class Module1
       return;
     do
     {
-      Module1.adf(r, *((std.cz**) czPtr1 + 2));
+      NativeMethods.adf(r, *((std.cz**) czPtr1 + 2));
       std.cz* czPtr2 = *(std.cz**) czPtr1;
       std.dt* dtPtr = (std.dt*) ((byte*) _Rootnode + 16);
-      Module1.ahu((InviteJoinLiveDelegateRoot*) ((byte*) dtPtr + 4));
-      Module1.Deallocate((void*) _Rootnode, 1U, 24U);
+      NativeMethods.ahu((InviteJoinLiveDelegateRoot*) ((byte*) dtPtr + 4));
+      NativeMethods.Deallocate((void*) _Rootnode, 1U, 24U);
       _Rootnode = czPtr2;
       czPtr1 = czPtr2;
     }
@@ -417,7 +417,7 @@ internal partial class Module1
 
   internal static unsafe void adg(std.dx* r)
   {
-    Module1.Deallocate((void*) *(int*) r, 1U, 24U);
+    NativeMethods.Deallocate((void*) *(int*) r, 1U, 24U);
   }
 
   internal static unsafe void adi(std.bu* r, std.cx* _Rootnode)
@@ -427,11 +427,11 @@ internal partial class Module1
       return;
     do
     {
-      Module1.adi(r, *((std.cx**) cxPtr1 + 2));
+      NativeMethods.adi(r, *((std.cx**) cxPtr1 + 2));
       std.cx* cxPtr2 = *(std.cx**) cxPtr1;
       std.dw* dwPtr = (std.dw*) ((byte*) _Rootnode + 16);
-      Module1.FreePreviewSnapshotDelegate((PreviewSnapshotDelegateRoot*) ((byte*) dwPtr + 4));
-      Module1.Deallocate((void*) _Rootnode, 1U, 24U);
+      NativeMethods.FreePreviewSnapshotDelegate((PreviewSnapshotDelegateRoot*) ((byte*) dwPtr + 4));
+      NativeMethods.Deallocate((void*) _Rootnode, 1U, 24U);
       _Rootnode = cxPtr2;
       cxPtr1 = cxPtr2;
     }
@@ -443,12 +443,12 @@ internal partial class Module1
   /// </summary>
   internal static unsafe void adj(std.ea* r)
   {
-    Module1.Deallocate((void*) *(int*) r, 1U, 44U);
+    NativeMethods.Deallocate((void*) *(int*) r, 1U, 44U);
   }
 
   internal static unsafe void adm(std.ed* r)
   {
-    Module1.Deallocate((void*) *(int*) r, 1U, 24U);
+    NativeMethods.Deallocate((void*) *(int*) r, 1U, 24U);
   }
 
   /// <summary>
@@ -462,11 +462,11 @@ internal partial class Module1
       return;
     do
     {
-      Module1.ado(r, *((std.dd**) ddPtr1 + 2));
+      NativeMethods.ado(r, *((std.dd**) ddPtr1 + 2));
       std.dd* ddPtr2 = *(std.dd**) ddPtr1;
       std.ec* ecPtr = (std.ec*) ((byte*) _Rootnode + 16);
-      Module1.abw((CustomCommandDelegateRoot*) ((byte*) ecPtr + 4));
-      Module1.Deallocate((void*) _Rootnode, 1U, 24U);
+      NativeMethods.abw((CustomCommandDelegateRoot*) ((byte*) ecPtr + 4));
+      NativeMethods.Deallocate((void*) _Rootnode, 1U, 24U);
       _Rootnode = ddPtr2;
       ddPtr1 = ddPtr2;
     }
@@ -475,7 +475,7 @@ internal partial class Module1
 
   internal static unsafe void adp(std.eg* r)
   {
-    Module1.Deallocate((void*) *(int*) r, 1U, 44U);
+    NativeMethods.Deallocate((void*) *(int*) r, 1U, 44U);
   }
 
   [SecuritySafeCritical]
@@ -492,47 +492,47 @@ internal partial class Module1
 
   internal static unsafe void adw(std.dh* r, std.cp* _Pnode)
   {
-    Module1.Deallocate((void*) _Pnode, 1U, 24U);
+    NativeMethods.Deallocate((void*) _Pnode, 1U, 24U);
   }
 
   internal static unsafe void ady(std.dk* r, std.cr* _Pnode)
   {
-    Module1.Deallocate((void*) _Pnode, 1U, 24U);
+    NativeMethods.Deallocate((void*) _Pnode, 1U, 24U);
   }
 
   internal static unsafe void aea(std.dn* r, std.ct* _Pnode)
   {
-    Module1.Deallocate((void*) _Pnode, 1U, 24U);
+    NativeMethods.Deallocate((void*) _Pnode, 1U, 24U);
   }
 
   internal static unsafe void aec(std.dr* r, std.cv* _Pnode)
   {
-    Module1.Deallocate((void*) _Pnode, 1U, 24U);
+    NativeMethods.Deallocate((void*) _Pnode, 1U, 24U);
   }
 
   internal static unsafe void aee(std.du* r, std.cz* _Pnode)
   {
-    Module1.Deallocate((void*) _Pnode, 1U, 24U);
+    NativeMethods.Deallocate((void*) _Pnode, 1U, 24U);
   }
 
   internal static unsafe void aeg(std.dx* r, std.cx* _Pnode)
   {
-    Module1.Deallocate((void*) _Pnode, 1U, 24U);
+    NativeMethods.Deallocate((void*) _Pnode, 1U, 24U);
   }
 
   internal static unsafe void aei(std.ea* r, std.db* _Pnode)
   {
-    Module1.Deallocate((void*) _Pnode, 1U, 44U);
+    NativeMethods.Deallocate((void*) _Pnode, 1U, 44U);
   }
 
   internal static unsafe void aek(std.ed* r, std.dd* _Pnode)
   {
-    Module1.Deallocate((void*) _Pnode, 1U, 24U);
+    NativeMethods.Deallocate((void*) _Pnode, 1U, 24U);
   }
 
   internal static unsafe void aem(std.eg* r, std.df* _Pnode)
   {
-    Module1.Deallocate((void*) _Pnode, 1U, 44U);
+    NativeMethods.Deallocate((void*) _Pnode, 1U, 44U);
   }
 
   /// <summary>
@@ -627,50 +627,50 @@ internal partial class Module1
   internal static unsafe void air(std.bi* r, std.cp* _Newnode)
   {
     std.dg* dgPtr = (std.dg*) ((byte*) _Newnode + 16);
-    Module1.FreeReliableMessageDelegate((ReliableMessageDelegateRoot*) ((byte*) dgPtr + 4));
-    Module1.Deallocate((void*) _Newnode, 1U, 24U);
+    NativeMethods.FreeReliableMessageDelegate((ReliableMessageDelegateRoot*) ((byte*) dgPtr + 4));
+    NativeMethods.Deallocate((void*) _Newnode, 1U, 24U);
   }
 
   internal static unsafe void ait(std.bl* r, std.cr* _Newnode)
   {
     std.dj* djPtr = (std.dj*) ((byte*) _Newnode + 16);
-    Module1.FreeRelayDelegate((RelayDelegateRoot*) ((byte*) djPtr + 4));
-    Module1.Deallocate((void*) _Newnode, 1U, 24U);
+    NativeMethods.FreeRelayDelegate((RelayDelegateRoot*) ((byte*) djPtr + 4));
+    NativeMethods.Deallocate((void*) _Newnode, 1U, 24U);
   }
 
   internal static unsafe void aiv(std.bn* r, std.ct* _Newnode)
   {
     std.dm* dmPtr = (std.dm*) ((byte*) _Newnode + 16);
-    Module1.FreeBigRoomMessageDelegate((BigRoomMessageDelegateRoot*) ((byte*) dmPtr + 4));
-    Module1.Deallocate((void*) _Newnode, 1U, 24U);
+    NativeMethods.FreeBigRoomMessageDelegate((BigRoomMessageDelegateRoot*) ((byte*) dmPtr + 4));
+    NativeMethods.Deallocate((void*) _Newnode, 1U, 24U);
   }
 
   internal static unsafe void aix(std.bp* r, std.cv* _Newnode)
   {
     std.dq* dqPtr = (std.dq*) ((byte*) _Newnode + 16);
-    Module1.FreeRoomMessageDelegate((RoomMessageDelegateRoot*) ((byte*) dqPtr + 4));
-    Module1.Deallocate((void*) _Newnode, 1U, 24U);
+    NativeMethods.FreeRoomMessageDelegate((RoomMessageDelegateRoot*) ((byte*) dqPtr + 4));
+    NativeMethods.Deallocate((void*) _Newnode, 1U, 24U);
   }
 
   internal static unsafe void aiz(std.bs* r, std.cz* _Newnode)
   {
     std.dt* dtPtr = (std.dt*) ((byte*) _Newnode + 16);
-    Module1.ahu((InviteJoinLiveDelegateRoot*) ((byte*) dtPtr + 4));
-    Module1.Deallocate((void*) _Newnode, 1U, 24U);
+    NativeMethods.ahu((InviteJoinLiveDelegateRoot*) ((byte*) dtPtr + 4));
+    NativeMethods.Deallocate((void*) _Newnode, 1U, 24U);
   }
 
   internal static unsafe void ajb(std.bu* r, std.cx* _Newnode)
   {
     std.dw* dwPtr = (std.dw*) ((byte*) _Newnode + 16);
-    Module1.FreePreviewSnapshotDelegate((PreviewSnapshotDelegateRoot*) ((byte*) dwPtr + 4));
-    Module1.Deallocate((void*) _Newnode, 1U, 24U);
+    NativeMethods.FreePreviewSnapshotDelegate((PreviewSnapshotDelegateRoot*) ((byte*) dwPtr + 4));
+    NativeMethods.Deallocate((void*) _Newnode, 1U, 24U);
   }
 
   internal static unsafe void ajf(std.cg* r, std.dd* _Newnode)
   {
     std.ec* ecPtr = (std.ec*) ((byte*) _Newnode + 16);
-    Module1.abw((CustomCommandDelegateRoot*) ((byte*) ecPtr + 4));
-    Module1.Deallocate((void*) _Newnode, 1U, 24U);
+    NativeMethods.abw((CustomCommandDelegateRoot*) ((byte*) ecPtr + 4));
+    NativeMethods.Deallocate((void*) _Newnode, 1U, 24U);
   }
 
   [SecuritySafeCritical]
@@ -765,7 +765,7 @@ internal partial class Module1
     {
       uint num = (uint) *((int*) _Right + 4) + 1U;
       if (num != 0U)
-        Module1.memmove((void*) r, (void*) _Right, num);
+        NativeMethods.memmove((void*) r, (void*) _Right, num);
     }
     else
     {
@@ -775,7 +775,7 @@ internal partial class Module1
     }
     *((int*) r + 4) = *((int*) _Right + 4);
     *((int*) r + 5) = *((int*) _Right + 5);
-    Module1.adu(_Right, false, 0U);
+    NativeMethods.adu(_Right, false, 0U);
   }
 
   [SecuritySafeCritical]
@@ -849,7 +849,7 @@ internal partial class Module1
   internal static unsafe void alo(MirivanMixStreamCallback* r, MirivanMixStreamResult* result, sbyte* pszMixStreamID, int seq)
   {
     MixStreamCallbackRoot* fwPtr1 = (MixStreamCallbackRoot*) ((byte*) r + 8);
-    if (null != (object) Module1.alw(fwPtr1))
+    if (null != (object) NativeMethods.alw(fwPtr1))
     {
       MirivanMixStreamInfo mirivanMixStreamInfo = new MirivanMixStreamInfo();
       // A count of zero gives an empty array, not null, and the loop after it is skipped.
@@ -860,7 +860,7 @@ internal partial class Module1
         MirivanMixStreamResult* mirivanMixStreamResultPtr = (MirivanMixStreamResult*) ((byte*) result + 1080);
         do
         {
-          mirivanMixStreamInfo.rtmpUrlList[index1] = Module1.amb(*(int*) mirivanMixStreamResultPtr);
+          mirivanMixStreamInfo.rtmpUrlList[index1] = NativeMethods.amb(*(int*) mirivanMixStreamResultPtr);
           ++index1;
           mirivanMixStreamResultPtr = (MirivanMixStreamResult*) ((byte*) mirivanMixStreamResultPtr + 4);
         }
@@ -873,7 +873,7 @@ internal partial class Module1
         MirivanMixStreamResult* mirivanMixStreamResultPtr = (MirivanMixStreamResult*) ((byte*) result + 1124);
         do
         {
-          mirivanMixStreamInfo.flvUrlList[index2] = Module1.amb(*(int*) mirivanMixStreamResultPtr);
+          mirivanMixStreamInfo.flvUrlList[index2] = NativeMethods.amb(*(int*) mirivanMixStreamResultPtr);
           ++index2;
           mirivanMixStreamResultPtr = (MirivanMixStreamResult*) ((byte*) mirivanMixStreamResultPtr + 4);
         }
@@ -886,7 +886,7 @@ internal partial class Module1
         MirivanMixStreamResult* mirivanMixStreamResultPtr = (MirivanMixStreamResult*) ((byte*) result + 1168);
         do
         {
-          mirivanMixStreamInfo.hlsUrlList[index3] = Module1.amb(*(int*) mirivanMixStreamResultPtr);
+          mirivanMixStreamInfo.hlsUrlList[index3] = NativeMethods.amb(*(int*) mirivanMixStreamResultPtr);
           ++index3;
           mirivanMixStreamResultPtr = (MirivanMixStreamResult*) ((byte*) mirivanMixStreamResultPtr + 4);
         }
@@ -901,7 +901,7 @@ internal partial class Module1
         MirivanMixStreamResult* mirivanMixStreamResultPtr = (MirivanMixStreamResult*) ((byte*) result + 8);
         do
         {
-          mirivanMixStreamInfo.noExistStreamIDList[index4] = Module1.amb(*(int*) mirivanMixStreamResultPtr);
+          mirivanMixStreamInfo.noExistStreamIDList[index4] = NativeMethods.amb(*(int*) mirivanMixStreamResultPtr);
           ++index4;
           mirivanMixStreamResultPtr = (MirivanMixStreamResult*) ((byte*) mirivanMixStreamResultPtr + 4);
         }
@@ -912,9 +912,9 @@ internal partial class Module1
       mirivanMixStreamInfo.requestSeq = seq;
       MixStreamCallbackRoot* fwPtr2 = (MixStreamCallbackRoot*) ((byte*) r + 8);
       int intResult = *(int*) result;
-      string mixStreamId = Module1.amb(pszMixStreamID);
+      string mixStreamId = NativeMethods.amb(pszMixStreamID);
       MirivanMixStreamInfo mixStreamInfo = mirivanMixStreamInfo;
-      Module1.alv(fwPtr2).OnMixStreamConfigUpdated(intResult, mixStreamId, mixStreamInfo);
+      NativeMethods.alv(fwPtr2).OnMixStreamConfigUpdated(intResult, mixStreamId, mixStreamInfo);
     }
   }
 
@@ -927,7 +927,7 @@ internal partial class Module1
   {
     SoundLevelCallbackRoot* fvPtr = (SoundLevelCallbackRoot*) ((byte*) r + 8);
     // With no listener set, nothing is allocated or read from volumeList.
-    if (null == (object) Module1.als(fvPtr))
+    if (null == (object) NativeMethods.als(fvPtr))
       return;
     // A listSize of zero passes an empty array. A negative listSize throws OverflowException here,
     // before any memory is read.
@@ -941,7 +941,7 @@ internal partial class Module1
         level[index].soundLevel = *((byte*) volumeList + (index << 3) + 4);
       }
     }
-    Module1.alr(fvPtr).OnSoundLevelInMixedPlayStream(level);
+    NativeMethods.alr(fvPtr).OnSoundLevelInMixedPlayStream(level);
   }
 
   [SecuritySafeCritical]

@@ -10,10 +10,10 @@ using Mirivan.LiveRoom;
 /// The helpers the wrappers call besides the SDK entry points: C runtime calls, strings, the
 /// callback blocks' construction and release, and the result maps with their forwarders.
 /// </summary>
-internal partial class Module1
+internal partial class NativeMethods
 {
     // The SDK serves the whole process: it stops calling into this domain before it unloads.
-    static Module1()
+    static NativeMethods()
     {
         AppDomain.CurrentDomain.DomainUnload += (sender, e) => DomainUnload();
     }

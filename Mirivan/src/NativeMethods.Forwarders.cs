@@ -4,7 +4,7 @@ using System.Diagnostics;
 using System.Runtime.ConstrainedExecution;
 using System.Security;
 
-internal partial class Module1
+internal partial class NativeMethods
 {
     internal unsafe static void ForwardPlayStateUpdate(Mirivan.LiveRoom.MirivanLiveRoomCallback* r, int stateCode, sbyte* pszStreamID)
     {
