@@ -538,60 +538,60 @@ internal partial class NativeMethods
 		// The managed room callback handle sits at offset 40. Each handler checks it for null
 		// before dispatching, so events that arrive after clearing are dropped.
 		Mirivan.LiveRoom.MirivanLiveRoomCallback* ptr = (Mirivan.LiveRoom.MirivanLiveRoomCallback*)((byte*)r + 40);
-		if (!object.ReferenceEquals(ack((RoomCallbackRoot*)ptr), null))
+		if (!object.ReferenceEquals(PeekRoomCallback((RoomCallbackRoot*)ptr), null))
 		{
-			acj((RoomCallbackRoot*)ptr).OnInitSDK(nError);
+			GetRoomCallback((RoomCallbackRoot*)ptr).OnInitSDK(nError);
 		}
 	}
 
 	internal static unsafe void LiveRoomOnLogoutRoom(Mirivan.LiveRoom.MirivanLiveRoomCallback* r, int errorCode, sbyte* pszRoomID)
 	{
 		Mirivan.LiveRoom.MirivanLiveRoomCallback* ptr = (Mirivan.LiveRoom.MirivanLiveRoomCallback*)((byte*)r + 40);
-		if (!object.ReferenceEquals(ack((RoomCallbackRoot*)ptr), null))
+		if (!object.ReferenceEquals(PeekRoomCallback((RoomCallbackRoot*)ptr), null))
 		{
-			acj((RoomCallbackRoot*)ptr).OnLogoutRoom(errorCode, amb(pszRoomID));
+			GetRoomCallback((RoomCallbackRoot*)ptr).OnLogoutRoom(errorCode, amb(pszRoomID));
 		}
 	}
 
 	internal static unsafe void LiveRoomOnKickOut(Mirivan.LiveRoom.MirivanLiveRoomCallback* r, int reason, sbyte* pszRoomID)
 	{
 		Mirivan.LiveRoom.MirivanLiveRoomCallback* ptr = (Mirivan.LiveRoom.MirivanLiveRoomCallback*)((byte*)r + 40);
-		if (!object.ReferenceEquals(ack((RoomCallbackRoot*)ptr), null))
+		if (!object.ReferenceEquals(PeekRoomCallback((RoomCallbackRoot*)ptr), null))
 		{
-			acj((RoomCallbackRoot*)ptr).OnKickOut(reason, amb(pszRoomID));
+			GetRoomCallback((RoomCallbackRoot*)ptr).OnKickOut(reason, amb(pszRoomID));
 		}
 	}
 
 	internal static unsafe void LiveRoomOnDisconnect(Mirivan.LiveRoom.MirivanLiveRoomCallback* r, int errorCode, sbyte* pszRoomID)
 	{
 		Mirivan.LiveRoom.MirivanLiveRoomCallback* ptr = (Mirivan.LiveRoom.MirivanLiveRoomCallback*)((byte*)r + 40);
-		if (!object.ReferenceEquals(ack((RoomCallbackRoot*)ptr), null))
+		if (!object.ReferenceEquals(PeekRoomCallback((RoomCallbackRoot*)ptr), null))
 		{
-			acj((RoomCallbackRoot*)ptr).OnDisconnect(errorCode, amb(pszRoomID));
+			GetRoomCallback((RoomCallbackRoot*)ptr).OnDisconnect(errorCode, amb(pszRoomID));
 		}
 	}
 
 	internal static unsafe void LiveRoomOnReconnect(Mirivan.LiveRoom.MirivanLiveRoomCallback* r, int errorCode, sbyte* pszRoomID)
 	{
 		Mirivan.LiveRoom.MirivanLiveRoomCallback* ptr = (Mirivan.LiveRoom.MirivanLiveRoomCallback*)((byte*)r + 40);
-		if (!object.ReferenceEquals(ack((RoomCallbackRoot*)ptr), null))
+		if (!object.ReferenceEquals(PeekRoomCallback((RoomCallbackRoot*)ptr), null))
 		{
-			acj((RoomCallbackRoot*)ptr).OnReconnect(errorCode, amb(pszRoomID));
+			GetRoomCallback((RoomCallbackRoot*)ptr).OnReconnect(errorCode, amb(pszRoomID));
 		}
 	}
 
 	internal static unsafe void LiveRoomOnTempBroken(Mirivan.LiveRoom.MirivanLiveRoomCallback* r, int errorCode, sbyte* pszRoomID)
 	{
 		Mirivan.LiveRoom.MirivanLiveRoomCallback* ptr = (Mirivan.LiveRoom.MirivanLiveRoomCallback*)((byte*)r + 40);
-		if (!object.ReferenceEquals(ack((RoomCallbackRoot*)ptr), null))
+		if (!object.ReferenceEquals(PeekRoomCallback((RoomCallbackRoot*)ptr), null))
 		{
-			acj((RoomCallbackRoot*)ptr).OnTempBroken(errorCode, amb(pszRoomID));
+			GetRoomCallback((RoomCallbackRoot*)ptr).OnTempBroken(errorCode, amb(pszRoomID));
 		}
 	}
 
 	internal unsafe static void LiveRoomOnStreamUpdated(Mirivan.LiveRoom.MirivanLiveRoomCallback* r, MIRIVAN.COMMON.MirivanStreamUpdateType type, MIRIVAN.COMMON.MirivanStreamInfo* pStreamInfo, uint streamCount, sbyte* pszRoomID)
 	{
-		if (!object.ReferenceEquals(ack((RoomCallbackRoot*)((byte*)r + 40)), null))
+		if (!object.ReferenceEquals(PeekRoomCallback((RoomCallbackRoot*)((byte*)r + 40)), null))
 		{
 			string roomID = amb(pszRoomID);
 			// An array of streamCount elements is built even when the count is zero, so the
@@ -614,13 +614,13 @@ internal partial class NativeMethods
 					}
 				}
 			}
-			acj((RoomCallbackRoot*)((byte*)r + 40)).OnStreamUpdated((Mirivan.LiveRoom.MirivanStreamUpdateType)type, array, roomID);
+			GetRoomCallback((RoomCallbackRoot*)((byte*)r + 40)).OnStreamUpdated((Mirivan.LiveRoom.MirivanStreamUpdateType)type, array, roomID);
 		}
 	}
 
 	internal static unsafe void LiveRoomOnStreamExtraInfoUpdated(Mirivan.LiveRoom.MirivanLiveRoomCallback* r, MIRIVAN.COMMON.MirivanStreamInfo* pStreamInfo, uint streamCount, sbyte* pszRoomID)
 	{
-		if (!object.ReferenceEquals(ack((RoomCallbackRoot*)((byte*)r + 40)), null))
+		if (!object.ReferenceEquals(PeekRoomCallback((RoomCallbackRoot*)((byte*)r + 40)), null))
 		{
 			string roomID = amb(pszRoomID);
 			Mirivan.LiveRoom.MirivanStreamInfo[] array = new Mirivan.LiveRoom.MirivanStreamInfo[(int)streamCount];
@@ -639,15 +639,15 @@ internal partial class NativeMethods
 					}
 				}
 			}
-			acj((RoomCallbackRoot*)((byte*)r + 40)).OnStreamExtraInfoUpdated(array, roomID);
+			GetRoomCallback((RoomCallbackRoot*)((byte*)r + 40)).OnStreamExtraInfoUpdated(array, roomID);
 		}
 	}
 
 	internal static unsafe void LiveRoomOnRecvCustomCommand(Mirivan.LiveRoom.MirivanLiveRoomCallback* r, sbyte* pszUserId, sbyte* pszUserName, sbyte* pszContent, sbyte* pszRoomID)
 	{
-		if (!object.ReferenceEquals(ack((RoomCallbackRoot*)((byte*)r + 40)), null))
+		if (!object.ReferenceEquals(PeekRoomCallback((RoomCallbackRoot*)((byte*)r + 40)), null))
 		{
-			acj((RoomCallbackRoot*)((byte*)r + 40)).OnRecvCustomCommand(amb(pszUserId), amb(pszUserName), amb(pszContent), amb(pszRoomID));
+			GetRoomCallback((RoomCallbackRoot*)((byte*)r + 40)).OnRecvCustomCommand(amb(pszUserId), amb(pszUserName), amb(pszContent), amb(pszRoomID));
 		}
 	}
 
@@ -656,32 +656,32 @@ internal partial class NativeMethods
 		// Engine, device and live-event callbacks share a base at offset 64, but each kind is read
 		// through its own accessor.
 		Mirivan.LiveRoom.MirivanLiveRoomCallback* ptr = (Mirivan.LiveRoom.MirivanLiveRoomCallback*)((byte*)r + 64);
-		if (!object.ReferenceEquals(abn((EngineCallbackRoot*)ptr), null))
+		if (!object.ReferenceEquals(PeekEngineCallback((EngineCallbackRoot*)ptr), null))
 		{
-			abm((EngineCallbackRoot*)ptr).OnEngineStart();
+			GetEngineCallback((EngineCallbackRoot*)ptr).OnEngineStart();
 		}
 	}
 
 	internal static unsafe void LiveRoomOnEngineStop(Mirivan.LiveRoom.MirivanLiveRoomCallback* r)
 	{
 		Mirivan.LiveRoom.MirivanLiveRoomCallback* ptr = (Mirivan.LiveRoom.MirivanLiveRoomCallback*)((byte*)r + 64);
-		if (!object.ReferenceEquals(abn((EngineCallbackRoot*)ptr), null))
+		if (!object.ReferenceEquals(PeekEngineCallback((EngineCallbackRoot*)ptr), null))
 		{
-			abm((EngineCallbackRoot*)ptr).OnEngineStop();
+			GetEngineCallback((EngineCallbackRoot*)ptr).OnEngineStop();
 		}
 	}
 
 	internal static unsafe void LiveRoomOnAudioDeviceStateChanged(Mirivan.LiveRoom.MirivanLiveRoomCallback* r, MIRIVAN.AV.AudioDeviceType deviceType, MIRIVAN.AV.DeviceInfo* deviceInfo, MIRIVAN.AV.DeviceState state)
 	{
 		Mirivan.LiveRoom.MirivanLiveRoomCallback* ptr = (Mirivan.LiveRoom.MirivanLiveRoomCallback*)((byte*)r + 64);
-		if (!object.ReferenceEquals(abj((DeviceStateCallbackRoot*)ptr), null))
+		if (!object.ReferenceEquals(PeekDeviceStateCallback((DeviceStateCallbackRoot*)ptr), null))
 		{
 			Mirivan.LiveRoom.DeviceInfo deviceInfo2 = new Mirivan.LiveRoom.DeviceInfo();
 			deviceInfo2.deviceID = amb((sbyte*)deviceInfo);
 			// DeviceInfo holds two fixed 512-byte strings: the ID at offset 0 and the name at
 			// offset 512.
 			deviceInfo2.deviceName = amb((sbyte*)((byte*)deviceInfo + 512));
-			abi((DeviceStateCallbackRoot*)ptr).OnAudioDeviceStateChanged((Mirivan.LiveRoom.AudioDeviceType)deviceType, deviceInfo2, (Mirivan.LiveRoom.DeviceState)state);
+			GetDeviceStateCallback((DeviceStateCallbackRoot*)ptr).OnAudioDeviceStateChanged((Mirivan.LiveRoom.AudioDeviceType)deviceType, deviceInfo2, (Mirivan.LiveRoom.DeviceState)state);
 		}
 	}
 
@@ -689,29 +689,29 @@ internal partial class NativeMethods
 	{
 		Mirivan.LiveRoom.MirivanLiveRoomCallback* ptr = (Mirivan.LiveRoom.MirivanLiveRoomCallback*)((byte*)r + 64);
 		Mirivan.LiveRoom.DeviceInfo deviceInfo2;
-		if (!object.ReferenceEquals(abj((DeviceStateCallbackRoot*)ptr), null))
+		if (!object.ReferenceEquals(PeekDeviceStateCallback((DeviceStateCallbackRoot*)ptr), null))
 		{
 			deviceInfo2 = new Mirivan.LiveRoom.DeviceInfo();
 			deviceInfo2.deviceID = amb((sbyte*)deviceInfo);
 			deviceInfo2.deviceName = amb((sbyte*)((byte*)deviceInfo + 512));
-			abi((DeviceStateCallbackRoot*)ptr).OnVideoDeviceStateChanged(deviceInfo2, (Mirivan.LiveRoom.DeviceState)state);
+			GetDeviceStateCallback((DeviceStateCallbackRoot*)ptr).OnVideoDeviceStateChanged(deviceInfo2, (Mirivan.LiveRoom.DeviceState)state);
 		}
 	}
 
 	internal static unsafe void LiveRoomOnAudioVolumeChanged(Mirivan.LiveRoom.MirivanLiveRoomCallback* r, MIRIVAN.AV.AudioDeviceType deviceType, sbyte* deviceId, MIRIVAN.AV.VolumeType volumeType, uint volume, [MarshalAs(UnmanagedType.U1)] bool muted)
 	{
-		if (!object.ReferenceEquals(abj((DeviceStateCallbackRoot*)((byte*)r + 64)), null))
+		if (!object.ReferenceEquals(PeekDeviceStateCallback((DeviceStateCallbackRoot*)((byte*)r + 64)), null))
 		{
-			abi((DeviceStateCallbackRoot*)((byte*)r + 64)).OnAudioVolumeChanged((Mirivan.LiveRoom.AudioDeviceType)deviceType, amb(deviceId), (Mirivan.LiveRoom.VolumeType)volumeType, volume, muted);
+			GetDeviceStateCallback((DeviceStateCallbackRoot*)((byte*)r + 64)).OnAudioVolumeChanged((Mirivan.LiveRoom.AudioDeviceType)deviceType, amb(deviceId), (Mirivan.LiveRoom.VolumeType)volumeType, volume, muted);
 		}
 	}
 
 	internal static unsafe void LiveRoomOnDeviceError(Mirivan.LiveRoom.MirivanLiveRoomCallback* r, sbyte* deviceName, int errorCode)
 	{
 		Mirivan.LiveRoom.MirivanLiveRoomCallback* ptr = (Mirivan.LiveRoom.MirivanLiveRoomCallback*)((byte*)r + 64);
-		if (!object.ReferenceEquals(abj((DeviceStateCallbackRoot*)ptr), null))
+		if (!object.ReferenceEquals(PeekDeviceStateCallback((DeviceStateCallbackRoot*)ptr), null))
 		{
-			abi((DeviceStateCallbackRoot*)ptr).OnDeviceError(amb(deviceName), errorCode);
+			GetDeviceStateCallback((DeviceStateCallbackRoot*)ptr).OnDeviceError(amb(deviceName), errorCode);
 		}
 	}
 

@@ -15,7 +15,7 @@ internal partial class NativeMethods
 {
   [DebuggerStepThrough]
   [SecurityCritical]
-  internal static unsafe LiveEventCallbackRoot* abg(LiveEventCallbackRoot* r, IMirivanLiveEventCallback t)
+  internal static unsafe LiveEventCallbackRoot* SetLiveEventCallback(LiveEventCallbackRoot* r, IMirivanLiveEventCallback t)
   {
     // The slot holds the handle as a 32-bit int. Rebuilding the GCHandle from it relies on a
     // 32-bit process, where a pointer fits in an int.
@@ -34,7 +34,7 @@ internal partial class NativeMethods
   /// </summary>
   [DebuggerStepThrough]
   [SecurityCritical]
-  internal static unsafe void abh(LiveEventCallbackRoot* r)
+  internal static unsafe void FreeLiveEventCallback(LiveEventCallbackRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -47,7 +47,7 @@ internal partial class NativeMethods
   /// allocated reads as zero and throws on the cast.
   /// </summary>
   [SecuritySafeCritical]
-  internal static unsafe IMirivanDeviceStateCallback abi(DeviceStateCallbackRoot* r)
+  internal static unsafe IMirivanDeviceStateCallback GetDeviceStateCallback(DeviceStateCallbackRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -55,7 +55,7 @@ internal partial class NativeMethods
   }
 
   [SecuritySafeCritical]
-  internal static unsafe IMirivanDeviceStateCallback abj(DeviceStateCallbackRoot* r)
+  internal static unsafe IMirivanDeviceStateCallback PeekDeviceStateCallback(DeviceStateCallbackRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -64,7 +64,7 @@ internal partial class NativeMethods
 
   [DebuggerStepThrough]
   [SecurityCritical]
-  internal static unsafe DeviceStateCallbackRoot* abk(DeviceStateCallbackRoot* r, IMirivanDeviceStateCallback t)
+  internal static unsafe DeviceStateCallbackRoot* SetDeviceStateCallback(DeviceStateCallbackRoot* r, IMirivanDeviceStateCallback t)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -74,7 +74,7 @@ internal partial class NativeMethods
 
   [DebuggerStepThrough]
   [SecurityCritical]
-  internal static unsafe void abl(DeviceStateCallbackRoot* r)
+  internal static unsafe void FreeDeviceStateCallback(DeviceStateCallbackRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -83,7 +83,7 @@ internal partial class NativeMethods
   }
 
   [SecuritySafeCritical]
-  internal static unsafe IMirivanEngineCallback abm(EngineCallbackRoot* r)
+  internal static unsafe IMirivanEngineCallback GetEngineCallback(EngineCallbackRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -91,7 +91,7 @@ internal partial class NativeMethods
   }
 
   [SecuritySafeCritical]
-  internal static unsafe IMirivanEngineCallback abn(EngineCallbackRoot* r)
+  internal static unsafe IMirivanEngineCallback PeekEngineCallback(EngineCallbackRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -100,7 +100,7 @@ internal partial class NativeMethods
 
   [DebuggerStepThrough]
   [SecurityCritical]
-  internal static unsafe EngineCallbackRoot* abo(EngineCallbackRoot* r, IMirivanEngineCallback t)
+  internal static unsafe EngineCallbackRoot* SetEngineCallback(EngineCallbackRoot* r, IMirivanEngineCallback t)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -110,7 +110,7 @@ internal partial class NativeMethods
 
   [SecurityCritical]
   [DebuggerStepThrough]
-  internal static unsafe void abp(EngineCallbackRoot* r)
+  internal static unsafe void FreeEngineCallback(EngineCallbackRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -245,7 +245,7 @@ internal partial class NativeMethods
   }
 
   [SecuritySafeCritical]
-  internal static unsafe IMirivanRoomCallback acj(RoomCallbackRoot* r)
+  internal static unsafe IMirivanRoomCallback GetRoomCallback(RoomCallbackRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -253,7 +253,7 @@ internal partial class NativeMethods
   }
 
   [SecuritySafeCritical]
-  internal static unsafe IMirivanRoomCallback ack(RoomCallbackRoot* r)
+  internal static unsafe IMirivanRoomCallback PeekRoomCallback(RoomCallbackRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -262,7 +262,7 @@ internal partial class NativeMethods
 
   [SecurityCritical]
   [DebuggerStepThrough]
-  internal static unsafe RoomCallbackRoot* acl(RoomCallbackRoot* r, IMirivanRoomCallback t)
+  internal static unsafe RoomCallbackRoot* SetRoomCallback(RoomCallbackRoot* r, IMirivanRoomCallback t)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -272,7 +272,7 @@ internal partial class NativeMethods
 
   [DebuggerStepThrough]
   [SecurityCritical]
-  internal static unsafe void acm(RoomCallbackRoot* r)
+  internal static unsafe void FreeRoomCallback(RoomCallbackRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -779,7 +779,7 @@ internal partial class NativeMethods
   }
 
   [SecuritySafeCritical]
-  internal static unsafe IMirivanMediaSideCallback ald(MediaSideCallbackRoot* r)
+  internal static unsafe IMirivanMediaSideCallback GetMediaSideCallback(MediaSideCallbackRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -787,7 +787,7 @@ internal partial class NativeMethods
   }
 
   [SecuritySafeCritical]
-  internal static unsafe IMirivanMediaSideCallback ale(MediaSideCallbackRoot* r)
+  internal static unsafe IMirivanMediaSideCallback PeekMediaSideCallback(MediaSideCallbackRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -796,7 +796,7 @@ internal partial class NativeMethods
 
   [SecurityCritical]
   [DebuggerStepThrough]
-  internal static unsafe MediaSideCallbackRoot* alf(MediaSideCallbackRoot* r, IMirivanMediaSideCallback t)
+  internal static unsafe MediaSideCallbackRoot* SetMediaSideCallback(MediaSideCallbackRoot* r, IMirivanMediaSideCallback t)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -806,7 +806,7 @@ internal partial class NativeMethods
 
   [SecurityCritical]
   [DebuggerStepThrough]
-  internal static unsafe void alg(MediaSideCallbackRoot* r)
+  internal static unsafe void FreeMediaSideCallback(MediaSideCallbackRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -849,7 +849,7 @@ internal partial class NativeMethods
   internal static unsafe void alo(MirivanMixStreamCallback* r, MirivanMixStreamResult* result, sbyte* pszMixStreamID, int seq)
   {
     MixStreamCallbackRoot* fwPtr1 = (MixStreamCallbackRoot*) ((byte*) r + 8);
-    if (null != (object) NativeMethods.alw(fwPtr1))
+    if (null != (object) NativeMethods.PeekMixStreamCallback(fwPtr1))
     {
       MirivanMixStreamInfo mirivanMixStreamInfo = new MirivanMixStreamInfo();
       // A count of zero gives an empty array, not null, and the loop after it is skipped.
@@ -914,7 +914,7 @@ internal partial class NativeMethods
       int intResult = *(int*) result;
       string mixStreamId = NativeMethods.amb(pszMixStreamID);
       MirivanMixStreamInfo mixStreamInfo = mirivanMixStreamInfo;
-      NativeMethods.alv(fwPtr2).OnMixStreamConfigUpdated(intResult, mixStreamId, mixStreamInfo);
+      NativeMethods.GetMixStreamCallback(fwPtr2).OnMixStreamConfigUpdated(intResult, mixStreamId, mixStreamInfo);
     }
   }
 
@@ -927,7 +927,7 @@ internal partial class NativeMethods
   {
     SoundLevelCallbackRoot* fvPtr = (SoundLevelCallbackRoot*) ((byte*) r + 8);
     // With no listener set, nothing is allocated or read from volumeList.
-    if (null == (object) NativeMethods.als(fvPtr))
+    if (null == (object) NativeMethods.PeekSoundLevelCallback(fvPtr))
       return;
     // A listSize of zero passes an empty array. A negative listSize throws OverflowException here,
     // before any memory is read.
@@ -941,11 +941,11 @@ internal partial class NativeMethods
         level[index].soundLevel = *((byte*) volumeList + (index << 3) + 4);
       }
     }
-    NativeMethods.alr(fvPtr).OnSoundLevelInMixedPlayStream(level);
+    NativeMethods.GetSoundLevelCallback(fvPtr).OnSoundLevelInMixedPlayStream(level);
   }
 
   [SecuritySafeCritical]
-  internal static unsafe IMirivanSoundLevelInMixedStream alr(SoundLevelCallbackRoot* r)
+  internal static unsafe IMirivanSoundLevelInMixedStream GetSoundLevelCallback(SoundLevelCallbackRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -953,7 +953,7 @@ internal partial class NativeMethods
   }
 
   [SecuritySafeCritical]
-  internal static unsafe IMirivanSoundLevelInMixedStream als(SoundLevelCallbackRoot* r)
+  internal static unsafe IMirivanSoundLevelInMixedStream PeekSoundLevelCallback(SoundLevelCallbackRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -962,7 +962,7 @@ internal partial class NativeMethods
 
   [DebuggerStepThrough]
   [SecurityCritical]
-  internal static unsafe SoundLevelCallbackRoot* alt(SoundLevelCallbackRoot* r, IMirivanSoundLevelInMixedStream t)
+  internal static unsafe SoundLevelCallbackRoot* SetSoundLevelCallback(SoundLevelCallbackRoot* r, IMirivanSoundLevelInMixedStream t)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -972,7 +972,7 @@ internal partial class NativeMethods
 
   [DebuggerStepThrough]
   [SecurityCritical]
-  internal static unsafe void alu(SoundLevelCallbackRoot* r)
+  internal static unsafe void FreeSoundLevelCallback(SoundLevelCallbackRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;

@@ -198,10 +198,10 @@ internal partial class NativeMethods
     internal static unsafe void DestructLiveRoomCallback(MirivanLiveRoomCallback* r)
     {
         ClearLiveRoomCallbacks(r);
-        acm(&r->roomCallback);
-        abh(&r->liveEventCallback);
-        abl(&r->avDeviceEventCallback);
-        abp(&r->avEngineCallback);
+        FreeRoomCallback(&r->roomCallback);
+        FreeLiveEventCallback(&r->liveEventCallback);
+        FreeDeviceStateCallback(&r->avDeviceEventCallback);
+        FreeEngineCallback(&r->avEngineCallback);
         FreePlayerCallback(&r->livePlayerCallback);
         FreeJoinLiveResultDelegate(&r->joinLiveCallback);
         FreePublisherCallback(&r->livePublisherCallback);
@@ -449,13 +449,13 @@ internal partial class NativeMethods
     }
 
     [SecuritySafeCritical]
-    internal static unsafe Mirivan.MixStream.IMirivanMixStreamCallback alv(MixStreamCallbackRoot* r)
+    internal static unsafe Mirivan.MixStream.IMirivanMixStreamCallback GetMixStreamCallback(MixStreamCallbackRoot* r)
     {
         return (Mirivan.MixStream.IMirivanMixStreamCallback)((GCHandle)new IntPtr(*(int*)r)).Target;
     }
 
     [SecuritySafeCritical]
-    internal static unsafe Mirivan.MixStream.IMirivanMixStreamCallback alw(MixStreamCallbackRoot* r)
+    internal static unsafe Mirivan.MixStream.IMirivanMixStreamCallback PeekMixStreamCallback(MixStreamCallbackRoot* r)
     {
         return (Mirivan.MixStream.IMirivanMixStreamCallback)((GCHandle)new IntPtr(*(int*)r)).Target;
     }

@@ -104,7 +104,7 @@ namespace Mirivan.LiveRoom
             {
                 // The interface is stored in the room slot inside the native callback block. This
                 // always reports true, because the native setter returns nothing that is checked.
-                NativeMethods.acl(&m_pCallback->roomCallback, callback);
+                NativeMethods.SetRoomCallback(&m_pCallback->roomCallback, callback);
             }
             return true;
         }
@@ -229,7 +229,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                NativeMethods.abg(&m_pCallback->liveEventCallback, callback);
+                NativeMethods.SetLiveEventCallback(&m_pCallback->liveEventCallback, callback);
             }
             return true;
         }
@@ -239,7 +239,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                NativeMethods.abk(&m_pCallback->avDeviceEventCallback, callback);
+                NativeMethods.SetDeviceStateCallback(&m_pCallback->avDeviceEventCallback, callback);
             }
             return true;
         }
@@ -249,7 +249,7 @@ namespace Mirivan.LiveRoom
         {
             unsafe
             {
-                NativeMethods.abo(&m_pCallback->avEngineCallback, callback);
+                NativeMethods.SetEngineCallback(&m_pCallback->avEngineCallback, callback);
             }
             return true;
         }

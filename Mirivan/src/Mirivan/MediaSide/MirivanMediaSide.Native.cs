@@ -17,7 +17,7 @@ namespace Mirivan.MediaSide
             if (m_pCallback != null)
             {
                 NativeMethods.axe(null);
-                NativeMethods.alg((MediaSideCallbackRoot*)((byte*)m_pCallback + 4));
+                NativeMethods.FreeMediaSideCallback((MediaSideCallbackRoot*)((byte*)m_pCallback + 4));
                 NativeMethods.delete(m_pCallback, 8);
                 m_pCallback = null;
             }

@@ -60,7 +60,7 @@ namespace Mirivan.MediaSide
         {
             // Offset 4 must match the 8-byte layout built in the constructor. This always returns
             // true.
-            NativeMethods.alf((MediaSideCallbackRoot*)((byte*)m_pCallback + 4), callback);
+            NativeMethods.SetMediaSideCallback((MediaSideCallbackRoot*)((byte*)m_pCallback + 4), callback);
             return true;
         }
 

@@ -82,7 +82,7 @@ namespace Mirivan.MixStream
             {
                 NativeMethods.axj(null);
                 NativeMethods.SlotFree((byte*)m_pCallback + 8);
-                NativeMethods.alu((SoundLevelCallbackRoot*)((byte*)m_pCallback + 12));
+                NativeMethods.FreeSoundLevelCallback((SoundLevelCallbackRoot*)((byte*)m_pCallback + 12));
                 NativeMethods.delete(m_pCallback);
                 m_pCallback = null;
             }

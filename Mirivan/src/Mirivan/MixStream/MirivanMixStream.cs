@@ -46,7 +46,7 @@ namespace Mirivan.MixStream
         public unsafe bool SetSoundLevelInMixedStreamCallback(IMirivanSoundLevelInMixedStream callback)
         {
             // Offset 12 is the last 4 bytes of the 16-byte block. This always returns true.
-            NativeMethods.alt((SoundLevelCallbackRoot*)((byte*)m_pCallback + 12), callback);
+            NativeMethods.SetSoundLevelCallback((SoundLevelCallbackRoot*)((byte*)m_pCallback + 12), callback);
             return true;
         }
 
