@@ -125,7 +125,7 @@ internal partial class NativeMethods
   }
 
   [SecuritySafeCritical]
-  internal static unsafe OnCustomCommandDelegate abu(CustomCommandDelegateRoot* r)
+  internal static unsafe OnCustomCommandDelegate GetCustomCommandDelegate(CustomCommandDelegateRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -133,7 +133,7 @@ internal partial class NativeMethods
   }
 
   [SecuritySafeCritical]
-  internal static unsafe OnCustomCommandDelegate abv(CustomCommandDelegateRoot* r)
+  internal static unsafe OnCustomCommandDelegate PeekCustomCommandDelegate(CustomCommandDelegateRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -142,7 +142,7 @@ internal partial class NativeMethods
 
   [DebuggerStepThrough]
   [SecurityCritical]
-  internal static unsafe void abw(CustomCommandDelegateRoot* r)
+  internal static unsafe void FreeCustomCommandDelegate(CustomCommandDelegateRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -156,7 +156,7 @@ internal partial class NativeMethods
   /// other.
   /// </summary>
   [SpecialName]
-  internal static unsafe CustomCommandDelegateRoot* abx(CustomCommandDelegateRoot* t, CustomCommandDelegateRoot* r)
+  internal static unsafe CustomCommandDelegateRoot* CopyCustomCommandDelegate(CustomCommandDelegateRoot* t, CustomCommandDelegateRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     IntPtr intPtr;
@@ -216,7 +216,7 @@ internal partial class NativeMethods
   }
 
   [SecuritySafeCritical]
-  internal static unsafe OnLoginRoomDelegate acg(LoginRoomDelegateRoot* r)
+  internal static unsafe OnLoginRoomDelegate GetLoginRoomDelegate(LoginRoomDelegateRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -225,7 +225,7 @@ internal partial class NativeMethods
 
   [DebuggerStepThrough]
   [SecurityCritical]
-  internal static unsafe void ach(LoginRoomDelegateRoot* r)
+  internal static unsafe void FreeLoginRoomDelegate(LoginRoomDelegateRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -234,7 +234,7 @@ internal partial class NativeMethods
   }
 
   [SpecialName]
-  internal static unsafe LoginRoomDelegateRoot* aci(LoginRoomDelegateRoot* t, LoginRoomDelegateRoot* r)
+  internal static unsafe LoginRoomDelegateRoot* CopyLoginRoomDelegate(LoginRoomDelegateRoot* t, LoginRoomDelegateRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     IntPtr intPtr;
@@ -407,7 +407,7 @@ internal partial class NativeMethods
       NativeMethods.adf(r, *((std.cz**) czPtr1 + 2));
       std.cz* czPtr2 = *(std.cz**) czPtr1;
       std.dt* dtPtr = (std.dt*) ((byte*) _Rootnode + 16);
-      NativeMethods.ahu((InviteJoinLiveDelegateRoot*) ((byte*) dtPtr + 4));
+      NativeMethods.FreeInviteJoinLiveDelegate((InviteJoinLiveDelegateRoot*) ((byte*) dtPtr + 4));
       NativeMethods.Deallocate((void*) _Rootnode, 1U, 24U);
       _Rootnode = czPtr2;
       czPtr1 = czPtr2;
@@ -465,7 +465,7 @@ internal partial class NativeMethods
       NativeMethods.ado(r, *((std.dd**) ddPtr1 + 2));
       std.dd* ddPtr2 = *(std.dd**) ddPtr1;
       std.ec* ecPtr = (std.ec*) ((byte*) _Rootnode + 16);
-      NativeMethods.abw((CustomCommandDelegateRoot*) ((byte*) ecPtr + 4));
+      NativeMethods.FreeCustomCommandDelegate((CustomCommandDelegateRoot*) ((byte*) ecPtr + 4));
       NativeMethods.Deallocate((void*) _Rootnode, 1U, 24U);
       _Rootnode = ddPtr2;
       ddPtr1 = ddPtr2;
@@ -479,7 +479,7 @@ internal partial class NativeMethods
   }
 
   [SecuritySafeCritical]
-  internal static unsafe OnLoginRoomDelegate ads(LoginRoomDelegateRoot* r)
+  internal static unsafe OnLoginRoomDelegate PeekLoginRoomDelegate(LoginRoomDelegateRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -612,7 +612,7 @@ internal partial class NativeMethods
 
   [DebuggerStepThrough]
   [SecurityCritical]
-  internal static unsafe void ahu(InviteJoinLiveDelegateRoot* r)
+  internal static unsafe void FreeInviteJoinLiveDelegate(InviteJoinLiveDelegateRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -655,7 +655,7 @@ internal partial class NativeMethods
   internal static unsafe void aiz(std.bs* r, std.cz* _Newnode)
   {
     std.dt* dtPtr = (std.dt*) ((byte*) _Newnode + 16);
-    NativeMethods.ahu((InviteJoinLiveDelegateRoot*) ((byte*) dtPtr + 4));
+    NativeMethods.FreeInviteJoinLiveDelegate((InviteJoinLiveDelegateRoot*) ((byte*) dtPtr + 4));
     NativeMethods.Deallocate((void*) _Newnode, 1U, 24U);
   }
 
@@ -669,13 +669,13 @@ internal partial class NativeMethods
   internal static unsafe void ajf(std.cg* r, std.dd* _Newnode)
   {
     std.ec* ecPtr = (std.ec*) ((byte*) _Newnode + 16);
-    NativeMethods.abw((CustomCommandDelegateRoot*) ((byte*) ecPtr + 4));
+    NativeMethods.FreeCustomCommandDelegate((CustomCommandDelegateRoot*) ((byte*) ecPtr + 4));
     NativeMethods.Deallocate((void*) _Newnode, 1U, 24U);
   }
 
   [SecuritySafeCritical]
   [DebuggerStepThrough]
-  internal static unsafe ReliableMessageDelegateRoot* akj(ReliableMessageDelegateRoot* r)
+  internal static unsafe ReliableMessageDelegateRoot* InitReliableMessageDelegate(ReliableMessageDelegateRoot* r)
   {
     IntPtr ptr = (IntPtr) GCHandle.Alloc((object) null);
     *(int*) r = (int) ptr.ToPointer();
@@ -684,7 +684,7 @@ internal partial class NativeMethods
 
   [SecuritySafeCritical]
   [DebuggerStepThrough]
-  internal static unsafe RelayDelegateRoot* akk(RelayDelegateRoot* r)
+  internal static unsafe RelayDelegateRoot* InitRelayDelegate(RelayDelegateRoot* r)
   {
     IntPtr ptr = (IntPtr) GCHandle.Alloc((object) null);
     *(int*) r = (int) ptr.ToPointer();
@@ -693,7 +693,7 @@ internal partial class NativeMethods
 
   [SecuritySafeCritical]
   [DebuggerStepThrough]
-  internal static unsafe BigRoomMessageDelegateRoot* akl(BigRoomMessageDelegateRoot* r)
+  internal static unsafe BigRoomMessageDelegateRoot* InitBigRoomMessageDelegate(BigRoomMessageDelegateRoot* r)
   {
     IntPtr ptr = (IntPtr) GCHandle.Alloc((object) null);
     *(int*) r = (int) ptr.ToPointer();
@@ -702,7 +702,7 @@ internal partial class NativeMethods
 
   [DebuggerStepThrough]
   [SecuritySafeCritical]
-  internal static unsafe RoomMessageDelegateRoot* akm(RoomMessageDelegateRoot* r)
+  internal static unsafe RoomMessageDelegateRoot* InitRoomMessageDelegate(RoomMessageDelegateRoot* r)
   {
     IntPtr ptr = (IntPtr) GCHandle.Alloc((object) null);
     *(int*) r = (int) ptr.ToPointer();
@@ -711,7 +711,7 @@ internal partial class NativeMethods
 
   [DebuggerStepThrough]
   [SecuritySafeCritical]
-  internal static unsafe InviteJoinLiveDelegateRoot* akn(InviteJoinLiveDelegateRoot* r)
+  internal static unsafe InviteJoinLiveDelegateRoot* InitInviteJoinLiveDelegate(InviteJoinLiveDelegateRoot* r)
   {
     IntPtr ptr = (IntPtr) GCHandle.Alloc((object) null);
     *(int*) r = (int) ptr.ToPointer();
@@ -720,7 +720,7 @@ internal partial class NativeMethods
 
   [SecuritySafeCritical]
   [DebuggerStepThrough]
-  internal static unsafe PreviewSnapshotDelegateRoot* ako(PreviewSnapshotDelegateRoot* r)
+  internal static unsafe PreviewSnapshotDelegateRoot* InitPreviewSnapshotDelegate(PreviewSnapshotDelegateRoot* r)
   {
     IntPtr ptr = (IntPtr) GCHandle.Alloc((object) null);
     *(int*) r = (int) ptr.ToPointer();
@@ -729,7 +729,7 @@ internal partial class NativeMethods
 
   [DebuggerStepThrough]
   [SecuritySafeCritical]
-  internal static unsafe SnapshotDelegateRoot* akp(SnapshotDelegateRoot* r)
+  internal static unsafe SnapshotDelegateRoot* InitSnapshotDelegate(SnapshotDelegateRoot* r)
   {
     IntPtr ptr = (IntPtr) GCHandle.Alloc((object) null);
     *(int*) r = (int) ptr.ToPointer();
@@ -738,7 +738,7 @@ internal partial class NativeMethods
 
   [SecuritySafeCritical]
   [DebuggerStepThrough]
-  internal static unsafe CustomCommandDelegateRoot* abx(CustomCommandDelegateRoot* r)
+  internal static unsafe CustomCommandDelegateRoot* InitCustomCommandDelegate(CustomCommandDelegateRoot* r)
   {
     IntPtr ptr = (IntPtr) GCHandle.Alloc((object) null);
     *(int*) r = (int) ptr.ToPointer();
@@ -747,7 +747,7 @@ internal partial class NativeMethods
 
   [DebuggerStepThrough]
   [SecuritySafeCritical]
-  internal static unsafe LoginRoomDelegateRoot* aci(LoginRoomDelegateRoot* r)
+  internal static unsafe LoginRoomDelegateRoot* InitLoginRoomDelegate(LoginRoomDelegateRoot* r)
   {
     IntPtr ptr = (IntPtr) GCHandle.Alloc((object) null);
     *(int*) r = (int) ptr.ToPointer();
