@@ -496,38 +496,38 @@ internal partial class NativeMethods
 	/// </summary>
 	internal static unsafe void ClearLiveRoomCallbacks(Mirivan.LiveRoom.MirivanLiveRoomCallback* r)
 	{
-		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(aby((LockRoot*)((byte*)r + 52))))
+		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(GetLock((LockRoot*)((byte*)r + 52))))
 		{
 			acd((std.cj*)((byte*)r + 44));
 		}
-		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(aby((LockRoot*)((byte*)r + 64))))
+		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(GetLock((LockRoot*)((byte*)r + 64))))
 		{
 			abr((std.cg*)((byte*)r + 56));
 		}
-		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(aby((LockRoot*)((byte*)r + 100))))
+		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(GetLock((LockRoot*)((byte*)r + 100))))
 		{
 			aar((std.bz*)((byte*)r + 92));
 		}
-		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(aby((LockRoot*)((byte*)r + 132))))
+		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(GetLock((LockRoot*)((byte*)r + 132))))
 		{
 			zw((std.bs*)((byte*)r + 124));
 		}
 		*(int*)((byte*)r + 84) = 0;
 		SetJoinLiveResultDelegate((JoinLiveResultDelegateRoot*)((byte*)r + 88), null);
-		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(aby((LockRoot*)((byte*)r + 120))))
+		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(GetLock((LockRoot*)((byte*)r + 120))))
 		{
 			aac((std.bu*)((byte*)r + 112));
 		}
-		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(aby((LockRoot*)((byte*)r + 156))))
+		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(GetLock((LockRoot*)((byte*)r + 156))))
 		{
 			zm((std.bp*)((byte*)r + 140));
 			zg((std.bn*)((byte*)r + 148));
 		}
-		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(aby((LockRoot*)((byte*)r + 168))))
+		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(GetLock((LockRoot*)((byte*)r + 168))))
 		{
 			za((std.bl*)((byte*)r + 160));
 		}
-		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(aby((LockRoot*)((byte*)r + 184))))
+		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(GetLock((LockRoot*)((byte*)r + 184))))
 		{
 			yq((std.bi*)((byte*)r + 176));
 		}

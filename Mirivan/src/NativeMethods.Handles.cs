@@ -169,7 +169,7 @@ internal partial class NativeMethods
   }
 
   [SecuritySafeCritical]
-  internal static unsafe object aby(LockRoot* r)
+  internal static unsafe object GetLock(LockRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -178,7 +178,7 @@ internal partial class NativeMethods
 
   [DebuggerStepThrough]
   [SecurityCritical]
-  internal static unsafe LockRoot* abz(LockRoot* r, object t)
+  internal static unsafe LockRoot* SetLock(LockRoot* r, object t)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -188,7 +188,7 @@ internal partial class NativeMethods
 
   [SecurityCritical]
   [DebuggerStepThrough]
-  internal static unsafe void aca(LockRoot* r)
+  internal static unsafe void FreeLock(LockRoot* r)
   {
     IntPtr ptr = new IntPtr(*(int*) r);
     GCHandle gcHandle = (GCHandle) ptr;
@@ -202,7 +202,7 @@ internal partial class NativeMethods
   /// </summary>
   [DebuggerStepThrough]
   [SecuritySafeCritical]
-  internal static unsafe LockRoot* acb(LockRoot* r)
+  internal static unsafe LockRoot* InitLock(LockRoot* r)
   {
     IntPtr ptr = (IntPtr) GCHandle.Alloc((object) null);
     *(int*) r = (int) ptr.ToPointer();

@@ -123,7 +123,7 @@ internal partial class NativeMethods
 
     internal static unsafe void MapPut(void* map, LockRoot* mutex, object key, Delegate value)
     {
-        using (new Mirivan.LiveRoom.Lock(aby(mutex)))
+        using (new Mirivan.LiveRoom.Lock(GetLock(mutex)))
         {
             MapOf(map)[key] = value;
         }
@@ -134,7 +134,7 @@ internal partial class NativeMethods
     /// </summary>
     internal static unsafe Delegate MapTake(void* map, LockRoot* mutex, object key)
     {
-        using (new Mirivan.LiveRoom.Lock(aby(mutex)))
+        using (new Mirivan.LiveRoom.Lock(GetLock(mutex)))
         {
             Delegate value;
             if (MapOf(map).TryGetValue(key, out value))
@@ -172,14 +172,14 @@ internal partial class NativeMethods
         InitAudioRecordCallback(&r->audioRecordCallback);
         SlotInit(&r->iMCallback);
         SlotInit(&r->reliableMessageCallback);
-        acb(&r->loginCallback);
-        acb(&r->commandCallback);
-        acb(&r->snapShotCallback);
-        acb(&r->previewSnapShotCallback);
-        acb(&r->inviteJoinLiveCallback);
-        acb(&r->roomMessageCallback);
-        acb(&r->relayCallback);
-        acb(&r->reliableCallback);
+        InitLock(&r->loginCallback);
+        InitLock(&r->commandCallback);
+        InitLock(&r->snapShotCallback);
+        InitLock(&r->previewSnapShotCallback);
+        InitLock(&r->inviteJoinLiveCallback);
+        InitLock(&r->roomMessageCallback);
+        InitLock(&r->relayCallback);
+        InitLock(&r->reliableCallback);
         MapInit(&r->loginMap);
         MapInit(&r->commandMap);
         MapInit(&r->snapShotMap);
@@ -208,14 +208,14 @@ internal partial class NativeMethods
         FreeAudioRecordCallback(&r->audioRecordCallback);
         FreeIMCallback(&r->iMCallback);
         FreeReliableMessageCallback(&r->reliableMessageCallback);
-        aca(&r->loginCallback);
-        aca(&r->commandCallback);
-        aca(&r->snapShotCallback);
-        aca(&r->previewSnapShotCallback);
-        aca(&r->inviteJoinLiveCallback);
-        aca(&r->roomMessageCallback);
-        aca(&r->relayCallback);
-        aca(&r->reliableCallback);
+        FreeLock(&r->loginCallback);
+        FreeLock(&r->commandCallback);
+        FreeLock(&r->snapShotCallback);
+        FreeLock(&r->previewSnapShotCallback);
+        FreeLock(&r->inviteJoinLiveCallback);
+        FreeLock(&r->roomMessageCallback);
+        FreeLock(&r->relayCallback);
+        FreeLock(&r->reliableCallback);
         SlotFree(&r->loginMap);
         SlotFree(&r->commandMap);
         SlotFree(&r->snapShotMap);
@@ -234,7 +234,7 @@ internal partial class NativeMethods
 
     internal static unsafe void ClearLoginCallback(MirivanLiveRoomCallback* r)
     {
-        using (new Mirivan.LiveRoom.Lock(aby(&r->loginCallback)))
+        using (new Mirivan.LiveRoom.Lock(GetLock(&r->loginCallback)))
         {
             acd(&r->loginMap);
         }
@@ -431,7 +431,7 @@ internal partial class NativeMethods
     {
         *(int*)r = 0;
         MapInit((byte*)r + 4);
-        acb((LockRoot*)((byte*)r + 12));
+        InitLock((LockRoot*)((byte*)r + 12));
         axp((MIRIVAN.LICENSE.IMirivanLicenseCallback*)r);
         return r;
     }
@@ -440,7 +440,7 @@ internal partial class NativeMethods
     {
         axp(null);
         SlotFree((byte*)r + 4);
-        aca((LockRoot*)((byte*)r + 12));
+        FreeLock((LockRoot*)((byte*)r + 12));
     }
 
     internal static unsafe void AddLicenseRequest(Mirivan.License.MirivanLicenseCallback* r, int requestID, Mirivan.License.OnRequestLicenseDelegate d)

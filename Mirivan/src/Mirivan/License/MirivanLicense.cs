@@ -68,7 +68,7 @@ namespace Mirivan.License
             m_pCallback = callback;
             // Binds the managed lock object into the root at offset 12. It needs the constructed
             // callback, so it comes after the try block.
-            NativeMethods.abz((LockRoot*)((byte*)callback + 12), m_pLicenseMutex);
+            NativeMethods.SetLock((LockRoot*)((byte*)callback + 12), m_pLicenseMutex);
         }
 
         private unsafe void ReleaseCallback()

@@ -1229,14 +1229,14 @@ namespace Mirivan.LiveRoom
                 // Each result callback slot gets its own lock object. Field initializers run
                 // before this constructor body, so all of these objects already exist when they
                 // are passed in.
-                NativeMethods.abz(&m_pCallback->loginCallback, m_pLoginMutex);
-                NativeMethods.abz(&m_pCallback->commandCallback, m_pCustomCommandMutex);
-                NativeMethods.abz(&m_pCallback->snapShotCallback, m_pSnapShotMutex);
-                NativeMethods.abz(&m_pCallback->inviteJoinLiveCallback, m_pInviteJoinLiveMutex);
-                NativeMethods.abz(&m_pCallback->previewSnapShotCallback, m_pSnapShotPreviewMutex);
-                NativeMethods.abz(&m_pCallback->roomMessageCallback, m_pRoomMessageMutex);
-                NativeMethods.abz(&m_pCallback->relayCallback, m_pRelayMutex);
-                NativeMethods.abz(&m_pCallback->reliableCallback, m_pReliableMutex);
+                NativeMethods.SetLock(&m_pCallback->loginCallback, m_pLoginMutex);
+                NativeMethods.SetLock(&m_pCallback->commandCallback, m_pCustomCommandMutex);
+                NativeMethods.SetLock(&m_pCallback->snapShotCallback, m_pSnapShotMutex);
+                NativeMethods.SetLock(&m_pCallback->inviteJoinLiveCallback, m_pInviteJoinLiveMutex);
+                NativeMethods.SetLock(&m_pCallback->previewSnapShotCallback, m_pSnapShotPreviewMutex);
+                NativeMethods.SetLock(&m_pCallback->roomMessageCallback, m_pRoomMessageMutex);
+                NativeMethods.SetLock(&m_pCallback->relayCallback, m_pRelayMutex);
+                NativeMethods.SetLock(&m_pCallback->reliableCallback, m_pReliableMutex);
             }
         }
 
