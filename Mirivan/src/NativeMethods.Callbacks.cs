@@ -498,38 +498,38 @@ internal partial class NativeMethods
 	{
 		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(GetLock((LockRoot*)((byte*)r + 52))))
 		{
-			acd((std.cj*)((byte*)r + 44));
+			MapClear((std.cj*)((byte*)r + 44));
 		}
 		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(GetLock((LockRoot*)((byte*)r + 64))))
 		{
-			abr((std.cg*)((byte*)r + 56));
+			MapClear((std.cg*)((byte*)r + 56));
 		}
 		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(GetLock((LockRoot*)((byte*)r + 100))))
 		{
-			aar((std.bz*)((byte*)r + 92));
+			MapClear((std.bz*)((byte*)r + 92));
 		}
 		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(GetLock((LockRoot*)((byte*)r + 132))))
 		{
-			zw((std.bs*)((byte*)r + 124));
+			MapClear((std.bs*)((byte*)r + 124));
 		}
 		*(int*)((byte*)r + 84) = 0;
 		SetJoinLiveResultDelegate((JoinLiveResultDelegateRoot*)((byte*)r + 88), null);
 		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(GetLock((LockRoot*)((byte*)r + 120))))
 		{
-			aac((std.bu*)((byte*)r + 112));
+			MapClear((std.bu*)((byte*)r + 112));
 		}
 		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(GetLock((LockRoot*)((byte*)r + 156))))
 		{
-			zm((std.bp*)((byte*)r + 140));
-			zg((std.bn*)((byte*)r + 148));
+			MapClear((std.bp*)((byte*)r + 140));
+			MapClear((std.bn*)((byte*)r + 148));
 		}
 		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(GetLock((LockRoot*)((byte*)r + 168))))
 		{
-			za((std.bl*)((byte*)r + 160));
+			MapClear((std.bl*)((byte*)r + 160));
 		}
 		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(GetLock((LockRoot*)((byte*)r + 184))))
 		{
-			yq((std.bi*)((byte*)r + 176));
+			MapClear((std.bi*)((byte*)r + 176));
 		}
 	}
 

@@ -145,15 +145,15 @@ internal partial class NativeMethods
         }
     }
 
-    internal static unsafe void acd(std.cj* r) { MapOf(r).Clear(); }
-    internal static unsafe void abr(std.cg* r) { MapOf(r).Clear(); }
-    internal static unsafe void aar(std.bz* r) { MapOf(r).Clear(); }
-    internal static unsafe void zw(std.bs* r) { MapOf(r).Clear(); }
-    internal static unsafe void aac(std.bu* r) { MapOf(r).Clear(); }
-    internal static unsafe void zm(std.bp* r) { MapOf(r).Clear(); }
-    internal static unsafe void zg(std.bn* r) { MapOf(r).Clear(); }
-    internal static unsafe void za(std.bl* r) { MapOf(r).Clear(); }
-    internal static unsafe void yq(std.bi* r) { MapOf(r).Clear(); }
+    internal static unsafe void MapClear(std.cj* r) { MapOf(r).Clear(); }
+    internal static unsafe void MapClear(std.cg* r) { MapOf(r).Clear(); }
+    internal static unsafe void MapClear(std.bz* r) { MapOf(r).Clear(); }
+    internal static unsafe void MapClear(std.bs* r) { MapOf(r).Clear(); }
+    internal static unsafe void MapClear(std.bu* r) { MapOf(r).Clear(); }
+    internal static unsafe void MapClear(std.bp* r) { MapOf(r).Clear(); }
+    internal static unsafe void MapClear(std.bn* r) { MapOf(r).Clear(); }
+    internal static unsafe void MapClear(std.bl* r) { MapOf(r).Clear(); }
+    internal static unsafe void MapClear(std.bi* r) { MapOf(r).Clear(); }
 
     /// <summary>
     /// Builds a room's callback block in place: every slot gets an empty handle, every result
@@ -236,7 +236,7 @@ internal partial class NativeMethods
     {
         using (new Mirivan.LiveRoom.Lock(GetLock(&r->loginCallback)))
         {
-            acd(&r->loginMap);
+            MapClear(&r->loginMap);
         }
     }
 
