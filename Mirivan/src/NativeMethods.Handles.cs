@@ -118,7 +118,7 @@ internal partial class NativeMethods
     *(int*) r = 0;
   }
 
-  internal static unsafe std.an* abt(std.cg* r, std.an* t)
+  internal static unsafe std.an* CopyNativeHandle(std.cg* r, std.an* t)
   {
     *(int*) t = *(int*) r;
     return t;
@@ -209,7 +209,7 @@ internal partial class NativeMethods
     return r;
   }
 
-  internal static unsafe std.ap* acf(std.cj* r, std.ap* t)
+  internal static unsafe std.ap* CopyNativeHandle(std.cj* r, std.ap* t)
   {
     *(int*) t = *(int*) r;
     return t;
@@ -775,7 +775,7 @@ internal partial class NativeMethods
     }
     *((int*) r + 4) = *((int*) _Right + 4);
     *((int*) r + 5) = *((int*) _Right + 5);
-    NativeMethods.adu(_Right, false, 0U);
+    NativeMethods.TidyString(_Right, false, 0U);
   }
 
   [SecuritySafeCritical]

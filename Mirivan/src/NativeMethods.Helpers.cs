@@ -85,7 +85,7 @@ internal partial class NativeMethods
     /// <summary>
     /// std::string tidy: back to the empty inline buffer of 15 bytes.
     /// </summary>
-    internal static unsafe void adu(std.ay* r, [MarshalAs(UnmanagedType.U1)] bool built, uint newSize)
+    internal static unsafe void TidyString(std.ay* r, [MarshalAs(UnmanagedType.U1)] bool built, uint newSize)
     {
         if (built && 16U <= (uint)*((int*)r + 5))
         {
@@ -385,7 +385,7 @@ internal partial class NativeMethods
 
     // The smaller wrappers' blocks: each is registered with the SDK while it lives.
 
-    internal static unsafe Mirivan.AudioAux.MirivanAudioAuxCallback* sp(Mirivan.AudioAux.MirivanAudioAuxCallback* r)
+    internal static unsafe Mirivan.AudioAux.MirivanAudioAuxCallback* ConstructAudioAuxCallback(Mirivan.AudioAux.MirivanAudioAuxCallback* r)
     {
         *(int*)r = 0;
         SlotInit((byte*)r + 4);
@@ -393,7 +393,7 @@ internal partial class NativeMethods
         return r;
     }
 
-    internal static unsafe Mirivan.AudioCrypt.MirivanAudioCryptCallback* sz(Mirivan.AudioCrypt.MirivanAudioCryptCallback* r)
+    internal static unsafe Mirivan.AudioCrypt.MirivanAudioCryptCallback* ConstructAudioCryptCallback(Mirivan.AudioCrypt.MirivanAudioCryptCallback* r)
     {
         *(int*)r = 0;
         SlotInit((byte*)r + 4);

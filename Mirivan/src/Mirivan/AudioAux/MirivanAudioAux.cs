@@ -21,7 +21,7 @@ namespace Mirivan.AudioAux
             try
             {
                 if (typedptr != null)
-                    m_pCallback = NativeMethods.sp((MirivanAudioAuxCallback*)typedptr);
+                    m_pCallback = NativeMethods.ConstructAudioAuxCallback((MirivanAudioAuxCallback*)typedptr);
                 else
                     m_pCallback = null;
             }

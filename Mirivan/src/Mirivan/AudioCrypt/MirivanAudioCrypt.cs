@@ -22,7 +22,7 @@ namespace Mirivan.AudioCrypt
             try
             {
                 if (typedptr != null)
-                    m_pCallback = NativeMethods.sz((MirivanAudioCryptCallback*)typedptr);
+                    m_pCallback = NativeMethods.ConstructAudioCryptCallback((MirivanAudioCryptCallback*)typedptr);
                 else
                     m_pCallback = null;
             }
