@@ -541,7 +541,7 @@ internal partial class NativeMethods
   /// the shorter left side gives -1. A byte 0xFF on the left against 0x01 on the right gives 1,
   /// because each byte is masked to 0..255 before the compare.
   /// </summary>
-  internal static unsafe int ahd(sbyte* _Left, uint _Left_size, sbyte* _Right, uint _Right_size)
+  internal static unsafe int CompareByteStrings(sbyte* _Left, uint _Left_size, sbyte* _Right, uint _Right_size)
   {
     uint num1;
     if (_Left_size >= _Right_size)
@@ -759,7 +759,7 @@ internal partial class NativeMethods
   /// size + 1 bytes are copied to include the terminator. Otherwise the heap pointer is taken over
   /// and zeroed in the source, so only the destination owns it.
   /// </summary>
-  internal static unsafe void akq(std.ay* r, std.ay* _Right)
+  internal static unsafe void MoveString(std.ay* r, std.ay* _Right)
   {
     if ((uint) *((int*) _Right + 5) < 16U)
     {
@@ -819,7 +819,7 @@ internal partial class NativeMethods
   /// which starts at 1. The bytes from 1 to 511 are left as they are; only the first byte is
   /// cleared.
   /// </summary>
-  internal static unsafe MirivanCompleteMixStreamConfig* alh(MirivanCompleteMixStreamConfig* r)
+  internal static unsafe MirivanCompleteMixStreamConfig* MixStreamConfigInit(MirivanCompleteMixStreamConfig* r)
   {
     *((sbyte*) r + 512) = (sbyte) 0;
     *(int*) ((byte*) r + 516) = 0;
@@ -846,7 +846,7 @@ internal partial class NativeMethods
   /// target, the result is dropped. Each URL list is an array of 4-byte string pointers followed by
   /// its count. For example, a count of 2 at offset 1120 reads the pointers at 1080 and 1084.
   /// </summary>
-  internal static unsafe void alo(MirivanMixStreamCallback* r, MirivanMixStreamResult* result, sbyte* pszMixStreamID, int seq)
+  internal static unsafe void ForwardMixStreamConfigUpdated(MirivanMixStreamCallback* r, MirivanMixStreamResult* result, sbyte* pszMixStreamID, int seq)
   {
     MixStreamCallbackRoot* fwPtr1 = (MixStreamCallbackRoot*) ((byte*) r + 8);
     if (null != (object) NativeMethods.PeekMixStreamCallback(fwPtr1))
@@ -923,7 +923,7 @@ internal partial class NativeMethods
   /// 0 and a one-byte level at offset 4. For example, entry 3 reads the id at byte 24 and the level
   /// at byte 28.
   /// </summary>
-  internal static unsafe void alp(MirivanMixStreamCallback* r, SoundLevelInfo* volumeList, int listSize)
+  internal static unsafe void ForwardSoundLevelInMixedPlayStream(MirivanMixStreamCallback* r, SoundLevelInfo* volumeList, int listSize)
   {
     SoundLevelCallbackRoot* fvPtr = (SoundLevelCallbackRoot*) ((byte*) r + 8);
     // With no listener set, nothing is allocated or read from volumeList.

@@ -1265,7 +1265,7 @@ EXPORT bool asl(bool on) /* EnableAux: needs a registered aux block */
 static void run_mix(answer *a)
 {
     void *args[] = { a->target, a->data, a->s1, &a->n2 };
-    forward(a->domain, "alo", 4, args);
+    forward(a->domain, "ForwardMixStreamConfigUpdated", 4, args);
 }
 
 /* The config's input list (4-byte pointer at 540, count at 544; 532-byte entries with the

@@ -28,7 +28,7 @@ namespace MIRIVAN.AV
     [StructLayout(LayoutKind.Sequential, Size = 1212)] internal struct MirivanMixStreamResult { }
     /// <summary> uint id at 0, byte level at 4. </summary>
     [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct SoundLevelInfo { }
-    /// <summary> Laid out by NativeMethods.alh and MirivanMixStream.MixStream. </summary>
+    /// <summary> Laid out by NativeMethods.MixStreamConfigInit and MirivanMixStream.MixStream. </summary>
     [StructLayout(LayoutKind.Sequential, Size = 576)] internal struct MirivanCompleteMixStreamConfig { }
     internal struct MirivanStreamRelayCDNInfo { }
     internal struct IMirivanAudioRecordCallback { }

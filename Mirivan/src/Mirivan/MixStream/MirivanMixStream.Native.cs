@@ -8,14 +8,14 @@ namespace Mirivan.MixStream
         /// <summary>
         /// Asks the SDK to mix the input streams into config.outputStream. The result arrives at
         /// IMirivanMixStreamCallback.OnMixStreamConfigUpdated with seq as its requestSeq.
-        /// The native config (576 bytes, see NativeMethods.alh) keeps its lists in four-byte pointers,
+        /// The native config (576 bytes, see NativeMethods.MixStreamConfigInit) keeps its lists in four-byte pointers,
         /// as the SDK's 32-bit layout has them; the SDK's allocator (@new) gives addresses that fit.
         /// </summary>
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool MixStream(MirivanCompleteMixStreamConfig config, int seq)
         {
             MIRIVAN.AV.MirivanCompleteMixStreamConfig native;
-            byte* p = (byte*)NativeMethods.alh(&native);
+            byte* p = (byte*)NativeMethods.MixStreamConfigInit(&native);
             CopyText(p, config.outputStream, 512);
             p[512] = (byte)(config.outputIsUrl ? 1 : 0);
             *(int*)(p + 516) = config.outputFps;
