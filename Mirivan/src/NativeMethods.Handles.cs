@@ -297,14 +297,14 @@ internal partial class NativeMethods
   /// goes down the left child (slot 0), so the stack depth follows only right links. A node whose
   /// byte at offset 13 is nonzero ends the walk and is never freed.
   /// </summary>
-  internal static unsafe void acs(std.bi* r, std.cp* _Rootnode)
+  internal static unsafe void EraseSubtree(std.bi* r, std.cp* _Rootnode)
   {
     std.cp* cpPtr1 = _Rootnode;
     if ((int) *((sbyte*) _Rootnode + 13) != 0)
       return;
     do
     {
-      NativeMethods.acs(r, *((std.cp**) cpPtr1 + 2));
+      NativeMethods.EraseSubtree(r, *((std.cp**) cpPtr1 + 2));
       // The left child must be read before the node is freed below, because the node's memory is
       // gone after the free.
       std.cp* cpPtr2 = *(std.cp**) cpPtr1;
@@ -328,14 +328,14 @@ internal partial class NativeMethods
   /// Same subtree release as the routine above, for another node type. Each node is 24 bytes and
   /// its handle field is at offset 20.
   /// </summary>
-  internal static unsafe void acv(std.bl* r, std.cr* _Rootnode)
+  internal static unsafe void EraseSubtree(std.bl* r, std.cr* _Rootnode)
   {
     std.cr* crPtr1 = _Rootnode;
     if ((int) *((sbyte*) _Rootnode + 13) != 0)
       return;
     do
     {
-      NativeMethods.acv(r, *((std.cr**) crPtr1 + 2));
+      NativeMethods.EraseSubtree(r, *((std.cr**) crPtr1 + 2));
       std.cr* crPtr2 = *(std.cr**) crPtr1;
       std.dj* djPtr = (std.dj*) ((byte*) _Rootnode + 16);
       NativeMethods.FreeRelayDelegate((RelayDelegateRoot*) ((byte*) djPtr + 4));
@@ -351,14 +351,14 @@ internal partial class NativeMethods
     NativeMethods.Deallocate((void*) *(int*) r, 1U, 24U);
   }
 
-  internal static unsafe void acy(std.bn* r, std.ct* _Rootnode)
+  internal static unsafe void EraseSubtree(std.bn* r, std.ct* _Rootnode)
   {
     std.ct* ctPtr1 = _Rootnode;
     if ((int) *((sbyte*) _Rootnode + 13) != 0)
       return;
     do
     {
-      NativeMethods.acy(r, *((std.ct**) ctPtr1 + 2));
+      NativeMethods.EraseSubtree(r, *((std.ct**) ctPtr1 + 2));
       std.ct* ctPtr2 = *(std.ct**) ctPtr1;
       std.dm* dmPtr = (std.dm*) ((byte*) _Rootnode + 16);
       NativeMethods.FreeBigRoomMessageDelegate((BigRoomMessageDelegateRoot*) ((byte*) dmPtr + 4));
@@ -374,14 +374,14 @@ internal partial class NativeMethods
     NativeMethods.Deallocate((void*) *(int*) r, 1U, 24U);
   }
 
-  internal static unsafe void adb(std.bp* r, std.cv* _Rootnode)
+  internal static unsafe void EraseSubtree(std.bp* r, std.cv* _Rootnode)
   {
     std.cv* cvPtr1 = _Rootnode;
     if ((int) *((sbyte*) _Rootnode + 13) != 0)
       return;
     do
     {
-      NativeMethods.adb(r, *((std.cv**) cvPtr1 + 2));
+      NativeMethods.EraseSubtree(r, *((std.cv**) cvPtr1 + 2));
       std.cv* cvPtr2 = *(std.cv**) cvPtr1;
       std.dq* dqPtr = (std.dq*) ((byte*) _Rootnode + 16);
       NativeMethods.FreeRoomMessageDelegate((RoomMessageDelegateRoot*) ((byte*) dqPtr + 4));
@@ -397,14 +397,14 @@ internal partial class NativeMethods
     NativeMethods.Deallocate((void*) *(int*) r, 1U, 24U);
   }
 
-  internal static unsafe void adf(std.bs* r, std.cz* _Rootnode)
+  internal static unsafe void EraseSubtree(std.bs* r, std.cz* _Rootnode)
   {
     std.cz* czPtr1 = _Rootnode;
     if ((int) *((sbyte*) _Rootnode + 13) != 0)
       return;
     do
     {
-      NativeMethods.adf(r, *((std.cz**) czPtr1 + 2));
+      NativeMethods.EraseSubtree(r, *((std.cz**) czPtr1 + 2));
       std.cz* czPtr2 = *(std.cz**) czPtr1;
       std.dt* dtPtr = (std.dt*) ((byte*) _Rootnode + 16);
       NativeMethods.FreeInviteJoinLiveDelegate((InviteJoinLiveDelegateRoot*) ((byte*) dtPtr + 4));
@@ -420,14 +420,14 @@ internal partial class NativeMethods
     NativeMethods.Deallocate((void*) *(int*) r, 1U, 24U);
   }
 
-  internal static unsafe void adi(std.bu* r, std.cx* _Rootnode)
+  internal static unsafe void EraseSubtree(std.bu* r, std.cx* _Rootnode)
   {
     std.cx* cxPtr1 = _Rootnode;
     if ((int) *((sbyte*) _Rootnode + 13) != 0)
       return;
     do
     {
-      NativeMethods.adi(r, *((std.cx**) cxPtr1 + 2));
+      NativeMethods.EraseSubtree(r, *((std.cx**) cxPtr1 + 2));
       std.cx* cxPtr2 = *(std.cx**) cxPtr1;
       std.dw* dwPtr = (std.dw*) ((byte*) _Rootnode + 16);
       NativeMethods.FreePreviewSnapshotDelegate((PreviewSnapshotDelegateRoot*) ((byte*) dwPtr + 4));
@@ -455,14 +455,14 @@ internal partial class NativeMethods
   /// Same subtree release. Here the field at offset 20 is a handle to a command delegate, released
   /// through the matching free routine.
   /// </summary>
-  internal static unsafe void ado(std.cg* r, std.dd* _Rootnode)
+  internal static unsafe void EraseSubtree(std.cg* r, std.dd* _Rootnode)
   {
     std.dd* ddPtr1 = _Rootnode;
     if ((int) *((sbyte*) _Rootnode + 13) != 0)
       return;
     do
     {
-      NativeMethods.ado(r, *((std.dd**) ddPtr1 + 2));
+      NativeMethods.EraseSubtree(r, *((std.dd**) ddPtr1 + 2));
       std.dd* ddPtr2 = *(std.dd**) ddPtr1;
       std.ec* ecPtr = (std.ec*) ((byte*) _Rootnode + 16);
       NativeMethods.FreeCustomCommandDelegate((CustomCommandDelegateRoot*) ((byte*) ecPtr + 4));
@@ -490,47 +490,47 @@ internal partial class NativeMethods
   {
   }
 
-  internal static unsafe void adw(std.dh* r, std.cp* _Pnode)
+  internal static unsafe void DeallocateNode(std.dh* r, std.cp* _Pnode)
   {
     NativeMethods.Deallocate((void*) _Pnode, 1U, 24U);
   }
 
-  internal static unsafe void ady(std.dk* r, std.cr* _Pnode)
+  internal static unsafe void DeallocateNode(std.dk* r, std.cr* _Pnode)
   {
     NativeMethods.Deallocate((void*) _Pnode, 1U, 24U);
   }
 
-  internal static unsafe void aea(std.dn* r, std.ct* _Pnode)
+  internal static unsafe void DeallocateNode(std.dn* r, std.ct* _Pnode)
   {
     NativeMethods.Deallocate((void*) _Pnode, 1U, 24U);
   }
 
-  internal static unsafe void aec(std.dr* r, std.cv* _Pnode)
+  internal static unsafe void DeallocateNode(std.dr* r, std.cv* _Pnode)
   {
     NativeMethods.Deallocate((void*) _Pnode, 1U, 24U);
   }
 
-  internal static unsafe void aee(std.du* r, std.cz* _Pnode)
+  internal static unsafe void DeallocateNode(std.du* r, std.cz* _Pnode)
   {
     NativeMethods.Deallocate((void*) _Pnode, 1U, 24U);
   }
 
-  internal static unsafe void aeg(std.dx* r, std.cx* _Pnode)
+  internal static unsafe void DeallocateNode(std.dx* r, std.cx* _Pnode)
   {
     NativeMethods.Deallocate((void*) _Pnode, 1U, 24U);
   }
 
-  internal static unsafe void aei(std.ea* r, std.db* _Pnode)
+  internal static unsafe void DeallocateNode(std.ea* r, std.db* _Pnode)
   {
     NativeMethods.Deallocate((void*) _Pnode, 1U, 44U);
   }
 
-  internal static unsafe void aek(std.ed* r, std.dd* _Pnode)
+  internal static unsafe void DeallocateNode(std.ed* r, std.dd* _Pnode)
   {
     NativeMethods.Deallocate((void*) _Pnode, 1U, 24U);
   }
 
-  internal static unsafe void aem(std.eg* r, std.df* _Pnode)
+  internal static unsafe void DeallocateNode(std.eg* r, std.df* _Pnode)
   {
     NativeMethods.Deallocate((void*) _Pnode, 1U, 44U);
   }
@@ -624,49 +624,49 @@ internal partial class NativeMethods
   /// Releases one node that is not linked into a tree: first its handle at offset 20, then the
   /// 24-byte block.
   /// </summary>
-  internal static unsafe void air(std.bi* r, std.cp* _Newnode)
+  internal static unsafe void FreeNode(std.bi* r, std.cp* _Newnode)
   {
     std.dg* dgPtr = (std.dg*) ((byte*) _Newnode + 16);
     NativeMethods.FreeReliableMessageDelegate((ReliableMessageDelegateRoot*) ((byte*) dgPtr + 4));
     NativeMethods.Deallocate((void*) _Newnode, 1U, 24U);
   }
 
-  internal static unsafe void ait(std.bl* r, std.cr* _Newnode)
+  internal static unsafe void FreeNode(std.bl* r, std.cr* _Newnode)
   {
     std.dj* djPtr = (std.dj*) ((byte*) _Newnode + 16);
     NativeMethods.FreeRelayDelegate((RelayDelegateRoot*) ((byte*) djPtr + 4));
     NativeMethods.Deallocate((void*) _Newnode, 1U, 24U);
   }
 
-  internal static unsafe void aiv(std.bn* r, std.ct* _Newnode)
+  internal static unsafe void FreeNode(std.bn* r, std.ct* _Newnode)
   {
     std.dm* dmPtr = (std.dm*) ((byte*) _Newnode + 16);
     NativeMethods.FreeBigRoomMessageDelegate((BigRoomMessageDelegateRoot*) ((byte*) dmPtr + 4));
     NativeMethods.Deallocate((void*) _Newnode, 1U, 24U);
   }
 
-  internal static unsafe void aix(std.bp* r, std.cv* _Newnode)
+  internal static unsafe void FreeNode(std.bp* r, std.cv* _Newnode)
   {
     std.dq* dqPtr = (std.dq*) ((byte*) _Newnode + 16);
     NativeMethods.FreeRoomMessageDelegate((RoomMessageDelegateRoot*) ((byte*) dqPtr + 4));
     NativeMethods.Deallocate((void*) _Newnode, 1U, 24U);
   }
 
-  internal static unsafe void aiz(std.bs* r, std.cz* _Newnode)
+  internal static unsafe void FreeNode(std.bs* r, std.cz* _Newnode)
   {
     std.dt* dtPtr = (std.dt*) ((byte*) _Newnode + 16);
     NativeMethods.FreeInviteJoinLiveDelegate((InviteJoinLiveDelegateRoot*) ((byte*) dtPtr + 4));
     NativeMethods.Deallocate((void*) _Newnode, 1U, 24U);
   }
 
-  internal static unsafe void ajb(std.bu* r, std.cx* _Newnode)
+  internal static unsafe void FreeNode(std.bu* r, std.cx* _Newnode)
   {
     std.dw* dwPtr = (std.dw*) ((byte*) _Newnode + 16);
     NativeMethods.FreePreviewSnapshotDelegate((PreviewSnapshotDelegateRoot*) ((byte*) dwPtr + 4));
     NativeMethods.Deallocate((void*) _Newnode, 1U, 24U);
   }
 
-  internal static unsafe void ajf(std.cg* r, std.dd* _Newnode)
+  internal static unsafe void FreeNode(std.cg* r, std.dd* _Newnode)
   {
     std.ec* ecPtr = (std.ec*) ((byte*) _Newnode + 16);
     NativeMethods.FreeCustomCommandDelegate((CustomCommandDelegateRoot*) ((byte*) ecPtr + 4));
