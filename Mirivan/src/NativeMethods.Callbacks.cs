@@ -498,38 +498,38 @@ internal partial class NativeMethods
 	{
 		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(GetLock((LockRoot*)((byte*)r + 52))))
 		{
-			MapClear((std.cj*)((byte*)r + 44));
+			MapClear((std.LoginRoomDelegateMap*)((byte*)r + 44));
 		}
 		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(GetLock((LockRoot*)((byte*)r + 64))))
 		{
-			MapClear((std.cg*)((byte*)r + 56));
+			MapClear((std.CustomCommandDelegateMap*)((byte*)r + 56));
 		}
 		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(GetLock((LockRoot*)((byte*)r + 100))))
 		{
-			MapClear((std.bz*)((byte*)r + 92));
+			MapClear((std.SnapshotDelegateMap*)((byte*)r + 92));
 		}
 		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(GetLock((LockRoot*)((byte*)r + 132))))
 		{
-			MapClear((std.bs*)((byte*)r + 124));
+			MapClear((std.InviteJoinLiveDelegateMap*)((byte*)r + 124));
 		}
 		*(int*)((byte*)r + 84) = 0;
 		SetJoinLiveResultDelegate((JoinLiveResultDelegateRoot*)((byte*)r + 88), null);
 		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(GetLock((LockRoot*)((byte*)r + 120))))
 		{
-			MapClear((std.bu*)((byte*)r + 112));
+			MapClear((std.PreviewSnapshotDelegateMap*)((byte*)r + 112));
 		}
 		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(GetLock((LockRoot*)((byte*)r + 156))))
 		{
-			MapClear((std.bp*)((byte*)r + 140));
-			MapClear((std.bn*)((byte*)r + 148));
+			MapClear((std.RoomMessageDelegateMap*)((byte*)r + 140));
+			MapClear((std.BigRoomMessageDelegateMap*)((byte*)r + 148));
 		}
 		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(GetLock((LockRoot*)((byte*)r + 168))))
 		{
-			MapClear((std.bl*)((byte*)r + 160));
+			MapClear((std.RelayDelegateMap*)((byte*)r + 160));
 		}
 		using (Mirivan.LiveRoom.Lock @lock = new Mirivan.LiveRoom.Lock(GetLock((LockRoot*)((byte*)r + 184))))
 		{
-			MapClear((std.bi*)((byte*)r + 176));
+			MapClear((std.ReliableMessageDelegateMap*)((byte*)r + 176));
 		}
 	}
 

@@ -347,7 +347,7 @@ internal partial class NativeMethods
     /// This copies only the 4-byte handle value, so both slots then refer to the same GCHandle.
     /// Only one of them may be freed, and only once.
     /// </summary>
-    internal unsafe static std.z* CopyNativeHandle(std.bi* r, std.z* t)
+    internal unsafe static std.z* CopyNativeHandle(std.ReliableMessageDelegateMap* r, std.z* t)
     {
         *(int*)t = *(int*)r;
         return t;
@@ -410,7 +410,7 @@ internal partial class NativeMethods
         *(int*)r = 0;
     }
 
-    internal unsafe static std.ab* CopyNativeHandle(std.bl* r, std.ab* t)
+    internal unsafe static std.ab* CopyNativeHandle(std.RelayDelegateMap* r, std.ab* t)
     {
         *(int*)t = *(int*)r;
         return t;
@@ -433,7 +433,7 @@ internal partial class NativeMethods
         *(int*)r = 0;
     }
 
-    internal unsafe static std.ad* CopyNativeHandle(std.bn* r, std.ad* t)
+    internal unsafe static std.ad* CopyNativeHandle(std.BigRoomMessageDelegateMap* r, std.ad* t)
     {
         *(int*)t = *(int*)r;
         return t;
@@ -456,7 +456,7 @@ internal partial class NativeMethods
         *(int*)r = 0;
     }
 
-    internal unsafe static std.af* CopyNativeHandle(std.bp* r, std.af* t)
+    internal unsafe static std.af* CopyNativeHandle(std.RoomMessageDelegateMap* r, std.af* t)
     {
         *(int*)t = *(int*)r;
         return t;
@@ -513,7 +513,7 @@ internal partial class NativeMethods
         *(int*)r = 0;
     }
 
-    internal unsafe static std.ah* CopyNativeHandle(std.bs* r, std.ah* t)
+    internal unsafe static std.ah* CopyNativeHandle(std.InviteJoinLiveDelegateMap* r, std.ah* t)
     {
         *(int*)t = *(int*)r;
         return t;
@@ -536,7 +536,7 @@ internal partial class NativeMethods
         return r;
     }
 
-    internal unsafe static std.aj* CopyNativeHandle(std.bu* r, std.aj* t)
+    internal unsafe static std.aj* CopyNativeHandle(std.PreviewSnapshotDelegateMap* r, std.aj* t)
     {
         *(int*)t = *(int*)r;
         return t;
@@ -637,7 +637,7 @@ internal partial class NativeMethods
         return r;
     }
 
-    internal unsafe static std.al* CopyNativeHandle(std.bz* r, std.al* t)
+    internal unsafe static std.al* CopyNativeHandle(std.SnapshotDelegateMap* r, std.al* t)
     {
         *(int*)t = *(int*)r;
         return t;

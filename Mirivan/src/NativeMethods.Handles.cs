@@ -118,7 +118,7 @@ internal partial class NativeMethods
     *(int*) r = 0;
   }
 
-  internal static unsafe std.an* CopyNativeHandle(std.cg* r, std.an* t)
+  internal static unsafe std.an* CopyNativeHandle(std.CustomCommandDelegateMap* r, std.an* t)
   {
     *(int*) t = *(int*) r;
     return t;
@@ -209,7 +209,7 @@ internal partial class NativeMethods
     return r;
   }
 
-  internal static unsafe std.ap* CopyNativeHandle(std.cj* r, std.ap* t)
+  internal static unsafe std.ap* CopyNativeHandle(std.LoginRoomDelegateMap* r, std.ap* t)
   {
     *(int*) t = *(int*) r;
     return t;
@@ -297,7 +297,7 @@ internal partial class NativeMethods
   /// goes down the left child (slot 0), so the stack depth follows only right links. A node whose
   /// byte at offset 13 is nonzero ends the walk and is never freed.
   /// </summary>
-  internal static unsafe void EraseSubtree(std.bi* r, std.cp* _Rootnode)
+  internal static unsafe void EraseSubtree(std.ReliableMessageDelegateMap* r, std.cp* _Rootnode)
   {
     std.cp* cpPtr1 = _Rootnode;
     if ((int) *((sbyte*) _Rootnode + 13) != 0)
@@ -328,7 +328,7 @@ internal partial class NativeMethods
   /// Same subtree release as the routine above, for another node type. Each node is 24 bytes and
   /// its handle field is at offset 20.
   /// </summary>
-  internal static unsafe void EraseSubtree(std.bl* r, std.cr* _Rootnode)
+  internal static unsafe void EraseSubtree(std.RelayDelegateMap* r, std.cr* _Rootnode)
   {
     std.cr* crPtr1 = _Rootnode;
     if ((int) *((sbyte*) _Rootnode + 13) != 0)
@@ -351,7 +351,7 @@ internal partial class NativeMethods
     NativeMethods.Deallocate((void*) *(int*) r, 1U, 24U);
   }
 
-  internal static unsafe void EraseSubtree(std.bn* r, std.ct* _Rootnode)
+  internal static unsafe void EraseSubtree(std.BigRoomMessageDelegateMap* r, std.ct* _Rootnode)
   {
     std.ct* ctPtr1 = _Rootnode;
     if ((int) *((sbyte*) _Rootnode + 13) != 0)
@@ -374,7 +374,7 @@ internal partial class NativeMethods
     NativeMethods.Deallocate((void*) *(int*) r, 1U, 24U);
   }
 
-  internal static unsafe void EraseSubtree(std.bp* r, std.cv* _Rootnode)
+  internal static unsafe void EraseSubtree(std.RoomMessageDelegateMap* r, std.cv* _Rootnode)
   {
     std.cv* cvPtr1 = _Rootnode;
     if ((int) *((sbyte*) _Rootnode + 13) != 0)
@@ -397,7 +397,7 @@ internal partial class NativeMethods
     NativeMethods.Deallocate((void*) *(int*) r, 1U, 24U);
   }
 
-  internal static unsafe void EraseSubtree(std.bs* r, std.cz* _Rootnode)
+  internal static unsafe void EraseSubtree(std.InviteJoinLiveDelegateMap* r, std.cz* _Rootnode)
   {
     std.cz* czPtr1 = _Rootnode;
     if ((int) *((sbyte*) _Rootnode + 13) != 0)
@@ -420,7 +420,7 @@ internal partial class NativeMethods
     NativeMethods.Deallocate((void*) *(int*) r, 1U, 24U);
   }
 
-  internal static unsafe void EraseSubtree(std.bu* r, std.cx* _Rootnode)
+  internal static unsafe void EraseSubtree(std.PreviewSnapshotDelegateMap* r, std.cx* _Rootnode)
   {
     std.cx* cxPtr1 = _Rootnode;
     if ((int) *((sbyte*) _Rootnode + 13) != 0)
@@ -455,7 +455,7 @@ internal partial class NativeMethods
   /// Same subtree release. Here the field at offset 20 is a handle to a command delegate, released
   /// through the matching free routine.
   /// </summary>
-  internal static unsafe void EraseSubtree(std.cg* r, std.dd* _Rootnode)
+  internal static unsafe void EraseSubtree(std.CustomCommandDelegateMap* r, std.dd* _Rootnode)
   {
     std.dd* ddPtr1 = _Rootnode;
     if ((int) *((sbyte*) _Rootnode + 13) != 0)
@@ -624,49 +624,49 @@ internal partial class NativeMethods
   /// Releases one node that is not linked into a tree: first its handle at offset 20, then the
   /// 24-byte block.
   /// </summary>
-  internal static unsafe void FreeNode(std.bi* r, std.cp* _Newnode)
+  internal static unsafe void FreeNode(std.ReliableMessageDelegateMap* r, std.cp* _Newnode)
   {
     std.dg* dgPtr = (std.dg*) ((byte*) _Newnode + 16);
     NativeMethods.FreeReliableMessageDelegate((ReliableMessageDelegateRoot*) ((byte*) dgPtr + 4));
     NativeMethods.Deallocate((void*) _Newnode, 1U, 24U);
   }
 
-  internal static unsafe void FreeNode(std.bl* r, std.cr* _Newnode)
+  internal static unsafe void FreeNode(std.RelayDelegateMap* r, std.cr* _Newnode)
   {
     std.dj* djPtr = (std.dj*) ((byte*) _Newnode + 16);
     NativeMethods.FreeRelayDelegate((RelayDelegateRoot*) ((byte*) djPtr + 4));
     NativeMethods.Deallocate((void*) _Newnode, 1U, 24U);
   }
 
-  internal static unsafe void FreeNode(std.bn* r, std.ct* _Newnode)
+  internal static unsafe void FreeNode(std.BigRoomMessageDelegateMap* r, std.ct* _Newnode)
   {
     std.dm* dmPtr = (std.dm*) ((byte*) _Newnode + 16);
     NativeMethods.FreeBigRoomMessageDelegate((BigRoomMessageDelegateRoot*) ((byte*) dmPtr + 4));
     NativeMethods.Deallocate((void*) _Newnode, 1U, 24U);
   }
 
-  internal static unsafe void FreeNode(std.bp* r, std.cv* _Newnode)
+  internal static unsafe void FreeNode(std.RoomMessageDelegateMap* r, std.cv* _Newnode)
   {
     std.dq* dqPtr = (std.dq*) ((byte*) _Newnode + 16);
     NativeMethods.FreeRoomMessageDelegate((RoomMessageDelegateRoot*) ((byte*) dqPtr + 4));
     NativeMethods.Deallocate((void*) _Newnode, 1U, 24U);
   }
 
-  internal static unsafe void FreeNode(std.bs* r, std.cz* _Newnode)
+  internal static unsafe void FreeNode(std.InviteJoinLiveDelegateMap* r, std.cz* _Newnode)
   {
     std.dt* dtPtr = (std.dt*) ((byte*) _Newnode + 16);
     NativeMethods.FreeInviteJoinLiveDelegate((InviteJoinLiveDelegateRoot*) ((byte*) dtPtr + 4));
     NativeMethods.Deallocate((void*) _Newnode, 1U, 24U);
   }
 
-  internal static unsafe void FreeNode(std.bu* r, std.cx* _Newnode)
+  internal static unsafe void FreeNode(std.PreviewSnapshotDelegateMap* r, std.cx* _Newnode)
   {
     std.dw* dwPtr = (std.dw*) ((byte*) _Newnode + 16);
     NativeMethods.FreePreviewSnapshotDelegate((PreviewSnapshotDelegateRoot*) ((byte*) dwPtr + 4));
     NativeMethods.Deallocate((void*) _Newnode, 1U, 24U);
   }
 
-  internal static unsafe void FreeNode(std.cg* r, std.dd* _Newnode)
+  internal static unsafe void FreeNode(std.CustomCommandDelegateMap* r, std.dd* _Newnode)
   {
     std.ec* ecPtr = (std.ec*) ((byte*) _Newnode + 16);
     NativeMethods.FreeCustomCommandDelegate((CustomCommandDelegateRoot*) ((byte*) ecPtr + 4));

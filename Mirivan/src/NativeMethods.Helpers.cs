@@ -145,15 +145,15 @@ internal partial class NativeMethods
         }
     }
 
-    internal static unsafe void MapClear(std.cj* r) { MapOf(r).Clear(); }
-    internal static unsafe void MapClear(std.cg* r) { MapOf(r).Clear(); }
-    internal static unsafe void MapClear(std.bz* r) { MapOf(r).Clear(); }
-    internal static unsafe void MapClear(std.bs* r) { MapOf(r).Clear(); }
-    internal static unsafe void MapClear(std.bu* r) { MapOf(r).Clear(); }
-    internal static unsafe void MapClear(std.bp* r) { MapOf(r).Clear(); }
-    internal static unsafe void MapClear(std.bn* r) { MapOf(r).Clear(); }
-    internal static unsafe void MapClear(std.bl* r) { MapOf(r).Clear(); }
-    internal static unsafe void MapClear(std.bi* r) { MapOf(r).Clear(); }
+    internal static unsafe void MapClear(std.LoginRoomDelegateMap* r) { MapOf(r).Clear(); }
+    internal static unsafe void MapClear(std.CustomCommandDelegateMap* r) { MapOf(r).Clear(); }
+    internal static unsafe void MapClear(std.SnapshotDelegateMap* r) { MapOf(r).Clear(); }
+    internal static unsafe void MapClear(std.InviteJoinLiveDelegateMap* r) { MapOf(r).Clear(); }
+    internal static unsafe void MapClear(std.PreviewSnapshotDelegateMap* r) { MapOf(r).Clear(); }
+    internal static unsafe void MapClear(std.RoomMessageDelegateMap* r) { MapOf(r).Clear(); }
+    internal static unsafe void MapClear(std.BigRoomMessageDelegateMap* r) { MapOf(r).Clear(); }
+    internal static unsafe void MapClear(std.RelayDelegateMap* r) { MapOf(r).Clear(); }
+    internal static unsafe void MapClear(std.ReliableMessageDelegateMap* r) { MapOf(r).Clear(); }
 
     /// <summary>
     /// Builds a room's callback block in place: every slot gets an empty handle, every result

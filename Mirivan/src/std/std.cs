@@ -2,9 +2,9 @@ namespace std
 {
     internal struct z { } internal struct ab { } internal struct ad { } internal struct af { }
     internal struct ah { } internal struct aj { } internal struct al { } internal struct an { }
-    internal struct ap { } internal struct ay { } internal struct bi { } internal struct bl { }
-    internal struct bn { } internal struct bp { } internal struct bs { } internal struct bu { }
-    internal struct bz { } internal struct cg { } internal struct cj { } internal struct cm { }
+    internal struct ap { } internal struct ay { } internal struct ReliableMessageDelegateMap { } internal struct RelayDelegateMap { }
+    internal struct BigRoomMessageDelegateMap { } internal struct RoomMessageDelegateMap { } internal struct InviteJoinLiveDelegateMap { } internal struct PreviewSnapshotDelegateMap { }
+    internal struct SnapshotDelegateMap { } internal struct CustomCommandDelegateMap { } internal struct LoginRoomDelegateMap { } internal struct cm { }
     internal struct cn { internal struct _Bxty { } }
     internal struct cp { } internal struct cr { } internal struct ct { } internal struct cv { }
     internal struct cx { } internal struct cz { } internal struct db { } internal struct dd { }

@@ -13,9 +13,9 @@ namespace Mirivan.LiveRoom
     internal struct MirivanLiveRoomCallback
     {
         [FieldOffset(40)] public RoomCallbackRoot roomCallback;
-        [FieldOffset(44)] public std.cj loginMap;
+        [FieldOffset(44)] public std.LoginRoomDelegateMap loginMap;
         [FieldOffset(52)] public LockRoot loginCallback;
-        [FieldOffset(56)] public std.cg commandMap;
+        [FieldOffset(56)] public std.CustomCommandDelegateMap commandMap;
         [FieldOffset(64)] public LockRoot commandCallback;
         [FieldOffset(68)] public LiveEventCallbackRoot liveEventCallback;
         [FieldOffset(72)] public DeviceStateCallbackRoot avDeviceEventCallback;
@@ -23,22 +23,22 @@ namespace Mirivan.LiveRoom
         [FieldOffset(80)] public PlayerCallbackRoot livePlayerCallback;
         [FieldOffset(84)] public int SeqOfJoinLive;
         [FieldOffset(88)] public JoinLiveResultDelegateRoot joinLiveCallback;
-        [FieldOffset(92)] public std.bz snapShotMap;
+        [FieldOffset(92)] public std.SnapshotDelegateMap snapShotMap;
         [FieldOffset(100)] public LockRoot snapShotCallback;
         [FieldOffset(104)] public PublisherCallbackRoot livePublisherCallback;
         [FieldOffset(108)] public AudioRecordCallbackRoot audioRecordCallback;
-        [FieldOffset(112)] public std.bu previewSnapShotMap;
+        [FieldOffset(112)] public std.PreviewSnapshotDelegateMap previewSnapShotMap;
         [FieldOffset(120)] public LockRoot previewSnapShotCallback;
-        [FieldOffset(124)] public std.bs inviteJoinLiveMap;
+        [FieldOffset(124)] public std.InviteJoinLiveDelegateMap inviteJoinLiveMap;
         [FieldOffset(132)] public LockRoot inviteJoinLiveCallback;
         [FieldOffset(136)] public IMCallbackRoot iMCallback;
-        [FieldOffset(140)] public std.bp roomMessageMap;
-        [FieldOffset(148)] public std.bn bigRoomMessageMap;
+        [FieldOffset(140)] public std.RoomMessageDelegateMap roomMessageMap;
+        [FieldOffset(148)] public std.BigRoomMessageDelegateMap bigRoomMessageMap;
         [FieldOffset(156)] public LockRoot roomMessageCallback;
-        [FieldOffset(160)] public std.bl relayMap;
+        [FieldOffset(160)] public std.RelayDelegateMap relayMap;
         [FieldOffset(168)] public LockRoot relayCallback;
         [FieldOffset(172)] public ReliableMessageCallbackRoot reliableMessageCallback;
-        [FieldOffset(176)] public std.bi reliableMessageMap;
+        [FieldOffset(176)] public std.ReliableMessageDelegateMap reliableMessageMap;
         [FieldOffset(184)] public LockRoot reliableCallback;
     }
 }
