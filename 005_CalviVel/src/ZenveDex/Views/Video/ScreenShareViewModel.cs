@@ -1,6 +1,7 @@
 namespace ZenveDex.Views.Video
 {
     using System.Windows;
+    using System.Windows.Controls;
     using System.Windows.Input;
     using System.Windows.Media;
     using System.Windows.Media.Effects;
@@ -85,15 +86,16 @@ namespace ZenveDex.Views.Video
         private void OnViewLoaded(object sender, RoutedEventArgs e)
         {
             // The bitmap is the primary screen size in device-independent units at 96 DPI. Owner
-            // must be set and be a Visual, or the cast or render fails.
+            // must be set, or the render fails.
             RenderTargetBitmap bmp = new RenderTargetBitmap((int)SystemParameters.PrimaryScreenWidth, (int)SystemParameters.PrimaryScreenHeight, 96, 96, PixelFormats.Pbgra32);
-            bmp.Render((Visual)this._View.Owner);
+            bmp.Render(this._View.Owner);
 
             ImageBrush brush = new ImageBrush(bmp) { Stretch = Stretch.None };
             brush.Freeze();
             // FindName returns null when the XAML has no "_ShareMask", and the next line then
             // throws.
-            var shareMask = this._View.FindName("_ShareMask") as UIElement;
+            var shareMask = this._View.FindName("_ShareMask") as Border;
+            shareMask.Background = brush;
             // The mask is blurred with a Gaussian radius of 75 and drawn at half opacity.
             shareMask.Effect = new BlurEffect { KernelType = KernelType.Gaussian, Radius = 75 };
             shareMask.Opacity = 0.5;
