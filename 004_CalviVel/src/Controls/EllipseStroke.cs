@@ -65,12 +65,9 @@ namespace CalviVel.Controls
         {
             bool flag = false;
             StylusPointCollection stylusPoints = this.StylusPoints;
-            // The hit box is inclusive and accepts points 0 and 3 as opposite corners in
-            // either drag direction. Point 1 must also have nonzero X and Y.
-            if (p.X >= Math.Min(stylusPoints[0].X, stylusPoints[3].X) &&
-                p.X <= Math.Max(stylusPoints[0].X, stylusPoints[3].X) &&
-                p.Y >= Math.Min(stylusPoints[0].Y, stylusPoints[3].Y) &&
-                p.Y <= Math.Max(stylusPoints[0].Y, stylusPoints[3].Y) &&
+            // The inclusive hit box uses points 0 and 3 as opposite corners; Rect normalizes their
+            // order. Point 1 must also have nonzero X and Y.
+            if (new Rect(stylusPoints[0].ToPoint(), stylusPoints[3].ToPoint()).Contains(p) &&
                 stylusPoints[1].X != 0 && stylusPoints[1].Y != 0)
             {
                 flag = true;
