@@ -7,9 +7,9 @@ using Xunit;
 
 namespace CalviVel.Tests.Menu
 {
-    // The profile screen's password change (the request ProfileDetailViewModel.ChangePassword posts),
-    // then the login window's sign-in, both on the program's own stand-ins (the view models are WPF
-    // classes and do not load under Mono).
+    // The profile screen's password change (the request ProfileDetailViewModel.ChangePassword posts,
+    // refused without the current password), then the login window's sign-in, both on the program's
+    // own stand-ins (the view models are WPF classes and do not load under Mono).
     public class ProfileTests : IDisposable
     {
         private readonly RequestHelper signIn = RequestHelper.Instance;
@@ -39,9 +39,12 @@ namespace CalviVel.Tests.Menu
 
             var user = ApplicationLibrary.Instance.UserInfo.Value;
             ServiceResponse answer = null;
-            ServiceHandlerHelper.PostServiceRequest(DEFINE.RR_CRI(global::InkPad.Protocol.Define.RP_OA_UserSelfInfoUpdate,
+            Action<string> change = current => ServiceHandlerHelper.PostServiceRequest(DEFINE.RR_CRI(global::InkPad.Protocol.Define.RP_OA_UserSelfInfoUpdate,
                 user.ClientDevice, user.Device, user.ProductType, user.OSVersion, user.Nickname, user.Mobile,
-                "secret-2", user.SessionID, DEFINE.ERROR_ID, user.Mail, user.EmailSMSValue, r => answer = r, DEFINE.RR_OfflineCallHandler));
+                "secret-2", user.SessionID, DEFINE.ERROR_ID, user.Mail, user.EmailSMSValue, r => answer = r, DEFINE.RR_OfflineCallHandler, current));
+            change("not-the-password");
+            Assert.False(answer.Success);
+            change("secret-1");
             Assert.True(answer.Success);
             this.signIn.CloseSession();
 

@@ -157,6 +157,13 @@ namespace VBoard.Helpers
             }
         }
 
+        /// <summary>True when the password is the signed-in user's own.</summary>
+        public bool CheckPassword(string password)
+        {
+            var found = this.Configuration == null ? null : this.FindUser(this.Configuration.Account);
+            return found != null && found.PasswordHash == Hash(password);
+        }
+
         /// <summary>A third-party sign-in (WeChat); this stand-in refuses it.</summary>
         public void SubmitWithLevel(SignInKind kind, int level, string data, string extra, Action<IDictionary<string, string>> callback)
         {

@@ -492,9 +492,10 @@ namespace CalviVel.ViewModels.Menu
         /// </summary>
         private void EditUserName()
         {
-            this.IsUserNameEdit = true;//用户编辑状态打开
             this.IsEditMode = true;
+            // The state is set before the edit flag, as its setter clears that flag.
             State = LoginUIState.Logined;
+            this.IsUserNameEdit = true;//用户编辑状态打开
             UserName = ApplicationLibrary.Instance.UserInfo.Value.Nickname;
         }
 
@@ -880,7 +881,7 @@ namespace CalviVel.ViewModels.Menu
             LogUserHelper.Trace("UserAPI_ChangePassword", _LOGSOURCE);
             var win = ShowWaitting();
             // This call fills the nickname, mobile, email and email-code slots from the stored
-            // user info. Only the password field comes from this form.
+            // user info. Only the new and the current password come from this form.
             ServiceHandlerHelper.PostServiceRequest(DEFINE.RR_CRI(InkPad.Protocol.Define.RP_OA_UserSelfInfoUpdate,
                 ApplicationLibrary.Instance.UserInfo.Value.ClientDevice, ApplicationLibrary.Instance.UserInfo.Value.Device,
                 ApplicationLibrary.Instance.UserInfo.Value.ProductType, ApplicationLibrary.Instance.UserInfo.Value.OSVersion,
@@ -911,7 +912,7 @@ namespace CalviVel.ViewModels.Menu
                     {
                         this.ErrorTip = DEFINE.NETWORKERROR;
                     }
-                },DEFINE.RR_OfflineCallHandler
+                },DEFINE.RR_OfflineCallHandler, this.PasswordInfo.CurrentPassword
             ));
         }
 
@@ -944,6 +945,8 @@ namespace CalviVel.ViewModels.Menu
             set
             {
                 _CurrentPassword = value;
+                RaisePropertyChanged();
+                PropertyChangedCallBack?.Invoke();
             }
         }
 

@@ -34,6 +34,9 @@ namespace InkPad.Protocol.RR
 
         public string MailCode { get; set; }
 
+        /// <summary>The account's current password, which a password change must give.</summary>
+        public string Password { get; set; }
+
         public Action<ServiceResponse> Callback { get; set; }
 
         public Action OfflineHandler { get; set; }
@@ -63,12 +66,12 @@ namespace InkPad.Protocol.RR
         /// <summary>An update of the user's own record.</summary>
         public static ServiceRequest RR_CRI(int requestId, string clientDevice, string device, string productType, string osVersion,
             string nickname, string mobile, string mobileCode, string sessionId, int errorId, string mail, string mailCode,
-            Action<ServiceResponse> callback, Action offlineHandler)
+            Action<ServiceResponse> callback, Action offlineHandler, string password = null)
         {
             return new ServiceRequest
             {
                 RequestID = requestId, SessionID = sessionId, Nickname = nickname, Mobile = mobile, MobileCode = mobileCode,
-                Mail = mail, MailCode = mailCode, Callback = callback, OfflineHandler = offlineHandler,
+                Mail = mail, MailCode = mailCode, Callback = callback, OfflineHandler = offlineHandler, Password = password,
             };
         }
     }
@@ -115,6 +118,10 @@ namespace InkPad.Protocol.RR
             {
                 return new ServiceResponse { Success = false, Message = "邮箱验证码不正确" };
             }
+            if (request.MobileCode?.Length > 6 && !RequestHelper.Instance.CheckPassword(request.Password))
+            {
+                return new ServiceResponse { Success = false, Message = "当前密码不正确" };
+            }
             if (!string.IsNullOrEmpty(request.Nickname) && request.Nickname != user.Nickname)
             {
                 user.Nickname = request.Nickname;
@@ -125,7 +132,7 @@ namespace InkPad.Protocol.RR
             if (!string.IsNullOrEmpty(request.Mail))
                 user.Mail = user.NormalMail = request.Mail;
             // The password screen sends the new password (more than 6 characters, where a phone code
-            // has 4) in the phone code's place.
+            // has 4) in the phone code's place, and the current one, checked above, beside it.
             RequestHelper.Instance.UpdateUser(user.Nickname, user.Mobile, user.Mail, request.MobileCode?.Length > 6 ? request.MobileCode : null);
             return new ServiceResponse { Success = true };
         }
