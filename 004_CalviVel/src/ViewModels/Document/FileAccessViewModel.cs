@@ -116,8 +116,8 @@ namespace CalviVel.ViewModels.Document
             if (Meetinginfo != null)
             {
                 MeetingInfoViewModel viewModel = SearchMeetingInfo();
-                // SearchMeetingInfo returns null when meetings exist but none is selected; nothing
-                // is sent then.
+                // SearchMeetingInfo returns null when there is no meeting or none is selected;
+                // nothing is sent then.
                 if (viewModel == null)
                     return;
                 ChangeConferenceRequest conferenceRequest = new ChangeConferenceRequest();
@@ -167,14 +167,14 @@ namespace CalviVel.ViewModels.Document
 
         }
         /// <summary>
-        /// Reads the conference list first. Returns an empty MeetingInfoViewModel when there is no
-        /// meeting list, and null when meetings exist but none is selected.
+        /// Reads the conference list first. Returns null when there is no meeting, and when
+        /// meetings exist but none is selected.
         /// </summary>
         private MeetingInfoViewModel SearchMeetingInfo()
         {
             CalviVelAppMessageService.Instance.QueryConference(out Meetinginfo);
             if (Meetinginfo == null || Meetinginfo.MeetingList == null || Meetinginfo.MeetingList.Count == 0)
-                return new MeetingInfoViewModel();
+                return null;
             return Meetinginfo.MeetingList.Where(p => p.IsSelect == true).FirstOrDefault();
         }
         public void IsAddShareMethod(object sender, EventArgs e)
