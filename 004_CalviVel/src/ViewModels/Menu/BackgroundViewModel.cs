@@ -27,7 +27,16 @@ namespace CalviVel.ViewModels.Menu
         }
         public ClipManager ClipManager {
             get { return this._ClipManager; }
-            set { this._ClipManager = value; }
+            set
+            {
+                // The list follows the assigned manager's active clip from now on.
+                this._ClipManager = value;
+                if (this._ClipManager != null)
+                {
+                    this.RegisterEvent();
+                    this.RecheckBackground(this._ClipManager.ActiveClip);
+                }
+            }
         }
         public BackgroundViewModel()
         {
@@ -42,12 +51,7 @@ namespace CalviVel.ViewModels.Menu
             {
                 this.Backgrounds.Add(new BackgroundDataModel { Type = type, Background = SwatchOf(type) });
             }
-            this._ClipManager = ClipManager.Current;
-            if (this._ClipManager != null)
-            {
-                this.RegisterEvent();
-                this.RecheckBackground(this._ClipManager.ActiveClip);
-            }
+            this.ClipManager = ClipManager.Current;
         }
 
         /// <summary>The swatch a background type shows in the list, and on the board.</summary>
