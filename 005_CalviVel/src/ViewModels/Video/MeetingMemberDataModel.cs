@@ -11,7 +11,7 @@ namespace CalviVel.ViewModels.Video
 {
     /// <summary>
     /// One participant row in the member list. Setters that compare first leave the field untouched
-    /// when the value is unchanged.
+    /// when the value is unchanged, and tell the view only of a change.
     /// </summary>
     public class MeetingMemberDataModel : NotifyBase
     {
@@ -49,6 +49,7 @@ namespace CalviVel.ViewModels.Video
                 if (_deviceT != value)
                 {
                     _deviceT = value;
+                    RaisePropertyChanged("DeviceT");
                 }
             }
         }
@@ -65,6 +66,7 @@ namespace CalviVel.ViewModels.Video
                 if (_IsAudioOn2 != value)
                 {
                     _IsAudioOn2 = value;
+                    RaisePropertyChanged("IsAudioOn2");
                 }
             }
         }
@@ -76,6 +78,7 @@ namespace CalviVel.ViewModels.Video
                 if (_IsVideoOn2 != value)
                 {
                     _IsVideoOn2 = value;
+                    RaisePropertyChanged("IsVideoOn2");
                 }
             }
         }
@@ -87,6 +90,7 @@ namespace CalviVel.ViewModels.Video
                 if (isHost != value)
                 {
                     isHost = value;
+                    RaisePropertyChanged("IsHost");
                 }
             }
         }
