@@ -229,10 +229,6 @@ namespace CalviVel.Data
                     {
                         first.FileState = ThumbLoaderContext.State.Downloaded;
                     }
-
-                    // PageLoaded fires here for every started entry, including one that just took
-                    // the thumbnail shortcut, so listeners can see the same page more than once.
-                    this.Callback(new AsyncCompletedEventArgs(null, false, new ThumbLoaderArgs() { Clip = first.Clip, FileId = first.FileId }));
                 }
             }
         }
