@@ -581,6 +581,9 @@ namespace CalviVel.ViewModels.Menu
             }
             else
             {
+                // The QR-code window's state ends first, so closing it keeps the new session.
+                IsLoginDefault = true;
+                CloseTimer();
                 View?.Close();
             }
         }
