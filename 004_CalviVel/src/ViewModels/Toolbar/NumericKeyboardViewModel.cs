@@ -146,14 +146,15 @@ namespace CalviVel.ViewModels.Toolbar
             });
 
 
-            // Backspace assumes PassWordText is at least as long as Text. If it is empty while
-            // Text is not, Remove throws.
+            // Backspace trims PassWordText with Text while it has characters; a key that an input
+            // filter put in itself is in Text alone.
             Backspace = new DelegateCommand(() =>
             {
                            if (Text != null && Text.Length > 0)
                            { 
                                Text = Text.Remove(Text.Length-1, 1);
-                               PassWordText = PassWordText.Remove(PassWordText.Length-1, 1);
+                               if (PassWordText.Length > 0)
+                                   PassWordText = PassWordText.Remove(PassWordText.Length-1, 1);
 
                        }
             });
