@@ -202,12 +202,13 @@ namespace CalviVel.ViewModels.Toolbar
         /// <param name="e"></param>
         void win_ScreenCaptured(object sender, ImageEventArgs e)
         {
-            // Every exception is swallowed. A failure after the adorners are hidden leaves them
-            // hidden, and the early return on a null whiteboard does the same.
+            // A failure is logged and told, and the adorners are shown again; the early return on
+            // a null whiteboard leaves them hidden.
+            WhiteboardManager wbmanager = null;
             try
             {
                 ShowMainWindow();
-                WhiteboardManager wbmanager = MainWindow.Current.Services.GetService<WhiteboardManager>();
+                wbmanager = MainWindow.Current.Services.GetService<WhiteboardManager>();
                 // Whiteboard adorners are hidden while the capture is turned into a page and shown
                 // again at the end.
                 foreach (System.Windows.Documents.Adorner ad in wbmanager.Down.WhiteBoardView.AdornerCanvas.Children)
@@ -260,8 +261,17 @@ namespace CalviVel.ViewModels.Toolbar
                     ad.Visibility = Visibility.Visible;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Logger.Log("截屏失败 " + ex, EventLogEntryType.Error);
+                MainWindow.Current.Services.GetService<Events.Notification.ICommonNoticeManager>().Show(Events.Notification.CommonNoticeLevel.Info, "", "截屏失败", null);
+                if (wbmanager != null)
+                {
+                    foreach (System.Windows.Documents.Adorner ad in wbmanager.Down.WhiteBoardView.AdornerCanvas.Children)
+                    {
+                        ad.Visibility = Visibility.Visible;
+                    }
+                }
             }
         }
 
