@@ -25,6 +25,12 @@ namespace CalviVel.Data
         AutoResetEvent _AutoResetEvent = new AutoResetEvent(false);
         int _SyncCount;
 
+        /// <summary>
+        /// How long a send waits for the host: the default keep-alive interval, within which a
+        /// connected host answers at least the heartbeat.
+        /// </summary>
+        const int ReplyTimeout = 15000;
+
         public Host2LocalSynchronizer(RemoteClipManager manager)
         {
             _RemoteClipManager = manager;
@@ -95,13 +101,13 @@ namespace CalviVel.Data
                         // parsing.
                         doc.XmlResolver = null;
                         doc.LoadXml(data);
-                        // Each content item waits, with no timeout, for a reply before the next is
-                        // sent. The metadata is sent last.
-                        _RemoteClipManager.SendProtocol(new XmlDataProtocol { Xml = doc.OuterXml }); _AutoResetEvent.WaitOne();
+                        // Each content item waits for a reply before the next is sent. The metadata
+                        // is sent last. With no reply the pass ends, and the next one sends again.
+                        _RemoteClipManager.SendProtocol(new XmlDataProtocol { Xml = doc.OuterXml }); if (!_AutoResetEvent.WaitOne(ReplyTimeout)) return;
                     }
                     md.AddClipMetaDataToStatus();
 
-                    _RemoteClipManager.SendProtocol(new XmlDataProtocol { Xml = md.GetMetaData().OuterXml }); _AutoResetEvent.WaitOne();
+                    _RemoteClipManager.SendProtocol(new XmlDataProtocol { Xml = md.GetMetaData().OuterXml }); if (!_AutoResetEvent.WaitOne(ReplyTimeout)) return;
                 }
 
             } while ((list.Count) > 0);
