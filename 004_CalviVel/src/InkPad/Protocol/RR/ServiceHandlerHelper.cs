@@ -118,7 +118,10 @@ namespace InkPad.Protocol.RR
             {
                 return new ServiceResponse { Success = false, Message = "邮箱验证码不正确" };
             }
-            if (request.MobileCode?.Length > 6 && !RequestHelper.Instance.CheckPassword(request.Password))
+            // The password screen sends the new password (more than 6 characters, where a phone code
+            // has 4) in the phone code's place, and the current one beside it.
+            string newPassword = request.MobileCode?.Length > 6 ? request.MobileCode : null;
+            if (newPassword != null && !RequestHelper.Instance.CheckPassword(request.Password))
             {
                 return new ServiceResponse { Success = false, Message = "当前密码不正确" };
             }
@@ -131,9 +134,7 @@ namespace InkPad.Protocol.RR
                 user.Mobile = request.Mobile;
             if (!string.IsNullOrEmpty(request.Mail))
                 user.Mail = user.NormalMail = request.Mail;
-            // The password screen sends the new password (more than 6 characters, where a phone code
-            // has 4) in the phone code's place, and the current one, checked above, beside it.
-            RequestHelper.Instance.UpdateUser(user.Nickname, user.Mobile, user.Mail, request.MobileCode?.Length > 6 ? request.MobileCode : null);
+            RequestHelper.Instance.UpdateUser(user.Nickname, user.Mobile, user.Mail, newPassword);
             return new ServiceResponse { Success = true };
         }
 
