@@ -358,9 +358,9 @@ namespace Updater
                     FileUtil.DeleteDirectory(downloadTempPath, false);
                     Application.Exit();
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
-                    System.Environment.Exit(-1);
+                    Program.HandleException(ex);
                 }
             });
         }
