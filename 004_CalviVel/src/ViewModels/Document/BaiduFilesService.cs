@@ -115,6 +115,7 @@ namespace CalviVel.ViewModels.Document
         public void GetFilesAsync(string path, System.Action<IRestResponse<FileInfo>> callback)
         {
             var request = new RestRequest(ApiHelper.UrlFileList);
+            request.AddQueryParameter(ApiHelper.ArAccessToken, token);
             request.AddQueryParameter(ApiHelper.ArPath, path);
 
             client.ExecuteAsync<FileInfo>(request, callback);
@@ -140,6 +141,7 @@ namespace CalviVel.ViewModels.Document
 
             // localfileName is the file's Netdisk path; precreate, the parts and create are POSTs.
             var preCreateRequest = new RestRequest(ApiHelper.UrlFilePrecreate, Method.POST);
+            preCreateRequest.AddQueryParameter(ApiHelper.ArAccessToken, token);
             preCreateRequest.AddParameter(ApiHelper.ArPath, localfileName);
             preCreateRequest.AddParameter(ApiHelper.ArAutoinit, "1");
             preCreateRequest.AddParameter(ApiHelper.ArIsdir, "0");
@@ -153,13 +155,13 @@ namespace CalviVel.ViewModels.Document
             client.ExecuteAsync<PreCreateInfo>(preCreateRequest, response =>
             {
                 var info = response.Data;
-                // A nonzero errno ends the upload before any part is sent.
-                if (info.errno != 0)
+                // No reply or a nonzero errno ends the upload before any part is sent.
+                if (info == null || info.errno != 0)
                 {
                     // Every exit from the callback closes the stream, since the stream stays open
                     // from the start of upload until here.
                     fs.Close();
-                    error(ApiHelper.ErrorCode(info.errno));
+                    error(ApiHelper.ErrorCode(info == null ? -2 : info.errno));
                     return;
                 }
 
@@ -175,6 +177,7 @@ namespace CalviVel.ViewModels.Document
                     Array.Copy(buffer, part, read);
 
                     var request = new RestRequest(ApiHelper.UrlPcsRest1, Method.POST);
+                    request.AddQueryParameter(ApiHelper.ArAccessToken, token);
                     request.AddQueryParameter(ApiHelper.ArMethod, ApiHelper.MdUpload);
                     request.AddQueryParameter(ApiHelper.ArType, "tmpfile");
                     request.AddQueryParameter(ApiHelper.ArPath, localfileName);
@@ -205,6 +208,7 @@ namespace CalviVel.ViewModels.Document
 
                 // The parts become the file once create names the upload and its block list.
                 var createRequest = new RestRequest(ApiHelper.UrlFileCreate, Method.POST);
+                createRequest.AddQueryParameter(ApiHelper.ArAccessToken, token);
                 createRequest.AddParameter(ApiHelper.ArPath, localfileName);
                 createRequest.AddParameter(ApiHelper.ArSize, fs.Length);
                 createRequest.AddParameter(ApiHelper.ArIsdir, "0");
@@ -224,21 +228,22 @@ namespace CalviVel.ViewModels.Document
 
         /// <summary>
         /// Returns the download link of the first entry in the reply, or null with errorCode set to
-        /// the service's errno when errno is nonzero.
+        /// the service's errno when errno is nonzero, -2 without a reply and -9 without an entry.
         /// </summary>
         public string GetDlink(string fsId,out int errorCode)
         {
             var request = new RestRequest(ApiHelper.UrlMultimediaFileMetas);
             request.Method = Method.GET;
+            request.AddQueryParameter(ApiHelper.ArAccessToken, token);
             request.AddQueryParameter(ApiHelper.ArMethod, ApiHelper.MdFilemetas);
             request.AddQueryParameter(ApiHelper.ArFsid, fsId);
             request.AddQueryParameter(ApiHelper.ArDlink, "2");
             
             var response = client.Execute<GetDlinkResponse>(request);
             var data = response.Data;
-            if (data.errno != 0)
+            if (data == null || data.errno != 0 || data.list == null || data.list.Count == 0)
             {
-                errorCode = data.errno;
+                errorCode = data == null ? -2 : data.errno != 0 ? data.errno : -9;
                 return null;
             }
             // errorCode is 0 only on the success path.
@@ -252,6 +257,7 @@ namespace CalviVel.ViewModels.Document
         public void Search(string searchText, string dir, System.Action<IRestResponse<FileInfo>> callback)
         {
             var request = new RestRequest(ApiHelper.UrlFileSearch);
+            request.AddQueryParameter(ApiHelper.ArAccessToken, token);
             request.AddQueryParameter(ApiHelper.ArKey, searchText);
             request.AddQueryParameter(ApiHelper.ArDir, dir);
             client.ExecuteAsync<FileInfo>(request, callback);
