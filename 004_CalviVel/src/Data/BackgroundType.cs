@@ -6,7 +6,7 @@ namespace CalviVel.Data
     public enum BackgroundType
     {
         /// <summary>
-        /// Values run 0 to 5 in declaration order. Reordering changes any value stored as a number.
+        /// Values run 0 to 6 in declaration order. Reordering changes any value stored as a number.
         /// </summary>
         Dark_SolidColor,
 

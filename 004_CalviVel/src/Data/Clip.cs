@@ -314,11 +314,14 @@ namespace CalviVel.Data
         /// <param name="list">要清除的操作ID列表</param>
         internal void ClearInvalidStack(List<Guid> list)
         {
-            // The walk starts at the undo head and follows Next links. A matched item is unlinked
-            // by joining its neighbours, and a head pointer moves if the item was at either end.
-            // The item keeps its own links, so the walk continues from it. A duplicate ID in the
-            // list repeats the same relink.
-            CommandItem data = _commandStack.Next;
+            // The walk starts at the oldest item and follows Next links, so both the done and the
+            // undone items are checked. A matched item is unlinked by joining its neighbours, and
+            // a head that was the item moves to the neighbour on its side. The item keeps its own
+            // links, so the walk continues from it. A duplicate ID in the list repeats the same
+            // relink.
+            CommandItem data = _commandStack.Next ?? _commandStack.Prev;
+            while (data != null && data.Prev != null)
+                data = data.Prev;
 
             while (data != null)
             {
@@ -332,13 +335,13 @@ namespace CalviVel.Data
                     {
                         if (data.Prev != null)
                             data.Prev.Next = data.Next;
-                        else
-                            _commandStack.Next = data.Next;
+                        if (_commandStack.Next == data)
+                            _commandStack.Next = data.Prev;
 
                         if (data.Next != null)
                             data.Next.Prev = data.Prev;
-                        else
-                            _commandStack.Prev = data.Prev;
+                        if (_commandStack.Prev == data)
+                            _commandStack.Prev = data.Next;
                     }
                 }
 

@@ -284,12 +284,9 @@ namespace CalviVel.Data
 
         private void updateLayout()
         {
-            // Runs on a new background thread, so Size is not yet updated when the setter returns.
-            // It reads ActiveClip when the thread runs, which may be after a later change. A null
-            // active clip gives a size of 0 x 0.
-            Thread thread = new Thread(new ThreadStart(delegate { this.Size = this.ActiveClip == null ? new Size(0, 0) : new Size(this.ActiveClip.Elements.Width, this.ActiveClip.Elements.Height); }));
-            thread.IsBackground = true;
-            thread.Start();
+            // Runs on the caller's thread, so Size is the new active clip's when the setter
+            // returns. A null active clip gives a size of 0 x 0.
+            this.Size = this.ActiveClip == null ? new Size(0, 0) : new Size(this.ActiveClip.Elements.Width, this.ActiveClip.Elements.Height);
         }
         
         /// <summary>
