@@ -239,6 +239,7 @@ namespace CalviVel.ViewModels.Menu
             set
             {
                 _LeftSeconds = value;
+                RaisePropertyChanged();
             }
         }
 
@@ -254,6 +255,7 @@ namespace CalviVel.ViewModels.Menu
             set
             {
                 _LeftEmailSeconds = value;
+                RaisePropertyChanged();
             }
         }
 

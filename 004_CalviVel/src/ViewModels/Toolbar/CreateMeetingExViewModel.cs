@@ -25,17 +25,18 @@ namespace CalviVel.ViewModels.Toolbar
         public UserControl View { get; set; }
 
         /// <summary>
-        /// The getter always returns true, so bindings read true whatever was set; the setter only
-        /// writes the choice into the video settings section and raises the change.
+        /// The setter keeps the choice, writes it into the video settings section and raises the
+        /// change.
         /// </summary>
         public bool IsOpenMic
         {
             get
             {
-                return true;
+                return _IsOpenMic;
             }
             set
             {
+                _IsOpenMic = value;
                 VideoSettingSecion videoSetting = ApplicationClass.configManager.nodeForSection<VideoSettingSecion>();
                 videoSetting.OpenMic = value;
                 this.RaisePropertyChanged("IsOpenMic");
@@ -43,17 +44,18 @@ namespace CalviVel.ViewModels.Toolbar
         }
 
         /// <summary>
-        /// As with IsOpenMic, the getter is fixed at true and the setter only stores the choice in
-        /// the video settings section.
+        /// As with IsOpenMic, the setter keeps the choice and stores it in the video settings
+        /// section.
         /// </summary>
         public bool IsOpenCamera
         {
             get
             {
-                return true;
+                return _IsOpenCamera;
             }
             set
             {
+                _IsOpenCamera = value;
                 VideoSettingSecion videoSetting = ApplicationClass.configManager.nodeForSection<VideoSettingSecion>();
                 videoSetting.OpenVideo = value;
                 this.RaisePropertyChanged("IsOpenCamera");

@@ -30,17 +30,18 @@ namespace CalviVel.ViewModels.Toolbar
         private bool _IsOpenMic;
 
         /// <summary>
-        /// The getter always returns true; the setter only stores the choice in the video settings
-        /// section and raises the change.
+        /// The setter keeps the choice, stores it in the video settings section and raises the
+        /// change.
         /// </summary>
         public bool IsOpenMic
         {
             get
             {
-                return true;
+                return _IsOpenMic;
             }
             set
             {
+                _IsOpenMic = value;
                 VideoSettingSecion videoSetting = ApplicationClass.configManager.nodeForSection<VideoSettingSecion>();
                 videoSetting.OpenMic = value;
                 this.RaisePropertyChanged("IsOpenMic");
@@ -62,17 +63,17 @@ namespace CalviVel.ViewModels.Toolbar
         private bool _IsOpenCamera;
 
         /// <summary>
-        /// The getter is fixed at true; the setter writes the camera choice into the video settings
-        /// section.
+        /// The setter keeps the camera choice and writes it into the video settings section.
         /// </summary>
         public bool IsOpenCamera
         {
             get
             {
-                return true;
+                return _IsOpenCamera;
             }
             set
             {
+                _IsOpenCamera = value;
                 VideoSettingSecion videoSetting = ApplicationClass.configManager.nodeForSection<VideoSettingSecion>();
                 videoSetting.OpenVideo = value;
                 this.RaisePropertyChanged("IsOpenCamera");
