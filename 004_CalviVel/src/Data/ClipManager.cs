@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
-using System.Threading;
 using System.Windows;
 using CalviVel.Utility;
 using CalviVel.Controls.InkPad;
